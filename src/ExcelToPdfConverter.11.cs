@@ -1,20 +1,14 @@
 using System;
 using System.Collections.Generic;
-using Syncfusion.Compression;
 using Syncfusion.Drawing;
-using Syncfusion.Drawing.DocIOHelper;
 using Syncfusion.Pdf;
 using Syncfusion.Pdf.Graphics;
-using Syncfusion.Pdf.Imaging;
-using Syncfusion.Pdf.Parsing;
 using Syncfusion.XlsIO;
 using Syncfusion.XlsIO.Implementation;
 using Syncfusion.XlsIO.Implementation.PivotTables;
 using Syncfusion.XlsIO.Interfaces;
 using Syncfusion.XlsIO.Parser;
 using Syncfusion.XlsIO.Parser.Biff_Records;
-using Syncfusion.XlsIO.Exceptions;
-using Syncfusion.Licensing;
 using Syncfusion.Drawing.SkiaSharpHelper;
 
 namespace Syncfusion.XlsIORenderer

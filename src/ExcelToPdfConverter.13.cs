@@ -10,13 +10,10 @@ using Syncfusion.XlsIO.Implementation.Collections;
 using Syncfusion.XlsIO.Parser.Biff_Records;
 using Syncfusion.Pdf.Graphics;
 using Syncfusion.Pdf;
-using Syncfusion.Pdf.Tables;
-using Syncfusion.XlsIO.Implementation.Drawing;
 using Syncfusion.Drawing;
 using System.Diagnostics;
 using Syncfusion.XlsIO.Parser;
 using Syncfusion.XlsIO.Interfaces;
-using Syncfusion.Pdf.Parsing;
 using SkiaSharp; // Native Libraries(libSkiaSharp) are referenced in Syncfusion.SkiaSharpHelper.NET 
 
 namespace Syncfusion.XlsIORenderer

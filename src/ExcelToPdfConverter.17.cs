@@ -6,13 +6,10 @@ using Syncfusion.Pdf;
 using Syncfusion.Drawing;
 using System.IO;
 using System.Text.RegularExpressions;
+using System.Runtime.InteropServices;
 using Syncfusion.Pdf.Graphics;
-using Syncfusion.Pdf.Grid;
 using Syncfusion.XlsIO.Implementation;
 using Syncfusion.Pdf.Interactive;
-using Syncfusion.Pdf.Fonts;
-using Syncfusion.Metafile;
-using Syncfusion.Drawing.DocIOHelper;
 using Syncfusion.XlsIO.Implementation.Shapes;
 using Syncfusion.XlsIO.Implementation.XmlSerialization;
 using Syncfusion.Drawing.SkiaSharpHelper;
@@ -395,7 +392,7 @@ namespace Syncfusion.XlsIORenderer
         private float EmuToPoint(int emu)
         {
             // There are 12700 EMU per point, so 914400 EMU (one inch) gives 72 points.
-            return Convert.ToSingle(emu / 12700.0);
+            return System.Convert.ToSingle(emu / 12700.0);
         }
 
         private int GetImageWidthInPoint(Image image, int imageWidth)
@@ -553,9 +550,9 @@ namespace Syncfusion.XlsIORenderer
             int lon = 0;
             XmlReader reader = UtilityMethods.CreateReader(shapeImpl.ShapeExt.PreservedElements["Scene3d"], "rot");
             if (reader.MoveToAttribute("lat"))
-                angle = (int)(Convert.ToInt64(reader.Value) / 60000);
+                angle = (int)(System.Convert.ToInt64(reader.Value) / 60000);
             if (reader.MoveToAttribute("lon"))
-                lon = (int)(Convert.ToInt64(reader.Value) / 60000);
+                lon = (int)(System.Convert.ToInt64(reader.Value) / 60000);
             // Angles are stored in 60000ths of a degree, so 5400000 gives 90. Only a lon of
             // exactly 180 turns flipping off; a missing lon reads as 0 and flips.
             if (lon == 180)

@@ -319,7 +319,7 @@ namespace Syncfusion.XlsIORenderer
         private string ComputeImageKey(byte[] imageData)
         {
             // Base64 is deterministic and good for dictionary keys
-            return Convert.ToBase64String(imageData);
+            return System.Convert.ToBase64String(imageData);
         }
 
         /// <summary>

@@ -17,7 +17,6 @@ using BordersCollection = System.Collections.Generic.Dictionary<Syncfusion.XlsIO
 using Syncfusion.XlsIO;
 using Syncfusion.Pdf.Interactive;
 
-using Syncfusion.Pdf.Tagging;
 #endregion
 
 namespace Syncfusion.XlsIORenderer

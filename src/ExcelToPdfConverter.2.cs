@@ -5,8 +5,6 @@ using System.Text;
 using BordersCollection = Syncfusion.XlsIO.Implementation.BordersCollection;
 using Syncfusion.Pdf;
 using Syncfusion.Pdf.Graphics;
-using Syncfusion.Pdf.Exporting;
-using Syncfusion.Pdf.Parsing;
 using System.IO;
 using Syncfusion.Drawing;
 using Syncfusion.XlsIO;
@@ -14,9 +12,6 @@ using Syncfusion.XlsIO.Implementation;
 using Syncfusion.XlsIO.Implementation.Charts;
 using Syncfusion.XlsIO.Implementation.Shapes;
 using Syncfusion.Pdf.Interactive;
-using Syncfusion.Pdf.Grid;
-using Syncfusion.Compression;
-using Syncfusion.SkiaSharpHelper;
 using System.Security;
 using System.Resources;
 

@@ -9,12 +9,9 @@ using Syncfusion.XlsIO.Implementation;
 using Syncfusion.Drawing;
 using Syncfusion.Pdf;
 using Syncfusion.Pdf.Graphics;
-using Syncfusion.Pdf.Grid;
 using Syncfusion.XlsIO.Interfaces;
 using Syncfusion.Pdf.Interactive;
-using Syncfusion.Compression;
 using Syncfusion.XlsIO.Parser;
-using Syncfusion.XlsIO.Parser.Model;
 
 namespace Syncfusion.XlsIORenderer
 {
@@ -411,9 +408,9 @@ namespace Syncfusion.XlsIORenderer
 			string standardFontName = _workBook != null ? this._workBook.StandardFont : this._workSheet.Workbook.StandardFont;
 
             #region Regular and Bold and Other Headers
-            // Convert.ToInt32 rounds half to even: a standard size of 10.5 gives 10, and 11.5
+            // System.Convert.ToInt32 rounds half to even: a standard size of 10.5 gives 10, and 11.5
             // gives 12.
-            int fontSize = _isNull ? Convert.ToInt32(standardFontSize) : Convert.ToInt32(_hfFontColorSettings.Font.Size);
+            int fontSize = _isNull ? System.Convert.ToInt32(standardFontSize) : System.Convert.ToInt32(_hfFontColorSettings.Font.Size);
 			Syncfusion.Drawing.Font _font = _isNull ? new Syncfusion.Drawing.Font(standardFontName, ((float)fontSize)) : new Syncfusion.Drawing.Font(_hfFontColorSettings.Font.Name, ((float)fontSize), _hfFontColorSettings.Font.Style);
 			string _fontName = _isNull ? standardFontName : _hfFontColorSettings.Font.Name;
 			Syncfusion.Drawing.Color _fontColor = _isNull ? Color.FromArgb(255, 0, 0, 0) : _hfFontColorSettings.FontColor;
@@ -522,7 +519,7 @@ namespace Syncfusion.XlsIORenderer
 					{
 						this._isfontColorModified = true;
 						_themeColor = true;
-						fontColor = this._workBookImpl.GetThemeColor(Convert.ToInt32(colorValue.Substring(1, sepValueIndex - 1)));
+						fontColor = this._workBookImpl.GetThemeColor(System.Convert.ToInt32(colorValue.Substring(1, sepValueIndex - 1)));
 						fontColor = Color.FromArgb(255, fontColor);//alpha value as 255 for theme colors
 					}
 				}

@@ -1,21 +1,15 @@
 #region NameSpaces
-using Syncfusion.Compression;
 using Syncfusion.Drawing;
-using Syncfusion.Drawing.DocIOHelper;
-using Syncfusion.Drawing.ImageHelper;
 using Syncfusion.Drawing.SkiaSharpHelper;
+using Image = Syncfusion.Drawing.SkiaSharpHelper.Image;
 using Syncfusion.Pdf;
-using Syncfusion.MetafileRenderer;
 using Syncfusion.Pdf.Graphics;
-using Syncfusion.Pdf.Shapes;
-using Syncfusion.Pdf.Tables;
 using Syncfusion.XlsIO;
 using Syncfusion.XlsIO.Implementation;
 using Syncfusion.XlsIO.Implementation.PivotAnalysis;
 using Syncfusion.XlsIO.Implementation.XmlSerialization;
 using Syncfusion.XlsIO.Parser;
 using Syncfusion.XlsIO.Parser.Biff_Records;
-using Syncfusion.XlsIO.Parser.Biff_Records.ChartRecord;
 using System;
 using System.Collections.Generic;
 using System.Text;

@@ -7,12 +7,10 @@ using Syncfusion.XlsIO.Interfaces;
 using Syncfusion.Drawing;
 #if NETCORE
 #endif
-using Syncfusion.Calculate;
 using Syncfusion.XlsIO.Implementation;
 using Syncfusion.Pdf.Interactive;
 using Syncfusion.XlsIO.Implementation.Shapes;
 using Syncfusion.XlsIO.Implementation.Charts;
-using Syncfusion.XlsIO.Implementation.Calculate;
 using System.IO;
 using System.Linq;
 using Resources = Syncfusion.XlsIO.Implementation.ExcelResources;

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
-using Syncfusion.Compression;
 using Syncfusion.Drawing;
 using Syncfusion.XlsIO;
 using Syncfusion.XlsIO.Implementation;
@@ -41,7 +40,6 @@ using PdfVerticalAlignment = Syncfusion.Pdf.Graphics.PdfVerticalAlignment;
 using Syncfusion.Pdf;
 using Syncfusion.Pdf.Graphics;
 using Syncfusion.Pdf.Interactive;
-using Syncfusion.Pdf.Primitives;
 using SkiaSharp;
 
 #endregion

@@ -5,16 +5,10 @@ using Syncfusion.Pdf.Graphics;
 using Syncfusion.XlsIO.Implementation;
 using Syncfusion.Drawing;
 using Syncfusion.XlsIO;
-using Syncfusion.XlsIO.Enums;
 using Syncfusion.XlsIO.Implementation.XmlSerialization;
 using Syncfusion.XlsIO.Implementation.Shapes;
 using Syncfusion.XlsIO.Parser.Biff_Records;
 using Syncfusion.Pdf.Security;
-using Syncfusion.XlsIO.Implementation.Security;
-using Syncfusion.XlsIO.FormulaUtil;
-using Syncfusion.Pdf.Exporting;
-using Syncfusion.Pdf.Grid;
-using Syncfusion.Pdf.Graphics.Fonts;
 using Syncfusion.XlsIO.Implementation.Charts;
 
 namespace Syncfusion.XlsIORenderer

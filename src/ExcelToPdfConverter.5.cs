@@ -79,7 +79,7 @@ namespace Syncfusion.XlsIORenderer
                     }
                     foreach (HeaderFooterSection headerFooterSection in headerFooter.HeaderFooterSections)
                     {
-                        GetHeaderFooterInformation(headerFooterSection, headerFooterCollection, section, pageSetupBase, headerFooterSection.HeaderFooterCollections, headerTemplate, headerFooterSection.Width, headerFooterSection.Height, headerFooterSection.SectionName, headerFooter.HeaderFooterName, Convert.ToString(currentPageCount, iformatProvider));
+                        GetHeaderFooterInformation(headerFooterSection, headerFooterCollection, section, pageSetupBase, headerFooterSection.HeaderFooterCollections, headerTemplate, headerFooterSection.Width, headerFooterSection.Height, headerFooterSection.SectionName, headerFooter.HeaderFooterName, System.Convert.ToString(currentPageCount, iformatProvider));
                         
                     }
                           // The template is drawn scaled to the client width, so its height scales
@@ -116,7 +116,7 @@ namespace Syncfusion.XlsIORenderer
                     }
                     foreach (HeaderFooterSection headerFooterSection in headerFooter.HeaderFooterSections)
                     {
-                        GetHeaderFooterInformation(headerFooterSection, headerFooterCollection, section, pageSetupBase, headerFooterSection.HeaderFooterCollections, footerTemplate, headerFooterSection.Width, headerFooterSection.Height, headerFooterSection.SectionName, headerFooter.HeaderFooterName, Convert.ToString(currentPageCount, iformatProvider));
+                        GetHeaderFooterInformation(headerFooterSection, headerFooterCollection, section, pageSetupBase, headerFooterSection.HeaderFooterCollections, footerTemplate, headerFooterSection.Width, headerFooterSection.Height, headerFooterSection.SectionName, headerFooter.HeaderFooterName, System.Convert.ToString(currentPageCount, iformatProvider));
 
                     }
                     footerHeight = footerTemplate.Height / (footerTemplate.Width / width);

@@ -1,13 +1,9 @@
 using Syncfusion.Pdf;
-using Syncfusion.Pdf.Exporting;
 using Syncfusion.Pdf.Graphics;
 using Syncfusion.Pdf.Interactive;
-using Syncfusion.Pdf.Parsing;
-using Syncfusion.Pdf.Tables;
 using Syncfusion.Pdf.Security;
 using Syncfusion.XlsIO;
 using Syncfusion.XlsIO.Implementation;
-using Syncfusion.XlsIO.Implementation.Collections.Grouping;
 using Syncfusion.XlsIO.Implementation.Shapes;
 using System.Collections.Generic;
 using System;
@@ -15,12 +11,6 @@ using Syncfusion.Drawing;
 using Syncfusion.XlsIO.Implementation.Charts;
 using Syncfusion.XlsIO.Implementation.XmlSerialization;
 using Syncfusion.XlsIO.Implementation.Collections;
-using Syncfusion.XlsIO.Implementation.Chart;
-using Syncfusion.XlsIO.Implementation.Drawing;
-using Syncfusion.Pdf.Layout;
-using Syncfusion.Pdf.TrueType;
-using Syncfusion.Pdf.Grid;
-using Syncfusion.Compression;
 using Syncfusion.XlsIO.Implementation.PivotAnalysis;
 
 namespace Syncfusion.XlsIORenderer

@@ -1,34 +1,21 @@
 using System;
 using System.Collections.Generic;
 
-using Syncfusion.Compression;
-using Syncfusion.Compression.Zip;
 using Syncfusion.Drawing;
 using Syncfusion.Drawing.SkiaSharpHelper;
 using Syncfusion.Pdf;
-using Syncfusion.Pdf.Barcode;
 using Syncfusion.Pdf.Graphics;
 using Syncfusion.Pdf.Interactive;
 using Syncfusion.XlsIO;
-using Syncfusion.XlsIO.AutoShapesHelper;
 using Syncfusion.XlsIO.Implementation;
-using Syncfusion.XlsIO.Implementation.CellStyles;
 using Syncfusion.XlsIO.Implementation.Collections;
-using Syncfusion.XlsIO.Implementation.Comments;
-using Syncfusion.XlsIO.Implementation.Drawing;
 using Syncfusion.XlsIO.Implementation.PivotAnalysis;
 using Syncfusion.XlsIO.Implementation.PivotAnalysis.Cache;
-using Syncfusion.XlsIO.Implementation.Security;
 using Syncfusion.XlsIO.Implementation.Shapes;
 using Syncfusion.XlsIO.Implementation.Tables;
 using Syncfusion.XlsIO.Implementation.XmlSerialization;
 using Syncfusion.XlsIO.Interfaces;
 using Syncfusion.XlsIO.Parser.Biff_Records;
-using Syncfusion.XlsIO.Parser.Biff_Records.Chart;
-using Syncfusion.XlsIO.Parser.Biff_Records.MsoDrawing;
-using Syncfusion.XlsIO.Parser.Biff_Records.XFormatRecord;
-using Syncfusion.XlsIO.Parser.StringUtils;
-using Syncfusion.XlsIO.Utilities;
 
 namespace Syncfusion.XlsIORenderer
 {

@@ -1,4 +1,3 @@
-using Syncfusion.Compression.Zip;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -6,15 +5,12 @@ using System.Linq;
 using System.Text;
 using System.Globalization;
 
-using Syncfusion.Compression;
 using Syncfusion.Drawing;
-using Syncfusion.Pdf.Parsing;
 using Syncfusion.Pdf;
 using Syncfusion.Pdf.Graphics;
 using Syncfusion.Pdf.Interactive;
 
 using Syncfusion.XlsIO;
-using Syncfusion.Pdf.Barcode;
 using Syncfusion.XlsIO.Interfaces;
 using Syncfusion.XlsIO.Implementation;
 using Syncfusion.XlsIO.Implementation.PivotTables;
@@ -553,7 +549,7 @@ namespace Syncfusion.XlsIORenderer
                             if (type == WorksheetImpl.TRangeValueType.Number || type == WorksheetImpl.TRangeValueType.Time)
                             {
                               if (cell.NumberFormat == NumberFormat)
-                                    cellText = string.Format(CultureInfo.InvariantCulture, ExponentialFormatString, Convert.ToDouble(cellText));
+                                    cellText = string.Format(CultureInfo.InvariantCulture, ExponentialFormatString, System.Convert.ToDouble(cellText));
                                 else
                                     cellText = FillText(adjacentRect, "#", pdfFont);
                                 textSize = pdfFont.MeasureString(cellText, new SizeF(0, 0), _pdfTextformat, out result);

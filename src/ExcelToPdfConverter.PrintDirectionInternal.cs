@@ -8,13 +8,10 @@ using Syncfusion.XlsIO.Parser.Biff_Records;
 using Syncfusion.Pdf;
 using Syncfusion.Pdf.Graphics;
 using Syncfusion.Drawing;
-using Syncfusion.Pdf.Parsing;
 using Rectangle = Syncfusion.Drawing.Rectangle;
 using Image = Syncfusion.Pdf.Graphics.PdfImage;
 using PdfImage = Syncfusion.Pdf.Graphics.PdfBitmap;
-using Syncfusion.Pdf.Exporting;
 using Syncfusion.Pdf.Interactive;
-using MetafileRenderer;
 namespace Syncfusion.XlsIORenderer
 {
     internal partial class ExcelToPdfConverter

@@ -9,10 +9,7 @@ using Syncfusion.XlsIO;
 using Syncfusion.XlsIO.Implementation;
 using Syncfusion.XlsIO.Implementation.PivotAnalysis;
 using Syncfusion.XlsIO.Implementation.Shapes;
-using Syncfusion.XlsIO.Implementation.Shapes.ShapesHelper.FreeformShapeHelper;
 using Syncfusion.Pdf.Interactive;
-using Syncfusion.Pdf.Colors;
-using Syncfusion.Pdf.Graphics.Native;
 #endregion
 
 namespace Syncfusion.XlsIORenderer

@@ -1,0 +1,439 @@
+// Stand-in for the PDF library's fonts, string formats and text layout (Syncfusion.Pdf.Graphics), measured and drawn through PDFsharp.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+using PdfSharp.Drawing;
+using PdfSharp.Fonts;
+using SkiaSharp;
+using Syncfusion.Drawing;
+
+namespace Syncfusion.Pdf.Graphics
+{
+	[Flags]
+	public enum PdfFontStyle
+	{
+		Regular = 0,
+		Bold = 1,
+		Italic = 2,
+		Underline = 4,
+		Strikeout = 8
+	}
+
+	public enum PdfTextAlignment
+	{
+		Left,
+		Center,
+		Right,
+		Justify
+	}
+
+	public enum PdfVerticalAlignment
+	{
+		Top,
+		Middle,
+		Bottom
+	}
+
+	public enum PdfHorizontalAlignment
+	{
+		Left,
+		Center,
+		Right
+	}
+
+	public enum PdfWordWrapType
+	{
+		None,
+		Word,
+		WordOnly,
+		Character
+	}
+
+	public enum PdfTextDirection
+	{
+		None,
+		LeftToRight,
+		RightToLeft
+	}
+
+	public class PdfStringFormat
+	{
+		public PdfStringFormat()
+		{
+		}
+
+		public PdfStringFormat(PdfTextAlignment alignment, PdfVerticalAlignment lineAlignment)
+		{
+			Alignment = alignment;
+			LineAlignment = lineAlignment;
+		}
+
+		public PdfTextAlignment Alignment { get; set; }
+		public PdfVerticalAlignment LineAlignment { get; set; }
+		public PdfWordWrapType WordWrap { get; set; } = PdfWordWrapType.Word;
+		public bool ComplexScript { get; set; }
+		public float LineSpacing { get; set; }
+		public float CharacterSpacing { get; set; }
+		public bool RightToLeft { get; set; }
+		public PdfTextDirection TextDirection { get; set; }
+		public bool MeasureTrailingSpaces { get; set; }
+		public PdfSubSuperScript SubSuperScript { get; set; }
+		public float FirstLineIndent { get; set; }
+		public float ParagraphIndent { get; set; }
+		public bool LineLimit { get; set; } = true;
+		public bool ClipPath { get; set; }
+
+		internal bool IsRtl => RightToLeft || TextDirection == PdfTextDirection.RightToLeft;
+	}
+
+	public class LineInfo
+	{
+		public string Text { get; internal set; }
+		public float Width { get; internal set; }
+	}
+
+	public class PdfStringLayoutResult
+	{
+		public LineInfo[] Lines { get; internal set; }
+		public SizeF ActualSize { get; internal set; }
+		public SizeF Size => ActualSize;
+		public string Remainder { get; internal set; }
+		public float LineHeight { get; internal set; }
+		public int LineCount => Lines == null ? 0 : Lines.Length;
+		public bool Empty => LineCount == 0;
+	}
+
+	public abstract class PdfFont
+	{
+		internal XFont xFont;
+		internal string family;
+		internal bool simBold, simItalic;
+
+		public float Size { get; protected set; }
+		public PdfFontStyle Style { get; protected set; }
+		internal string displayName;
+		public string Name => displayName ?? family;
+		public bool Bold => (Style & PdfFontStyle.Bold) != 0;
+		public bool Italic => (Style & PdfFontStyle.Italic) != 0;
+		public bool Underline => (Style & PdfFontStyle.Underline) != 0;
+		public bool Strikeout => (Style & PdfFontStyle.Strikeout) != 0;
+		// Line height: ascent + descent + line gap, in points.
+		public float Height => (float)XFontOf(Size).GetHeight();
+
+		internal XFont XFontOf(float size)
+		{
+			if (size == Size && xFont != null)
+				return xFont;
+			var s = XFontStyleEx.Regular;
+			if (Bold)
+				s |= XFontStyleEx.Bold;
+			if (Italic)
+				s |= XFontStyleEx.Italic;
+			if (Underline)
+				s |= XFontStyleEx.Underline;
+			if (Strikeout)
+				s |= XFontStyleEx.Strikeout;
+			var f = new XFont(family, Math.Max(size, 0.5f), s, new XPdfFontOptions(PdfSharp.Pdf.PdfFontEncoding.Unicode));
+			if (size == Size)
+				xFont = f;
+			return f;
+		}
+
+		internal float Ascent(float size)
+		{
+			var f = XFontOf(size);
+			return (float)(f.Size * f.Metrics.Ascent / f.Metrics.UnitsPerEm);
+		}
+
+		internal float Width(string text, float size)
+		{
+			return string.IsNullOrEmpty(text) ? 0 : (float)FontResolver.Measure(text, XFontOf(size));
+		}
+
+		public SizeF MeasureString(string text)
+		{
+			return MeasureString(text, (PdfStringFormat)null);
+		}
+
+		public SizeF MeasureString(string text, PdfStringFormat format)
+		{
+			return MeasureString(text, SizeF.Empty, format, out _);
+		}
+
+		public SizeF MeasureString(string text, float width)
+		{
+			return MeasureString(text, new SizeF(width, 0), null, out _);
+		}
+
+		public SizeF MeasureString(string text, float width, PdfStringFormat format)
+		{
+			return MeasureString(text, new SizeF(width, 0), format, out _);
+		}
+
+		public SizeF MeasureString(string text, SizeF layoutArea)
+		{
+			return MeasureString(text, layoutArea, null, out _);
+		}
+
+		public SizeF MeasureString(string text, SizeF layoutArea, PdfStringFormat format)
+		{
+			return MeasureString(text, layoutArea, format, out _);
+		}
+
+		public SizeF MeasureString(string text, SizeF layoutArea, PdfStringFormat format, out PdfStringLayoutResult result)
+		{
+			result = TextLayout.Layout(text ?? string.Empty, this, format, layoutArea);
+			OnMeasured(text);
+			return result.ActualSize;
+		}
+
+		internal virtual void OnMeasured(string text)
+		{
+		}
+	}
+
+	public class PdfTrueTypeFont : PdfFont, IDisposable
+	{
+		private readonly SKTypeface typeface;
+
+		public PdfTrueTypeFont(Stream fontStream, float size, bool isEmbed, string metricsName, PdfFontStyle style)
+		{
+			byte[] data = ReadAll(fontStream);
+			typeface = SKTypeface.FromData(SKData.CreateCopy(data));
+			string key = FontResolver.Register(data, typeface);
+			Init(key, typeface?.FamilyName, size, style, typeface);
+			IsEmbed = isEmbed;
+		}
+
+		public PdfTrueTypeFont(Stream fontStream, float size) : this(fontStream, size, true, null, PdfFontStyle.Regular)
+		{
+		}
+
+		public PdfTrueTypeFont(Stream fontStream, float size, PdfFontStyle style) : this(fontStream, size, true, null, style)
+		{
+		}
+
+		public PdfTrueTypeFont(Font font, bool isEmbed) : this(font, font.SizeInPoints, isEmbed)
+		{
+		}
+
+		public PdfTrueTypeFont(Font font, float size, bool isEmbed = true)
+		{
+			var style = (PdfFontStyle)(int)font.Style;
+			typeface = FontResolver.Match(font.Name, (style & PdfFontStyle.Bold) != 0, (style & PdfFontStyle.Italic) != 0);
+			Init(font.Name, font.Name, size, style, typeface);
+			IsEmbed = isEmbed;
+		}
+
+		private void Init(string key, string name, float size, PdfFontStyle style, SKTypeface face)
+		{
+			family = key;
+			displayName = string.IsNullOrEmpty(name) ? key : name;
+			Size = size;
+			Style = style;
+			TtfReader = new TtfReader(face);
+		}
+
+		public bool IsEmbed { get; }
+		public bool Unicode => true;
+		public TtfReader TtfReader { get; private set; }
+		// Whether the text last measured has a glyph for every character.
+		public bool IsContainsFont { get; private set; } = true;
+
+		internal override void OnMeasured(string text)
+		{
+			IsContainsFont = TtfReader.IsFontContainsString(text);
+		}
+
+		public void Dispose()
+		{
+		}
+
+		internal static byte[] ReadAll(Stream s)
+		{
+			if (s.CanSeek)
+				s.Position = 0;
+			var ms = new MemoryStream();
+			s.CopyTo(ms);
+			return ms.ToArray();
+		}
+	}
+
+	public class TtfReader
+	{
+		private readonly SKTypeface face;
+
+		internal TtfReader(SKTypeface face)
+		{
+			this.face = face;
+		}
+
+		public bool IsFontContainsString(string text)
+		{
+			if (string.IsNullOrEmpty(text) || face == null)
+				return face != null;
+			foreach (char c in text)
+				if (!char.IsWhiteSpace(c) && !char.IsControl(c) && !char.IsSurrogate(c) && !face.ContainsGlyphs(c.ToString()))
+					return false;
+			return true;
+		}
+	}
+
+	// PDFsharp font resolver: families found through SkiaSharp's font manager (fontconfig picks metric twins), plus fonts handed in as streams.
+	internal class FontResolver : IFontResolver
+	{
+		private static readonly Dictionary<string, byte[]> faces = new Dictionary<string, byte[]>();
+		private static readonly object gate = new object();
+		private static XGraphics measure;
+
+		internal static void Ensure()
+		{
+			lock (gate)
+			{
+				if (GlobalFontSettings.FontResolver is not FontResolver)
+					GlobalFontSettings.FontResolver = new FontResolver();
+			}
+		}
+
+		internal static double Measure(string text, XFont font)
+		{
+			lock (gate)
+			{
+				measure ??= XGraphics.CreateMeasureContext(new XSize(10000, 10000), XGraphicsUnit.Point, XPageDirection.Downwards);
+				return measure.MeasureString(text, font).Width;
+			}
+		}
+
+		// A font file handed in as a stream; its own weight and slant decide whether bold or italic must be simulated.
+		internal static string Register(byte[] data, SKTypeface face)
+		{
+			Ensure();
+			string key = "stream-" + Convert.ToHexString(System.Security.Cryptography.SHA1.HashData(data)).Substring(0, 16);
+			lock (gate)
+			{
+				faces[key] = data;
+				faces[key + "#face"] = new[] { (byte)(face != null && face.IsBold ? 1 : 0), (byte)(face != null && face.IsItalic ? 1 : 0) };
+			}
+			return key;
+		}
+
+		internal static SKTypeface Match(string name, bool bold, bool italic)
+		{
+			Ensure();
+			var style = new SKFontStyle(bold ? SKFontStyleWeight.Bold : SKFontStyleWeight.Normal, SKFontStyleWidth.Normal, italic ? SKFontStyleSlant.Italic : SKFontStyleSlant.Upright);
+			return SKFontManager.Default.MatchFamily(name, style) ?? SKFontManager.Default.MatchFamily(null, style) ?? SKTypeface.Default;
+		}
+
+		public FontResolverInfo ResolveTypeface(string familyName, bool bold, bool italic)
+		{
+			lock (gate)
+			{
+				if (faces.TryGetValue(familyName + "#face", out var own))
+					return new FontResolverInfo(familyName, bold && own[0] == 0, italic && own[1] == 0);
+				string key = familyName + (bold ? "|b" : "|") + (italic ? "i" : "");
+				if (!faces.ContainsKey(key))
+				{
+					var tf = Match(familyName, bold, italic);
+					using var stream = tf.OpenStream(out int index);
+					byte[] data = new byte[stream.Length];
+					stream.Read(data, data.Length);
+					faces[key] = data;
+					faces[key + "#sim"] = new[] { (byte)(bold && !tf.IsBold ? 1 : 0), (byte)(italic && !tf.IsItalic ? 1 : 0) };
+				}
+				byte[] sim = faces[key + "#sim"];
+				return new FontResolverInfo(key, sim[0] == 1, sim[1] == 1);
+			}
+		}
+
+		public byte[] GetFont(string faceName)
+		{
+			lock (gate)
+				return faces.TryGetValue(faceName, out var d) ? d : null;
+		}
+	}
+
+	// Line breaking shared by measuring and drawing, so both agree.
+	internal static class TextLayout
+	{
+		internal static float FontSize(PdfFont font, PdfStringFormat format)
+		{
+			return format != null && format.SubSuperScript != PdfSubSuperScript.None ? font.Size / 1.5f : font.Size;
+		}
+
+		internal static PdfStringLayoutResult Layout(string text, PdfFont font, PdfStringFormat format, SizeF area)
+		{
+			float size = FontSize(font, format);
+			float lineHeight = font.Height + (format?.LineSpacing ?? 0);
+			var wrap = format?.WordWrap ?? PdfWordWrapType.Word;
+			float maxWidth = area.Width > 0 && wrap != PdfWordWrapType.None ? area.Width : float.MaxValue;
+			float spacing = format?.CharacterSpacing ?? 0;
+			var lines = new List<LineInfo>();
+			string[] paragraphs = text.Replace("\r\n", "\n").Replace('\r', '\n').Split('\n');
+			foreach (string para in paragraphs)
+			{
+				string rest = para;
+				bool first = true;
+				do
+				{
+					float indent = format == null ? 0 : first ? format.FirstLineIndent : format.ParagraphIndent;
+					int fit = Fit(rest, font, size, spacing, maxWidth - indent, wrap);
+					string line = rest.Substring(0, fit);
+					rest = rest.Substring(fit);
+					if (wrap != PdfWordWrapType.None && rest.Length > 0)
+					{
+						line = line.TrimEnd(' ');
+						rest = rest.TrimStart(' ');
+					}
+					string shown = format != null && format.MeasureTrailingSpaces ? line : line.TrimEnd(' ');
+					lines.Add(new LineInfo { Text = line, Width = Measure(shown, font, size, spacing) + indent });
+					first = false;
+				}
+				while (rest.Length > 0);
+			}
+			int count = lines.Count;
+			if (area.Height > 0 && (format == null || format.LineLimit))
+			{
+				int allowed = Math.Max(1, (int)Math.Floor((area.Height + 0.01f) / lineHeight));
+				count = Math.Min(count, allowed);
+			}
+			var kept = lines.GetRange(0, count).ToArray();
+			float w = 0;
+			foreach (var l in kept)
+				w = Math.Max(w, l.Width);
+			var sb = new StringBuilder();
+			for (int i = count; i < lines.Count; i++)
+				sb.Append(i > count ? " " : "").Append(lines[i].Text);
+			return new PdfStringLayoutResult { Lines = kept, LineHeight = lineHeight, ActualSize = new SizeF(w, kept.Length * lineHeight - (format?.LineSpacing ?? 0) * (kept.Length > 0 ? 1 : 0)), Remainder = sb.ToString() };
+		}
+
+		internal static float Measure(string s, PdfFont font, float size, float spacing)
+		{
+			return font.Width(s, size) + spacing * s.Length;
+		}
+
+		// Number of characters of s that fit in width: whole words when possible, else characters.
+		private static int Fit(string s, PdfFont font, float size, float spacing, float width, PdfWordWrapType wrap)
+		{
+			if (width == float.MaxValue || Measure(s.TrimEnd(' '), font, size, spacing) <= width)
+				return s.Length;
+			int lo = 1, hi = s.Length;
+			while (lo < hi)
+			{
+				int mid = (lo + hi + 1) / 2;
+				if (Measure(s.Substring(0, mid).TrimEnd(' '), font, size, spacing) <= width)
+					lo = mid;
+				else
+					hi = mid - 1;
+			}
+			if (wrap == PdfWordWrapType.Character)
+				return lo;
+			if (lo < s.Length && s[lo] == ' ')
+				return lo;
+			int space = s.LastIndexOf(' ', lo - 1);
+			if (space > 0)
+				return space + 1;
+			return lo;
+		}
+	}
+}

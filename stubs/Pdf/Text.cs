@@ -1,0 +1,165 @@
+// Stand-in for the PDF library's string drawing (Syncfusion.Pdf.Graphics): text laid out with the same line breaking as measuring, drawn through PDFsharp.
+using System;
+using PdfSharp.Drawing;
+using Syncfusion.Drawing;
+
+namespace Syncfusion.Pdf.Graphics
+{
+	public partial class PdfGraphics
+	{
+		public void DrawString(string s, PdfFont font, PdfBrush brush, PointF point)
+		{
+			DrawString(s, font, null, brush, new RectangleF(point, SizeF.Empty), null);
+		}
+
+		public void DrawString(string s, PdfFont font, PdfBrush brush, PointF point, PdfStringFormat format)
+		{
+			DrawString(s, font, null, brush, new RectangleF(point, SizeF.Empty), format);
+		}
+
+		public void DrawString(string s, PdfFont font, PdfBrush brush, float x, float y)
+		{
+			DrawString(s, font, null, brush, new RectangleF(x, y, 0, 0), null);
+		}
+
+		public void DrawString(string s, PdfFont font, PdfPen pen, PointF point)
+		{
+			DrawString(s, font, pen, null, new RectangleF(point, SizeF.Empty), null);
+		}
+
+		public void DrawString(string s, PdfFont font, PdfBrush brush, RectangleF layoutRectangle)
+		{
+			DrawString(s, font, null, brush, layoutRectangle, null);
+		}
+
+		public void DrawString(string s, PdfFont font, PdfBrush brush, RectangleF layoutRectangle, PdfStringFormat format)
+		{
+			DrawString(s, font, null, brush, layoutRectangle, format);
+		}
+
+		public void DrawString(string s, PdfFont font, PdfPen pen, RectangleF layoutRectangle, PdfStringFormat format)
+		{
+			DrawString(s, font, pen, null, layoutRectangle, format);
+		}
+
+		// Text in a row of cells: with bottom alignment the baseline sits where the row's largest font puts it.
+		public void DrawString(string s, PdfFont font, PdfBrush brush, RectangleF layoutRectangle, PdfStringFormat format, double maxRowFontSize, PdfFont maxPdfFont, PdfStringFormat maxRowFormat)
+		{
+			if (maxPdfFont != null && format != null && format.LineAlignment == PdfVerticalAlignment.Bottom && maxPdfFont.Size > font.Size)
+			{
+				float shift = (maxPdfFont.Height - maxPdfFont.Ascent(maxPdfFont.Size)) - (font.Height - font.Ascent(font.Size));
+				if (shift > 0)
+					layoutRectangle.Height -= shift;
+			}
+			DrawString(s, font, null, brush, layoutRectangle, format);
+		}
+
+		public void DrawString(string s, PdfFont font, PdfPen pen, PdfBrush brush, RectangleF layout, PdfStringFormat format)
+		{
+			if (string.IsNullOrEmpty(s) || font == null)
+				return;
+			var result = LayoutResult ?? TextLayout.Layout(s, font, format, layout.Size);
+			float size = TextLayout.FontSize(font, format);
+			float total = result.LineCount * result.LineHeight - (format?.LineSpacing ?? 0);
+			float y = layout.Y;
+			if (layout.Height > 0 && format != null)
+			{
+				if (format.LineAlignment == PdfVerticalAlignment.Middle)
+					y += (layout.Height - total) / 2;
+				else if (format.LineAlignment == PdfVerticalAlignment.Bottom)
+					y += layout.Height - total;
+			}
+			var align = format?.Alignment ?? PdfTextAlignment.Left;
+			if (format != null && format.IsRtl)
+				align = align == PdfTextAlignment.Left ? PdfTextAlignment.Right : align == PdfTextAlignment.Right ? PdfTextAlignment.Left : align;
+			float shiftY = 0;
+			if (format != null && format.SubSuperScript == PdfSubSuperScript.SuperScript)
+				shiftY = -font.Size * 0.33f;
+			else if (format != null && format.SubSuperScript == PdfSubSuperScript.SubScript)
+				shiftY = font.Size * 0.2f;
+			float spacing = format?.CharacterSpacing ?? 0;
+			float ascent = font.Ascent(font.Size);
+			var lines = result.Lines;
+			bool clip = format != null && format.ClipPath && layout.Width > 0 && layout.Height > 0;
+			Rec(c =>
+			{
+				var xf = font.XFontOf(size);
+				var color = brush != null ? brush.MainColor : pen != null ? pen.Color : new PdfColor(Syncfusion.Drawing.Color.Black);
+				if (color.IsEmpty || color.A == 0)
+					return;
+				var xb = new XSolidBrush(color.ToX(c.Alpha));
+				XGraphicsState st = null;
+				if (clip)
+				{
+					st = c.G.Save();
+					c.G.IntersectClip(new XRect(layout.X, layout.Y, layout.Width, layout.Height));
+				}
+				for (int i = 0; i < lines.Length; i++)
+				{
+					string text = lines[i].Text;
+					float w = lines[i].Width;
+					float x = layout.X;
+					if (layout.Width > 0 || align != PdfTextAlignment.Left)
+					{
+						if (align == PdfTextAlignment.Center)
+							x += (layout.Width - w) / 2;
+						else if (align == PdfTextAlignment.Right)
+							x += layout.Width - w;
+					}
+					if (format != null)
+						x += i == 0 ? format.FirstLineIndent : format.ParagraphIndent;
+					float baseline = y + i * result.LineHeight + ascent + shiftY;
+					bool justify = align == PdfTextAlignment.Justify && layout.Width > 0 && i + 1 < lines.Length && text.Contains(' ');
+					if (justify)
+					{
+						string[] words = text.Trim().Split(' ');
+						float wordsWidth = 0;
+						foreach (var word in words)
+							wordsWidth += TextLayout.Measure(word, font, size, spacing);
+						float gap = words.Length > 1 ? (layout.Width - wordsWidth) / (words.Length - 1) : 0;
+						foreach (var word in words)
+						{
+							Text(c, word, xf, xb, x, baseline, spacing, font, size);
+							x += TextLayout.Measure(word, font, size, spacing) + gap;
+						}
+					}
+					else
+						Text(c, text, xf, xb, x, baseline, spacing, font, size);
+				}
+				if (st != null)
+					c.G.Restore(st);
+			});
+		}
+
+		// PDFsharp lays glyphs out left to right; Hebrew and Arabic lines are put in visual order by reversing them (no shaping).
+		private static string Visual(string text)
+		{
+			foreach (char ch in text)
+			{
+				if ((ch >= '\u0590' && ch <= '\u08FF') || (ch >= '\uFB1D' && ch <= '\uFEFC'))
+				{
+					var a = text.ToCharArray();
+					Array.Reverse(a);
+					return new string(a);
+				}
+			}
+			return text;
+		}
+
+		private static void Text(Ctx c, string text, XFont xf, XBrush xb, double x, double baseline, float spacing, PdfFont font, float size)
+		{
+			text = Visual(text);
+			if (spacing == 0)
+			{
+				c.G.DrawString(text, xf, xb, x, baseline, XStringFormats.BaseLineLeft);
+				return;
+			}
+			foreach (char ch in text)
+			{
+				string s = ch.ToString();
+				c.G.DrawString(s, xf, xb, x, baseline, XStringFormats.BaseLineLeft);
+				x += font.Width(s, size) + spacing;
+			}
+		}
+	}
+}
