@@ -270,7 +270,7 @@ namespace Syncfusion.XlsIORenderer
                 deltaX, deltaY,
                 ref startX, ref startY, true, contrBorders, index2, index1, true);
             UpdateBorderDelta(cell.Worksheet, row, column,
-                deltaY, deltaY,
+                deltaX, deltaY,
                 ref endX, ref endY, true, contrBorders, index1, index2, false);
 
             graphics.DrawLine(pen, x1 + startX, y1 + startY, x2 + endX, y2 + endY);

@@ -707,7 +707,7 @@ namespace Syncfusion.XlsIORenderer
             // outside the new bitmap.
             RectangleF destRect = new RectangleF((float)(-leftOffset), (float)(-topOffset), (float)originalImageWidth, (float)originalImageHeight);
             Bitmap bmp = new Bitmap((int)(originalImageWidth - leftOffset - rightOffset), (int)(originalImageHeight - topOffset - bottomOffset));
-            bmp.SetResolution(cropableImage.VerticalResolution, cropableImage.HorizontalResolution);
+            bmp.SetResolution(cropableImage.HorizontalResolution, cropableImage.VerticalResolution);
 
             Graphics gra = Graphics.FromImage(bmp);
             // The bitmap is cleared to fully transparent so any area the image does not cover

@@ -332,7 +332,7 @@ namespace Syncfusion.XlsIORenderer
                         characters.RemoveAt(j);
                     }
                     displayText = new string(characters.ToArray());
-                    if (pdfFont.MeasureString(displayText, pdfFormat).Width <= cellRect.Height)
+                    if (pdfFont.MeasureString(displayText, pdfFormat).Width <= cellRect.Width)
                     {
                         if (splitTextList.Count != 0)
                         {
@@ -527,7 +527,7 @@ namespace Syncfusion.XlsIORenderer
                     if (value.Contains("&G"))
                     {
                         img = this.GetHeaderFooterImages(pageSetupBase, ref width, ref height, pdfTemplate, align, name, pdfSection);
-                        GetTemplateHeight(pageSetupBase, name, align, out newWidth, out newHeight);
+                        GetTemplateHeight(pageSetupBase, name, align, out newHeight, out newWidth);
                         if (img != null)
                         {
 
@@ -611,7 +611,7 @@ namespace Syncfusion.XlsIORenderer
                                 break;
                             itemp += incString[itempdx];
                         }
-                        if (itemp.Length + 1 < incString.Length)
+                        if (itemp.Length + 1 <= incString.Length)
                         {
                             // Adds the offset to the number and keeps the rest of the run as text.
                             // For a page number "3" followed by the run "+2 of", itemp is "2" and
@@ -672,7 +672,7 @@ namespace Syncfusion.XlsIORenderer
                                 break;
                             temp += decString[tempdx];
                         }
-                        if (temp.Length + 1 < decString.Length)
+                        if (temp.Length + 1 <= decString.Length)
                         {
                             // Works like the '+' branch, but subtracts. For "7" followed by "-1
                             // left" the result is "6" followed by " left".

@@ -109,11 +109,10 @@ namespace Syncfusion.XlsIORenderer
             PageSetupBaseImpl chartPageSetup = chart.PageSetup as PageSetupBaseImpl;
             if (chartPageSetup == null)
                 return null;
-            // Both checks test the header string, so the bottom margin is cleared only when a
-            // header is present; a footer on its own leaves both section margins unchanged.
+            // A header clears the top margin and a footer the bottom one.
             if (chartPageSetup.FullHeaderString != string.Empty)
                 _pdfSection.PageSettings.Margins.Top = 0;
-            if (chartPageSetup.FullHeaderString != string.Empty)
+            if (chartPageSetup.FullFooterString != string.Empty)
                 _pdfSection.PageSettings.Margins.Bottom = 0;
 
             float width = 0;
@@ -134,7 +133,7 @@ namespace Syncfusion.XlsIORenderer
                 }
 
                 if ((chart as ChartImpl) != null && _headerFooter.Count != 0)
-                    DrawPdfPageHeaderFooter(_pdfSection, _headerFooter, (chart as ChartImpl).PageSetupBase, _topMargin, _bottomMargin, _pdfSection.Pages[0], out width, out height, _excelToPdfSettings.LayoutOptions, _excelToPdfSettings.HeaderFooterOption.ShowFooter, _excelToPdfSettings.HeaderFooterOption.ShowFooter, _pdfPageTemplate, false, _footerMargin, _headerMargin);
+                    DrawPdfPageHeaderFooter(_pdfSection, _headerFooter, (chart as ChartImpl).PageSetupBase, _topMargin, _bottomMargin, _pdfSection.Pages[0], out width, out height, _excelToPdfSettings.LayoutOptions, _excelToPdfSettings.HeaderFooterOption.ShowHeader, _excelToPdfSettings.HeaderFooterOption.ShowFooter, _pdfPageTemplate, false, _footerMargin, _headerMargin);
             }
             // When the section's top margin has been set to zero, the chart is pushed down by the
             // sheet's top margin instead. This keeps the drawn position the same whether or not

@@ -129,7 +129,7 @@ namespace Syncfusion.XlsIORenderer
 					else if (headerList[0].StartsWith("&A",StringComparison.Ordinal))
 					{
 						headerList[0] = headerList[0].Remove(headerList[0].IndexOf('&'), 1);
-						headerCollections.Add(string.Format(invariantCulture, sheetOrchartname + "|{0}", Guid.NewGuid()), hfFontColorSettings);
+						headerCollections.Add(string.Format(invariantCulture, FormatHeaderFooterString(sheetOrchartname) + "|{0}", Guid.NewGuid()), hfFontColorSettings);
 						headerList.Remove(headerList[0]);
 					}
 					else if (headerList[0].StartsWith("&P",StringComparison.Ordinal))
@@ -163,13 +163,13 @@ namespace Syncfusion.XlsIORenderer
 						headerList[0] = headerList[0].Remove(headerList[0].IndexOf('&'), 1);
 						// Date and time are taken at conversion time in the current culture's
 						// short format.
-						headerCollections.Add(string.Format(invariantCulture, DateTime.Now.ToShortDateString() + "|{0}", Guid.NewGuid()), hfFontColorSettings);
+						headerCollections.Add(string.Format(invariantCulture, FormatHeaderFooterString(DateTime.Now.ToShortDateString()) + "|{0}", Guid.NewGuid()), hfFontColorSettings);
 						headerList.Remove(headerList[0]);
 					}
 					else if (headerList[0].StartsWith("&T",StringComparison.Ordinal))
 					{
 						headerList[0] = headerList[0].Remove(headerList[0].IndexOf('&'), 1);
-						headerCollections.Add(string.Format(invariantCulture, DateTime.Now.ToShortTimeString() + "|{0}", Guid.NewGuid()), hfFontColorSettings);
+						headerCollections.Add(string.Format(invariantCulture, FormatHeaderFooterString(DateTime.Now.ToShortTimeString()) + "|{0}", Guid.NewGuid()), hfFontColorSettings);
 						headerList.Remove(headerList[0]);
 					}
 					else if (headerList[0].StartsWith(BigFontUnderlineTagName,StringComparison.Ordinal))
@@ -183,8 +183,10 @@ namespace Syncfusion.XlsIORenderer
 							headerValue[0] = "\"+,Regular\"";
 							hfFontColorSettings = GetHeaderFooterValues(headerValue, headerValue.Length, hfFontColorSettings, false);
 						}
-						// The font is rebuilt with underline on, keeping the current
-						// strikethrough. HasUnderline is stored too so later font codes keep it.
+						// A copy, so the text before this code keeps its own settings. The font is
+						// rebuilt with underline on, keeping the current strikethrough.
+						// HasUnderline is stored too so later font codes keep it.
+						hfFontColorSettings = (HeaderFooterFontColorSettings)hfFontColorSettings.Clone();
 						hfFontColorSettings.Font = this.GetFont(hfFontColorSettings.Font.Name, (int)hfFontColorSettings.Font.Size, true, hfFontColorSettings.HasStrikeThrough, hfFontColorSettings.Font);
 						hfFontColorSettings.HasUnderline = true;
 					}
@@ -197,6 +199,7 @@ namespace Syncfusion.XlsIORenderer
 							headerValue[0] = "\"+,Regular\"";
 							hfFontColorSettings = GetHeaderFooterValues(headerValue, headerValue.Length, hfFontColorSettings, false);
 						}
+						hfFontColorSettings = (HeaderFooterFontColorSettings)hfFontColorSettings.Clone();
 						hfFontColorSettings.Font = this.GetFont(hfFontColorSettings.Font.Name, (int)hfFontColorSettings.Font.Size, hfFontColorSettings.HasUnderline, true, hfFontColorSettings.Font);
 						hfFontColorSettings.HasStrikeThrough = true;
 					}
@@ -206,7 +209,7 @@ namespace Syncfusion.XlsIORenderer
 						// The &Z and &F tokens add nothing when the workbook has no full file
 						// name.
 						if (_workBookImpl.FullFileName != null)
-							headerCollections.Add(string.Format(invariantCulture, Path.GetDirectoryName(_workBookImpl.FullFileName) + "|{0}", Guid.NewGuid()), hfFontColorSettings);
+							headerCollections.Add(string.Format(invariantCulture, FormatHeaderFooterString(Path.GetDirectoryName(_workBookImpl.FullFileName)) + "|{0}", Guid.NewGuid()), hfFontColorSettings);
 						headerList.Remove(headerList[0]);
 					}
 					else if (headerList[0].StartsWith("&F",StringComparison.Ordinal))
@@ -215,9 +218,9 @@ namespace Syncfusion.XlsIORenderer
 						if (_workBookImpl.FullFileName != null)
 						{
 							if (!_excelToPdfSettings.ShowFileNameWithExtension)
-								headerCollections.Add(string.Format(invariantCulture, Path.GetFileNameWithoutExtension(_workBookImpl.FullFileName) + "|{0}", Guid.NewGuid()), hfFontColorSettings);
+								headerCollections.Add(string.Format(invariantCulture, FormatHeaderFooterString(Path.GetFileNameWithoutExtension(_workBookImpl.FullFileName)) + "|{0}", Guid.NewGuid()), hfFontColorSettings);
 							else
-								headerCollections.Add(string.Format(invariantCulture, Path.GetFileName(_workBookImpl.FullFileName) + "|{0}", Guid.NewGuid()), hfFontColorSettings);
+								headerCollections.Add(string.Format(invariantCulture, FormatHeaderFooterString(Path.GetFileName(_workBookImpl.FullFileName)) + "|{0}", Guid.NewGuid()), hfFontColorSettings);
 
 						}
 						headerList.Remove(headerList[0]);
@@ -257,6 +260,7 @@ namespace Syncfusion.XlsIORenderer
 						// The flag is set only when the section holds exactly one &X. With two or
 						// more, superscript is not applied anywhere in the section. &Y below
 						// follows the same rule for subscript.
+						hfFontColorSettings = (HeaderFooterFontColorSettings)hfFontColorSettings.Clone();
 						if(count_X == 1)
 							hfFontColorSettings.HasSuperscript = true;
 					}
@@ -269,6 +273,7 @@ namespace Syncfusion.XlsIORenderer
 							headerValue[0] = "\"+,Regular\"";
 							hfFontColorSettings = GetHeaderFooterValues(headerValue, headerValue.Length, hfFontColorSettings, false);
 						}
+						hfFontColorSettings = (HeaderFooterFontColorSettings)hfFontColorSettings.Clone();
 						if (count_Y == 1)
 							hfFontColorSettings.HasSubscript = true;
 					}

@@ -653,7 +653,7 @@ namespace Syncfusion.XlsIORenderer
 
 					if (result.LineCount > line + 1)
 						line += 1;
-					if (line == result.Lines.Length)
+					if (line == result.Lines.Length - 1)
 						lineLength = result.Lines[line].Text.Length;
 					else
 						lineLength = result.Lines[line].Text.Length + 1;

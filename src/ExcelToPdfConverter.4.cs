@@ -674,13 +674,6 @@ internal partial class ExcelToPdfConverter : IDisposable
                         GetScaleTransform(scaleX, scaleY, transformMatrix);
                         _currentPage!.Graphics.StreamWriter.ModifyCTM(transformMatrix);
                         _pdfGraphics = _currentPage.Graphics;
-                        FindPageSettings(_pdfPageTemplate, _currentPage!, wkSheet, ref startX, ref startY, width, height);
-                        PdfTransformationMatrix scaleTransform = new PdfTransformationMatrix();
-                        scaleX = this._scaledPageWidth / _pdfPageTemplate.Width;
-                        scaleY = this._scaledPageHeight / _pdfPageTemplate.Height;
-                        GetScaleTransform(scaleX, scaleY, scaleTransform);
-                        _currentPage!.Graphics.StreamWriter.ModifyCTM(transformMatrix);
-                        _pdfGraphics = _currentPage.Graphics;
                     }
 
                     index++;

@@ -637,13 +637,13 @@ namespace Syncfusion.XlsIORenderer
                         case Syncfusion.XlsIO.ExcelShapeType.Comment:
                         case Syncfusion.XlsIO.ExcelShapeType.TextBox:
                         case Syncfusion.XlsIO.ExcelShapeType.FormControlComboBox:
-                            // Comment shapes are drawn only when the page setup prints comments.
+                            // Comment shapes are drawn only when the page setup prints comments in place.
                             if (shape is Syncfusion.XlsIO.Implementation.Shapes.TextBoxShapeImpl ||
                                 shape is Syncfusion.XlsIO.Implementation.Shapes.AutoShapeImpl ||
                                 shape is Syncfusion.XlsIO.Implementation.Shapes.CheckBoxShapeImpl ||
                                 shape is Syncfusion.XlsIO.Implementation.Shapes.OptionButtonShapeImpl ||
                                 shape is Syncfusion.XlsIO.Implementation.Shapes.ComboBoxShapeImpl ||
-                                (shape is Syncfusion.XlsIO.Implementation.Shapes.CommentShapeImpl && _pageSetup.PrintComments != Syncfusion.XlsIO.ExcelPrintLocation.PrintNoComments))
+                                (shape is Syncfusion.XlsIO.Implementation.Shapes.CommentShapeImpl && _pageSetup.PrintComments == Syncfusion.XlsIO.ExcelPrintLocation.PrintInPlace))
                             {
                                 DrawShape(shape as Syncfusion.XlsIO.Implementation.Shapes.ShapeImpl, _pdfGraphics, startRowIndex, startColIndex, endRowIndex, endColIndex, startX, startY);
                             }

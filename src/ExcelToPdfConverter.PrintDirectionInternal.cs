@@ -668,7 +668,7 @@ namespace Syncfusion.XlsIORenderer
                             // When gridlines print, fills on the page's outer cells are inset by
                             // half a point so they do not cover the border. A first-column cell at
                             // left 10 and width 40 becomes left 10.5 and width 39.5.
-                            if ((this._excelToPdfSettings.DisplayGridLines == GridLinesDisplayStyle.Sheet && sheet.PageSetup.PrintGridlines) || this._excelToPdfSettings.DisplayGridLines == GridLinesDisplayStyle.Visible)
+                            if ((this._excelToPdfSettings.DisplayGridLines == GridLinesDisplayStyle.PageSetupSettings && sheet.PageSetup.PrintGridlines) || this._excelToPdfSettings.DisplayGridLines == GridLinesDisplayStyle.Visible)
                             {
                                 float addiwidth = 0.5f;
                                 if (c == firstColumn)
@@ -712,7 +712,7 @@ namespace Syncfusion.XlsIORenderer
                                         width1 = rect1.Width;
                                         top = rect1.Top;
                                         height = rect1.Height;
-                                        if ((this._excelToPdfSettings.DisplayGridLines == GridLinesDisplayStyle.Sheet && sheet.PageSetup.PrintGridlines) || this._excelToPdfSettings.DisplayGridLines == GridLinesDisplayStyle.Visible)
+                                        if ((this._excelToPdfSettings.DisplayGridLines == GridLinesDisplayStyle.PageSetupSettings && sheet.PageSetup.PrintGridlines) || this._excelToPdfSettings.DisplayGridLines == GridLinesDisplayStyle.Visible)
                                         {
                                             float addiwidth = 0.5f;
                                             if (c == firstColumn)

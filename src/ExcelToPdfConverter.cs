@@ -15,6 +15,10 @@ namespace Syncfusion.XlsIORenderer
 	{
 		internal void ConvertDocument()
 		{
+			if (this._pdfDocument == null)
+			{
+				this._pdfDocument = _excelToPdfSettings.PdfConformanceLevel == PdfConformanceLevel.None ? new PdfDocument() : new PdfDocument(_excelToPdfSettings.PdfConformanceLevel);
+			}
 			if (ExcelToPdfSettings.AutoTag)
 			{
 				_workBookStructureElement = new PdfStructureElement("WorkBook");
@@ -28,10 +32,6 @@ namespace Syncfusion.XlsIORenderer
 			_sheetIndex = 0;
 			PdfDocument.EnableCache = false;
 			LayoutOptions layoutOptions = _excelToPdfSettings.LayoutOptions;
-			if (this._pdfDocument == null)
-			{
-				this._pdfDocument = _excelToPdfSettings.PdfConformanceLevel == PdfConformanceLevel.None ? new PdfDocument() : new PdfDocument(_excelToPdfSettings.PdfConformanceLevel);
-			}
 			bool enableCalculations = false;
 			if (this._workBook != null)
 			{
@@ -519,6 +519,7 @@ namespace Syncfusion.XlsIORenderer
 						_pdfTemplateCollection = new List<PdfTemplate>();
 						_headerFooter = new List<HeaderFooter>();
 						_excelToPdfSettings.EnableRTL = _workSheet.IsRightToLeft;
+						_fontTableColors = null;
 						if (_workSheet.ListObjects.Count != 0)
 						{
 							_tableStyle = new TableStyleRenderer(_workSheet.ListObjects);
@@ -534,13 +535,14 @@ namespace Syncfusion.XlsIORenderer
 						_pdfDocument = this.DrawSheet(_workSheet, ranges);
 						_sortedListCf.Clear();
 						isSheetDrawn = true;
+						_hasContent = true;
 					}
 				}
 				if (!isSheetDrawn && _excelToPdfSettings.ThrowWhenExcelFileIsEmpty)
 				{
 					// The empty-document exception is raised only when nothing was drawn, the
-					// sheet is not hidden and content has been flagged.
-					if (tempWorksheet.Visibility != WorksheetVisibility.Hidden && this._hasContent)
+					// sheet is not hidden and no sheet before it had content.
+					if (tempWorksheet.Visibility != WorksheetVisibility.Hidden && !this._hasContent)
 						throw new ExcelToPDFConverterException("The Empty Excel Document cannot be converted to an PDF document. You can disable this exception by using Boolean ThrowWhenExcelFileIsEmpty property to True or False.");
 				}
 				OnSheetAfterDrawn(_workSheet.Index);

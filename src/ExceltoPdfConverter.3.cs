@@ -640,10 +640,10 @@ namespace Syncfusion.XlsIORenderer
                                 _footerBounds = RectangleF.Empty;
                             }
                         }
+                        _pageCount++;
                     }
                     top = 0;
                     hfactor = leftTemp;
-                    _pageCount++;
                     if (i == 0)
                     {
                         _sectionCount += 1;

@@ -17,9 +17,7 @@ namespace Syncfusion.XlsIORenderer
 	/// </summary>
 	internal class PDFRenderer
 	{
-		// The header/footer code &G arrives as "HeaderFooterImage:a:b". The converter builds it from
-		// GetTemplateHeight(..., out newWidth, out newHeight), whose out parameters are (height,
-		// width), so a is the image width and b its height.
+		// The header/footer code &G arrives as "HeaderFooterImage:height:width".
 		private static readonly Regex s_imageCode = new Regex(@"HeaderFooterImage:(-?\d+):(-?\d+)", RegexOptions.CultureInvariant);
 
 		private readonly IRange _cell;
@@ -234,8 +232,8 @@ namespace Syncfusion.XlsIORenderer
 				{
 					if (match.Index > position)
 						AddText(run.Substring(position, match.Index - position), font, maxWidth, lines, ref line, ref lastStyle);
-					float width = Math.Abs(float.Parse(match.Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture));
-					float height = Math.Abs(float.Parse(match.Groups[2].Value, System.Globalization.CultureInfo.InvariantCulture));
+					float height = Math.Abs(float.Parse(match.Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture));
+					float width = Math.Abs(float.Parse(match.Groups[2].Value, System.Globalization.CultureInfo.InvariantCulture));
 					Piece image = new Piece { Text = string.Empty, IsImage = true, Width = width, ImageHeight = height };
 					if (maxWidth != float.MaxValue && line.Pieces.Count > 0 && line.Width + width > maxWidth)
 						line = NewLine(lines, line, lastStyle, true);

@@ -58,15 +58,15 @@ namespace Syncfusion.XlsIORenderer
 
 			float shapeLeft, shapeTop, shapeWidth, shapeHeight;
 
-            // Grouped shapes take their geometry from the group frame, which is converted to
-            // pixels. Other shapes use their own double-precision bounds, which are already in
+            // Grouped shapes take their geometry from the group frame, which is converted from
+            // EMU to pixels. Other shapes use their own double-precision bounds, which are already in
             // pixels.
             if ((shape as Syncfusion.XlsIO.Implementation.Shapes.ShapeImpl).GroupFrame != null)
             {
-                shapeLeft = (float)ApplicationImpl.ConvertToPixels((shape as Syncfusion.XlsIO.Implementation.Shapes.ShapeImpl).GroupFrame.OffsetX, MeasureUnits.Pixel);
-                shapeTop = (float)ApplicationImpl.ConvertToPixels((shape as Syncfusion.XlsIO.Implementation.Shapes.ShapeImpl).GroupFrame.OffsetY, MeasureUnits.Pixel);
-                shapeWidth = (float)ApplicationImpl.ConvertToPixels((shape as Syncfusion.XlsIO.Implementation.Shapes.ShapeImpl).GroupFrame.OffsetCX, MeasureUnits.Pixel);
-                shapeHeight = (float)ApplicationImpl.ConvertToPixels((shape as Syncfusion.XlsIO.Implementation.Shapes.ShapeImpl).GroupFrame.OffsetCY, MeasureUnits.Pixel);
+                shapeLeft = (float)ApplicationImpl.ConvertToPixels((shape as Syncfusion.XlsIO.Implementation.Shapes.ShapeImpl).GroupFrame.OffsetX, MeasureUnits.EMU);
+                shapeTop = (float)ApplicationImpl.ConvertToPixels((shape as Syncfusion.XlsIO.Implementation.Shapes.ShapeImpl).GroupFrame.OffsetY, MeasureUnits.EMU);
+                shapeWidth = (float)ApplicationImpl.ConvertToPixels((shape as Syncfusion.XlsIO.Implementation.Shapes.ShapeImpl).GroupFrame.OffsetCX, MeasureUnits.EMU);
+                shapeHeight = (float)ApplicationImpl.ConvertToPixels((shape as Syncfusion.XlsIO.Implementation.Shapes.ShapeImpl).GroupFrame.OffsetCY, MeasureUnits.EMU);
             }
             else
             {
