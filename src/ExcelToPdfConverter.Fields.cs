@@ -199,11 +199,12 @@ namespace Syncfusion.XlsIORenderer
 		}
 
 		/// <summary>
-		/// Converter for one chart (chart sheet or embedded chart).
+		/// Converter for one chart (chart sheet or embedded chart). An embedded chart is converted through the chart
+		/// inside its shape, whose parent is the shape (DrawChartSheet tells embedded charts apart by that parent).
 		/// </summary>
 		internal ExcelToPdfConverter(IChart chart) : this()
 		{
-			_chartImpl = chart ?? throw new ArgumentNullException(nameof(chart));
+			_chartImpl = (chart as Syncfusion.XlsIO.Implementation.Shapes.ChartShapeImpl)?.ChartObject ?? chart ?? throw new ArgumentNullException(nameof(chart));
 		}
 		#endregion
 

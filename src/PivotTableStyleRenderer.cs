@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
 using Syncfusion.Drawing;
 using Syncfusion.XlsIO;
 using Syncfusion.XlsIO.Implementation;
@@ -13,6 +15,7 @@ namespace Syncfusion.XlsIORenderer
 	{
 		private static readonly Color White = Color.FromArgb(255, 255, 255, 255);
 		private static readonly Color Black = Color.FromArgb(255, 0, 0, 0);
+		private static readonly ConditionalWeakTable<WorkbookImpl, Dictionary<string, ExtendedFormatImpl>> s_formats = new ConditionalWeakTable<WorkbookImpl, Dictionary<string, ExtendedFormatImpl>>();
 		private readonly WorkbookImpl _book;
 
 		internal PivotTableStyleRenderer(IWorksheet sheet)
@@ -43,6 +46,20 @@ namespace Syncfusion.XlsIORenderer
 		/// seven styles runs over no accent (greys) and the six theme accents.
 		/// </summary>
 		private ExtendedFormatImpl GetPageFilterFormat(PivotBuiltInStyles style, bool isLabel)
+		{
+			// Each format joins the workbook once, so it has an index of its own: the converter looks
+			// a drawn cell's borders up by format index.
+			Dictionary<string, ExtendedFormatImpl> formats = s_formats.GetOrCreateValue(_book);
+			string key = style + "|" + isLabel;
+			if (!formats.TryGetValue(key, out ExtendedFormatImpl format))
+			{
+				formats[key] = format = CreatePageFilterFormat(style, isLabel);
+				_book.InnerExtFormats.Add(format);
+			}
+			return format;
+		}
+
+		private ExtendedFormatImpl CreatePageFilterFormat(PivotBuiltInStyles style, bool isLabel)
 		{
 			ExtendedFormatImpl format = new ExtendedFormatImpl(_book);
 			format.Font.FontName = _book.StandardFont;

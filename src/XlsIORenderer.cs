@@ -67,7 +67,9 @@ namespace Syncfusion.XlsIORenderer
 				converter.Warning += (sender, args) => Warning?.Invoke(this, args);
 			try
 			{
-				return converter.Convert(settings != null ? settings.Clone() : new XlsIORendererSettings());
+				// The converter changes the settings it is given (layout per sheet, right-to-left, bookmarks
+				// left off), so a settings object used again converts differently.
+				return converter.Convert(settings ?? new XlsIORendererSettings());
 			}
 			finally
 			{

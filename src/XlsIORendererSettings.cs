@@ -56,6 +56,8 @@ namespace Syncfusion.XlsIORenderer
 		public bool EmbedFonts { get; set; }
 		public bool AutoDetectComplexScript { get; set; }
 		/// <summary>Adds a bookmark per sheet.</summary>
+		// The converter only reads this as a switch (on: one bookmark on each sheet's first page) and
+		// leaves it false after a conversion; nothing in it fixes the default, so on is a choice.
 		public bool ExportBookmarks { get; set; } = true;
 		/// <summary>Page-count fields of headers/footers count the pages of each sheet alone.</summary>
 		public bool RenderBySheet { get; set; }
@@ -73,15 +75,6 @@ namespace Syncfusion.XlsIORenderer
 		public bool ExportDocumentProperties { get; set; }
 		/// <summary>Form controls become PDF form fields.</summary>
 		public bool EnableFormFields { get; set; }
-
-		// The converter changes some settings while it runs (layout per sheet, right-to-left,
-		// bookmarks), so each conversion works on its own copy.
-		internal XlsIORendererSettings Clone()
-		{
-			XlsIORendererSettings copy = (XlsIORendererSettings)MemberwiseClone();
-			copy.HeaderFooterOption = new HeaderFooterOption { ShowHeader = HeaderFooterOption == null || HeaderFooterOption.ShowHeader, ShowFooter = HeaderFooterOption == null || HeaderFooterOption.ShowFooter };
-			return copy;
-		}
 
 		// Paper size code -> width, height (portrait) and whether the numbers are inches (else mm).
 		private static readonly (int code, float width, float height, bool inches)[] s_paperSizes =

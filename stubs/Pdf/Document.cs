@@ -181,8 +181,9 @@ namespace Syncfusion.Pdf
 						if (t.Bottom != null && !t.Bottom.Foreground)
 							Element(t.Bottom, false);
 						var s0 = g.Save();
-						g.TranslateTransform(m.Left, m.Top);
-						page.Graphics.Replay(c);
+						var content = page.Graphics;
+						g.TranslateTransform(page.Origin.X, page.Origin.Y);
+						content.Replay(c);
 						g.Restore(s0);
 						if (t.Top != null && t.Top.Foreground)
 							Element(t.Top, true);
@@ -198,9 +199,27 @@ namespace Syncfusion.Pdf
 				}
 			}
 			Form.Write(doc, map);
-			Bookmarks.Write(doc.Outlines, map);
+			// PDFsharp refers to an outline root it does not write when the root has no entries.
+			if (Bookmarks.Count > 0)
+				Bookmarks.Write(doc.Outlines, map);
 			tagging.Finish();
-			doc.Save(stream, false);
+			if (ConformanceLevel == PdfConformanceLevel.None)
+				doc.Save(stream, false);
+			else
+				SaveConformance(doc, stream);
+		}
+
+		// PDFsharp declares every PDF/A file as part 1, level A. The declaration in its uncompressed XMP
+		// packet is rewritten in place (same length, so the offsets stay right) to the level asked for.
+		private void SaveConformance(P.PdfDocument doc, Stream stream)
+		{
+			var ms = new MemoryStream();
+			doc.Save(ms, false);
+			string name = ConformanceLevel.ToString(), level = "<pdfaid:conformance>A</pdfaid:conformance>";
+			string file = System.Text.Encoding.Latin1.GetString(ms.ToArray()).Replace("<pdfaid:part>1</pdfaid:part>", "<pdfaid:part>" + name[5] + "</pdfaid:part>");
+			file = file.Replace(level, name.Length > 6 ? level.Replace(">A<", ">" + name[6] + "<") : new string(' ', level.Length));
+			byte[] bytes = System.Text.Encoding.Latin1.GetBytes(file);
+			stream.Write(bytes, 0, bytes.Length);
 		}
 
 		public void Close(bool completely = false)
@@ -347,7 +366,21 @@ namespace Syncfusion.Pdf
 
 		public PdfSection Section { get; }
 		public SizeF Size => Section.PageSettings.Size;
-		public PdfGraphics Graphics => graphics ??= new PdfGraphics(GetClientSize, this);
+		// The content's origin is the section's top-left margin when the graphics is first used;
+		// margins changed later do not move what is drawn on the page.
+		internal PointF Origin;
+		public PdfGraphics Graphics
+		{
+			get
+			{
+				if (graphics == null)
+				{
+					Origin = new PointF(Section.PageSettings.Margins.Left, Section.PageSettings.Margins.Top);
+					graphics = new PdfGraphics(GetClientSize, this);
+				}
+				return graphics;
+			}
+		}
 		public PdfAnnotationCollection Annotations { get; } = new PdfAnnotationCollection();
 
 		public SizeF GetClientSize()

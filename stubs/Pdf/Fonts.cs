@@ -83,8 +83,6 @@ namespace Syncfusion.Pdf.Graphics
 		public float ParagraphIndent { get; set; }
 		public bool LineLimit { get; set; } = true;
 		public bool ClipPath { get; set; }
-
-		internal bool IsRtl => RightToLeft || TextDirection == PdfTextDirection.RightToLeft;
 	}
 
 	public class LineInfo

@@ -69,9 +69,8 @@ namespace Syncfusion.Pdf.Graphics
 				else if (format.LineAlignment == PdfVerticalAlignment.Bottom)
 					y += layout.Height - total;
 			}
+			// Right-to-left text keeps the alignment as given: the converter turns right into left and moves the box itself.
 			var align = format?.Alignment ?? PdfTextAlignment.Left;
-			if (format != null && format.IsRtl)
-				align = align == PdfTextAlignment.Left ? PdfTextAlignment.Right : align == PdfTextAlignment.Right ? PdfTextAlignment.Left : align;
 			float shiftY = 0;
 			if (format != null && format.SubSuperScript == PdfSubSuperScript.SuperScript)
 				shiftY = -font.Size * 0.33f;

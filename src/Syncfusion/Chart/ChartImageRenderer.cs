@@ -255,6 +255,7 @@ namespace Syncfusion.ChartToImageConverter
 		{
 			using (Pen frame = new Pen(LineGray, 1))
 				g.DrawRectangle(frame, 0.5f, 0.5f, width - 1, height - 1);
+			model.LabelAreaRect = new RectangleF(1, 1, width - 2, height - 2);
 			using SolidBrush textBrush = new SolidBrush(TextGray);
 			float top = 10, bottom = height - 10;
 			if (!string.IsNullOrEmpty(model.Title))
@@ -323,9 +324,20 @@ namespace Syncfusion.ChartToImageConverter
 						categories[i] = s.Points[i].Category ?? (i + 1).ToString();
 				categoryWidth = Math.Max(categoryWidth, g.MeasureString(categories[i], font).Width);
 			}
-			float left = 10 + (bar ? categoryWidth : valueWidth) + 6;
+			float left = 10 + (bar ? categoryWidth : valueWidth) + 6, right = width - 16;
+			// A label right of the last point of a line (or scatter) series must end inside the chart: the plot narrows.
+			foreach (ChartSeries s in model.Series)
+			{
+				ChartStyleInfo style = s.Points.Count > 0 && !s.IsBarLike ? s.Styles[s.Points.Count - 1] : null;
+				if (style == null || !style.DisplayText || style.TextOrientation != ChartTextOrientation.Right)
+					continue;
+				using Font labelFont = style.Font.GdipFont;
+				float need = g.MeasureString(style.Text, labelFont).Width + 4 + (style.Symbol.Shape != ChartSymbolShape.None ? style.Symbol.Size.Width / 2 : 0);
+				// At most half the plot width is given up.
+				right = Math.Max(Math.Min(right, left + (width - 4 - need - left) * count / (count - 0.5f)), (left + width - 16) / 2);
+			}
 			bottom -= lineHeight + 4;
-			RectangleF plot = RectangleF.FromLTRB(left, top + lineHeight / 2 + 4, width - 16, bottom);
+			RectangleF plot = RectangleF.FromLTRB(left, top + lineHeight / 2 + 4, right, bottom);
 			model.PlotAreaRect = plot;
 			using (Pen grid = new Pen(LineGray, 1))
 			{

@@ -15,6 +15,8 @@ namespace Syncfusion.Chart
 		public List<ChartSeries> Series { get; } = new List<ChartSeries>();
 		public WorksheetImpl Worksheet { get; set; }
 		public RectangleF PlotAreaRect { get; set; }
+		// Where markers and labels may be drawn: the chart inside its frame, so a label beside the last point is not cut at the plot area.
+		public RectangleF LabelAreaRect { get; set; }
 		public ChartAxis PrimaryXAxis { get; } = new ChartAxis { ValueType = ChartValueType.Category };
 		public ChartAxis PrimaryYAxis { get; } = new ChartAxis { Vertical = true, ValueType = ChartValueType.Double };
 		public string Title { get; set; }
@@ -52,7 +54,8 @@ namespace Syncfusion.Chart
 		// Bottom of each point's bar or area when series are stacked; null otherwise.
 		public double[] StackBase { get; set; }
 		public ChartSeriesRenderer Renderer { get; set; }
-		public RectangleF PlotAreaRect => Chart.PlotAreaRect;
+		// The clip of markers and labels (RenderAdornment); points are placed in the chart's plot area.
+		public RectangleF PlotAreaRect => Chart.LabelAreaRect;
 		public ChartAxis XAxis => Chart.PrimaryXAxis;
 		public ChartAxis YAxis => Chart.PrimaryYAxis;
 		public Color Color { get; set; } = Color.Gray;
@@ -70,7 +73,7 @@ namespace Syncfusion.Chart
 		// Pixel position of an x (category position) and y value; bar series run their categories upwards.
 		public PointF GetPoint(double x, double y)
 		{
-			RectangleF plot = PlotAreaRect;
+			RectangleF plot = Chart.PlotAreaRect;
 			if (Type == ChartSeriesType.Bar)
 			{
 				ChartAxis cat = new ChartAxis { Range = XAxis.Range, Vertical = true };

@@ -16,7 +16,7 @@ namespace Syncfusion.Chart
 		// The pie: the largest circle in the middle of the plot area.
 		internal RectangleF GetPieRect()
 		{
-			RectangleF plot = m_series.PlotAreaRect;
+			RectangleF plot = m_chart.PlotAreaRect;
 			float d = Math.Min(plot.Width, plot.Height);
 			return new RectangleF(plot.X + (plot.Width - d) / 2, plot.Y + (plot.Height - d) / 2, d, d);
 		}
@@ -141,7 +141,7 @@ namespace Syncfusion.Chart
 		}
 
 		/// <summary>
-		/// Markers, labels and callouts of every point, clipped to the plot area.
+		/// Markers, labels and callouts of every point, clipped to the label area (the chart inside its frame).
 		/// </summary>
 		internal void RenderAdornments(Graphics g)
 		{

@@ -250,7 +250,7 @@ namespace Syncfusion.XlsIO.Implementation
 		}
 		public void SetRGB(Color color)
 		{
-			ColorType = ColorType.RGB;
+			ColorType = color.IsEmpty ? ColorType.None : ColorType.RGB;
 			Value = color.ToArgb();
 			Tint = 0;
 		}

@@ -546,10 +546,7 @@ namespace Syncfusion.XlsIO.Implementation
 				bool b = c.Bool;
 				if (c.Formula != null && t == WorksheetImpl.TRangeValueType.Blank)
 				{
-					object v = FormulaEvaluator.Evaluate(m_sheet, c.Formula);
-					if (v is double d) { t = WorksheetImpl.TRangeValueType.Number; n = d; }
-					else if (v is bool vb) { t = WorksheetImpl.TRangeValueType.Boolean; b = vb; }
-					else if (v is string vs) { t = FormulaEvaluator.IsError(vs) ? WorksheetImpl.TRangeValueType.Error : WorksheetImpl.TRangeValueType.String; s = vs; }
+					(t, n, s, b) = Result(FormulaEvaluator.Evaluate(m_sheet, c.Formula));
 				}
 				string format = m_sheet.ParentWorkbook.InnerExtFormats[c.XF].NumberFormat;
 				switch (t)
@@ -578,10 +575,22 @@ namespace Syncfusion.XlsIO.Implementation
 				return;
 			if ((c.Type & ~WorksheetImpl.TRangeValueType.Formula) != WorksheetImpl.TRangeValueType.Blank)
 				return;
-			object v = FormulaEvaluator.Evaluate(ws, c.Formula);
-			if (v is double d) { c.Type = WorksheetImpl.TRangeValueType.Formula | WorksheetImpl.TRangeValueType.Number; c.Number = d; }
-			else if (v is bool b) { c.Type = WorksheetImpl.TRangeValueType.Formula | WorksheetImpl.TRangeValueType.Boolean; c.Bool = b; }
-			else if (v is string s) { c.Type = WorksheetImpl.TRangeValueType.Formula | (FormulaEvaluator.IsError(s) ? WorksheetImpl.TRangeValueType.Error : WorksheetImpl.TRangeValueType.String); c.Text = s; }
+			(WorksheetImpl.TRangeValueType t, double n, string s, bool b) = Result(FormulaEvaluator.Evaluate(ws, c.Formula));
+			c.Type = WorksheetImpl.TRangeValueType.Formula | t;
+			c.Number = n;
+			c.Text = s;
+			c.Bool = b;
+		}
+		// Type and value of a formula result (double, bool, text or error text; null gives blank).
+		static (WorksheetImpl.TRangeValueType, double, string, bool) Result(object v)
+		{
+			switch (v)
+			{
+				case double d: return (WorksheetImpl.TRangeValueType.Number, d, null, false);
+				case bool b: return (WorksheetImpl.TRangeValueType.Boolean, 0, null, b);
+				case string s: return (FormulaEvaluator.IsError(s) ? WorksheetImpl.TRangeValueType.Error : WorksheetImpl.TRangeValueType.String, 0, s, false);
+				default: return (WorksheetImpl.TRangeValueType.Blank, 0, null, false);
+			}
 		}
 
 		public bool HasRichText => Cell?.Rich != null && Cell.Rich.TextObject.FormattingRunsCount > 0;
@@ -658,13 +667,24 @@ namespace Syncfusion.XlsIO.Implementation
 				if (st == null)
 					return;
 				int xf = st.Wrapped.Index;
-				ForEachCell(c => { c.XF = xf; c.StyleName = st.Name; });
+				ForEachCell(c =>
+				{
+					c.XF = xf;
+					c.StyleName = st.Name;
+				});
 			}
 		}
+		// Naming a style of the workbook gives the cells its format.
 		public string CellStyleName
 		{
 			get => Cell?.StyleName ?? "Normal";
-			set => ForEachCell(c => c.StyleName = value);
+			set
+			{
+				if (Workbook.Styles[value] is CellStyle named)
+					CellStyle = named;
+				else
+					ForEachCell(c => c.StyleName = value);
+			}
 		}
 		public string NumberFormat { get => FirstFormat.NumberFormat; set => CellStyle.NumberFormat = value; }
 		public ExcelHAlign HorizontalAlignment { get => FirstFormat.HorizontalAlignment; set => CellStyle.HorizontalAlignment = value; }
@@ -702,8 +722,12 @@ namespace Syncfusion.XlsIO.Implementation
 			get => m_sheet.GetRowHeight(m_row);
 			set
 			{
-				for (int r = m_row; r <= m_lastRow && r <= m_row + 100000; r++)
-					m_sheet.SetRowHeight(r, value);
+				// A range of all rows sets the sheet's standard height.
+				if (m_row == 1 && m_lastRow >= Workbook.MaxRowCount)
+					m_sheet.StandardHeight = value;
+				else
+					for (int r = m_row; r <= m_lastRow; r++)
+						m_sheet.SetRowHeight(r, value);
 			}
 		}
 		public double ColumnWidth
@@ -711,8 +735,11 @@ namespace Syncfusion.XlsIO.Implementation
 			get => m_sheet.GetColumnWidth(m_col);
 			set
 			{
-				for (int c = m_col; c <= m_lastCol; c++)
-					m_sheet.SetColumnWidth(c, value);
+				if (m_col == 1 && m_lastCol >= Workbook.MaxColumnCount)
+					m_sheet.StandardWidth = value;
+				else
+					for (int c = m_col; c <= m_lastCol; c++)
+						m_sheet.SetColumnWidth(c, value);
 			}
 		}
 		// Widest shown text of each column (plus cell padding) becomes the column width.

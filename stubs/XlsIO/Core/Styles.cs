@@ -428,12 +428,13 @@ namespace Syncfusion.XlsIO.Implementation
 		// Setting a colour on an unfilled format makes it a solid fill, as spreadsheet programs do.
 		public Color Color
 		{
-			get => m_color.ColorType == ColorType.Indexed && m_color.Value == (int)ExcelKnownColors.None ? Syncfusion.Drawing.Color.FromArgb(255, 255, 255, 255) : m_color.GetRGB(Workbook);
+			get => m_pattern == ExcelPattern.Gradient ? m_gradient.ForeColor
+				: m_color.ColorType == ColorType.Indexed && m_color.Value == (int)ExcelKnownColors.None ? Syncfusion.Drawing.Color.FromArgb(255, 255, 255, 255) : m_color.GetRGB(Workbook);
 			set { SetFill(this, c => c.SetRGB(value)); Edit(x => SetFill(x, c => c.SetRGB(value))); }
 		}
 		public ExcelKnownColors ColorIndex
 		{
-			get => m_color.GetIndexed(Workbook);
+			get => m_pattern == ExcelPattern.Gradient ? m_gradient.ForeColorIndex : m_color.GetIndexed(Workbook);
 			set { SetFill(this, c => c.SetIndexed(value)); Edit(x => SetFill(x, c => c.SetIndexed(value))); }
 		}
 		static void SetFill(ExtendedFormatImpl x, Action<ColorObject> set)
@@ -471,9 +472,10 @@ namespace Syncfusion.XlsIO.Implementation
 		public CellStyle(ExtendedFormatImpl format, string name)
 		{
 			m_named = format;
-			Name = name;
+			m_name = name;
 		}
-		public string Name { get; }
+		readonly string m_name;
+		public string Name => m_name ?? m_range.CellStyleName;
 		public bool AskAdjacent { get; set; } = true;
 		public ExtendedFormatImpl Wrapped => m_named ?? m_range.FirstFormat;
 		public IApplication Application => Wrapped.Application;

@@ -245,6 +245,14 @@ namespace Syncfusion.XlsIO.Implementation
 					return null;
 				return new RangeImpl(Application, sheet, Math.Min(r1, r2), Math.Min(c1, c2), Math.Max(r1, r2), Math.Max(c1, c2));
 			}
+			// Whole columns ("A:C") and whole rows ("1:3").
+			if (parts.Length == 2)
+			{
+				if (int.TryParse(parts[0], out int rowFrom) && int.TryParse(parts[1], out int rowTo) && rowFrom > 0 && rowTo > 0)
+					return new RangeImpl(Application, sheet, Math.Min(rowFrom, rowTo), 1, Math.Max(rowFrom, rowTo), Workbook.MaxColumnCount);
+				if (RangeImpl.TryParseCell(parts[0] + "1", out _, out int colFrom) && RangeImpl.TryParseCell(parts[1] + "1", out _, out int colTo))
+					return new RangeImpl(Application, sheet, 1, Math.Min(colFrom, colTo), Workbook.MaxRowCount, Math.Max(colFrom, colTo));
+			}
 			IName n = Workbook.Names[name];
 			return n?.RefersToRange;
 		}

@@ -173,15 +173,19 @@ namespace Syncfusion.XlsIO.Implementation.PivotTables
 						cell.Value = null;
 				}
 			for (int i = 0; i < _pageRows; i++)
-			{
-				Worksheet.Range[top - 2 - i, left].Value = null;
-				Worksheet.Range[top - 2 - i, left + 1].Value = null;
-			}
+				for (int c = 0; c < 2; c++)
+				{
+					Worksheet.Range[top - 2 - i, left + c].Value = null;
+					sheet.GetOrCreateCell(top - 2 - i, left + c).XF = 0;
+				}
 			_pageRows = 0;
+			// Page-filter cells: the field's name and its selection, each in the style's page-field format.
 			for (int i = 0; i < PageFields.Count && top - 2 - i >= 1; i++, _pageRows++)
 			{
 				Worksheet.Range[top - 2 - i, left].Text = PageFields[i].Name;
 				Worksheet.Range[top - 2 - i, left + 1].Text = "(All)";
+				sheet.GetOrCreateCell(top - 2 - i, left).XF = GetFormat(PivotCellKind.PageLabel, 0, 0, true, 0, "General").Index;
+				sheet.GetOrCreateCell(top - 2 - i, left + 1).XF = GetFormat(PivotCellKind.PageValue, 1, 0, false, 0, "General").Index;
 			}
 			// Columns widen to fit the laid-out text in its own format, as a refresh does in the spreadsheet application.
 			for (int c = 0; c < width; c++)

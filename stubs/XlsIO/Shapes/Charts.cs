@@ -348,6 +348,8 @@ namespace Syncfusion.XlsIO.Implementation.Charts
 		}
 		public WorkbookImpl InnerWorkbookImpl { get; }
 		public IWorkbook InnerWorkbook => InnerWorkbookImpl;
+		// An embedded chart goes by its shape's name.
+		public new string Name { get => base.Name ?? (Parent as ShapeImpl)?.Name; set => base.Name = value; }
 		// The parent of an embedded chart is its shape, so the workbook is kept here.
 		public new WorkbookImpl Workbook => InnerWorkbookImpl;
 		public new WorkbookImpl ParentWorkbook => InnerWorkbookImpl;
