@@ -59,7 +59,7 @@ namespace Syncfusion.XlsIORenderer
 		// The converter only reads this as a switch (on: one bookmark on each sheet's first page) and
 		// leaves it false after a conversion; nothing in it fixes the default, so on is a choice.
 		public bool ExportBookmarks { get; set; } = true;
-		/// <summary>Page-count fields of headers/footers count the pages of each sheet alone.</summary>
+		/// <summary>Headers/footers are finished with each sheet: &amp;P and &amp;N become page fields the PDF fills in per page.</summary>
 		public bool RenderBySheet { get; set; }
 		public PdfConformanceLevel PdfConformanceLevel { get; set; } = PdfConformanceLevel.None;
 		/// <summary>Emits pages that hold no content.</summary>
