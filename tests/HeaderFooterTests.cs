@@ -10,7 +10,7 @@ using Xunit;
 
 public class HeaderFooterTests
 {
-	// One page per text, each after a page break.
+	// Gives the sheet the number of pages asked for (a page break before each) and a page-number footer.
 	static IWorksheet Pages(IWorksheet sheet, int pages)
 	{
 		for (int p = 0; p < pages; p++)
@@ -129,7 +129,8 @@ public class HeaderFooterTests
 		}
 	}
 
-	// Bands not aligned with the page margins start 54 points from the page edge; the body keeps its margin.
+	// Bands not aligned with the page margins start 54 points from the page edge; the body keeps
+	// its margin. The header starts at the header margin, the footer ends at the footer margin.
 	[Theory]
 	[InlineData(true, 108)]
 	[InlineData(false, 54)]
@@ -143,10 +144,14 @@ public class HeaderFooterTests
 			sheet.PageSetup.LeftHeader = "Head";
 			sheet.PageSetup.LeftFooter = "Foot";
 			sheet.PageSetup.AlignHFWithPageMargins = align;
+			sheet.PageSetup.HeaderMargin = 1;
+			sheet.PageSetup.FooterMargin = 0.5;
 			string boxes = Pdf.Run("pdftotext", "-bbox \"" + Pdf.Convert(sheet) + "\" -");
-			Assert.Equal(left, Left(boxes, "Head"), 0);
-			Assert.Equal(left, Left(boxes, "Foot"), 0);
-			Assert.Equal(110, Left(boxes, "Body"), 0);
+			Assert.Equal(left, Box(boxes, "Head")[0], 0);
+			Assert.Equal(left, Box(boxes, "Foot")[0], 0);
+			Assert.Equal(110, Box(boxes, "Body")[0], 0);
+			Assert.Equal(72, Box(boxes, "Head")[1], 0);
+			Assert.Equal(792 - 36, Box(boxes, "Foot")[3], 0);
 		}
 	}
 
@@ -176,8 +181,6 @@ public class HeaderFooterTests
 			box[i] = double.Parse(m.Groups[i + 1].Value, System.Globalization.CultureInfo.InvariantCulture);
 		return box;
 	}
-
-	static double Left(string boxes, string word) => Box(boxes, word)[0];
 
 	static double Height(string boxes, string word) => Box(boxes, word)[3] - Box(boxes, word)[1];
 }
