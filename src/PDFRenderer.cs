@@ -140,11 +140,6 @@ namespace Syncfusion.XlsIORenderer
 				float x = layoutRect.X;
 				float extraPerSpace = 0;
 				PdfTextAlignment alignment = _format.Alignment;
-				// Right-to-left text mirrors left and right.
-				if (rightToLeft && alignment == PdfTextAlignment.Left)
-					alignment = PdfTextAlignment.Right;
-				else if (rightToLeft && alignment == PdfTextAlignment.Right)
-					alignment = PdfTextAlignment.Left;
 				if (alignment == PdfTextAlignment.Justify && wrap && i < lines.Count - 1 && !EndsParagraph(lines, i))
 				{
 					int spaces = 0;
@@ -158,7 +153,7 @@ namespace Syncfusion.XlsIORenderer
 					x += (layoutRect.Width - line.Width) / 2f;
 				else if (alignment == PdfTextAlignment.Right)
 					x += layoutRect.Width - line.Width;
-				DrawLine(line, x, y, extraPerSpace);
+				DrawLine(line, x, y, extraPerSpace, rightToLeft);
 				y += line.Height;
 			}
 			if (state != null)
@@ -178,12 +173,19 @@ namespace Syncfusion.XlsIORenderer
 		/// the line's largest font given, which puts all runs on that font's baseline; underline
 		/// and strike-through come with the run's font.
 		/// </summary>
-		private void DrawLine(Line line, float x, float top, float extraPerSpace)
+		private void DrawLine(Line line, float x, float top, float extraPerSpace, bool rightToLeft)
 		{
-			int start = 0;
-			while (start < line.Pieces.Count)
+			// A right-to-left line runs from its last piece to its first, each piece on its own.
+			List<Piece> pieces = line.Pieces;
+			if (rightToLeft)
 			{
-				Piece piece = line.Pieces[start];
+				pieces = new List<Piece>(pieces);
+				pieces.Reverse();
+			}
+			int start = 0;
+			while (start < pieces.Count)
+			{
+				Piece piece = pieces[start];
 				if (piece.IsImage)
 				{
 					// The space is kept free here; the converter draws the picture at these bounds.
@@ -196,10 +198,10 @@ namespace Syncfusion.XlsIORenderer
 				int end = start;
 				float width = 0;
 				System.Text.StringBuilder text = new System.Text.StringBuilder();
-				while (end < line.Pieces.Count && !line.Pieces[end].IsImage && line.Pieces[end].Style == piece.Style && (extraPerSpace == 0 || end == start))
+				while (end < pieces.Count && !pieces[end].IsImage && pieces[end].Style == piece.Style && ((extraPerSpace == 0 && !rightToLeft) || end == start))
 				{
-					text.Append(line.Pieces[end].Text);
-					width += line.Pieces[end].Width + (line.Pieces[end].IsSpace ? extraPerSpace : 0);
+					text.Append(pieces[end].Text);
+					width += pieces[end].Width + (pieces[end].IsSpace ? extraPerSpace : 0);
 					end++;
 				}
 				RunStyle style = piece.Style;
@@ -427,6 +429,13 @@ namespace Syncfusion.XlsIORenderer
 			PdfFont pdfFont = _converter.GetPdfFont(systemFont, embed, null);
 			if (pdfFont == null)
 				return null;
+			// Text the font still lacks (Hebrew in Arial's stand-in, say) takes a system font that has it, as plain cells do.
+			if (pdfFont is PdfTrueTypeFont trueType && !trueType.TtfReader.IsFontContainsString(text))
+			{
+				System.IO.Stream stream = Syncfusion.Drawing.SkiaSharpHelper.Extension.GetUnicodeFontStream(text, pdfFont.Name);
+				if (stream != null)
+					pdfFont = new PdfTrueTypeFont(stream, pdfFont.Size, true, string.Empty, pdfFont.Style);
+			}
 			RunStyle style = new RunStyle();
 			style.Font = pdfFont;
 			style.Format = new PdfStringFormat();

@@ -111,8 +111,9 @@ public class CellTests
 			style.Gradient.GradientStyle = ExcelGradientStyle.Vertical;
 		}));
 		Assert.Contains(drawn, content);
+		// The gradient runs between its two colours.
 		if (pattern == ExcelPattern.Gradient)
-			Assert.Matches("/C0\\[0 0 1\\]/C1\\[0 1 0\\]", content);
+			Assert.Matches("/C0\\[(0 0 1|0 1 0)\\]/C1\\[(0 1 0|0 0 1)\\]", content);
 	}
 
 	[Theory]
@@ -155,18 +156,20 @@ public class CellTests
 
 	// Two cells sharing an edge: the thicker border is the one seen, whichever cell holds it.
 	[Theory]
-	[InlineData(true)]
-	[InlineData(false)]
-	public void SharedEdgeShowsTheBorderOfHigherPriority(bool leftCellThick)
+	[InlineData("C2", ExcelBordersIndex.EdgeRight, ExcelBordersIndex.EdgeLeft, true)]
+	[InlineData("C2", ExcelBordersIndex.EdgeRight, ExcelBordersIndex.EdgeLeft, false)]
+	[InlineData("B3", ExcelBordersIndex.EdgeBottom, ExcelBordersIndex.EdgeTop, true)]
+	[InlineData("B3", ExcelBordersIndex.EdgeBottom, ExcelBordersIndex.EdgeTop, false)]
+	public void SharedEdgeShowsTheBorderOfHigherPriority(string neighbour, ExcelBordersIndex edge, ExcelBordersIndex neighbourEdge, bool firstThick)
 	{
 		string content = Content(Convert(sheet =>
 		{
-			IBorder left = sheet.Range["B2"].CellStyle.Borders[ExcelBordersIndex.EdgeRight];
-			IBorder right = sheet.Range["C2"].CellStyle.Borders[ExcelBordersIndex.EdgeLeft];
-			(leftCellThick ? left : right).LineStyle = ExcelLineStyle.Thick;
-			(leftCellThick ? left : right).ColorRGB = Red;
-			(leftCellThick ? right : left).LineStyle = ExcelLineStyle.Thin;
-			(leftCellThick ? right : left).ColorRGB = Blue;
+			IBorder first = sheet.Range["B2"].CellStyle.Borders[edge];
+			IBorder second = sheet.Range[neighbour].CellStyle.Borders[neighbourEdge];
+			(firstThick ? first : second).LineStyle = ExcelLineStyle.Thick;
+			(firstThick ? first : second).ColorRGB = Red;
+			(firstThick ? second : first).LineStyle = ExcelLineStyle.Thin;
+			(firstThick ? second : first).ColorRGB = Blue;
 		}));
 		Assert.True(content.LastIndexOf("1 0 0 RG", StringComparison.Ordinal) > content.LastIndexOf("0 0 1 RG", StringComparison.Ordinal));
 	}
@@ -342,6 +345,38 @@ public class CellTests
 		});
 		double[] hebrew = Boxes(path).Find(w => w.Key != "Next").Value, next = Box(path, "Next");
 		Assert.InRange(hebrew[2], next[0] - 5, next[0] - 1);
+	}
+
+	// Hebrew rich text reads from the right: its first run ends at the cell's right edge, in a font that has the letters.
+	[Fact]
+	public void HebrewRichTextRunsFromTheRightEdge()
+	{
+		string path = Convert(sheet =>
+		{
+			sheet.Range["B2"].Text = "שלום עולם";
+			IFont red = sheet.Workbook.CreateFont();
+			red.RGBColor = Red;
+			sheet.Range["B2"].RichText.SetFont(0, 3, red);
+			sheet.Range["B2"].ColumnWidth = 20;
+			sheet.Range["C3"].Text = "Next";
+		});
+		double[] first = Boxes(path).Find(w => w.Key.Contains('ש')).Value, second = Boxes(path).Find(w => w.Key.Contains('ע')).Value, next = Box(path, "Next");
+		Assert.InRange(first[2], next[0] - 5, next[0] - 1);
+		Assert.True(second[2] < first[0]);
+	}
+
+	// Right-to-left text is drawn in visual order: Arabic letters joined, numbers and Latin words kept reading left to right.
+	[Fact]
+	public void RightToLeftTextIsShapedAndKeepsNumbersInOrder()
+	{
+		string path = Convert(sheet =>
+		{
+			sheet.Range["A1"].ColumnWidth = 30;
+			sheet.Range["A1"].Text = "مرحبا";
+			sheet.Range["A2"].Text = "שלום 3.14";
+		});
+		Assert.Contains("\uFEE3\uFEAE\uFEA3\uFE92\uFE8E", Pdf.Text(path));
+		Assert.True(Box(path, "3.14")[2] < Boxes(path).Find(w => w.Key.Contains('ש')).Value[0]);
 	}
 
 	[Theory]

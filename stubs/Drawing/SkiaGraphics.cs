@@ -964,12 +964,12 @@ namespace Syncfusion.Drawing.SkiaSharpHelper
 				using SKTypeface fallback = SKFontManager.Default.MatchCharacter(fontName, codepoint);
 				if (fallback == null)
 					return null;
-				using SKStreamAsset asset = fallback.OpenStream();
+				using SKStreamAsset asset = fallback.OpenStream(out int index);
 				if (asset == null || !asset.HasLength)
 					return null;
 				var bytes = new byte[asset.Length];
 				asset.Read(bytes, bytes.Length);
-				return new MemoryStream(bytes);
+				return new MemoryStream(Syncfusion.Pdf.Graphics.FontResolver.Single(bytes, index));
 			}
 			return null;
 		}

@@ -163,7 +163,7 @@ namespace Syncfusion.Pdf
 					map[page] = pp;
 					using (var g = XGraphics.FromPdfPage(pp))
 					{
-						var c = new Ctx { G = g, Doc = doc, PageIndex = index++, PageCount = count, Owner = this, Tags = tagging.Builder };
+						var c = new Ctx { G = g, Doc = doc, PageIndex = index++, PageCount = count, Owner = this, Tags = tagging.On ? tagging : null };
 						var m = section.PageSettings.Margins;
 						var t = section.Template;
 						void Element(PdfPageTemplateElement e, bool top)

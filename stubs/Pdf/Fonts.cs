@@ -310,7 +310,7 @@ namespace Syncfusion.Pdf.Graphics
 			string key = "stream-" + Convert.ToHexString(System.Security.Cryptography.SHA1.HashData(data)).Substring(0, 16);
 			lock (gate)
 			{
-				faces[key] = data;
+				faces[key] = Single(data, 0);
 				faces[key + "#face"] = new[] { (byte)(face != null && face.IsBold ? 1 : 0), (byte)(face != null && face.IsItalic ? 1 : 0) };
 			}
 			return key;
@@ -321,6 +321,29 @@ namespace Syncfusion.Pdf.Graphics
 			Ensure();
 			var style = new SKFontStyle(bold ? SKFontStyleWeight.Bold : SKFontStyleWeight.Normal, SKFontStyleWidth.Normal, italic ? SKFontStyleSlant.Italic : SKFontStyleSlant.Upright);
 			return SKFontManager.Default.MatchFamily(name, style) ?? SKFontManager.Default.MatchFamily(null, style) ?? SKTypeface.Default;
+		}
+
+		// PDFsharp reads single font files only: a face of a collection (.ttc) is copied out into a file of its own.
+		internal static byte[] Single(byte[] d, int index)
+		{
+			if (d.Length < 16 || Encoding.ASCII.GetString(d, 0, 4) != "ttcf")
+				return d;
+			int U32(byte[] b, int o) => b[o] << 24 | b[o + 1] << 16 | b[o + 2] << 8 | b[o + 3];
+			int start = U32(d, 12 + 4 * index), n = d[start + 4] << 8 | d[start + 5], head = 12 + 16 * n;
+			var ms = new MemoryStream();
+			ms.Write(d, start, head);
+			for (int i = 0; i < n; i++)
+			{
+				int rec = start + 12 + 16 * i, off = U32(d, rec + 8), len = U32(d, rec + 12);
+				long at = ms.Position;
+				ms.Write(d, off, len);
+				ms.Write(new byte[(4 - len % 4) % 4]);
+				var pos = ms.Position;
+				ms.Position = 12 + 16 * i + 8;
+				ms.Write(new[] { (byte)(at >> 24), (byte)(at >> 16), (byte)(at >> 8), (byte)at });
+				ms.Position = pos;
+			}
+			return ms.ToArray();
 		}
 
 		public FontResolverInfo ResolveTypeface(string familyName, bool bold, bool italic)
@@ -336,7 +359,7 @@ namespace Syncfusion.Pdf.Graphics
 					using var stream = tf.OpenStream(out int index);
 					byte[] data = new byte[stream.Length];
 					stream.Read(data, data.Length);
-					faces[key] = data;
+					faces[key] = Single(data, index);
 					faces[key + "#sim"] = new[] { (byte)(bold && !tf.IsBold ? 1 : 0), (byte)(italic && !tf.IsItalic ? 1 : 0) };
 				}
 				byte[] sim = faces[key + "#sim"];

@@ -31,7 +31,7 @@ namespace Syncfusion.Pdf.Graphics
 		internal List<(XGraphicsState state, float alpha, XMatrix user)> Stack = new List<(XGraphicsState, float, XMatrix)>();
 		internal Dictionary<PdfImage, XImage> Images = new Dictionary<PdfImage, XImage>();
 		internal Dictionary<PdfTemplate, XForm> Forms = new Dictionary<PdfTemplate, XForm>();
-		internal PdfSharp.UniversalAccessibility.StructureBuilder Tags;
+		internal StructureWriter Tags;
 		internal PdfDocument Owner;
 		internal bool InTag;
 	}

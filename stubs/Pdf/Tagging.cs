@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 using Syncfusion.Pdf.Graphics;
 using P = PdfSharp.Pdf;
-using UA = PdfSharp.UniversalAccessibility;
+using PdfSharp.Drawing;
 
 namespace Syncfusion.Pdf
 {
@@ -59,14 +59,23 @@ namespace Syncfusion.Pdf
 
 namespace Syncfusion.Pdf
 {
-	// Tagged content: each drawing operation runs inside the structure elements of its tag (opened through PDFsharp's
-	// structure builder); untagged drawing becomes an artifact. Custom roles keep their name and go to the role map.
+	// Tagged content: one structure element in the saved tree per element the converter made; each drawing operation
+	// is a marked-content sequence whose id (MCID) the element of its tag lists, untagged drawing becomes an artifact.
+	// Custom roles keep their name and go to the role map.
 	internal class StructureWriter
 	{
+		private static readonly string[] names = ("Document Part Art Sect Div BlockQuote Caption TOC TOCI Index NonStruct Private P H H1 H2 H3 H4 H5 H6 "
+			+ "L LI Lbl LBody Table TR TH TD THead TBody TFoot TR TH TD THead TBody TFoot Span Quote Note Reference BibEntry Code Link Annot Figure Formula Form").Split(' ');
 		private readonly PdfDocument owner;
 		private readonly P.PdfDocument doc;
-		private readonly List<PdfStructureElement> open = new List<PdfStructureElement>();
-		private bool artifact;
+		private readonly Dictionary<PdfStructureElement, P.PdfDictionary> made = new Dictionary<PdfStructureElement, P.PdfDictionary>();
+		private readonly P.PdfArray top;
+		private readonly P.PdfArray nums;
+		private XGraphics gfx;
+		private P.PdfPage page;
+		private P.PdfArray marks;
+		private bool inSequence;
+		private PdfStructureElement current;
 
 		internal StructureWriter(PdfDocument owner, P.PdfDocument doc)
 		{
@@ -74,10 +83,17 @@ namespace Syncfusion.Pdf
 			this.doc = doc;
 			owner.tagging = this;
 			if (owner.tagged || owner.ConformanceLevel != PdfConformanceLevel.None)
-				Builder = UA.UAManager.ForDocument(doc).StructureBuilder;
+			{
+				top = new P.PdfArray(doc);
+				nums = new P.PdfArray(doc);
+			}
+			// PDFsharp's PDF/A mode refuses drawing outside its own structure: an open grouping element of its own (which
+			// marks no content) lets it through; the tree written here replaces its tree.
+			if (doc.IsPdfA)
+				PdfSharp.UniversalAccessibility.UAManager.ForDocument(doc).StructureBuilder.BeginElement(PdfSharp.UniversalAccessibility.PdfGroupingElementTag.Division);
 		}
 
-		internal UA.StructureBuilder Builder { get; }
+		internal bool On => top != null;
 
 		internal void Run(Ctx c, PdfStructureElement tag, Action<Ctx> op)
 		{
@@ -86,152 +102,126 @@ namespace Syncfusion.Pdf
 				op(c);
 				return;
 			}
-			var chain = new List<PdfStructureElement>();
-			for (var e = tag; e != null && chain.Count < 64; e = e.Parent)
-				chain.Insert(0, e);
-			int common = 0;
-			if (!artifact)
-				while (common < open.Count && common < chain.Count && open[common] == chain[common])
-					common++;
-			if (artifact && chain.Count > 0)
+			if (gfx != c.G)
 			{
-				Builder.End();
-				artifact = false;
+				EndPage();
+				gfx = c.G;
+				page = c.G.PdfPage;
 			}
-			while (open.Count > common)
+			if (!inSequence || tag != current)
 			{
-				Builder.End();
-				open.RemoveAt(open.Count - 1);
-			}
-			if (chain.Count == 0 && !artifact)
-			{
-				Builder.BeginArtifact();
-				artifact = true;
-			}
-			for (int i = common; i < chain.Count; i++)
-			{
-				Begin(chain[i]);
-				open.Add(chain[i]);
+				var content = c.G.Internals.ContentStringBuilder;
+				// Marked content must not cut into a text object: a save/restore pair ends it first.
+				c.G.Restore(c.G.Save());
+				if (inSequence)
+					content.Append("EMC\n");
+				if (tag == null)
+					content.Append("/Artifact BMC\n");
+				else
+				{
+					if (marks == null)
+					{
+						marks = new P.PdfArray(doc);
+						page.Elements.SetInteger("/StructParents", nums.Elements.Count / 2);
+						nums.Elements.Add(new P.PdfInteger(nums.Elements.Count / 2));
+						nums.Elements.Add(marks);
+					}
+					int mcid = marks.Elements.Count;
+					var e = Element(tag);
+					marks.Elements.Add(e.Reference);
+					var k = e.Elements.GetArray("/K");
+					if (e.Elements["/Pg"] == null)
+						e.Elements["/Pg"] = page.Reference;
+					if (e.Elements.GetReference("/Pg").Value == page)
+						k.Elements.Add(new P.PdfInteger(mcid));
+					else
+					{
+						var mcr = new P.PdfDictionary(doc);
+						mcr.Elements["/Type"] = new P.PdfName("/MCR");
+						mcr.Elements["/Pg"] = page.Reference;
+						mcr.Elements.SetInteger("/MCID", mcid);
+						k.Elements.Add(mcr);
+					}
+					content.Append("/" + (tag.Role ?? names[(int)tag.TagType]) + " <</MCID " + mcid + ">> BDC\n");
+				}
+				inSequence = true;
+				current = tag;
 			}
 			c.InTag = true;
 			op(c);
 			c.InTag = false;
 		}
 
-		// Closes everything still open at the end of a page.
+		// The saved element of an element, made with its ancestors the first time content of it is drawn.
+		private P.PdfDictionary Element(PdfStructureElement e)
+		{
+			if (made.TryGetValue(e, out var d))
+				return d;
+			d = new P.PdfDictionary(doc);
+			doc.Internals.AddObject(d);
+			made[e] = d;
+			d.Elements["/Type"] = new P.PdfName("/StructElem");
+			d.Elements["/S"] = new P.PdfName("/" + (e.Role ?? names[(int)e.TagType]));
+			d.Elements["/K"] = new P.PdfArray(doc);
+			if (e.AlternateText != null)
+				d.Elements["/Alt"] = new P.PdfString(e.AlternateText);
+			if (e.ActualText != null)
+				d.Elements["/ActualText"] = new P.PdfString(e.ActualText);
+			if (e.Title != null)
+				d.Elements["/T"] = new P.PdfString(e.Title);
+			if (e.Language != null)
+				d.Elements["/Lang"] = new P.PdfString(e.Language);
+			if (e.Parent == null)
+				top.Elements.Add(d.Reference);
+			else
+			{
+				var parent = Element(e.Parent);
+				d.Elements["/P"] = parent.Reference;
+				parent.Elements.GetArray("/K").Elements.Add(d.Reference);
+			}
+			return d;
+		}
+
+		// Closes the sequence still open at the end of a page.
 		internal void EndPage()
 		{
-			if (Builder == null)
-				return;
-			if (artifact)
-				Builder.End();
-			artifact = false;
-			for (int i = open.Count - 1; i >= 0; i--)
-				Builder.End();
-			open.Clear();
-		}
-
-		private void Begin(PdfStructureElement e)
-		{
-			string name = e.TagType.ToString();
-			switch (e.TagType)
+			if (inSequence)
 			{
-				case PdfTagType.Figure:
-				case PdfTagType.Formula:
-				case PdfTagType.Form:
-					Builder.BeginElement(Enum.Parse<UA.PdfIllustrationElementTag>(name), e.AlternateText ?? "", new PdfSharp.Drawing.XRect(0, 0, 1, 1));
-					break;
-				case PdfTagType.Span:
-				case PdfTagType.Quotation:
-				case PdfTagType.Note:
-				case PdfTagType.Reference:
-				case PdfTagType.BibliographyEntry:
-				case PdfTagType.Code:
-				case PdfTagType.Link:
-				case PdfTagType.Annotation:
-					Builder.BeginElement(Enum.Parse<UA.PdfInlineLevelElementTag>(name));
-					break;
-				case PdfTagType.Document:
-				case PdfTagType.Part:
-				case PdfTagType.Article:
-				case PdfTagType.Section:
-				case PdfTagType.Division:
-				case PdfTagType.BlockQuotation:
-				case PdfTagType.Caption:
-				case PdfTagType.Index:
-				case PdfTagType.Private:
-					Builder.BeginElement(Enum.Parse<UA.PdfGroupingElementTag>(name == "Private" ? "PrivateElement" : name));
-					break;
-				default:
-					Builder.BeginElement(Block(e.TagType));
-					break;
+				gfx.Restore(gfx.Save());
+				gfx.Internals.ContentStringBuilder.Append("EMC\n");
 			}
-			var se = Builder.CurrentStructureElement;
-			if (e.Role != null)
-				se.Elements["/S"] = new P.PdfName("/" + e.Role);
-			if (e.AlternateText != null)
-				se.Elements["/Alt"] = new P.PdfString(e.AlternateText, P.PdfStringEncoding.Unicode);
-			if (e.ActualText != null)
-				se.Elements["/ActualText"] = new P.PdfString(e.ActualText, P.PdfStringEncoding.Unicode);
+			gfx = null;
+			inSequence = false;
+			current = null;
+			marks = null;
 		}
 
-		private static UA.PdfBlockLevelElementTag Block(PdfTagType t)
-		{
-			switch (t)
-			{
-				case PdfTagType.Table:
-					return UA.PdfBlockLevelElementTag.Table;
-				case PdfTagType.TR:
-				case PdfTagType.TableRow:
-					return UA.PdfBlockLevelElementTag.TableRow;
-				case PdfTagType.TH:
-				case PdfTagType.TableHeader:
-					return UA.PdfBlockLevelElementTag.TableHeaderCell;
-				case PdfTagType.TD:
-				case PdfTagType.TableDataCell:
-					return UA.PdfBlockLevelElementTag.TableDataCell;
-				case PdfTagType.THead:
-				case PdfTagType.TableHead:
-					return UA.PdfBlockLevelElementTag.TableHeadRowGroup;
-				case PdfTagType.TBody:
-				case PdfTagType.TableBody:
-					return UA.PdfBlockLevelElementTag.TableBodyRowGroup;
-				case PdfTagType.TFoot:
-				case PdfTagType.TableFooter:
-					return UA.PdfBlockLevelElementTag.TableFooterRowGroup;
-				case PdfTagType.List:
-					return UA.PdfBlockLevelElementTag.List;
-				case PdfTagType.ListItem:
-					return UA.PdfBlockLevelElementTag.ListItem;
-				case PdfTagType.Label:
-					return UA.PdfBlockLevelElementTag.Label;
-				case PdfTagType.ListBody:
-					return UA.PdfBlockLevelElementTag.ListBody;
-				case PdfTagType.Heading:
-				case PdfTagType.HeadingLevel1:
-				case PdfTagType.HeadingLevel2:
-				case PdfTagType.HeadingLevel3:
-				case PdfTagType.HeadingLevel4:
-				case PdfTagType.HeadingLevel5:
-				case PdfTagType.HeadingLevel6:
-					return UA.PdfBlockLevelElementTag.Heading;
-				default:
-					return UA.PdfBlockLevelElementTag.Paragraph;
-			}
-		}
-
-		// The role map goes into the structure tree root PDFsharp wrote.
+		// The tree root, the parent tree and the role map go into the catalog.
 		internal void Finish()
 		{
-			if (Builder == null || owner.StructureRoleMap == null)
+			if (!On)
 				return;
-			var root = doc.Internals.Catalog.Elements.GetDictionary("/StructTreeRoot");
-			if (root == null)
-				return;
-			var map = new P.PdfDictionary(doc);
-			foreach (var kv in owner.StructureRoleMap.map)
-				map.Elements["/" + kv.Key] = new P.PdfName("/" + kv.Value);
-			root.Elements["/RoleMap"] = map;
+			var root = new P.PdfDictionary(doc);
+			doc.Internals.AddObject(root);
+			root.Elements["/Type"] = new P.PdfName("/StructTreeRoot");
+			root.Elements["/K"] = top;
+			foreach (var e in top.Elements)
+				((P.PdfDictionary)((P.Advanced.PdfReference)e).Value).Elements["/P"] = root.Reference;
+			var tree = new P.PdfDictionary(doc);
+			tree.Elements["/Nums"] = nums;
+			root.Elements["/ParentTree"] = tree;
+			root.Elements.SetInteger("/ParentTreeNextKey", nums.Elements.Count / 2);
+			if (owner.StructureRoleMap != null)
+			{
+				var map = new P.PdfDictionary(doc);
+				foreach (var kv in owner.StructureRoleMap.map)
+					map.Elements["/" + kv.Key] = new P.PdfName("/" + kv.Value);
+				root.Elements["/RoleMap"] = map;
+			}
+			var mark = new P.PdfDictionary(doc);
+			mark.Elements.SetBoolean("/Marked", true);
+			doc.Internals.Catalog.Elements["/MarkInfo"] = mark;
+			doc.Internals.Catalog.Elements["/StructTreeRoot"] = root.Reference;
 		}
 	}
 }
@@ -245,7 +235,7 @@ namespace Syncfusion.Pdf.Graphics
 			if (c.Tags == null)
 				op(c);
 			else
-				c.Owner.tagging.Run(c, tag, op);
+				c.Tags.Run(c, tag, op);
 		}
 	}
 }

@@ -130,19 +130,68 @@ namespace Syncfusion.Pdf.Graphics
 			});
 		}
 
-		// PDFsharp lays glyphs out left to right; Hebrew and Arabic lines are put in visual order by reversing them (no shaping).
+		// PDFsharp lays glyphs out left to right: Hebrew and Arabic lines are put in visual order by reversing them, keeping
+		// runs of Latin letters and digits (with . , : between them) in reading order; Arabic letters take their joined forms first.
 		private static string Visual(string text)
 		{
+			static bool Rtl(char ch) => (ch >= '\u0590' && ch <= '\u08FF') || (ch >= '\uFB1D' && ch <= '\uFEFC');
+			bool any = false;
 			foreach (char ch in text)
+				any |= Rtl(ch);
+			if (!any)
+				return text;
+			var a = Shape(text).ToCharArray();
+			Array.Reverse(a);
+			bool Ltr(int i) => i >= 0 && i < a.Length && char.IsLetterOrDigit(a[i]) && !Rtl(a[i]);
+			for (int i = 0; i < a.Length;)
 			{
-				if ((ch >= '\u0590' && ch <= '\u08FF') || (ch >= '\uFB1D' && ch <= '\uFEFC'))
-				{
-					var a = text.ToCharArray();
-					Array.Reverse(a);
-					return new string(a);
-				}
+				int j = i;
+				while (Ltr(j) || (j > i && ".,:".IndexOf(a[j]) >= 0 && Ltr(j + 1)))
+					j++;
+				Array.Reverse(a, i, j - i);
+				i = Math.Max(j, i + 1);
 			}
-			return text;
+			return new string(a);
+		}
+
+		// Joining of U+0621..U+064A: U none, R joins the letter before only, D both sides, C tatweel, X no forms.
+		private const string Joining = "URRRRDRDRDDDDDRRRRDDDDDDDDXXXXXCDDDDDDDRRD";
+
+		private static char Type(string text, int i, int step)
+		{
+			for (i += step; i >= 0 && i < text.Length; i += step)
+				if (text[i] < '\u064B' || text[i] > '\u0652')
+					return text[i] >= '\u0621' && text[i] <= '\u064A' ? Joining[text[i] - 0x621] : 'N';
+			return 'N';
+		}
+
+		// Arabic letters in their isolated, final, initial or medial form (Presentation Forms-B), with lam-alef ligatures.
+		private static string Shape(string text)
+		{
+			var sb = new System.Text.StringBuilder(text.Length);
+			for (int i = 0; i < text.Length; i++)
+			{
+				char ch = text[i];
+				char t = ch >= '\u0621' && ch <= '\u064A' ? Joining[ch - 0x621] : 'N';
+				if (t == 'N' || t == 'X' || t == 'C')
+				{
+					sb.Append(ch);
+					continue;
+				}
+				bool before = "DC".IndexOf(Type(text, i, -1)) >= 0, after = "DRC".IndexOf(Type(text, i, 1)) >= 0;
+				int alef = ch == '\u0644' && i + 1 < text.Length ? "\u0622\u0623\u0625\u0627".IndexOf(text[i + 1]) : -1;
+				if (alef >= 0)
+				{
+					sb.Append((char)(0xFEF5 + 2 * alef + (before ? 1 : 0)));
+					i++;
+					continue;
+				}
+				int code = 0xFE80;
+				for (int k = 0; k < ch - 0x621; k++)
+					code += Joining[k] == 'U' ? 1 : Joining[k] == 'R' ? 2 : Joining[k] == 'D' ? 4 : 0;
+				sb.Append((char)(code + (t == 'D' ? (before && after ? 3 : before ? 1 : after ? 2 : 0) : t == 'R' && before ? 1 : 0)));
+			}
+			return sb.ToString();
 		}
 
 		private static void Text(Ctx c, string text, XFont xf, XBrush xb, double x, double baseline, float spacing, PdfFont font, float size)

@@ -200,12 +200,12 @@ namespace Syncfusion.XlsIO.Implementation
 				using SKTypeface face = SKTypeface.FromFamilyName(FontFamilyName, st);
 				if (face == null)
 					return null;
-				using SKStreamAsset asset = face.OpenStream();
+				using SKStreamAsset asset = face.OpenStream(out int index);
 				if (asset == null)
 					return null;
 				byte[] data = new byte[asset.Length];
 				asset.Read(data, data.Length);
-				return data;
+				return Syncfusion.Pdf.Graphics.FontResolver.Single(data, index);
 			}
 		}
 	}
