@@ -332,7 +332,7 @@ namespace Syncfusion.XlsIORenderer
                         characters.RemoveAt(j);
                     }
                     displayText = new string(characters.ToArray());
-                    if (pdfFont.MeasureString(displayText, pdfFormat).Width <= cellRect.Width)
+                    if (pdfFont.MeasureString(displayText, pdfFormat).Width <= cellRect.Height)
                     {
                         if (splitTextList.Count != 0)
                         {

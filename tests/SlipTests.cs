@@ -1,5 +1,9 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
 using System.Text.RegularExpressions;
+using SkiaSharp;
+using Syncfusion.Drawing;
 using Syncfusion.XlsIO;
 using Syncfusion.XlsIO.Implementation;
 using Syncfusion.XlsIORenderer;
@@ -8,6 +12,9 @@ using Xunit;
 // Mended slips whose jobs' tests would not show them.
 public class SlipTests
 {
+	// The page drawn as SVG by poppler: strokes and fills as paths in page points.
+	static string Svg(string path) => Pdf.Run("pdftocairo", "-svg \"" + path + "\" -");
+
 	[Fact]
 	public void EmptyFileThrowsOnlyWhenNothingBeforeHadContent()
 	{
@@ -93,6 +100,68 @@ public class SlipTests
 			sheet.PageSetup.PrintComments = ExcelPrintLocation.PrintSheetEnd;
 			string text = Pdf.Text(Pdf.Convert(sheet));
 			Assert.Single(Regex.Matches(text, "Check this figure"));
+		}
+	}
+
+	[Fact]
+	public void HeaderPictureKeepsItsWidthAndHeight()
+	{
+		using (ExcelEngine engine = new ExcelEngine())
+		using (SKBitmap bitmap = new SKBitmap(120, 40))
+		using (SKData png = SKImage.FromBitmap(bitmap).Encode(SKEncodedImageFormat.Png, 100))
+		{
+			IWorksheet sheet = engine.Excel.Workbooks.Create(1).Worksheets[0];
+			sheet.Range["A1"].Text = "Body";
+			sheet.PageSetup.CenterHeader = "&G";
+			sheet.PageSetup.CenterHeaderImage = Image.FromStream(new MemoryStream(png.ToArray()));
+			// 120 x 40 pixels drawn 90 x 30 points: 96 pixels per inch both ways.
+			Assert.Matches(new Regex(@"\b120\s+40\b.*\b96\s+96\b"), Pdf.Run("pdfimages", "-list \"" + Pdf.Convert(sheet) + "\""));
+		}
+	}
+
+	[Fact]
+	public void DoubleBorderIsTwoClosedFrames()
+	{
+		using (ExcelEngine engine = new ExcelEngine())
+		{
+			IWorksheet sheet = engine.Excel.Workbooks.Create(1).Worksheets[0];
+			sheet.Range["B2"].CellStyle.Borders.LineStyle = ExcelLineStyle.Double;
+			// Each end of the eight lines meets exactly one other line's end at a corner.
+			List<string> ends = new List<string>();
+			foreach (Match line in Regex.Matches(Svg(Pdf.Convert(sheet)), "d=\"M ([\\d.]+ [\\d.]+) L ([\\d.]+ [\\d.]+) \""))
+				ends.AddRange(new[] { line.Groups[1].Value, line.Groups[2].Value });
+			Assert.Equal(16, ends.Count);
+			Assert.All(ends, end => Assert.Equal(2, ends.FindAll(other => other == end).Count));
+		}
+	}
+
+	[Fact]
+	public void TaggedOverflowPageHasOneHeader()
+	{
+		using (ExcelEngine engine = new ExcelEngine())
+		{
+			IWorksheet sheet = engine.Excel.Workbooks.Create(1).Worksheets[0];
+			sheet.Range["A1"].Text = "Top";
+			sheet.Range["C80"].Text = new string('x', 150);
+			sheet.PageSetup.CenterHeader = "Head";
+			string path = Pdf.Convert(sheet, new XlsIORendererSettings { AutoTag = true });
+			// -raw keeps text drawn twice in one place twice.
+			Assert.Equal(Pdf.PageCount(path), Regex.Matches(Pdf.Run("pdftotext", "-raw \"" + path + "\" -"), "Head").Count);
+		}
+	}
+
+	[Fact]
+	public void PrintedGridlinesInsetFillsLikeVisibleOnes()
+	{
+		using (ExcelEngine engine = new ExcelEngine())
+		{
+			IWorksheet sheet = engine.Excel.Workbooks.Create(1).Worksheets[0];
+			sheet.Range["A1"].CellStyle.Color = Color.FromArgb(255, 255, 0, 0);
+			sheet.PageSetup.PrintGridlines = true;
+			Func<GridLinesDisplayStyle, string> fill = style => Regex.Match(Svg(Pdf.Convert(sheet, new XlsIORendererSettings { DisplayGridLines = style })), "fill:rgb\\(100%,0%,0%\\)[^>]* d=\"([^\"]+)\"").Groups[1].Value;
+			string visible = fill(GridLinesDisplayStyle.Visible);
+			Assert.StartsWith("M ", visible);
+			Assert.Equal(visible, fill(GridLinesDisplayStyle.PageSetupSettings));
 		}
 	}
 }
