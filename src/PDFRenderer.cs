@@ -20,7 +20,6 @@ namespace Syncfusion.XlsIORenderer
 		// The header/footer code &G arrives as "HeaderFooterImage:height:width".
 		private static readonly Regex s_imageCode = new Regex(@"HeaderFooterImage:(-?\d+):(-?\d+)", RegexOptions.CultureInvariant);
 
-		private readonly IRange _cell;
 		private readonly PdfGraphics _graphics;
 		private readonly ExcelToPdfConverter _converter;
 		private readonly PdfStringFormat _format;
@@ -28,7 +27,6 @@ namespace Syncfusion.XlsIORenderer
 		private readonly List<string> _texts;
 		private readonly WorkbookImpl _workbook;
 		private readonly Dictionary<string, PdfStructureElement> _parentElement;
-		private readonly PdfPage _page;
 		internal bool _isAutoTagEnabled;
 		private bool _isHfRtfProcess;
 		// Unwrapped cell text stays on one line, as the converter does for plain cell text.
@@ -36,7 +34,6 @@ namespace Syncfusion.XlsIORenderer
 
 		internal PDFRenderer(IRange cell, PdfGraphics graphics, ExcelToPdfConverter converter, PdfStringFormat format, List<IFont> fonts, List<string> texts, WorkbookImpl workbook, Dictionary<string, PdfStructureElement> parentElement, PdfPage page)
 		{
-			_cell = cell;
 			_graphics = graphics;
 			_converter = converter;
 			_format = format ?? new PdfStringFormat();
@@ -44,7 +41,6 @@ namespace Syncfusion.XlsIORenderer
 			_texts = texts ?? new List<string>();
 			_workbook = workbook;
 			_parentElement = parentElement;
-			_page = page;
 		}
 
 		/// <summary>

@@ -94,7 +94,6 @@ namespace Syncfusion.XlsIORenderer
 		}
 
 		internal WorksheetImpl Sheet { get { return _sheet; } }
-		internal ExcelToPdfConverter Converter { get { return _converter; } }
 
 		internal bool HasPrintArea { get; private set; }
 		internal IRange[] PrintAreas { get; private set; }

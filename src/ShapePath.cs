@@ -331,14 +331,6 @@ namespace Syncfusion.XlsIORenderer
 			_figs.Add(_fig);
 		}
 
-		// Whole ellipse centred at (cx, cy) as a closed figure.
-		void Ellipse(double cx, double cy, double rx, double ry)
-		{
-			MoveTo(cx + rx, cy);
-			EllipseArc(cx, cy, rx, ry, 0, 2 * Math.PI);
-			_fig.Closed = true;
-		}
-
 		static PdfPath ToPdf(List<Fig> figs, Predicate<Fig> take = null)
 		{
 			PdfPath path = new PdfPath();

@@ -160,7 +160,6 @@ namespace Syncfusion.XlsIORenderer
 				int headerRow = table.ShowHeaderRow ? firstRow : -1;
 				int totalRow = table.ShowTotals ? lastRow : -1;
 				int firstData = table.ShowHeaderRow ? firstRow + 1 : firstRow;
-				int lastData = table.ShowTotals ? lastRow - 1 : lastRow;
 				for (int row = firstRow; row <= lastRow; row++)
 					AddFontColor(sheet, fontColors, row, firstColumn, lastColumn, row == headerRow ? spec.HeaderFont : row == totalRow ? spec.TotalFont : spec.BodyFont);
 				for (int row = firstRow; row <= lastRow; row++)

@@ -13,7 +13,6 @@ namespace Syncfusion.XlsIORenderer
 	{
 		private static readonly Dictionary<string, SKTypeface> s_typefaces = new Dictionary<string, SKTypeface>(StringComparer.OrdinalIgnoreCase);
 		private static readonly object s_lock = new object();
-		private readonly ExcelToPdfConverter _converter;
 
 		internal XlsIORendererHepler()
 		{
@@ -21,10 +20,7 @@ namespace Syncfusion.XlsIORenderer
 
 		internal XlsIORendererHepler(ExcelToPdfConverter converter)
 		{
-			_converter = converter;
 		}
-
-		internal ExcelToPdfConverter Converter { get { return _converter; } }
 
 		/// <summary>
 		/// Typeface of a font family and style, shared by all measuring and drawing of one

@@ -30,7 +30,6 @@ namespace Syncfusion.Drawing
 		public ImageFormat Format => RawFormat;
 		public int Width { get; }
 		public int Height { get; }
-		public Size Size => new Size(Width, Height);
 
 		public void Dispose()
 		{

@@ -27,11 +27,6 @@ namespace Syncfusion.Drawing.SkiaSharpHelper
 		}
 
 		public float[] Elements => new[] { M.ScaleX, M.SkewY, M.SkewX, M.ScaleY, M.TransX, M.TransY };
-		public float OffsetX => M.TransX;
-		public float OffsetY => M.TransY;
-		public bool IsIdentity => M.IsIdentity;
-		public bool IsInvertible => M.IsInvertible;
-		public SKMatrix SKMatrix => M;
 
 		private void Combine(SKMatrix other, MatrixOrder order)
 		{
@@ -40,29 +35,7 @@ namespace Syncfusion.Drawing.SkiaSharpHelper
 
 		public void Multiply(Matrix matrix, MatrixOrder order = MatrixOrder.Prepend) => Combine(matrix.M, order);
 		public void Translate(float dx, float dy, MatrixOrder order = MatrixOrder.Prepend) => Combine(SKMatrix.CreateTranslation(dx, dy), order);
-		public void Scale(float sx, float sy, MatrixOrder order = MatrixOrder.Prepend) => Combine(SKMatrix.CreateScale(sx, sy), order);
-		public void Rotate(float angle, MatrixOrder order = MatrixOrder.Prepend) => Combine(SKMatrix.CreateRotationDegrees(angle), order);
 		public void RotateAt(float angle, PointF point, MatrixOrder order = MatrixOrder.Prepend) => Combine(SKMatrix.CreateRotationDegrees(angle, point.X, point.Y), order);
-
-		public void Invert()
-		{
-			if (M.TryInvert(out var inverse))
-				M = inverse;
-		}
-
-		public void Reset()
-		{
-			M = SKMatrix.Identity;
-		}
-
-		public void TransformPoints(PointF[] points)
-		{
-			for (int i = 0; i < points.Length; i++)
-			{
-				var p = M.MapPoint(points[i].X, points[i].Y);
-				points[i] = new PointF(p.X, p.Y);
-			}
-		}
 
 		public Matrix Clone() => new Matrix(M);
 
@@ -87,31 +60,6 @@ namespace Syncfusion.Drawing.SkiaSharpHelper
 		{
 		}
 
-		public GraphicsPath(FillMode mode)
-		{
-			FillMode = mode;
-		}
-
-		public FillMode FillMode
-		{
-			get => Path.FillType == SKPathFillType.Winding ? FillMode.Winding : FillMode.Alternate;
-			set => Path.FillType = value == FillMode.Winding ? SKPathFillType.Winding : SKPathFillType.EvenOdd;
-		}
-
-		public int PointCount => Path.PointCount;
-
-		public PointF[] PathPoints
-		{
-			get
-			{
-				var points = Path.Points;
-				var result = new PointF[points.Length];
-				for (int i = 0; i < points.Length; i++)
-					result[i] = new PointF(points[i].X, points[i].Y);
-				return result;
-			}
-		}
-
 		private void Join(float x, float y)
 		{
 			if (open)
@@ -127,8 +75,6 @@ namespace Syncfusion.Drawing.SkiaSharpHelper
 			Path.LineTo(x2, y2);
 		}
 
-		public void AddLine(PointF p1, PointF p2) => AddLine(p1.X, p1.Y, p2.X, p2.Y);
-
 		public void AddLines(PointF[] points)
 		{
 			if (points.Length == 0)
@@ -138,51 +84,6 @@ namespace Syncfusion.Drawing.SkiaSharpHelper
 				Path.LineTo(points[i].X, points[i].Y);
 		}
 
-		public void AddBezier(float x1, float y1, float x2, float y2, float x3, float y3, float x4, float y4)
-		{
-			Join(x1, y1);
-			Path.CubicTo(x2, y2, x3, y3, x4, y4);
-		}
-
-		public void AddBezier(PointF p1, PointF p2, PointF p3, PointF p4) => AddBezier(p1.X, p1.Y, p2.X, p2.Y, p3.X, p3.Y, p4.X, p4.Y);
-
-		public void AddBeziers(PointF[] points)
-		{
-			for (int i = 0; i + 3 < points.Length; i += 3)
-				AddBezier(points[i], points[i + 1], points[i + 2], points[i + 3]);
-		}
-
-		public void AddArc(float x, float y, float width, float height, float startAngle, float sweepAngle)
-		{
-			var oval = new SKRect(x, y, x + width, y + height);
-			Path.ArcTo(oval, startAngle, sweepAngle, !open);
-			open = true;
-		}
-
-		public void AddArc(RectangleF rect, float startAngle, float sweepAngle) => AddArc(rect.X, rect.Y, rect.Width, rect.Height, startAngle, sweepAngle);
-
-		public void AddRectangle(RectangleF rect)
-		{
-			Path.AddRect(new SKRect(rect.Left, rect.Top, rect.Right, rect.Bottom));
-			open = false;
-		}
-
-		public void AddEllipse(RectangleF rect)
-		{
-			Path.AddOval(new SKRect(rect.Left, rect.Top, rect.Right, rect.Bottom));
-			open = false;
-		}
-
-		public void AddEllipse(float x, float y, float width, float height) => AddEllipse(new RectangleF(x, y, width, height));
-
-		public void AddPie(float x, float y, float width, float height, float startAngle, float sweepAngle)
-		{
-			Path.MoveTo(x + width / 2, y + height / 2);
-			Path.ArcTo(new SKRect(x, y, x + width, y + height), startAngle, sweepAngle, false);
-			Path.Close();
-			open = false;
-		}
-
 		public void AddPolygon(PointF[] points)
 		{
 			var list = new SKPoint[points.Length];
@@ -190,45 +91,6 @@ namespace Syncfusion.Drawing.SkiaSharpHelper
 				list[i] = new SKPoint(points[i].X, points[i].Y);
 			Path.AddPoly(list, true);
 			open = false;
-		}
-
-		public void AddPath(GraphicsPath path, bool connect)
-		{
-			Path.AddPath(path.Path, connect && open ? SKPathAddMode.Extend : SKPathAddMode.Append);
-		}
-
-		public void StartFigure()
-		{
-			open = false;
-		}
-
-		public void CloseFigure()
-		{
-			if (open)
-				Path.Close();
-			open = false;
-		}
-
-		public void Reset()
-		{
-			Path.Reset();
-			open = false;
-		}
-
-		public void Transform(Matrix matrix)
-		{
-			Path.Transform(matrix.M);
-		}
-
-		public RectangleF GetBounds()
-		{
-			var b = Path.TightBounds;
-			return new RectangleF(b.Left, b.Top, b.Width, b.Height);
-		}
-
-		public GraphicsPath Clone()
-		{
-			return new GraphicsPath { Path = new SKPath(Path), open = open };
 		}
 
 		public void Dispose()
@@ -253,18 +115,10 @@ namespace Syncfusion.Drawing.SkiaSharpHelper
 
 	public class Pen : IDisposable
 	{
-		public Pen(Color color) : this(color, 1f)
-		{
-		}
-
 		public Pen(Color color, float width)
 		{
 			Color = color;
 			Width = width;
-		}
-
-		public Pen(Brush brush, float width) : this(brush is SolidBrush s ? s.Color : Color.Black, width)
-		{
 		}
 
 		public Color Color { get; set; }
@@ -282,7 +136,6 @@ namespace Syncfusion.Drawing.SkiaSharpHelper
 		}
 		// Kept for callers; the stroke is drawn as one line of the full width.
 		public float[] CompoundArray { get; set; }
-		public LineCap StartCap { get; set; }
 		public LineCap EndCap { get; set; }
 		public LineJoin LineJoin { get; set; }
 
@@ -351,10 +204,6 @@ namespace Syncfusion.Drawing.SkiaSharpHelper
 	// Fills with an 8x8 pixel tile: pattern pixels in the fore colour, the rest in the back colour.
 	public class HatchBrush : Brush
 	{
-		public HatchBrush(HatchStyle hatchStyle, Color foreColor) : this(hatchStyle, foreColor, Color.Black)
-		{
-		}
-
 		public HatchBrush(HatchStyle hatchStyle, Color foreColor, Color backColor)
 		{
 			HatchStyle = hatchStyle;
@@ -449,11 +298,6 @@ namespace Syncfusion.Drawing.SkiaSharpHelper
 	public static class Brushes
 	{
 		public static Brush White => new SolidBrush(Color.White);
-		public static Brush Black => new SolidBrush(Color.Black);
-		public static Brush Transparent => new SolidBrush(Color.Transparent);
-		public static Brush Red => new SolidBrush(Color.Red);
-		public static Brush Blue => new SolidBrush(Color.Blue);
-		public static Brush Gray => new SolidBrush(Color.Gray);
 	}
 
 	// A GDI 5x5 colour matrix: a colour is the row vector [r g b a 1] (0..1) multiplied by it.
@@ -467,26 +311,7 @@ namespace Syncfusion.Drawing.SkiaSharpHelper
 				m[i, i] = 1f;
 		}
 
-		public ColorMatrix(float[][] newColorMatrix)
-		{
-			for (int i = 0; i < 5; i++)
-			{
-				for (int j = 0; j < 5; j++)
-					m[i, j] = i < newColorMatrix.Length && j < newColorMatrix[i].Length ? newColorMatrix[i][j] : (i == j ? 1f : 0f);
-			}
-		}
-
-		public float this[int row, int column]
-		{
-			get => m[row, column];
-			set => m[row, column] = value;
-		}
-
-		public float Matrix00 { get => m[0, 0]; set => m[0, 0] = value; }
-		public float Matrix11 { get => m[1, 1]; set => m[1, 1] = value; }
-		public float Matrix22 { get => m[2, 2]; set => m[2, 2] = value; }
 		public float Matrix33 { get => m[3, 3]; set => m[3, 3] = value; }
-		public float Matrix44 { get => m[4, 4]; set => m[4, 4] = value; }
 
 		// SkiaSharp's 4x5 row-major matrix works on column vectors with the translation in 0..1 like GDI, so it is the GDI matrix transposed.
 		internal SKColorFilter ToColorFilter()
@@ -517,11 +342,6 @@ namespace Syncfusion.Drawing.SkiaSharpHelper
 		public void SetColorMatrix(ColorMatrix newColorMatrix, ColorMatrixFlag mode = ColorMatrixFlag.Default, ColorAdjustType type = ColorAdjustType.Default)
 		{
 			Matrix = newColorMatrix;
-		}
-
-		public void ClearColorMatrix()
-		{
-			Matrix = null;
 		}
 
 		public void SetRemapTable(ColorMap[] map, ColorAdjustType type = ColorAdjustType.Default)
@@ -564,12 +384,6 @@ namespace Syncfusion.Drawing.SkiaSharpHelper
 		Far
 	}
 
-	public class StringFormat
-	{
-		public StringAlignment Alignment { get; set; }
-		public StringAlignment LineAlignment { get; set; }
-	}
-
 	public sealed class GraphicsState
 	{
 		internal SKMatrix World;
@@ -607,7 +421,6 @@ namespace Syncfusion.Drawing.SkiaSharpHelper
 		}
 
 		public SKSurface SkSurface => surface;
-		public SKCanvas Canvas => surface.Canvas;
 		public float DpiX => target.HorizontalResolution;
 		public float DpiY => target.VerticalResolution;
 		public SmoothingMode SmoothingMode { get; set; } = SmoothingMode.AntiAlias;
@@ -617,12 +430,6 @@ namespace Syncfusion.Drawing.SkiaSharpHelper
 		public CompositingMode CompositingMode { get; set; }
 		public GraphicsUnit PageUnit { get; set; } = GraphicsUnit.Pixel;
 		public float PageScale { get; set; } = 1f;
-
-		public Matrix Transform
-		{
-			get => new Matrix(world);
-			set => world = value.M;
-		}
 
 		private bool Antialias => SmoothingMode != SmoothingMode.None && SmoothingMode != SmoothingMode.HighSpeed;
 
@@ -677,15 +484,7 @@ namespace Syncfusion.Drawing.SkiaSharpHelper
 			target.Dirty = true;
 		}
 
-		public void TranslateTransform(float dx, float dy, MatrixOrder order = MatrixOrder.Prepend) => world = Combine(SKMatrix.CreateTranslation(dx, dy), order);
 		public void ScaleTransform(float sx, float sy, MatrixOrder order = MatrixOrder.Prepend) => world = Combine(SKMatrix.CreateScale(sx, sy), order);
-		public void RotateTransform(float angle, MatrixOrder order = MatrixOrder.Prepend) => world = Combine(SKMatrix.CreateRotationDegrees(angle), order);
-		public void MultiplyTransform(Matrix matrix, MatrixOrder order = MatrixOrder.Prepend) => world = Combine(matrix.M, order);
-
-		public void ResetTransform()
-		{
-			world = SKMatrix.Identity;
-		}
 
 		private SKMatrix Combine(SKMatrix m, MatrixOrder order) => order == MatrixOrder.Append ? SKMatrix.Concat(m, world) : SKMatrix.Concat(world, m);
 
@@ -716,43 +515,14 @@ namespace Syncfusion.Drawing.SkiaSharpHelper
 			clip = DevicePath(path);
 		}
 
-		public void SetClip(GraphicsPath path)
-		{
-			clip = DevicePath(path.Path);
-		}
-
-		public void IntersectClip(RectangleF rect)
-		{
-			using var path = new SKPath();
-			path.AddRect(ToSK(rect));
-			SKPath device = DevicePath(path);
-			clip = clip == null ? device : clip.Op(device, SKPathOp.Intersect) ?? device;
-		}
-
 		public void ResetClip()
 		{
 			clip = null;
 		}
 
-		public bool IsClipEmpty => clip != null && clip.IsEmpty;
-
-		public RectangleF ClipBounds
-		{
-			get
-			{
-				SKRect device = clip?.TightBounds ?? new SKRect(0, 0, target.Width, target.Height);
-				SKRect world = Total.TryInvert(out var inverse) ? inverse.MapRect(device) : device;
-				return RectangleF.FromLTRB(world.Left, world.Top, world.Right, world.Bottom);
-			}
-		}
-
 		public IntPtr GetHdc() => IntPtr.Zero;
 
 		public void ReleaseHdc()
-		{
-		}
-
-		public void ReleaseHdc(IntPtr hdc)
 		{
 		}
 
@@ -773,8 +543,6 @@ namespace Syncfusion.Drawing.SkiaSharpHelper
 		public void DrawEllipse(Pen pen, RectangleF rect) => Stroke(pen, (c, p) => c.DrawOval(ToSK(rect), p));
 		public void DrawEllipse(Pen pen, float x, float y, float width, float height) => DrawEllipse(pen, new RectangleF(x, y, width, height));
 		public void FillEllipse(Brush brush, RectangleF rect) => Fill(brush, (c, p) => c.DrawOval(ToSK(rect), p));
-		public void FillEllipse(Brush brush, float x, float y, float width, float height) => FillEllipse(brush, new RectangleF(x, y, width, height));
-		public void DrawArc(Pen pen, RectangleF rect, float startAngle, float sweepAngle) => Stroke(pen, (c, p) => c.DrawArc(ToSK(rect), startAngle, sweepAngle, false, p));
 		public void DrawPie(Pen pen, RectangleF rect, float startAngle, float sweepAngle) => Stroke(pen, (c, p) => c.DrawArc(ToSK(rect), startAngle, sweepAngle, true, p));
 		public void FillPie(Brush brush, RectangleF rect, float startAngle, float sweepAngle) => Fill(brush, (c, p) => c.DrawArc(ToSK(rect), startAngle, sweepAngle, true, p));
 		public void DrawPath(Pen pen, GraphicsPath path) => Stroke(pen, (c, p) => c.DrawPath(path.Path, p));
@@ -818,11 +586,7 @@ namespace Syncfusion.Drawing.SkiaSharpHelper
 		}
 
 		public void DrawImage(Image image, Rectangle destRect, int srcX, int srcY, int srcWidth, int srcHeight, GraphicsUnit srcUnit, ImageAttributes imageAttr) => DrawImage(image, destRect, new RectangleF(srcX, srcY, srcWidth, srcHeight), srcUnit, imageAttr);
-		public void DrawImage(Image image, Rectangle destRect, float srcX, float srcY, float srcWidth, float srcHeight, GraphicsUnit srcUnit, ImageAttributes imageAttr) => DrawImage(image, destRect, new RectangleF(srcX, srcY, srcWidth, srcHeight), srcUnit, imageAttr);
 		public void DrawImage(Image image, RectangleF destRect) => DrawImage(image, destRect, new RectangleF(0, 0, image.Width, image.Height), GraphicsUnit.Pixel);
-		public void DrawImage(Image image, float x, float y, float width, float height) => DrawImage(image, new RectangleF(x, y, width, height));
-		public void DrawImage(Image image, float x, float y) => DrawImage(image, new RectangleF(x, y, image.Width, image.Height));
-		public void DrawImage(Image image, PointF point) => DrawImage(image, point.X, point.Y);
 
 		// Workbook pictures are decoded first.
 		public void DrawImage(Syncfusion.Drawing.Image image, RectangleF destRect)
@@ -879,63 +643,6 @@ namespace Syncfusion.Drawing.SkiaSharpHelper
 					baseline += skFont.Spacing;
 				}
 			});
-		}
-
-		public void DrawString(string text, Font font, Brush brush, PointF point) => DrawString(text, font, brush, point.X, point.Y);
-
-		public void DrawString(string text, Font font, Brush brush, PointF point, StringFormat format)
-		{
-			if (format == null || string.IsNullOrEmpty(text))
-			{
-				DrawString(text, font, brush, point);
-				return;
-			}
-			SizeF size = MeasureString(text, font);
-			float x = point.X - Offset(format.Alignment, size.Width), y = point.Y - Offset(format.LineAlignment, size.Height);
-			DrawString(text, font, brush, x, y);
-		}
-
-		// Text in a layout rectangle: wrapped at spaces to the rectangle's width, aligned by the format (near/top by default), clipped to the rectangle.
-		public void DrawString(string text, Font font, Brush brush, RectangleF layout, StringFormat format = null)
-		{
-			if (string.IsNullOrEmpty(text))
-				return;
-			using SKFont skFont = ToSKFont(font, UnitScale);
-			var lines = new List<string>();
-			foreach (string raw in text.Replace("\r", string.Empty).Split('\n'))
-			{
-				string line = string.Empty;
-				foreach (string word in raw.Split(' '))
-				{
-					string candidate = line.Length == 0 ? word : line + " " + word;
-					if (line.Length > 0 && layout.Width > 0 && skFont.MeasureText(candidate) > layout.Width)
-					{
-						lines.Add(line);
-						line = word;
-					}
-					else
-						line = candidate;
-				}
-				lines.Add(line);
-			}
-			float height = skFont.Spacing * lines.Count;
-			float y = layout.Y + (format == null ? 0 : (layout.Height - height) * Offset(format.LineAlignment, 1f));
-			var state = Save();
-			IntersectClip(layout);
-			foreach (string line in lines)
-			{
-				float x = layout.X + (format == null ? 0 : (layout.Width - skFont.MeasureText(line)) * Offset(format.Alignment, 1f));
-				DrawString(line, font, brush, x, y);
-				y += skFont.Spacing;
-			}
-			Restore(state);
-		}
-
-		private static float Offset(StringAlignment alignment, float size) => alignment == StringAlignment.Center ? size / 2 : alignment == StringAlignment.Far ? size : 0;
-
-		public void Flush()
-		{
-			surface?.Canvas.Flush();
 		}
 
 		public void Dispose()

@@ -70,7 +70,6 @@ namespace Syncfusion.Drawing.SkiaSharpHelper
 		public int Height => SkBitmap.Height;
 		public Size Size => new Size(Width, Height);
 		public ImageFormat RawFormat { get; set; }
-		public ImageFormat Format => RawFormat;
 		public PixelFormat PixelFormat => PixelFormat.Format32bppArgb;
 		public float HorizontalResolution { get; private set; } = 96f;
 		public float VerticalResolution { get; private set; } = 96f;
@@ -119,22 +118,6 @@ namespace Syncfusion.Drawing.SkiaSharpHelper
 			encoded.SaveTo(stream);
 		}
 
-		public void Save(string fileName, ImageFormat format)
-		{
-			using var file = File.Create(fileName);
-			Save(file, format);
-		}
-
-		public void Save(Stream stream)
-		{
-			Save(stream, RawFormat == ImageFormat.Jpeg ? ImageFormat.Jpeg : ImageFormat.Png);
-		}
-
-		internal SKImage ToSKImage()
-		{
-			return SKImage.FromBitmap(SkBitmap);
-		}
-
 		public virtual void Dispose()
 		{
 			SkBitmap?.Dispose();
@@ -175,13 +158,6 @@ namespace Syncfusion.Drawing.SkiaSharpHelper
 			SetResolution(original.HorizontalResolution, original.VerticalResolution);
 		}
 
-		public Bitmap(Image original, int width, int height)
-		{
-			Init(width, height);
-			using (var canvas = new SKCanvas(SkBitmap))
-				canvas.DrawBitmap(original.SkBitmap, new SKRect(0, 0, width, height), new SKPaint());
-		}
-
 		public Color GetPixel(int x, int y)
 		{
 			SKColor c = SkBitmap.GetPixel(x, y);
@@ -209,20 +185,6 @@ namespace Syncfusion.Drawing.SkiaSharpHelper
 			Dirty = true;
 		}
 
-		public void MakeTransparent()
-		{
-			MakeTransparent(GetPixel(0, Height - 1));
-		}
-
-		public Bitmap Clone(Rectangle rect, PixelFormat format)
-		{
-			var copy = new Bitmap(rect.Width, rect.Height);
-			using (var canvas = new SKCanvas(copy.SkBitmap))
-				canvas.DrawBitmap(SkBitmap, new SKRect(rect.X, rect.Y, rect.Right, rect.Bottom), new SKRect(0, 0, rect.Width, rect.Height));
-			copy.SetResolution(HorizontalResolution, VerticalResolution);
-			return copy;
-		}
-
 		// The locked area is copied into unmanaged memory as straight 32-bit BGRA (the byte order B, G, R, A of a 32bppArgb lock)
 		// and written back on UnlockBits unless the lock was read-only.
 		public BitmapData LockBits(Rectangle rect, ImageLockMode flags, PixelFormat format)
@@ -232,7 +194,6 @@ namespace Syncfusion.Drawing.SkiaSharpHelper
 				Width = rect.Width,
 				Height = rect.Height,
 				Stride = rect.Width * 4,
-				PixelFormat = PixelFormat.Format32bppArgb,
 				Rect = rect,
 				Mode = flags
 			};
@@ -266,7 +227,6 @@ namespace Syncfusion.Drawing.SkiaSharpHelper
 		public int Height { get; set; }
 		public int Stride { get; set; }
 		public IntPtr Scan0 { get; set; }
-		public PixelFormat PixelFormat { get; set; }
 		internal Rectangle Rect;
 		internal ImageLockMode Mode;
 	}

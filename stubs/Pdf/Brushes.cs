@@ -64,19 +64,9 @@ namespace Syncfusion.Pdf.Graphics
 			this.color = color;
 		}
 
-		public PdfColor(byte r, byte g, byte b)
-		{
-			color = Color.FromArgb(r, g, b);
-		}
-
 		public PdfColor(byte a, byte r, byte g, byte b)
 		{
 			color = Color.FromArgb(a, r, g, b);
-		}
-
-		public PdfColor(PdfColor other)
-		{
-			color = other.color;
 		}
 
 		public static PdfColor Empty => default;
@@ -106,10 +96,6 @@ namespace Syncfusion.Pdf.Graphics
 
 	public class PdfPen
 	{
-		public PdfPen(PdfColor color) : this(color, 1f)
-		{
-		}
-
 		public PdfPen(PdfColor color, float width)
 		{
 			Color = color;
@@ -130,11 +116,9 @@ namespace Syncfusion.Pdf.Graphics
 
 		public PdfPen(PdfBrush brush, float width) : this(brush?.MainColor ?? new PdfColor(Syncfusion.Drawing.Color.Black), width)
 		{
-			Brush = brush;
 		}
 
 		public PdfColor Color { get; set; }
-		public PdfBrush Brush { get; set; }
 		public float Width { get; set; }
 		public PdfDashStyle DashStyle { get; set; }
 		public float[] DashPattern
@@ -146,10 +130,8 @@ namespace Syncfusion.Pdf.Graphics
 				DashStyle = PdfDashStyle.Custom;
 			}
 		}
-		public float DashOffset { get; set; }
 		public PdfLineCap LineCap { get; set; }
 		public PdfLineJoin LineJoin { get; set; }
-		public float MiterLimit { get; set; }
 		public float[] CompoundArray { get; set; }
 
 		private float[] dashPattern;
@@ -231,9 +213,6 @@ namespace Syncfusion.Pdf.Graphics
 	public static class PdfBrushes
 	{
 		public static PdfBrush Black => new PdfSolidBrush(Color.Black);
-		public static PdfBrush White => new PdfSolidBrush(Color.White);
-		public static PdfBrush Red => new PdfSolidBrush(Color.Red);
-		public static PdfBrush Gray => new PdfSolidBrush(Color.Gray);
 		public static PdfBrush Transparent => new PdfSolidBrush(Color.Transparent);
 	}
 
@@ -241,12 +220,6 @@ namespace Syncfusion.Pdf.Graphics
 	{
 		public PdfColorBlend()
 		{
-		}
-
-		public PdfColorBlend(int count)
-		{
-			Colors = new PdfColor[count];
-			Positions = new float[count];
 		}
 
 		public PdfColor[] Colors { get; set; }
@@ -272,14 +245,6 @@ namespace Syncfusion.Pdf.Graphics
 	{
 		private XPoint p0, p1;
 
-		public PdfLinearGradientBrush(PointF point1, PointF point2, PdfColor color1, PdfColor color2)
-		{
-			p0 = new XPoint(point1.X, point1.Y);
-			p1 = new XPoint(point2.X, point2.Y);
-			start = color1;
-			end = color2;
-		}
-
 		public PdfLinearGradientBrush(RectangleF rect, PdfColor color1, PdfColor color2, PdfLinearGradientMode mode)
 		{
 			start = color1;
@@ -295,12 +260,9 @@ namespace Syncfusion.Pdf.Graphics
 			Axis(rect, angle);
 		}
 
-		public RectangleF Rectangle { get; private set; }
-
 		// The gradient runs along the angle (degrees, clockwise) across the whole rectangle.
 		private void Axis(RectangleF r, float angle)
 		{
-			Rectangle = r;
 			double a = angle * Math.PI / 180, dx = Math.Cos(a), dy = Math.Sin(a);
 			double cx = r.X + r.Width / 2.0, cy = r.Y + r.Height / 2.0;
 			double half = (Math.Abs(dx) * r.Width + Math.Abs(dy) * r.Height) / 2;
@@ -391,10 +353,6 @@ namespace Syncfusion.Pdf.Graphics
 			BackColor = backColor;
 		}
 
-		public PdfHatchBrush(PdfHatchStyle hatchStyle, PdfColor foreColor) : this(hatchStyle, foreColor, PdfColor.Empty)
-		{
-		}
-
 		public PdfHatchStyle HatchStyle { get; }
 		public PdfColor ForeColor { get; }
 		public PdfColor BackColor { get; }
@@ -469,21 +427,9 @@ namespace Syncfusion.Pdf.Graphics
 		{
 		}
 
-		public PdfPath(PointF[] points, byte[] pathTypes)
-		{
-			for (int i = 0; i < points.Length; i++)
-			{
-				this.points.Add(points[i]);
-				types.Add(pathTypes[i]);
-			}
-			newFigure = true;
-		}
-
 		public PdfFillMode FillMode { get; set; } = PdfFillMode.Alternate;
 		public PointF[] PathPoints => points.ToArray();
-		public byte[] PathTypes => types.ToArray();
 		public int PointCount => points.Count;
-		public PointF LastPoint => points.Count > 0 ? points[points.Count - 1] : PointF.Empty;
 
 		private void Add(PointF p, byte type)
 		{
@@ -513,11 +459,6 @@ namespace Syncfusion.Pdf.Graphics
 			if (types.Count > 0)
 				types[types.Count - 1] |= 0x80;
 			newFigure = true;
-		}
-
-		public void CloseAllFigures()
-		{
-			CloseFigure();
 		}
 
 		public void AddLine(PointF point1, PointF point2)
@@ -556,19 +497,6 @@ namespace Syncfusion.Pdf.Graphics
 			CloseFigure();
 		}
 
-		public void AddEllipse(float x, float y, float width, float height)
-		{
-			AddEllipse(new RectangleF(x, y, width, height));
-		}
-
-		public void AddBezier(PointF start, PointF first, PointF second, PointF end)
-		{
-			LineTo(start);
-			Add(first, 3);
-			Add(second, 3);
-			Add(end, 3);
-		}
-
 		public void AddBeziers(PointF[] bezierPoints)
 		{
 			if (bezierPoints.Length == 0)
@@ -595,30 +523,6 @@ namespace Syncfusion.Pdf.Graphics
 				Add(new PointF((float)(p3.X + k * rx * Math.Sin(b)), (float)(p3.Y - k * ry * Math.Cos(b))), 3);
 				Add(p3, 3);
 			}
-		}
-
-		public void AddArc(float x, float y, float width, float height, float startAngle, float sweepAngle)
-		{
-			AddArc(new RectangleF(x, y, width, height), startAngle, sweepAngle);
-		}
-
-		public void AddPie(RectangleF rect, float startAngle, float sweepAngle)
-		{
-			StartFigure();
-			LineTo(new PointF(rect.X + rect.Width / 2, rect.Y + rect.Height / 2));
-			AddArc(rect, startAngle, sweepAngle);
-			CloseFigure();
-		}
-
-		public void AddPath(PdfPath path)
-		{
-			StartFigure();
-			for (int i = 0; i < path.points.Count; i++)
-			{
-				points.Add(path.points[i]);
-				types.Add(path.types[i]);
-			}
-			newFigure = true;
 		}
 
 		public RectangleF GetBounds()

@@ -96,8 +96,6 @@ namespace Syncfusion.Pdf
 	{
 		public PdfPageTemplateElement Top { get; set; }
 		public PdfPageTemplateElement Bottom { get; set; }
-		public PdfPageTemplateElement Left { get; set; }
-		public PdfPageTemplateElement Right { get; set; }
 	}
 
 	public class PdfDocument : IDisposable
@@ -123,15 +121,7 @@ namespace Syncfusion.Pdf
 		public PdfBookmarkCollection Bookmarks { get; } = new PdfBookmarkCollection();
 		public PdfForm Form { get; } = new PdfForm();
 		public PdfRoleMap StructureRoleMap { get; set; }
-		public bool AutoTag { get; set; }
-		internal StructureWriter tagging;
 		internal bool tagged;
-
-		public void Save(string fileName)
-		{
-			using var fs = File.Create(fileName);
-			Save(fs);
-		}
 
 		public void Save(Stream stream)
 		{
@@ -339,18 +329,6 @@ namespace Syncfusion.Pdf
 			return s.Pages.Add();
 		}
 
-		public int IndexOf(PdfPage page)
-		{
-			int i = 0;
-			foreach (var p in All())
-			{
-				if (p == page)
-					return i;
-				i++;
-			}
-			return -1;
-		}
-
 		public IEnumerator<PdfPage> GetEnumerator() => All().GetEnumerator();
 		System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
 	}
@@ -397,22 +375,9 @@ namespace Syncfusion.Pdf
 		{
 		}
 
-		public float OffsetX => (float)M.OffsetX;
-		public float OffsetY => (float)M.OffsetY;
-
-		public void Translate(float offsetX, float offsetY)
-		{
-			M.TranslatePrepend(offsetX, offsetY);
-		}
-
 		public void Scale(float scaleX, float scaleY)
 		{
 			M.ScalePrepend(scaleX, scaleY);
-		}
-
-		public void Rotate(float angle)
-		{
-			M.RotatePrepend(angle);
 		}
 
 		public void Multiply(PdfTransformationMatrix matrix)

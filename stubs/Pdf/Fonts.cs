@@ -63,12 +63,6 @@ namespace Syncfusion.Pdf.Graphics
 		{
 		}
 
-		public PdfStringFormat(PdfTextAlignment alignment, PdfVerticalAlignment lineAlignment)
-		{
-			Alignment = alignment;
-			LineAlignment = lineAlignment;
-		}
-
 		public PdfTextAlignment Alignment { get; set; }
 		public PdfVerticalAlignment LineAlignment { get; set; }
 		public PdfWordWrapType WordWrap { get; set; } = PdfWordWrapType.Word;
@@ -95,18 +89,14 @@ namespace Syncfusion.Pdf.Graphics
 	{
 		public LineInfo[] Lines { get; internal set; }
 		public SizeF ActualSize { get; internal set; }
-		public SizeF Size => ActualSize;
-		public string Remainder { get; internal set; }
 		public float LineHeight { get; internal set; }
 		public int LineCount => Lines == null ? 0 : Lines.Length;
-		public bool Empty => LineCount == 0;
 	}
 
 	public abstract class PdfFont
 	{
 		internal XFont xFont;
 		internal string family;
-		internal bool simBold, simItalic;
 
 		public float Size { get; protected set; }
 		public PdfFontStyle Style { get; protected set; }
@@ -169,16 +159,6 @@ namespace Syncfusion.Pdf.Graphics
 			return MeasureString(text, new SizeF(width, 0), format, out _);
 		}
 
-		public SizeF MeasureString(string text, SizeF layoutArea)
-		{
-			return MeasureString(text, layoutArea, null, out _);
-		}
-
-		public SizeF MeasureString(string text, SizeF layoutArea, PdfStringFormat format)
-		{
-			return MeasureString(text, layoutArea, format, out _);
-		}
-
 		public SizeF MeasureString(string text, SizeF layoutArea, PdfStringFormat format, out PdfStringLayoutResult result)
 		{
 			result = TextLayout.Layout(text ?? string.Empty, this, format, layoutArea);
@@ -201,15 +181,6 @@ namespace Syncfusion.Pdf.Graphics
 			typeface = SKTypeface.FromData(SKData.CreateCopy(data));
 			string key = FontResolver.Register(data, typeface);
 			Init(key, typeface?.FamilyName, size, style, typeface);
-			IsEmbed = isEmbed;
-		}
-
-		public PdfTrueTypeFont(Stream fontStream, float size) : this(fontStream, size, true, null, PdfFontStyle.Regular)
-		{
-		}
-
-		public PdfTrueTypeFont(Stream fontStream, float size, PdfFontStyle style) : this(fontStream, size, true, null, style)
-		{
 		}
 
 		public PdfTrueTypeFont(Font font, bool isEmbed) : this(font, font.SizeInPoints, isEmbed)
@@ -221,7 +192,6 @@ namespace Syncfusion.Pdf.Graphics
 			var style = (PdfFontStyle)(int)font.Style;
 			typeface = FontResolver.Match(font.Name, (style & PdfFontStyle.Bold) != 0, (style & PdfFontStyle.Italic) != 0);
 			Init(font.Name, font.Name, size, style, typeface);
-			IsEmbed = isEmbed;
 		}
 
 		private void Init(string key, string name, float size, PdfFontStyle style, SKTypeface face)
@@ -233,8 +203,6 @@ namespace Syncfusion.Pdf.Graphics
 			TtfReader = new TtfReader(face);
 		}
 
-		public bool IsEmbed { get; }
-		public bool Unicode => true;
 		public TtfReader TtfReader { get; private set; }
 		// Whether the text last measured has a glyph for every character.
 		public bool IsContainsFont { get; private set; } = true;
@@ -422,10 +390,7 @@ namespace Syncfusion.Pdf.Graphics
 			float w = 0;
 			foreach (var l in kept)
 				w = Math.Max(w, l.Width);
-			var sb = new StringBuilder();
-			for (int i = count; i < lines.Count; i++)
-				sb.Append(i > count ? " " : "").Append(lines[i].Text);
-			return new PdfStringLayoutResult { Lines = kept, LineHeight = lineHeight, ActualSize = new SizeF(w, kept.Length * lineHeight - (format?.LineSpacing ?? 0) * (kept.Length > 0 ? 1 : 0)), Remainder = sb.ToString() };
+			return new PdfStringLayoutResult { Lines = kept, LineHeight = lineHeight, ActualSize = new SizeF(w, kept.Length * lineHeight - (format?.LineSpacing ?? 0) * (kept.Length > 0 ? 1 : 0)) };
 		}
 
 		internal static float Measure(string s, PdfFont font, float size, float spacing)

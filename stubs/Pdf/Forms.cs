@@ -49,7 +49,6 @@ namespace Syncfusion.Pdf.Interactive
 		public PdfColor ForeColor { get; set; } = new PdfColor(Syncfusion.Drawing.Color.Black);
 		public int BorderWidth { get; set; } = 1;
 		public PdfBorderStyle BorderStyle { get; set; }
-		public bool ReadOnly { get; set; }
 
 		internal abstract string Type { get; }
 
@@ -181,7 +180,6 @@ namespace Syncfusion.Pdf.Interactive
 
 		public PdfListFieldItemCollection Items { get; } = new PdfListFieldItemCollection();
 		public int SelectedIndex { get; set; }
-		public bool Editable { get; set; }
 		internal override string Type => "/Ch";
 
 		internal override void Write(P.PdfDocument doc, P.PdfPage pp, P.PdfArray all)
@@ -246,11 +244,6 @@ namespace Syncfusion.Pdf.Interactive
 	{
 		public PdfRadioButtonListItem()
 		{
-		}
-
-		public PdfRadioButtonListItem(string value)
-		{
-			Value = value;
 		}
 
 		public RectangleF Bounds { get; set; }

@@ -74,14 +74,12 @@ namespace Syncfusion.Pdf.Graphics
 		}
 
 		public PdfPage Page { get; }
-		public SizeF Size => size();
 		public SizeF ClientSize => size();
 		public PdfStreamWriter StreamWriter { get; }
 		public PdfStringLayoutResult LayoutResult { get; set; }
 		public bool OptimizeIdenticalImages { get; set; }
 		public bool IsDirectPDF { get; set; }
 		public PdfStructureElement Tag { get; set; }
-		public PdfGraphicsUnit PageUnit { get; set; } = PdfGraphicsUnit.Point;
 
 		internal void Rec(Action<Ctx> op)
 		{
@@ -121,12 +119,6 @@ namespace Syncfusion.Pdf.Graphics
 			return new PdfGraphicsState { depth = depth, Graphics = this };
 		}
 
-		public void Restore()
-		{
-			if (depth > 0)
-				Restore(new PdfGraphicsState { depth = depth, Graphics = this });
-		}
-
 		public void Restore(PdfGraphicsState state)
 		{
 			if (state == null || state.depth > depth)
@@ -153,23 +145,11 @@ namespace Syncfusion.Pdf.Graphics
 			Apply(m);
 		}
 
-		public void ScaleTransform(float scaleX, float scaleY)
-		{
-			var m = XMatrix.Identity;
-			m.ScalePrepend(scaleX, scaleY);
-			Apply(m);
-		}
-
 		public void RotateTransform(float angle)
 		{
 			var m = XMatrix.Identity;
 			m.RotatePrepend(angle);
 			Apply(m);
-		}
-
-		public void MultiplyTransform(PdfTransformationMatrix matrix)
-		{
-			Apply(matrix.M);
 		}
 
 		public void ResetTransform()
@@ -198,31 +178,15 @@ namespace Syncfusion.Pdf.Graphics
 			Rec(c => c.Alpha = alpha);
 		}
 
-		public void SetTransparency(float alphaPen, float alphaBrush)
-		{
-			SetTransparency(alphaBrush);
-		}
-
 		public void SetClip(RectangleF rectangle)
 		{
 			Rec(c => c.G.IntersectClip(new XRect(rectangle.X, rectangle.Y, rectangle.Width, rectangle.Height)));
-		}
-
-		public void SetClip(RectangleF rectangle, PdfFillMode mode)
-		{
-			SetClip(rectangle);
 		}
 
 		public void SetClip(PdfPath path)
 		{
 			var x = path.ToX();
 			Rec(c => c.G.IntersectClip(x));
-		}
-
-		public void SetClip(PdfPath path, PdfFillMode mode)
-		{
-			path.FillMode = mode;
-			SetClip(path);
 		}
 
 		public void Flush()
@@ -307,21 +271,6 @@ namespace Syncfusion.Pdf.Graphics
 			DrawRectangle(pen, null, new RectangleF(x, y, width, height));
 		}
 
-		public void DrawRectangle(PdfBrush brush, float x, float y, float width, float height)
-		{
-			DrawRectangle(null, brush, new RectangleF(x, y, width, height));
-		}
-
-		public void DrawRectangle(PdfPen pen, PdfBrush brush, float x, float y, float width, float height)
-		{
-			DrawRectangle(pen, brush, new RectangleF(x, y, width, height));
-		}
-
-		public void DrawEllipse(PdfPen pen, RectangleF rectangle)
-		{
-			DrawEllipse(pen, null, rectangle);
-		}
-
 		public void DrawEllipse(PdfBrush brush, RectangleF rectangle)
 		{
 			DrawEllipse(null, brush, rectangle);
@@ -344,16 +293,6 @@ namespace Syncfusion.Pdf.Graphics
 			Shape(null, brush, path);
 		}
 
-		public void DrawPath(PdfPen pen, PdfBrush brush, PdfPath path)
-		{
-			Shape(pen, brush, path);
-		}
-
-		public void DrawPolygon(PdfPen pen, PointF[] points)
-		{
-			DrawPolygon(pen, null, points);
-		}
-
 		public void DrawPolygon(PdfBrush brush, PointF[] points)
 		{
 			DrawPolygon(null, brush, points);
@@ -366,27 +305,6 @@ namespace Syncfusion.Pdf.Graphics
 			Shape(pen, brush, p);
 		}
 
-		public void DrawArc(PdfPen pen, RectangleF rectangle, float startAngle, float sweepAngle)
-		{
-			var p = new PdfPath();
-			p.AddArc(rectangle, startAngle, sweepAngle);
-			Shape(pen, null, p);
-		}
-
-		public void DrawPie(PdfPen pen, PdfBrush brush, RectangleF rectangle, float startAngle, float sweepAngle)
-		{
-			var p = new PdfPath();
-			p.AddPie(rectangle, startAngle, sweepAngle);
-			Shape(pen, brush, p);
-		}
-
-		public void DrawBezier(PdfPen pen, PointF startPoint, PointF firstControlPoint, PointF secondControlPoint, PointF endPoint)
-		{
-			var p = new PdfPath();
-			p.AddBezier(startPoint, firstControlPoint, secondControlPoint, endPoint);
-			Shape(pen, null, p);
-		}
-
 		public PdfImage GetImage(Stream stream)
 		{
 			return new PdfBitmap(stream);
@@ -395,21 +313,6 @@ namespace Syncfusion.Pdf.Graphics
 		public PdfImage GetImage(Stream stream, PdfDocument document)
 		{
 			return new PdfBitmap(stream);
-		}
-
-		public void DrawImage(PdfImage image, PointF point)
-		{
-			DrawImage(image, new RectangleF(point, image.PhysicalDimension));
-		}
-
-		public void DrawImage(PdfImage image, PointF point, SizeF size)
-		{
-			DrawImage(image, new RectangleF(point, size));
-		}
-
-		public void DrawImage(PdfImage image, float x, float y, float width, float height)
-		{
-			DrawImage(image, new RectangleF(x, y, width, height));
 		}
 
 		public void DrawImage(PdfImage image, RectangleF rectangle)
@@ -502,26 +405,14 @@ namespace Syncfusion.Pdf.Graphics
 		{
 		}
 
-		public PdfTemplate(RectangleF rect) : this(rect.Width, rect.Height)
-		{
-		}
-
 		public float Width { get; private set; }
 		public float Height { get; private set; }
 		public SizeF Size => new SizeF(Width, Height);
 		public PdfGraphics Graphics { get; }
-		public bool ReadOnly => false;
 
 		public RectangleF GetBounds()
 		{
 			return new RectangleF(0, 0, Width, Height);
-		}
-
-		public void Reset(SizeF size)
-		{
-			Width = size.Width;
-			Height = size.Height;
-			Graphics.ops.Clear();
 		}
 	}
 
@@ -531,14 +422,6 @@ namespace Syncfusion.Pdf.Graphics
 		{
 			Bounds = bounds;
 			Template = new PdfTemplate(bounds.Width, bounds.Height);
-		}
-
-		public PdfPageTemplateElement(float width, float height) : this(new RectangleF(0, 0, width, height))
-		{
-		}
-
-		public PdfPageTemplateElement(SizeF size) : this(new RectangleF(PointF.Empty, size))
-		{
 		}
 
 		public RectangleF Bounds { get; set; }
@@ -553,10 +436,6 @@ namespace Syncfusion.Pdf.Graphics
 	{
 		public abstract int Width { get; }
 		public abstract int Height { get; }
-		public float HorizontalResolution { get; protected set; } = 96;
-		public float VerticalResolution { get; protected set; } = 96;
-		// Size in points at the image's resolution.
-		public SizeF PhysicalDimension => new SizeF(Width * 72f / HorizontalResolution, Height * 72f / VerticalResolution);
 
 		internal abstract XImage ToX(Ctx c);
 	}
@@ -591,22 +470,6 @@ namespace Syncfusion.Pdf.Graphics
 			{
 				data = null;
 			}
-		}
-
-		public PdfBitmap(string path) : this(File.OpenRead(path))
-		{
-		}
-
-		public PdfBitmap(Syncfusion.Drawing.SkiaSharpHelper.Image image) : this(Encode(image))
-		{
-		}
-
-		private static Stream Encode(Syncfusion.Drawing.SkiaSharpHelper.Image image)
-		{
-			var ms = new MemoryStream();
-			image.Save(ms, ImageFormat.Png);
-			ms.Position = 0;
-			return ms;
 		}
 
 		public override int Width => width;
@@ -674,31 +537,6 @@ namespace Syncfusion.Pdf.Graphics
 		public float ConvertFromPixels(float value, PdfGraphicsUnit to)
 		{
 			return ConvertUnits(value, PdfGraphicsUnit.Pixel, to);
-		}
-
-		public RectangleF ConvertToPixels(RectangleF r, PdfGraphicsUnit from)
-		{
-			return new RectangleF(ConvertToPixels(r.X, from), ConvertToPixels(r.Y, from), ConvertToPixels(r.Width, from), ConvertToPixels(r.Height, from));
-		}
-
-		public RectangleF ConvertFromPixels(RectangleF r, PdfGraphicsUnit to)
-		{
-			return new RectangleF(ConvertFromPixels(r.X, to), ConvertFromPixels(r.Y, to), ConvertFromPixels(r.Width, to), ConvertFromPixels(r.Height, to));
-		}
-
-		public SizeF ConvertFromPixels(SizeF s, PdfGraphicsUnit to)
-		{
-			return new SizeF(ConvertFromPixels(s.Width, to), ConvertFromPixels(s.Height, to));
-		}
-
-		public SizeF ConvertToPixels(SizeF s, PdfGraphicsUnit from)
-		{
-			return new SizeF(ConvertToPixels(s.Width, from), ConvertToPixels(s.Height, from));
-		}
-
-		public PointF ConvertFromPixels(PointF p, PdfGraphicsUnit to)
-		{
-			return new PointF(ConvertFromPixels(p.X, to), ConvertFromPixels(p.Y, to));
 		}
 	}
 

@@ -34,8 +34,6 @@ namespace Syncfusion.Pdf.Interactive
 
 		public RectangleF Bounds { get; set; }
 		public PdfAnnotationBorder Border { get; set; } = new PdfAnnotationBorder();
-		public PdfColor Color { get; set; }
-		public string Text { get; set; }
 
 		// Bounds are relative to the page's margin box; PDF rectangles are y-up from the page's lower left.
 		internal P.PdfRectangle Rect(PdfPage page)
@@ -75,10 +73,6 @@ namespace Syncfusion.Pdf.Interactive
 			Uri = uri;
 		}
 
-		public PdfUriAnnotation(RectangleF rectangle) : this(rectangle, null)
-		{
-		}
-
 		public string Uri { get; set; }
 
 		internal override void Write(P.PdfPage target, PdfPage page, Dictionary<PdfPage, P.PdfPage> map)
@@ -104,30 +98,6 @@ namespace Syncfusion.Pdf.Interactive
 		}
 	}
 
-	public class PdfDocumentLinkAnnotation : PdfLinkAnnotation
-	{
-		public PdfDocumentLinkAnnotation(RectangleF rectangle, PdfDestination destination) : base(rectangle)
-		{
-			Destination = destination;
-		}
-
-		public PdfDestination Destination { get; set; }
-
-		internal override void Write(P.PdfPage target, PdfPage page, Dictionary<PdfPage, P.PdfPage> map)
-		{
-			if (Destination?.Page == null || !map.TryGetValue(Destination.Page, out var dest))
-				return;
-			int n = 1;
-			foreach (var p in target.Owner.Pages)
-			{
-				if (p == dest)
-					break;
-				n++;
-			}
-			SetBorder(target.AddDocumentLink(Rect(page), n), Border);
-		}
-	}
-
 	public class PdfDestination
 	{
 		public PdfDestination(PdfPage page, PointF location)
@@ -136,13 +106,8 @@ namespace Syncfusion.Pdf.Interactive
 			Location = location;
 		}
 
-		public PdfDestination(PdfPage page) : this(page, PointF.Empty)
-		{
-		}
-
 		public PdfPage Page { get; set; }
 		public PointF Location { get; set; }
-		public float Zoom { get; set; }
 	}
 
 	public class PdfBookmarkCollection : IEnumerable<PdfBookmark>
@@ -150,18 +115,12 @@ namespace Syncfusion.Pdf.Interactive
 		private readonly List<PdfBookmark> list = new List<PdfBookmark>();
 
 		public int Count => list.Count;
-		public PdfBookmark this[int index] => list[index];
 
 		public PdfBookmark Add(string title)
 		{
 			var b = new PdfBookmark(title);
 			list.Add(b);
 			return b;
-		}
-
-		public void Clear()
-		{
-			list.Clear();
 		}
 
 		internal void Write(P.PdfOutlineCollection outlines, Dictionary<PdfPage, P.PdfPage> map)
@@ -236,12 +195,6 @@ namespace Syncfusion.Pdf.Interactive
 		{
 		}
 
-		public PdfPageNumberField(PdfFont font, PdfBrush brush)
-		{
-			Font = font;
-			Brush = brush;
-		}
-
 		internal override string Value(Ctx c) => (c.PageIndex + 1).ToString();
 	}
 
@@ -249,12 +202,6 @@ namespace Syncfusion.Pdf.Interactive
 	{
 		public PdfPageCountField()
 		{
-		}
-
-		public PdfPageCountField(PdfFont font, PdfBrush brush)
-		{
-			Font = font;
-			Brush = brush;
 		}
 
 		internal override string Value(Ctx c) => c.PageCount.ToString();

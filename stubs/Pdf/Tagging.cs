@@ -18,10 +18,6 @@ namespace Syncfusion.Pdf
 
 	public class PdfStructureElement
 	{
-		public PdfStructureElement()
-		{
-		}
-
 		public PdfStructureElement(PdfTagType tag)
 		{
 			TagType = tag;
@@ -43,7 +39,6 @@ namespace Syncfusion.Pdf
 		public string ActualText { get; set; }
 		public string Title { get; set; }
 		public string Language { get; set; }
-		public int Order { get; set; }
 	}
 
 	public class PdfRoleMap
@@ -81,7 +76,6 @@ namespace Syncfusion.Pdf
 		{
 			this.owner = owner;
 			this.doc = doc;
-			owner.tagging = this;
 			if (owner.tagged || owner.ConformanceLevel != PdfConformanceLevel.None)
 			{
 				top = new P.PdfArray(doc);

@@ -12,34 +12,9 @@ namespace Syncfusion.Pdf.Graphics
 			DrawString(s, font, null, brush, new RectangleF(point, SizeF.Empty), null);
 		}
 
-		public void DrawString(string s, PdfFont font, PdfBrush brush, PointF point, PdfStringFormat format)
-		{
-			DrawString(s, font, null, brush, new RectangleF(point, SizeF.Empty), format);
-		}
-
-		public void DrawString(string s, PdfFont font, PdfBrush brush, float x, float y)
-		{
-			DrawString(s, font, null, brush, new RectangleF(x, y, 0, 0), null);
-		}
-
-		public void DrawString(string s, PdfFont font, PdfPen pen, PointF point)
-		{
-			DrawString(s, font, pen, null, new RectangleF(point, SizeF.Empty), null);
-		}
-
-		public void DrawString(string s, PdfFont font, PdfBrush brush, RectangleF layoutRectangle)
-		{
-			DrawString(s, font, null, brush, layoutRectangle, null);
-		}
-
 		public void DrawString(string s, PdfFont font, PdfBrush brush, RectangleF layoutRectangle, PdfStringFormat format)
 		{
 			DrawString(s, font, null, brush, layoutRectangle, format);
-		}
-
-		public void DrawString(string s, PdfFont font, PdfPen pen, RectangleF layoutRectangle, PdfStringFormat format)
-		{
-			DrawString(s, font, pen, null, layoutRectangle, format);
 		}
 
 		// Text in a row of cells: with bottom alignment the baseline sits where the row's largest font puts it.

@@ -91,10 +91,8 @@ namespace Syncfusion.Chart
 	{
 		public ChartRenderArgs2D(ChartModel chart, ChartSeries series)
 		{
-			Chart = chart;
 			Series = series;
 		}
-		public ChartModel Chart { get; }
 		public ChartSeries Series { get; }
 		public ChartGDIGraph Graph { get; set; }
 		public PointF GetPoint(double x, double y) => Series.GetPoint(x, y);

@@ -61,16 +61,11 @@ namespace Syncfusion.XlsIO
 		List<Syncfusion.Office.FallbackFont> FallbackFonts { get; }
 		string StandardFont { get; set; }
 		double StandardFontSize { get; set; }
-		ExcelVersion DefaultVersion { get; set; }
 	}
 
 	public partial interface IWorkbooks : IEnumerable<IWorkbook>
 	{
-		int Count { get; }
-		IWorkbook this[int index] { get; }
-		IWorkbook Create();
 		IWorkbook Create(int sheetsCount);
-		IWorkbook Create(string[] names);
 		void Close();
 	}
 }
@@ -104,7 +99,6 @@ namespace Syncfusion.XlsIO.Implementation
 		{
 			m_app = app;
 		}
-		public IWorkbook Create() => Create(3);
 		public IWorkbook Create(int sheetsCount)
 		{
 			string[] names = new string[sheetsCount];
@@ -136,7 +130,6 @@ namespace Syncfusion.XlsIO.Implementation
 		public List<Syncfusion.Office.FallbackFont> FallbackFonts { get; } = new List<Syncfusion.Office.FallbackFont>();
 		public string StandardFont { get; set; } = "Calibri";
 		public double StandardFontSize { get; set; } = 11;
-		public ExcelVersion DefaultVersion { get; set; } = ExcelVersion.Xlsx;
 		public IChartToImageConverter XlsIORenderer { get; set; }
 		public object XlsIOHelper { get; set; }
 		public static bool EnablePartialTrustCodeStatic { get; set; }
@@ -157,7 +150,6 @@ namespace Syncfusion.XlsIO.Implementation
 				default: return value;
 			}
 		}
-		public static double ConvertFromPixel(double value, MeasureUnits to) => value / ConvertToPixels(1, to);
 
 		public string TryGetFontStream(string fontName, float size, FontStyle style, out Stream stream)
 		{
@@ -259,12 +251,6 @@ namespace Syncfusion.XlsIO.Implementation
 			ColorType = ColorType.Indexed;
 			Value = (int)index;
 			Tint = 0;
-		}
-		public void SetTheme(int index, double tint)
-		{
-			ColorType = ColorType.Theme;
-			Value = index;
-			Tint = tint;
 		}
 		public ColorObject Clone() => (ColorObject)MemberwiseClone();
 		public Color GetRGB(IWorkbook book)

@@ -12,8 +12,6 @@ namespace Syncfusion.XlsIO.Calculate
 	// Settings holder of a sheet's calculation; formula cells show their stored values or what FormulaEvaluator works out.
 	public partial class CalcEngine
 	{
-		public CalcEngine(IWorksheet sheet) { Sheet = sheet; }
-		public IWorksheet Sheet { get; }
 		public static int MaxStackDepth { get; set; } = 50;
 		public int MaximumRecursiveCalls { get; set; } = 100;
 		public int IterationMaxCount { get; set; } = 100;
@@ -117,7 +115,6 @@ namespace Syncfusion.XlsIO.Implementation
 		readonly WorksheetImpl m_sheet;
 		readonly string m_f;
 		int m_pos;
-		int m_depth;
 		[ThreadStatic] static int s_nesting;
 		sealed class RangeRef { public WorksheetImpl Sheet; public int R1, C1, R2, C2; }
 		sealed class Unsupported : Exception { }

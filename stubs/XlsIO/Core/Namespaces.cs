@@ -5,6 +5,5 @@ namespace Syncfusion.XlsIO.Implementation
 	// Message texts of the model.
 	public static partial class ExcelResources
 	{
-		public const string UnsupportedFeature = "The feature is not supported.";
 	}
 }

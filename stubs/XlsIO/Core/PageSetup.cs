@@ -29,8 +29,6 @@ namespace Syncfusion.XlsIO.Interfaces
 		short FirstPageNumber { get; set; }
 		bool AutoFirstPageNumber { get; set; }
 		bool AlignHFWithPageMargins { get; set; }
-		bool HFScaleWithDoc { get; set; }
-		bool DifferentFirstPageHF { get; set; }
 		bool DifferentOddAndEvenPagesHF { get; set; }
 		string LeftHeader { get; set; }
 		string CenterHeader { get; set; }
@@ -38,10 +36,6 @@ namespace Syncfusion.XlsIO.Interfaces
 		string LeftFooter { get; set; }
 		string CenterFooter { get; set; }
 		string RightFooter { get; set; }
-		string FullHeaderString { get; set; }
-		string FullFooterString { get; set; }
-		IPageSetupHF EvenPage { get; }
-		IPageSetupHF FirstPage { get; }
 		Image LeftHeaderImage { get; set; }
 		Image CenterHeaderImage { get; set; }
 		Image RightHeaderImage { get; set; }
@@ -53,14 +47,6 @@ namespace Syncfusion.XlsIO.Interfaces
 	// Header and footer of even or first pages.
 	public partial interface IPageSetupHF
 	{
-		string LeftHeader { get; set; }
-		string CenterHeader { get; set; }
-		string RightHeader { get; set; }
-		string LeftFooter { get; set; }
-		string CenterFooter { get; set; }
-		string RightFooter { get; set; }
-		string FullHeaderString { get; set; }
-		string FullFooterString { get; set; }
 	}
 }
 
@@ -75,7 +61,6 @@ namespace Syncfusion.XlsIO
 		bool PrintHeadings { get; set; }
 		bool IsFitToPage { get; set; }
 		ExcelPrintLocation PrintComments { get; set; }
-		ExcelPrintErrors PrintErrors { get; set; }
 	}
 
 	public partial interface IHPageBreak
@@ -94,7 +79,6 @@ namespace Syncfusion.XlsIO
 		int Count { get; }
 		IHPageBreak this[int index] { get; }
 		IHPageBreak Add(IRange location);
-		void Clear();
 	}
 
 	public partial interface IVPageBreaks : IEnumerable<IVPageBreak>
@@ -102,7 +86,6 @@ namespace Syncfusion.XlsIO
 		int Count { get; }
 		IVPageBreak this[int index] { get; }
 		IVPageBreak Add(IRange location);
-		void Clear();
 	}
 
 	public partial interface IWorksheet
@@ -220,8 +203,6 @@ namespace Syncfusion.XlsIO.Implementation
 		public bool HFScaleWithDoc { get; set; } = true;
 		public bool DifferentFirstPageHF { get; set; }
 		public bool DifferentOddAndEvenPagesHF { get; set; }
-		public IPageSetupHF EvenPage { get; } = new HeaderFooterStrings();
-		public IPageSetupHF FirstPage { get; } = new HeaderFooterStrings();
 		public string FullHeaderString { get => m_odd.FullHeaderString; set => m_odd.FullHeaderString = value; }
 		public string FullFooterString { get => m_odd.FullFooterString; set => m_odd.FullFooterString = value; }
 		public string LeftHeader { get => m_odd.LeftHeader; set => m_odd.LeftHeader = value; }
@@ -294,7 +275,6 @@ namespace Syncfusion.XlsIO.Implementation
 			m_list.Sort((x, y) => m_horizontal ? x.Location.Row.CompareTo(y.Location.Row) : x.Location.Column.CompareTo(y.Location.Column));
 			return b;
 		}
-		public void Clear() => m_list.Clear();
 		IEnumerator<IHPageBreak> IEnumerable<IHPageBreak>.GetEnumerator() => m_list.GetEnumerator();
 		IEnumerator<IVPageBreak> IEnumerable<IVPageBreak>.GetEnumerator() => m_list.GetEnumerator();
 		IEnumerator IEnumerable.GetEnumerator() => m_list.GetEnumerator();

@@ -22,7 +22,6 @@ namespace Syncfusion.XlsIO
 		int LastRow { get; }
 		int LastColumn { get; }
 		IWorksheet Worksheet { get; }
-		IWorkbook Workbook { get; }
 		string Address { get; }
 		string AddressLocal { get; }
 		IRange this[int row, int column] { get; }
@@ -33,28 +32,20 @@ namespace Syncfusion.XlsIO
 		IRange[] Rows { get; }
 		IRange[] Columns { get; }
 		string Value { get; set; }
-		object Value2 { get; set; }
 		string Text { get; set; }
 		double Number { get; set; }
-		DateTime DateTime { get; set; }
-		bool Boolean { get; set; }
-		string Error { get; set; }
 		string Formula { get; set; }
 		double FormulaNumberValue { get; set; }
 		string FormulaStringValue { get; set; }
-		bool FormulaBoolValue { get; set; }
 		string CalculatedValue { get; }
 		string DisplayText { get; }
 		bool HasFormula { get; }
 		bool HasNumber { get; }
 		bool HasString { get; }
-		bool HasBoolean { get; }
-		bool HasDateTime { get; }
 		bool HasFormulaNumberValue { get; }
 		bool HasRichText { get; }
 		bool HasStyle { get; }
 		bool IsBlank { get; }
-		bool IsMerged { get; }
 		IRichTextString RichText { get; }
 		IStyle CellStyle { get; set; }
 		string CellStyleName { get; set; }
@@ -65,7 +56,6 @@ namespace Syncfusion.XlsIO
 		IBorders Borders { get; }
 		IRange MergeArea { get; }
 		void Merge();
-		void UnMerge();
 		double RowHeight { get; set; }
 		double ColumnWidth { get; set; }
 		void AutofitColumns();
@@ -73,14 +63,12 @@ namespace Syncfusion.XlsIO
 		IHyperLinks Hyperlinks { get; }
 		ICommentShape Comment { get; }
 		ICommentShape AddComment();
-		void Clear();
 	}
 
 	public partial interface IHyperLink : IParentApplication
 	{
 		ExcelHyperLinkType Type { get; set; }
 		string Address { get; set; }
-		string SubAddress { get; set; }
 		string TextToDisplay { get; set; }
 		string ScreenTip { get; set; }
 		IRange Range { get; }
@@ -93,30 +81,22 @@ namespace Syncfusion.XlsIO
 		IHyperLink Add(IRange range);
 		IHyperLink Add(IRange range, ExcelHyperLinkType type, string address, string screenTip);
 		IHyperLink Add(IShape shape);
-		void RemoveAt(int index);
 	}
 
 	public partial interface ICommentsCollection : IEnumerable<IComment>
 	{
 		int Count { get; }
 		IComment this[int index] { get; }
-		IComment this[int row, int column] { get; }
 	}
 
 	public partial interface IThreadedComments
 	{
-		int Count { get; }
-		IThreadedComment this[int index] { get; }
 		IThreadedComment this[int row, int column] { get; }
 		IThreadedComment Add(IRange cell, string author, string text);
 	}
 
 	public partial interface IThreadedComment
 	{
-		string Author { get; }
-		string Text { get; set; }
-		DateTime CreatedTime { get; }
-		IList<IThreadedComment> Replies { get; }
 		IThreadedComment AddReply(string text, string author);
 	}
 }
@@ -149,7 +129,6 @@ namespace Syncfusion.XlsIO.Implementation
 		public bool IsSingleCell => m_row == m_lastRow && m_col == m_lastCol;
 		public IWorksheet Worksheet => m_sheet;
 		public WorkbookImpl Workbook => m_sheet.ParentWorkbook;
-		IWorkbook IRange.Workbook => Workbook;
 		public string AddressLocal => IsSingleCell ? GetCellName(m_col, m_row) : GetCellName(m_col, m_row) + ":" + GetCellName(m_lastCol, m_lastRow);
 		public string Address => m_sheet.Name + "!" + AddressLocal;
 		public IRange this[int row, int column] => new RangeImpl(Application, m_sheet, row, column, row, column);
@@ -480,21 +459,9 @@ namespace Syncfusion.XlsIO.Implementation
 			get => Cell != null && Cell.Type == (WorksheetImpl.TRangeValueType.Formula | WorksheetImpl.TRangeValueType.String) ? Cell.Text : null;
 			set => SetFormulaValue(WorksheetImpl.TRangeValueType.String, 0, value, false);
 		}
-		public bool FormulaBoolValue
-		{
-			get => Cell != null && Cell.Type == (WorksheetImpl.TRangeValueType.Formula | WorksheetImpl.TRangeValueType.Boolean) && Cell.Bool;
-			set => SetFormulaValue(WorksheetImpl.TRangeValueType.Boolean, 0, null, value);
-		}
-		public string FormulaErrorValue
-		{
-			get => Cell != null && Cell.Type == (WorksheetImpl.TRangeValueType.Formula | WorksheetImpl.TRangeValueType.Error) ? Cell.Text : null;
-			set => SetFormulaValue(WorksheetImpl.TRangeValueType.Error, 0, value, false);
-		}
 		public bool HasFormula => Cell?.Formula != null;
 		public bool HasNumber => Cell != null && Cell.Type == WorksheetImpl.TRangeValueType.Number;
 		public bool HasString => Cell != null && Cell.Type == WorksheetImpl.TRangeValueType.String;
-		public bool HasBoolean => Cell != null && Cell.Type == WorksheetImpl.TRangeValueType.Boolean;
-		public bool HasDateTime => HasNumber && new ExcelNumberFormat.NumberFormat(NumberFormat).IsDateTimeFormat;
 		public bool HasFormulaNumberValue => Cell != null && Cell.Type == (WorksheetImpl.TRangeValueType.Formula | WorksheetImpl.TRangeValueType.Number);
 		public bool IsBlank
 		{
@@ -620,12 +587,6 @@ namespace Syncfusion.XlsIO.Implementation
 			c.Formula = null;
 			m_sheet.ParentWorkbook.IsCellModified = true;
 		}
-		public void Clear()
-		{
-			foreach ((int r, int c) in Coordinates())
-				m_sheet.GetOrCreateRow(r - 1, false)?.m_cells.Remove(c);
-			m_sheet.Invalidate();
-		}
 		#endregion
 
 		#region Format
@@ -701,11 +662,6 @@ namespace Syncfusion.XlsIO.Implementation
 			MergeCellsRecord.MergedRegion region = new MergeCellsRecord.MergedRegion(m_row - 1, m_lastRow - 1, m_col - 1, m_lastCol - 1);
 			m_sheet.MergeCells.RemoveAll(m => m.RowFrom <= region.RowTo && m.RowTo >= region.RowFrom && m.ColumnFrom <= region.ColumnTo && m.ColumnTo >= region.ColumnFrom);
 			m_sheet.MergeCells.Add(region);
-			m_sheet.Invalidate();
-		}
-		public void UnMerge()
-		{
-			m_sheet.MergeCells.RemoveAll(m => m.RowFrom <= m_lastRow - 1 && m.RowTo >= m_row - 1 && m.ColumnFrom <= m_lastCol - 1 && m.ColumnTo >= m_col - 1);
 			m_sheet.Invalidate();
 		}
 		public bool IsMerged => m_sheet.MergeCells.Find(m_row, m_col) != null;
@@ -798,7 +754,6 @@ namespace Syncfusion.XlsIO.Implementation
 		public RangeBorders(RangeImpl range) { m_range = range; }
 		public IApplication Application => m_range.Application;
 		public object Parent => m_range;
-		public int Count => 6;
 		IRange Part(int r1, int c1, int r2, int c2) => m_range.Worksheet[r1, c1, r2, c2];
 		public IBorder this[ExcelBordersIndex index]
 		{
@@ -866,7 +821,6 @@ namespace Syncfusion.XlsIO.Implementation
 		}
 		public ExcelHyperLinkType Type { get; set; } = ExcelHyperLinkType.Url;
 		public string Address { get; set; }
-		public string SubAddress { get; set; }
 		string m_text;
 		// The text shown for the link; on a cell it becomes the cell's text.
 		public string TextToDisplay
@@ -978,7 +932,6 @@ namespace Syncfusion.XlsIO.Implementation
 			Add(tc);
 			CommentShapeImpl note = (CommentShapeImpl)((CommentsCollection)m_sheet.Comments).Add(cell.Row, cell.Column);
 			note.IsThreadedComment = true;
-			note.Author = author;
 			note.Text = text;
 			return tc;
 		}

@@ -11,8 +11,6 @@ namespace Syncfusion.XlsIO
 		string Text { get; set; }
 		IFont GetFont(int index);
 		void SetFont(int startIndex, int endIndex, IFont font);
-		void AddText(string text, IFont font);
-		void ClearFormatting();
 	}
 }
 
@@ -26,7 +24,6 @@ namespace Syncfusion.XlsIO.Implementation
 		public string Text { get => m_text; set => m_text = value ?? string.Empty; }
 		public int FormattingRunsCount => m_runs.Count;
 		public int GetPositionByIndex(int index) => m_runs.Keys[index];
-		public IFont GetFontByIndex(int index) => m_runs.Values[index];
 		internal IFont FontAt(int pos)
 		{
 			IFont f = null;
@@ -45,9 +42,7 @@ namespace Syncfusion.XlsIO.Implementation
 		protected TextWithFormat m_text = new TextWithFormat();
 		public RichTextString(IApplication application, object parent, bool isReadOnly, bool bCreateText) : base(application, parent)
 		{
-			IsReadOnly = isReadOnly;
 		}
-		public bool IsReadOnly { get; }
 		public TextWithFormat TextObject => m_text;
 		// Cell the text belongs to (RangeImpl.GetCellIndex), 0 when it belongs to no cell.
 		public virtual long CellIndex => 0;
@@ -104,7 +99,6 @@ namespace Syncfusion.XlsIO.Implementation
 			m_text.m_runs[start] = Copy(font, Parent);
 			OnTextChanged();
 		}
-		public void ClearFormatting() => m_text.m_runs.Clear();
 		protected virtual void OnTextChanged()
 		{
 		}

@@ -19,7 +19,6 @@ namespace Syncfusion.XlsIO
 		bool Subscript { get; set; }
 		ExcelKnownColors Color { get; set; }
 		Color RGBColor { get; set; }
-		Font GenerateNativeFont();
 	}
 
 	public partial interface IBorder : IParentApplication
@@ -33,7 +32,6 @@ namespace Syncfusion.XlsIO
 	public partial interface IBorders : IEnumerable<IBorder>, IParentApplication
 	{
 		IBorder this[ExcelBordersIndex index] { get; }
-		int Count { get; }
 		ExcelLineStyle LineStyle { get; set; }
 		ExcelKnownColors Color { get; set; }
 		Color ColorRGB { get; set; }
@@ -45,8 +43,6 @@ namespace Syncfusion.XlsIO
 		ExcelGradientVariants GradientVariant { get; set; }
 		Color ForeColor { get; set; }
 		Color BackColor { get; set; }
-		ExcelKnownColors ForeColorIndex { get; set; }
-		ExcelKnownColors BackColorIndex { get; set; }
 	}
 
 	// Fill of a drawing object (the shape part of the model implements it and adds the fill-kind methods).
@@ -58,7 +54,6 @@ namespace Syncfusion.XlsIO
 		Color BackColor { get; set; }
 		double Transparency { get; set; }
 		ExcelGradientStyle GradientStyle { get; set; }
-		ExcelGradientVariants GradientVariant { get; set; }
 		ExcelGradientPattern Pattern { get; set; }
 		ExcelTexture Texture { get; set; }
 		Image Picture { get; }
@@ -75,33 +70,19 @@ namespace Syncfusion.XlsIO
 		bool ShrinkToFit { get; set; }
 		int Rotation { get; set; }
 		int IndentLevel { get; set; }
-		ExcelReadingOrderType ReadingOrder { get; set; }
 		ExcelPattern FillPattern { get; set; }
 		Color Color { get; set; }
-		ExcelKnownColors ColorIndex { get; set; }
 		Color PatternColor { get; set; }
-		ExcelKnownColors PatternColorIndex { get; set; }
 		IGradient Gradient { get; }
-		bool Locked { get; set; }
-		bool FormulaHidden { get; set; }
-		bool IncludeBorder { get; set; }
 	}
 
 	public partial interface IStyle : IExtendedFormat
 	{
-		string Name { get; }
-		IInterior Interior { get; }
 	}
 
 	// Cell shading in the usual object-model shape: background colour, pattern and pattern colour.
 	public partial interface IInterior
 	{
-		Color Color { get; set; }
-		ExcelKnownColors ColorIndex { get; set; }
-		ExcelPattern FillPattern { get; set; }
-		Color PatternColor { get; set; }
-		ExcelKnownColors PatternColorIndex { get; set; }
-		IGradient Gradient { get; }
 	}
 
 	public partial interface IInternalExtendedFormat : IExtendedFormat
@@ -224,8 +205,6 @@ namespace Syncfusion.XlsIO.Implementation
 			f.m_editor = null;
 			return f;
 		}
-		public bool EqualsFont(FontImpl o) => o != null && m_name == o.m_name && m_size == o.m_size && m_bold == o.m_bold && m_italic == o.m_italic && m_underline == o.m_underline
-			&& m_strike == o.m_strike && m_super == o.m_super && m_sub == o.m_sub && m_color.ColorType == o.m_color.ColorType && m_color.Value == o.m_color.Value && m_color.Tint == o.m_color.Tint;
 	}
 
 	// A font seen through a text run of a drawing object.
@@ -234,13 +213,8 @@ namespace Syncfusion.XlsIO.Implementation
 		public FontWrapper(FontImpl font, bool isReadOnly, bool raiseEvents)
 		{
 			Font = font;
-			IsReadOnly = isReadOnly;
-		}
-		public FontWrapper(FontImpl font) : this(font, false, false)
-		{
 		}
 		public FontImpl Font { get; }
-		public bool IsReadOnly { get; }
 		public IApplication Application => Font.Application;
 		public object Parent => Font.Parent;
 		public string FontName { get => Font.FontName; set => Font.FontName = value; }
@@ -253,7 +227,6 @@ namespace Syncfusion.XlsIO.Implementation
 		public bool Subscript { get => Font.Subscript; set => Font.Subscript = value; }
 		public ExcelKnownColors Color { get => Font.Color; set => Font.Color = value; }
 		public Color RGBColor { get => Font.RGBColor; set => Font.RGBColor = value; }
-		public Font GenerateNativeFont() => Font.GenerateNativeFont();
 	}
 
 	public partial class BorderImpl : FormatPart, IBorder
@@ -317,7 +290,6 @@ namespace Syncfusion.XlsIO.Implementation
 				return m_borders[index];
 			}
 		}
-		public int Count => m_borders.Count;
 		public ExcelLineStyle LineStyle
 		{
 			get => m_borders[ExcelBordersIndex.EdgeLeft].LineStyle;
@@ -370,7 +342,6 @@ namespace Syncfusion.XlsIO.Implementation
 		public Color ForeColor { get => m_fore.GetRGB(Book); set { m_fore.SetRGB(value); Edit(x => x.m_gradient.m_fore.SetRGB(value)); } }
 		public Color BackColor { get => m_back.GetRGB(Book); set { m_back.SetRGB(value); Edit(x => x.m_gradient.m_back.SetRGB(value)); } }
 		public ExcelKnownColors ForeColorIndex { get => m_fore.GetIndexed(Book); set { m_fore.SetIndexed(value); Edit(x => x.m_gradient.m_fore.SetIndexed(value)); } }
-		public ExcelKnownColors BackColorIndex { get => m_back.GetIndexed(Book); set { m_back.SetIndexed(value); Edit(x => x.m_gradient.m_back.SetIndexed(value)); } }
 		internal ShadeImpl CloneShade(object parent)
 		{
 			ShadeImpl s = (ShadeImpl)MemberwiseClone();
@@ -411,7 +382,6 @@ namespace Syncfusion.XlsIO.Implementation
 		IFont IExtendedFormat.Font => m_font;
 		public IBorders Borders => m_borders;
 		public IGradient Gradient => m_gradient;
-		public IInterior Interior => this;
 		public bool HasBorder => m_borders.HasAny();
 		public string NumberFormat { get => m_numberFormat; set { string v = string.IsNullOrEmpty(value) ? "General" : value; m_numberFormat = v; Edit(x => x.m_numberFormat = v); } }
 		public ExcelHAlign HorizontalAlignment { get => m_hAlign; set { m_hAlign = value; Edit(x => x.m_hAlign = value); } }
@@ -420,10 +390,6 @@ namespace Syncfusion.XlsIO.Implementation
 		public bool ShrinkToFit { get => m_shrink; set { m_shrink = value; Edit(x => x.m_shrink = value); } }
 		public int Rotation { get => m_rotation; set { m_rotation = value; Edit(x => x.m_rotation = value); } }
 		public int IndentLevel { get => m_indent; set { m_indent = value; Edit(x => x.m_indent = value); } }
-		public ExcelReadingOrderType ReadingOrder { get => m_readingOrder; set { m_readingOrder = value; Edit(x => x.m_readingOrder = value); } }
-		public bool Locked { get => m_locked; set { m_locked = value; Edit(x => x.m_locked = value); } }
-		public bool FormulaHidden { get => m_hidden; set { m_hidden = value; Edit(x => x.m_hidden = value); } }
-		public bool IncludeBorder { get => m_includeBorder; set { m_includeBorder = value; Edit(x => x.m_includeBorder = value); } }
 		public ExcelPattern FillPattern { get => m_pattern; set { m_pattern = value; Edit(x => x.m_pattern = value); } }
 		// Setting a colour on an unfilled format makes it a solid fill, as spreadsheet programs do.
 		public Color Color
@@ -444,7 +410,6 @@ namespace Syncfusion.XlsIO.Implementation
 				x.m_pattern = ExcelPattern.Solid;
 		}
 		public Color PatternColor { get => m_patternColor.GetRGB(Workbook); set { m_patternColor.SetRGB(value); Edit(x => x.m_patternColor.SetRGB(value)); } }
-		public ExcelKnownColors PatternColorIndex { get => m_patternColor.GetIndexed(Workbook); set { m_patternColor.SetIndexed(value); Edit(x => x.m_patternColor.SetIndexed(value)); } }
 
 		public ExtendedFormatImpl CloneFormat()
 		{
@@ -508,7 +473,6 @@ namespace Syncfusion.XlsIO.Implementation
 			}
 		}
 		public IGradient Gradient => m_named != null ? m_named.Gradient : Bind(((ShadeImpl)Wrapped.Gradient).CloneShade(Wrapped), (p, e) => p.m_editor = e);
-		public IInterior Interior => this;
 		public string NumberFormat { get => Wrapped.NumberFormat; set => Edit(x => x.NumberFormat = value); }
 		public ExcelHAlign HorizontalAlignment { get => Wrapped.HorizontalAlignment; set => Edit(x => x.HorizontalAlignment = value); }
 		public ExcelVAlign VerticalAlignment { get => Wrapped.VerticalAlignment; set => Edit(x => x.VerticalAlignment = value); }
@@ -516,15 +480,9 @@ namespace Syncfusion.XlsIO.Implementation
 		public bool ShrinkToFit { get => Wrapped.ShrinkToFit; set => Edit(x => x.ShrinkToFit = value); }
 		public int Rotation { get => Wrapped.Rotation; set => Edit(x => x.Rotation = value); }
 		public int IndentLevel { get => Wrapped.IndentLevel; set => Edit(x => x.IndentLevel = value); }
-		public ExcelReadingOrderType ReadingOrder { get => Wrapped.ReadingOrder; set => Edit(x => x.ReadingOrder = value); }
 		public ExcelPattern FillPattern { get => Wrapped.FillPattern; set => Edit(x => x.FillPattern = value); }
 		public Color Color { get => Wrapped.Color; set => Edit(x => x.Color = value); }
-		public ExcelKnownColors ColorIndex { get => Wrapped.ColorIndex; set => Edit(x => x.ColorIndex = value); }
 		public Color PatternColor { get => Wrapped.PatternColor; set => Edit(x => x.PatternColor = value); }
-		public ExcelKnownColors PatternColorIndex { get => Wrapped.PatternColorIndex; set => Edit(x => x.PatternColorIndex = value); }
-		public bool Locked { get => Wrapped.Locked; set => Edit(x => x.Locked = value); }
-		public bool FormulaHidden { get => Wrapped.FormulaHidden; set => Edit(x => x.FormulaHidden = value); }
-		public bool IncludeBorder { get => Wrapped.IncludeBorder; set => Edit(x => x.IncludeBorder = value); }
 	}
 
 	public partial class CellStyle : IInterior
@@ -537,8 +495,6 @@ namespace Syncfusion.XlsIO.Implementation.Collections
 	public partial class ExtendedFormatsCollection : IEnumerable<ExtendedFormatImpl>
 	{
 		readonly List<ExtendedFormatImpl> m_list = new List<ExtendedFormatImpl>();
-		public ExtendedFormatsCollection(WorkbookImpl book) { Workbook = book; }
-		public WorkbookImpl Workbook { get; }
 		public int Count => m_list.Count;
 		public ExtendedFormatImpl this[int index] => m_list[index];
 		public int Add(ExtendedFormatImpl format)

@@ -17,14 +17,12 @@ namespace Syncfusion.XlsIO
 		int Index { get; }
 		int TabIndex { get; }
 		IWorkbook Workbook { get; }
-		WorksheetVisibility Visibility { get; set; }
 		bool IsRightToLeft { get; set; }
 		bool IsGridLinesVisible { get; set; }
 		IPageSetup PageSetup { get; }
 		IRange Range { get; }
 		IRange this[int row, int column] { get; }
 		IRange this[int row, int column, int lastRow, int lastColumn] { get; }
-		IRange this[string name] { get; }
 		IRange UsedRange { get; }
 		IRange[] Rows { get; }
 		IRange[] Columns { get; }
@@ -37,20 +35,6 @@ namespace Syncfusion.XlsIO
 		void DisableSheetCalculations();
 		bool IsRowVisible(int rowIndex);
 		bool IsColumnVisible(int columnIndex);
-		double StandardHeight { get; set; }
-		double StandardWidth { get; set; }
-		void SetRowHeight(int row, double points);
-		void SetColumnWidth(int column, double width);
-		void SetRowHeightInPixels(int row, double pixels);
-		void SetColumnWidthInPixels(int column, int pixels);
-		double GetRowHeight(int row);
-		double GetColumnWidth(int column);
-		int GetRowHeightInPixels(int row);
-		int GetColumnWidthInPixels(int column);
-		void ShowRow(int row, bool visible);
-		void ShowColumn(int column, bool visible);
-		void HideRow(int row);
-		void HideColumn(int column);
 	}
 
 	public partial interface IInternalWorksheet
@@ -82,7 +66,6 @@ namespace Syncfusion.XlsIO.Parser.Biff_Records
 			public int RowTo { get; set; }
 			public int ColumnFrom { get; set; }
 			public int ColumnTo { get; set; }
-			public int CellsCount => (RowTo - RowFrom + 1) * (ColumnTo - ColumnFrom + 1);
 			public bool Contains(int row, int col) => row >= RowFrom && row <= RowTo && col >= ColumnFrom && col <= ColumnTo;
 		}
 	}
@@ -113,7 +96,6 @@ namespace Syncfusion.XlsIO.Implementation.Collections
 		public CellRecordCollection(WorksheetImpl sheet) { m_sheet = sheet; }
 		public bool Contains(int row, int column) => m_sheet.GetCell(row, column) != null;
 		public int GetExtendedFormatIndex(int row, int column) => m_sheet.GetCell(row, column)?.XF ?? 0;
-		public int Count => m_sheet.m_rows.Values.Sum(r => r.m_cells.Count);
 	}
 }
 
@@ -219,7 +201,7 @@ namespace Syncfusion.XlsIO.Implementation
 		public IThreadedComments ThreadedComments { get; }
 		public ISparklineGroups SparklineGroups { get; } = new SparklineGroupsCollection();
 		public Syncfusion.XlsIO.Calculate.CalcEngine CalcEngine { get; private set; }
-		public void EnableSheetCalculations() => CalcEngine = new Syncfusion.XlsIO.Calculate.CalcEngine(this);
+		public void EnableSheetCalculations() => CalcEngine = new Syncfusion.XlsIO.Calculate.CalcEngine();
 		public void DisableSheetCalculations() => CalcEngine = null;
 
 		public IRange Range => new RangeImpl(Application, this, 1, 1, Workbook.MaxRowCount, Workbook.MaxColumnCount);
@@ -289,9 +271,6 @@ namespace Syncfusion.XlsIO.Implementation
 		}
 
 		public void SetNumber(int row, int column, double value) => this[row, column].Number = value;
-		public void SetText(int row, int column, string value) => this[row, column].Text = value;
-		public void SetBoolean(int row, int column, bool value) => this[row, column].Boolean = value;
-		public void SetFormula(int row, int column, string formula) => this[row, column].Formula = formula;
 
 		public TRangeValueType GetCellType(int row, int column, bool bNeedFormulaSubType)
 		{
@@ -311,9 +290,6 @@ namespace Syncfusion.XlsIO.Implementation
 		}
 
 		public bool IsEmpty => !AllCells().Any();
-		public int FirstRow => UsedBounds().r1;
-		public int FirstColumn => UsedBounds().c1;
-		public int LastRow => UsedBounds().r2;
 		public int LastColumn => UsedBounds().c2;
 		(int r1, int c1, int r2, int c2) UsedBounds() => m_bounds ??= ComputeBounds();
 		(int r1, int c1, int r2, int c2) ComputeBounds()
@@ -358,7 +334,6 @@ namespace Syncfusion.XlsIO.Implementation
 		public static int ColumnWidthToPixels(double width) => width <= 0 ? 0 : width < 1 ? (int)Math.Round(width * 12) : (int)Math.Truncate(width * 7 + 5);
 		public static double PixelsToColumnWidth(double pixels) => pixels <= 0 ? 0 : pixels < 12 ? pixels / 12 : Math.Round((pixels - 5) / 7.0, 2);
 		public void SetRowHeight(int row, double points) => GetOrCreateRow(row - 1, true).Height = points;
-		public void SetRowHeightInPixels(int row, double pixels) => SetRowHeight(row, pixels * 72.0 / 96.0);
 		public void SetColumnWidth(int column, double width) => Column(column).Width = width;
 		public void SetColumnWidthInPixels(int column, int pixels) => SetColumnWidth(column, PixelsToColumnWidth(pixels));
 		internal ColumnInfo Column(int column)
@@ -369,17 +344,12 @@ namespace Syncfusion.XlsIO.Implementation
 		}
 		public double GetRowHeight(int row) => m_rows.TryGetValue(row, out RowStorage r) && r.Height >= 0 ? r.Height : m_standardHeight;
 		public double GetColumnWidth(int column) => m_columns.TryGetValue(column, out ColumnInfo ci) && ci.Width >= 0 ? ci.Width : m_standardWidth;
-		public int GetRowHeightInPixels(int row) => (int)Math.Round(GetRowHeightInPixelsWithDoubleValue(row));
 		public int GetColumnWidthInPixels(int column) => (int)GetColumnWidthInPixelsWithDoubleValue(column);
 		// Hidden rows and columns measure zero.
 		public override double GetRowHeightInPixelsWithDoubleValue(int row) => IsRowVisible(row) ? GetRowHeight(row) * 96.0 / 72.0 : 0;
 		public override double GetColumnWidthInPixelsWithDoubleValue(int column) => IsColumnVisible(column) ? ColumnWidthToPixels(GetColumnWidth(column)) : 0;
 		public bool IsRowVisible(int rowIndex) => !(m_rows.TryGetValue(rowIndex, out RowStorage r) && (r.IsHidden || r.Height == 0));
 		public bool IsColumnVisible(int columnIndex) => !(m_columns.TryGetValue(columnIndex, out ColumnInfo ci) && (ci.Hidden || ci.Width == 0));
-		public void ShowRow(int row, bool visible) => GetOrCreateRow(row - 1, true).IsHidden = !visible;
-		public void ShowColumn(int column, bool visible) => Column(column).Hidden = !visible;
-		public void HideRow(int row) => ShowRow(row, false);
-		public void HideColumn(int column) => ShowColumn(column, false);
 
 		// Every cell of every merged area, pointing at the area's first cell.
 		public Dictionary<long, MergedCellInfo> BuildMergedRegions()

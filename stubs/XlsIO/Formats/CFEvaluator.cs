@@ -225,8 +225,6 @@ namespace Syncfusion.XlsIO.Implementation
 			int count = CFIcons.IconCount(set.IconSet);
 			if (set.ReverseOrder)
 				index = count - 1 - index;
-			xf.IconSet = set.IconSet;
-			xf.IconIndex = index;
 			xf.AdvancedCFIcon = CFIcons.GetIcon(set.IconSet, index);
 			xf.ShowIconOnly = set.ShowIconOnly;
 		}

@@ -39,32 +39,17 @@ namespace Syncfusion.XlsIO
 
 	public partial interface IDataBar
 	{
-		IConditionValue MinPoint { get; }
-		IConditionValue MaxPoint { get; }
-		Color BarColor { get; set; }
-		bool HasGradientFill { get; set; }
-		bool HasBorder { get; set; }
-		Color BorderColor { get; set; }
-		Color NegativeFillColor { get; set; }
-		Color NegativeBorderColor { get; set; }
-		Color BarAxisColor { get; set; }
-		DataBarAxisPosition DataBarAxisPosition { get; set; }
-		DataBarDirection DataBarDirection { get; set; }
-		bool ShowValue { get; set; }
 	}
 
 	public partial interface IColorScale
 	{
-		IList<IColorConditionValue> Criteria { get; }
 		void SetConditionCount(int count);
 	}
 
 	public partial interface IIconSet
 	{
 		ExcelIconSetType IconSet { get; set; }
-		IList<IIconConditionValue> IconCriteria { get; }
 		bool ShowIconOnly { get; set; }
-		bool ReverseOrder { get; set; }
 	}
 
 	public partial interface IConditionalFormat
@@ -72,20 +57,8 @@ namespace Syncfusion.XlsIO
 		ExcelCFType FormatType { get; set; }
 		ExcelComparisonOperator Operator { get; set; }
 		string FirstFormula { get; set; }
-		string SecondFormula { get; set; }
-		bool StopIfTrue { get; set; }
 		Color BackColorRGB { get; set; }
-		Color FontColorRGB { get; set; }
 		bool IsBold { get; set; }
-		bool IsItalic { get; set; }
-		bool IsUnderline { get; set; }
-		bool IsStrikeThrough { get; set; }
-		ExcelLineStyle LeftBorderStyle { get; set; }
-		ExcelLineStyle RightBorderStyle { get; set; }
-		ExcelLineStyle TopBorderStyle { get; set; }
-		ExcelLineStyle BottomBorderStyle { get; set; }
-		Color BorderColorRGB { get; set; }
-		IDataBar DataBar { get; }
 		IColorScale ColorScale { get; }
 		IIconSet IconSet { get; }
 	}
@@ -257,6 +230,5 @@ namespace Syncfusion.XlsIO.Implementation
 	{
 		public List<ConditionalFormats> InnerList { get; } = new List<ConditionalFormats>();
 		public int Count => InnerList.Count;
-		public ConditionalFormats this[int index] => InnerList[index];
 	}
 }

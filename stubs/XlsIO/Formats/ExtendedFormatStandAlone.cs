@@ -52,8 +52,6 @@ namespace Syncfusion.XlsIO.Implementation
 		public Color BarAxisColor { get; set; }
 
 		public Image AdvancedCFIcon { get; set; }
-		public ExcelIconSetType IconSet { get; set; }
-		public int IconIndex { get; set; } = -1;
 		public bool ShowIconOnly { get; set; }
 		public bool ShowValue { get; set; } = true;
 	}

@@ -30,8 +30,8 @@ namespace Syncfusion.XlsIO.Implementation
 		private ListObjectCollection _listObjects;
 		private PivotTableCollection _pivotTables;
 		private WorksheetConditionalFormats _conditionalFormats;
-		public IListObjects ListObjects => _listObjects ??= new ListObjectCollection(this);
-		public IPivotTables PivotTables => _pivotTables ??= new PivotTableCollection(this);
+		public IListObjects ListObjects => _listObjects ??= new ListObjectCollection();
+		public IPivotTables PivotTables => _pivotTables ??= new PivotTableCollection();
 		public WorksheetConditionalFormats ConditionalFormats => _conditionalFormats ??= new WorksheetConditionalFormats();
 
 		// The evaluated format of every cell that at least one conditional format changes, keyed by RangeImpl.GetCellIndex.

@@ -21,17 +21,10 @@ namespace Syncfusion.XlsIO
 		TableStyleDark8, TableStyleDark9, TableStyleDark10, TableStyleDark11
 	}
 
-	public partial interface IListObjectColumn
-	{
-		string Name { get; set; }
-		int Index { get; }
-	}
-
 	public partial interface IListObject
 	{
 		string Name { get; set; }
 		IRange Location { get; set; }
-		IList<IListObjectColumn> Columns { get; }
 		TableBuiltInStyle BuiltInTableStyle { get; set; }
 		bool ShowHeaderRow { get; set; }
 		bool ShowTotals { get; set; }
@@ -44,45 +37,24 @@ namespace Syncfusion.XlsIO
 	public partial interface IListObjects : IEnumerable<IListObject>
 	{
 		int Count { get; }
-		IListObject this[int index] { get; }
-		IListObject this[string name] { get; }
 		IListObject Create(string name, IRange range);
 	}
 }
 
 namespace Syncfusion.XlsIO.Implementation.Tables
 {
-	public partial class ListObjectColumn : IListObjectColumn
-	{
-		public ListObjectColumn(string name, int index)
-		{
-			Name = name;
-			Index = index;
-		}
-		public string Name { get; set; }
-		public int Index { get; }
-	}
-
 	public partial class ListObject : IListObject
 	{
 		private bool _showHeaderRow = true, _showTotals;
 
-		// A table built on a range takes its column names from the first row (blank cells become "ColumnN").
 		public ListObject(string name, IRange range)
 		{
 			Name = name;
 			Location = range;
-			for (int c = range.Column; c <= range.LastColumn; c++)
-			{
-				string text = range.Worksheet.Range[range.Row, c].DisplayText;
-				int i = c - range.Column + 1;
-				Columns.Add(new ListObjectColumn(string.IsNullOrEmpty(text) ? "Column" + i : text, i));
-			}
 		}
 		public string Name { get; set; }
 		public IRange Location { get; set; }
 		public IWorksheet Worksheet => Location.Worksheet;
-		public IList<IListObjectColumn> Columns { get; } = new List<IListObjectColumn>();
 		public TableBuiltInStyle BuiltInTableStyle { get; set; } = TableBuiltInStyle.TableStyleMedium2;
 		public bool ShowTableStyleRowStripes { get; set; } = true;
 		public bool ShowTableStyleColumnStripes { get; set; }
@@ -118,14 +90,7 @@ namespace Syncfusion.XlsIO.Implementation.Tables
 	public partial class ListObjectCollection : IListObjects
 	{
 		private readonly List<IListObject> _items = new List<IListObject>();
-		public ListObjectCollection(IWorksheet sheet)
-		{
-			Worksheet = sheet;
-		}
-		public IWorksheet Worksheet { get; }
 		public int Count => _items.Count;
-		public IListObject this[int index] => _items[index];
-		public IListObject this[string name] => _items.Find(t => string.Equals(t.Name, name, StringComparison.OrdinalIgnoreCase));
 		public IListObject Create(string name, IRange range)
 		{
 			var table = new ListObject(name, range);

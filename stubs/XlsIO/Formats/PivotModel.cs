@@ -28,14 +28,10 @@ namespace Syncfusion.XlsIO
 
 	public partial interface IPivotCache
 	{
-		IRange SourceRange { get; }
-		bool IsRefreshOnLoad { get; set; }
 	}
 
 	public partial interface IPivotCaches
 	{
-		int Count { get; }
-		IPivotCache this[int index] { get; }
 		IPivotCache Add(IRange sourceRange);
 	}
 
@@ -48,8 +44,6 @@ namespace Syncfusion.XlsIO
 
 	public partial interface IPivotFields : IEnumerable<IPivotField>
 	{
-		int Count { get; }
-		IPivotField this[int index] { get; }
 		IPivotField this[string name] { get; }
 	}
 
@@ -72,7 +66,6 @@ namespace Syncfusion.XlsIO
 	{
 		PivotTableRowLayout RowLayout { get; set; }
 		bool ShowValuesRow { get; }
-		bool ShowGridDropZone { get; set; }
 		string RowHeaderCaption { get; set; }
 		string GrandTotalCaption { get; set; }
 	}
@@ -85,11 +78,6 @@ namespace Syncfusion.XlsIO
 		IPivotFields Fields { get; }
 		IPivotDataFields DataFields { get; }
 		PivotBuiltInStyles BuiltInStyle { get; set; }
-		bool ShowRowGrand { get; set; }
-		bool ShowRowHeaderStyle { get; set; }
-		bool ShowColHeaderStyle { get; set; }
-		bool ShowRowStripes { get; set; }
-		bool ShowColStripes { get; set; }
 		void Layout();
 	}
 
@@ -97,7 +85,6 @@ namespace Syncfusion.XlsIO
 	{
 		int Count { get; }
 		IPivotTable this[int index] { get; }
-		IPivotTable this[string name] { get; }
 		IPivotTable Add(string name, IRange destination, IPivotCache cache);
 	}
 }
@@ -120,8 +107,6 @@ namespace Syncfusion.XlsIO.Implementation.PivotTables
 	public partial class PivotCacheCollection : IPivotCaches
 	{
 		private readonly List<IPivotCache> _items = new List<IPivotCache>();
-		public int Count => _items.Count;
-		public IPivotCache this[int index] => _items[index];
 		public IPivotCache Add(IRange sourceRange)
 		{
 			var cache = new PivotCacheImpl(sourceRange);
@@ -163,8 +148,6 @@ namespace Syncfusion.XlsIO.Implementation.PivotTables
 	public partial class PivotFieldCollection : IPivotFields
 	{
 		internal readonly List<IPivotField> Items = new List<IPivotField>();
-		public int Count => Items.Count;
-		public IPivotField this[int index] => Items[index];
 		public IPivotField this[string name] => Items.Find(f => string.Equals(f.Name, name, StringComparison.OrdinalIgnoreCase));
 		public IEnumerator<IPivotField> GetEnumerator() => Items.GetEnumerator();
 		IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
@@ -204,7 +187,6 @@ namespace Syncfusion.XlsIO.Implementation.PivotTables
 		public PivotTableRowLayout RowLayout { get; set; } = PivotTableRowLayout.Compact;
 		// This model never writes the separate "Values" caption row, so neither flag is ever set.
 		public bool ShowValuesRow { get; }
-		public bool ShowGridDropZone { get; set; }
 		public string RowHeaderCaption { get; set; } = "Row Labels";
 		public string GrandTotalCaption { get; set; } = "Grand Total";
 		public bool IsValuesRowAdded { get; }
@@ -213,14 +195,8 @@ namespace Syncfusion.XlsIO.Implementation.PivotTables
 	public partial class PivotTableCollection : IPivotTables
 	{
 		private readonly List<IPivotTable> _items = new List<IPivotTable>();
-		public PivotTableCollection(IWorksheet sheet)
-		{
-			Worksheet = sheet;
-		}
-		public IWorksheet Worksheet { get; }
 		public int Count => _items.Count;
 		public IPivotTable this[int index] => _items[index];
-		public IPivotTable this[string name] => _items.Find(p => string.Equals(p.Name, name, StringComparison.OrdinalIgnoreCase));
 		public IPivotTable Add(string name, IRange destination, IPivotCache cache)
 		{
 			var table = new PivotTableImpl(name, destination, (PivotCacheImpl)cache);

@@ -15,10 +15,8 @@ namespace Syncfusion.XlsIO.Implementation.PivotTables
 		public PivotLayoutCell(ExtendedFormatImpl xf, PivotCellKind kind)
 		{
 			XF = xf;
-			Kind = kind;
 		}
 		public ExtendedFormatImpl XF { get; set; }
-		public PivotCellKind Kind { get; }
 	}
 
 	// Row r and column c are offsets from the table's top-left cell; maxRowCount is the last row offset.

@@ -24,16 +24,12 @@ namespace Syncfusion.XlsIO
 		ExcelChartType ChartType { get; set; }
 		// Fills the series from a block of cells: first row/column are series names or categories when they hold text.
 		IRange DataRange { get; set; }
-		bool IsSeriesInRows { get; set; }
 		IChartSeries Series { get; }
 		string ChartTitle { get; set; }
-		bool HasTitle { get; set; }
-		bool HasLegend { get; set; }
 		double Width { get; set; }
 		double Height { get; set; }
 		IChartPageSetup PageSetup { get; }
 		IWorkbook InnerWorkbook { get; }
-		IWorksheet Worksheet { get; }
 		void SaveAsImage(Stream imageAsStream);
 	}
 
@@ -47,48 +43,22 @@ namespace Syncfusion.XlsIO
 
 	public partial interface IChartSeries : IEnumerable<IChartSerie>
 	{
-		int Count { get; }
 		IChartSerie this[int index] { get; }
-		IChartSerie this[string name] { get; }
-		IChartSerie Add();
-		IChartSerie Add(string name);
-		void Remove(int index);
 	}
 
 	public partial interface IChartSerie
 	{
-		int Index { get; }
-		string Name { get; set; }
-		IRange NameRange { get; set; }
-		IRange Values { get; set; }
-		IRange CategoryLabels { get; set; }
-		// Data given directly instead of through ranges.
-		object[] EnteredDirectlyValues { get; set; }
-		object[] EnteredDirectlyCategoryLabels { get; set; }
-		ExcelChartType SerieType { get; set; }
 		IChartDataPoints DataPoints { get; }
-		ExcelChartMarkerType MarkerStyle { get; set; }
-		bool HasMarker { get; }
-		// Fill colour of the series; Color.Empty picks the theme's accent colour for the series index.
-		Color Color { get; set; }
-		// Color, or the theme accent colour for the series index when Color is empty.
-		Color GetColor();
-		double[] GetValues();
-		string[] GetCategories();
 	}
 
 	public partial interface IChartDataPoints : IEnumerable<IChartDataPoint>
 	{
 		IChartDataPoint DefaultDataPoint { get; }
-		IChartDataPoint this[int index] { get; }
 	}
 
 	public partial interface IChartDataPoint
 	{
-		int Index { get; }
-		bool IsDefault { get; }
 		IChartDataLabels DataLabels { get; }
-		bool HasDataLabels { get; }
 	}
 
 	public partial interface IChartDataLabels
@@ -96,19 +66,12 @@ namespace Syncfusion.XlsIO
 		bool IsValue { get; set; }
 		bool IsCategoryName { get; set; }
 		bool IsSeriesName { get; set; }
-		bool IsPercentage { get; set; }
-		bool IsLegendKey { get; set; }
 		string NumberFormat { get; set; }
-		string Delimiter { get; set; }
-		ExcelDataLabelPosition Position { get; set; }
-		bool IsSourceLinked { get; set; }
-		IFont TextArea { get; }
 	}
 
 	public partial interface IChartShapes : IEnumerable<IChartShape>
 	{
 		int Count { get; }
-		IChartShape this[int index] { get; }
 		IChartShape Add();
 	}
 
@@ -116,10 +79,8 @@ namespace Syncfusion.XlsIO
 	{
 		int Count { get; }
 		IChart this[int index] { get; }
-		IChart this[string name] { get; }
 		IChart Add();
 		IChart Add(string name);
-		void Remove(string name);
 	}
 }
 
@@ -138,7 +99,6 @@ namespace Syncfusion.XlsIO.Implementation.Charts
 	public partial class ChartInteriorImpl
 	{
 		public Color ForegroundColor { get; set; } = Color.FromArgb(255, 0, 0, 0);
-		public Color BackgroundColor { get; set; } = Color.FromArgb(255, 255, 255, 255);
 	}
 
 	public partial class ChartFrameFormatImpl
@@ -156,14 +116,12 @@ namespace Syncfusion.XlsIO.Implementation.Charts
 		{
 			m_point = point;
 		}
-		internal bool IsSet => IsValue || IsCategoryName || IsSeriesName || IsPercentage;
 		ChartDataLabelsImpl Base => m_point.IsDefault ? null : m_point.Serie.DataPointsImpl.Default.DataLabelsImpl;
 		bool? m_value, m_category, m_series, m_percent;
 		public bool IsValue { get => m_value ?? Base?.IsValue ?? false; set => m_value = value; }
 		public bool IsCategoryName { get => m_category ?? Base?.IsCategoryName ?? false; set => m_category = value; }
 		public bool IsSeriesName { get => m_series ?? Base?.IsSeriesName ?? false; set => m_series = value; }
 		public bool IsPercentage { get => m_percent ?? Base?.IsPercentage ?? false; set => m_percent = value; }
-		public bool IsLegendKey { get; set; }
 		public bool IsDelete { get; set; }
 		string m_format, m_delimiter;
 		ExcelDataLabelPosition? m_position;
@@ -173,7 +131,6 @@ namespace Syncfusion.XlsIO.Implementation.Charts
 		public bool IsSourceLinked { get; set; } = true;
 		public ChartFrameFormatImpl FrameFormat { get; } = new ChartFrameFormatImpl();
 		public FontImpl Font => m_font ??= Base?.Font ?? new FontImpl(m_point.Serie.Chart.Application, m_point.Serie.Chart) { Size = 9 };
-		public IFont TextArea => Font;
 	}
 
 	public partial class ChartDataPointImpl : IChartDataPoint
@@ -190,29 +147,17 @@ namespace Syncfusion.XlsIO.Implementation.Charts
 		public bool IsDefault => Index < 0;
 		public ChartDataLabelsImpl DataLabelsImpl { get; }
 		public IChartDataLabels DataLabels => DataLabelsImpl;
-		public bool HasDataLabels => DataLabelsImpl.IsSet;
 	}
 
 	public partial class ChartDataPointsCollection : IChartDataPoints
 	{
-		readonly ChartSerieImpl m_serie;
 		readonly SortedDictionary<int, ChartDataPointImpl> m_points = new SortedDictionary<int, ChartDataPointImpl>();
 		public ChartDataPointsCollection(ChartSerieImpl serie)
 		{
-			m_serie = serie;
 			Default = new ChartDataPointImpl(serie, -1);
 		}
 		public ChartDataPointImpl Default { get; }
 		public IChartDataPoint DefaultDataPoint => Default;
-		public IChartDataPoint this[int index]
-		{
-			get
-			{
-				if (!m_points.TryGetValue(index, out ChartDataPointImpl p))
-					m_points[index] = p = new ChartDataPointImpl(m_serie, index);
-				return p;
-			}
-		}
 		public IEnumerator<IChartDataPoint> GetEnumerator()
 		{
 			foreach (ChartDataPointImpl p in m_points.Values)
@@ -311,7 +256,6 @@ namespace Syncfusion.XlsIO.Implementation.Charts
 		}
 		public int Count => m_list.Count;
 		public IChartSerie this[int index] => m_list[index];
-		public IChartSerie this[string name] => m_list.Find(s => s.Name == name);
 		public IChartSerie Add() => Add(null);
 		public IChartSerie Add(string name)
 		{
@@ -320,12 +264,6 @@ namespace Syncfusion.XlsIO.Implementation.Charts
 				serie.Name = name;
 			m_list.Add(serie);
 			return serie;
-		}
-		public void Remove(int index)
-		{
-			m_list.RemoveAt(index);
-			for (int i = 0; i < m_list.Count; i++)
-				m_list[i].Index = i;
 		}
 		public void Clear() => m_list.Clear();
 		public IEnumerator<IChartSerie> GetEnumerator() => m_list.GetEnumerator();
@@ -352,7 +290,6 @@ namespace Syncfusion.XlsIO.Implementation.Charts
 		public new string Name { get => base.Name ?? (Parent as ShapeImpl)?.Name; set => base.Name = value; }
 		// The parent of an embedded chart is its shape, so the workbook is kept here.
 		public new WorkbookImpl Workbook => InnerWorkbookImpl;
-		public new WorkbookImpl ParentWorkbook => InnerWorkbookImpl;
 		public ExcelChartType ChartType { get; set; } = ExcelChartType.Column_Clustered;
 		public ChartSeriesCollection SeriesImpl { get; }
 		public IChartSeries Series => SeriesImpl;
@@ -371,21 +308,10 @@ namespace Syncfusion.XlsIO.Implementation.Charts
 		FontImpl m_titleFont;
 		public double Width { get; set; }
 		public double Height { get; set; }
-		public IWorksheet Worksheet => (Parent as ChartShapeImpl)?.Worksheet as IWorksheet ?? m_dataRange?.Worksheet;
 		public ChartPageSetupImpl ChartPageSetup => m_pageSetup ??= new ChartPageSetupImpl(Application, this);
 		public IChartPageSetup PageSetup => ChartPageSetup;
 		public PageSetupBaseImpl PageSetupBase => ChartPageSetup;
 
-		public bool IsSeriesInRows
-		{
-			get => m_seriesInRows;
-			set
-			{
-				m_seriesInRows = value;
-				if (m_dataRange != null)
-					BuildSeries();
-			}
-		}
 		public IRange DataRange
 		{
 			get => m_dataRange;
@@ -471,15 +397,6 @@ namespace Syncfusion.XlsIO.Implementation.Charts
 			m_list.Add(chart);
 			return chart;
 		}
-		public void Remove(string name)
-		{
-			ChartImpl chart = (ChartImpl)this[name];
-			if (chart != null)
-			{
-				m_list.Remove(chart);
-				m_book.RemoveTab(chart.TabIndex);
-			}
-		}
 		public IEnumerator<IChart> GetEnumerator() => m_list.GetEnumerator();
 		IEnumerator IEnumerable.GetEnumerator() => m_list.GetEnumerator();
 	}
@@ -500,16 +417,12 @@ namespace Syncfusion.XlsIO.Implementation.Shapes
 		public ApplicationImpl AppImplementation => (ApplicationImpl)Application;
 		public ExcelChartType ChartType { get => ChartObject.ChartType; set => ChartObject.ChartType = value; }
 		public IRange DataRange { get => ChartObject.DataRange; set => ChartObject.DataRange = value; }
-		public bool IsSeriesInRows { get => ChartObject.IsSeriesInRows; set => ChartObject.IsSeriesInRows = value; }
 		public IChartSeries Series => ChartObject.Series;
 		public string ChartTitle { get => ChartObject.ChartTitle; set => ChartObject.ChartTitle = value; }
-		public bool HasTitle { get => ChartObject.HasTitle; set => ChartObject.HasTitle = value; }
-		public bool HasLegend { get => ChartObject.HasLegend; set => ChartObject.HasLegend = value; }
 		double IChart.Width { get => WidthDouble; set => WidthDouble = value; }
 		double IChart.Height { get => HeightDouble; set => HeightDouble = value; }
 		public IChartPageSetup PageSetup => ChartObject.PageSetup;
 		public IWorkbook InnerWorkbook => ChartObject.InnerWorkbook;
-		IWorksheet IChart.Worksheet => Worksheet as IWorksheet;
 		public void SaveAsImage(Stream imageAsStream)
 		{
 			ChartObject.Width = WidthDouble;
@@ -528,7 +441,6 @@ namespace Syncfusion.XlsIO.Implementation.Shapes
 		}
 		List<IChartShape> Items => new List<IChartShape>(m_shapes.OfType<IChartShape>());
 		public int Count => Items.Count;
-		public IChartShape this[int index] => Items[index];
 		// A new chart of 480 x 288 pixels at B2; set TopRow/LeftColumn/BottomRow/RightColumn or the size to move it.
 		public IChartShape Add()
 		{

@@ -13,7 +13,6 @@ namespace Syncfusion.XlsIO
 {
 	public partial interface IAutoShape : IShape
 	{
-		AutoShapeType AutoShapeType { get; }
 	}
 
 	public partial interface ITextBox
@@ -21,7 +20,6 @@ namespace Syncfusion.XlsIO
 		string Text { get; set; }
 		IRichTextString RichText { get; }
 		ExcelCommentHAlign HAlignment { get; set; }
-		ExcelCommentVAlign VAlignment { get; set; }
 	}
 
 	public partial interface ITextBoxShape : ITextBox, IShape
@@ -33,7 +31,6 @@ namespace Syncfusion.XlsIO
 	{
 		int Row { get; }
 		int Column { get; }
-		string Author { get; set; }
 		bool IsVisible { get; set; }
 	}
 
@@ -59,7 +56,6 @@ namespace Syncfusion.XlsIO
 
 	public partial interface IOptionButtonShape : IShape
 	{
-		ExcelCheckState CheckState { get; set; }
 		string Text { get; set; }
 	}
 
@@ -67,7 +63,6 @@ namespace Syncfusion.XlsIO
 	{
 		IRange ListFillRange { get; set; }
 		int SelectedIndex { get; set; }
-		string SelectedValue { get; }
 	}
 }
 
@@ -116,7 +111,6 @@ namespace Syncfusion.XlsIO.Implementation.Shapes
 		public List<Path2D> Path2DList { get; set; } = new List<Path2D>();
 		public bool IsCustomGeometry { get; set; }
 		public IShapeLineFormat Line => m_shape.Line;
-		public IFill Fill => m_shape.Fill;
 	}
 
 	// The line format of a preset shape notes when its visibility is set, so a created shape draws the outline as the user set it.
@@ -147,23 +141,8 @@ namespace Syncfusion.XlsIO.Implementation.Shapes
 			TextFrameInternal.VerticalAlignment = ExcelVerticalAlignment.Middle;
 		}
 		public AutoShapeExt ShapeExt { get; }
-		public AutoShapeType AutoShapeType => ShapeExt.AutoShapeType;
 		public override ExcelShapeType ShapeType => ExcelShapeType.AutoShape;
 		protected override ShapeLineFormatImpl CreateLine() => new AutoShapeLineFormat(this);
-		// Sets an adjust value of the preset geometry, e.g. SetGuide("adj", 25000).
-		public void SetGuide(string name, long value)
-		{
-			ShapeExt.ShapeGuide[name] = "val " + value.ToString(CultureInfo.InvariantCulture);
-		}
-		// Replaces the preset with custom geometry given as a DrawingML path list (<a:pathLst>...</a:pathLst>).
-		public void SetCustomGeometry(string pathList)
-		{
-			using XmlReader reader = XmlReader.Create(new StringReader(pathList));
-			ShapeExt.Path2DList = new List<Path2D>();
-			Syncfusion.XlsIO.Implementation.XmlReaders.Shapes.ShapeParser.ParsePath2D(reader, ShapeExt.Path2DList);
-			ShapeExt.IsCustomGeometry = true;
-			ShapeExt.AutoShapeType = AutoShapeType.Unknown;
-		}
 	}
 
 	// Common part of shapes that hold text directly: text boxes and comments.
@@ -224,14 +203,12 @@ namespace Syncfusion.XlsIO.Implementation.Shapes
 		public override ExcelShapeType ShapeType => ExcelShapeType.Comment;
 		public int Row { get; }
 		public int Column { get; }
-		public string Author { get; set; }
 		public bool IsThreadedComment { get; set; }
 		public bool IsVisible
 		{
 			get => IsShapeVisible;
 			set => IsShapeVisible = value;
 		}
-		public IRange Cell => (Worksheet as IWorksheet)?.Range[Row, Column];
 		internal override IRichTextString CreateRichText() => new CommentRichTextString(Application, this);
 	}
 
@@ -302,7 +279,6 @@ namespace Syncfusion.XlsIO.Implementation.Shapes
 		}
 		public override ExcelShapeType ShapeType => ExcelShapeType.Picture;
 		public Image Picture { get; set; }
-		public string FileName { get; set; }
 		public bool FlipHorizontal { get; set; }
 		public bool FlipVertical { get; set; }
 		// Crop per edge: on a sheet picture in thousandths of a percent of the picture side (25000 = 25%),

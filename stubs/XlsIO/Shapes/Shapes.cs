@@ -12,8 +12,6 @@ namespace Syncfusion.XlsIO
 	{
 		string Name { get; set; }
 		ExcelShapeType ShapeType { get; }
-		int Left { get; set; }
-		int Top { get; set; }
 		int Width { get; set; }
 		int Height { get; set; }
 		double LeftDouble { get; set; }
@@ -29,7 +27,6 @@ namespace Syncfusion.XlsIO
 		IShapeLineFormat Line { get; }
 		IFill Fill { get; }
 		ITextFrame TextFrame { get; }
-		void Remove();
 	}
 
 	public partial interface IShapeLineFormat
@@ -37,7 +34,6 @@ namespace Syncfusion.XlsIO
 		bool Visible { get; set; }
 		double Weight { get; set; }
 		Color ForeColor { get; set; }
-		Color BackColor { get; set; }
 		double Transparency { get; set; }
 		ExcelShapeDashLineStyle DashStyle { get; set; }
 		ExcelShapeLineStyle Style { get; set; }
@@ -45,10 +41,7 @@ namespace Syncfusion.XlsIO
 
 	public partial interface IFill
 	{
-		void Solid();
-		void Patterned(ExcelGradientPattern pattern);
 		void TwoColorGradient(ExcelGradientStyle style, ExcelGradientVariants variant);
-		void UserPicture(System.IO.Stream stream, string name);
 	}
 
 	public partial interface ITextRange
@@ -63,19 +56,14 @@ namespace Syncfusion.XlsIO
 		ExcelVerticalAlignment VerticalAlignment { get; set; }
 		TextDirection TextDirection { get; set; }
 		ITextRange TextRange { get; }
-		bool IsTextOverFlow { get; set; }
-		bool WrapTextInShape { get; set; }
 	}
 
 	public partial interface IShapes : IEnumerable<IShape>
 	{
 		int Count { get; }
 		IShape this[int index] { get; }
-		IShape this[string name] { get; }
 		IShape AddAutoShape(AutoShapeType type, int topRow, int leftColumn, int height, int width);
-		ITextBoxShape AddTextBox();
 		IGroupShape Group(IShape[] shapes);
-		void Remove(IShape shape);
 	}
 }
 
@@ -87,7 +75,6 @@ namespace Syncfusion.XlsIO.Implementation.Shapes
 		public virtual bool Visible { get; set; } = true;
 		public double Weight { get; set; } = 0.75;
 		public Color ForeColor { get; set; } = Color.FromArgb(255, 47, 82, 143);
-		public Color BackColor { get; set; } = Color.FromArgb(255, 255, 255, 255);
 		public double Transparency { get; set; }
 		public ExcelShapeDashLineStyle DashStyle { get; set; } = ExcelShapeDashLineStyle.Solid;
 		public ExcelShapeLineStyle Style { get; set; } = ExcelShapeLineStyle.Line_Single;
@@ -99,12 +86,10 @@ namespace Syncfusion.XlsIO.Implementation.Shapes
 		{
 			ColorObject = color;
 			Position = position;
-			Transparency = transparency;
 		}
 		public ColorObject ColorObject { get; set; }
 		// Position along the gradient in thousandths of a percent (0..100000).
 		public int Position { get; set; }
-		public int Transparency { get; set; }
 	}
 
 	// The stops of a gradient fill with its kind, its angle (60000ths of a degree) and the focus rectangle (thousandths of a percent).
@@ -118,32 +103,16 @@ namespace Syncfusion.XlsIO.Implementation.Shapes
 	public partial class ShapeFillImpl : IFill
 	{
 		GradientStops m_stops;
-		public ShapeFillImpl(object parent)
-		{
-			Parent = parent;
-		}
-		public object Parent { get; }
 		public ExcelFillType FillType { get; set; } = ExcelFillType.SolidColor;
 		public bool Visible { get; set; } = true;
 		public Color ForeColor { get; set; } = Color.FromArgb(255, 68, 114, 196);
 		public Color BackColor { get; set; } = Color.FromArgb(255, 255, 255, 255);
-		public ExcelKnownColors ForeColorIndex
-		{
-			get => WorkbookImpl.NearestIndex(ForeColor);
-			set => ForeColor = WorkbookImpl.DefaultPalette(value);
-		}
-		public ExcelKnownColors BackColorIndex
-		{
-			get => WorkbookImpl.NearestIndex(BackColor);
-			set => BackColor = WorkbookImpl.DefaultPalette(value);
-		}
 		public double Transparency { get; set; }
 		public ExcelGradientStyle GradientStyle { get; set; } = ExcelGradientStyle.Horizontal;
 		public ExcelGradientVariants GradientVariant { get; set; } = ExcelGradientVariants.ShadingVariants_1;
 		public ExcelGradientPattern Pattern { get; set; } = ExcelGradientPattern.Pat_50_Percent;
 		public ExcelTexture Texture { get; set; } = ExcelTexture.User_Defined;
 		public Image Picture { get; set; }
-		public string PictureName { get; set; }
 
 		// Explicit stops win; a gradient without them runs from ForeColor to BackColor along GradientStyle.
 		public GradientStops GradientStops
@@ -178,26 +147,11 @@ namespace Syncfusion.XlsIO.Implementation.Shapes
 			set => m_stops = value;
 		}
 
-		public void Solid()
-		{
-			FillType = ExcelFillType.SolidColor;
-		}
-		public void Patterned(ExcelGradientPattern pattern)
-		{
-			FillType = ExcelFillType.Pattern;
-			Pattern = pattern;
-		}
 		public void TwoColorGradient(ExcelGradientStyle style, ExcelGradientVariants variant)
 		{
 			FillType = ExcelFillType.Gradient;
 			GradientStyle = style;
 			GradientVariant = variant;
-		}
-		public void UserPicture(System.IO.Stream stream, string name)
-		{
-			FillType = ExcelFillType.Picture;
-			Picture = new Image(stream);
-			PictureName = name;
 		}
 	}
 
@@ -256,20 +210,6 @@ namespace Syncfusion.XlsIO.Implementation.Shapes
 			get => TextBodyProperties.TextDirection;
 			set => TextBodyProperties.TextDirection = value;
 		}
-		public bool IsTextOverFlow
-		{
-			get => TextBodyProperties.TextVertOverflowType == TextVertOverflowType.Overflow;
-			set
-			{
-				TextBodyProperties.TextVertOverflowType = value ? TextVertOverflowType.Overflow : TextVertOverflowType.Clip;
-				TextBodyProperties.TextHorzOverflowType = value ? TextHorzOverflowType.Overflow : TextHorzOverflowType.Clip;
-			}
-		}
-		public bool WrapTextInShape
-		{
-			get => TextBodyProperties.WrapTextInShape;
-			set => TextBodyProperties.WrapTextInShape = value;
-		}
 		public ITextRange TextRange => m_range ??= new TextRange(m_shape);
 	}
 
@@ -299,7 +239,6 @@ namespace Syncfusion.XlsIO.Implementation.Shapes
 			m_sheet = FindParent(typeof(WorksheetBaseImpl)) as WorksheetBaseImpl;
 		}
 
-		public WorksheetBaseImpl Worksheet => m_sheet;
 		public string Name { get; set; }
 		public virtual ExcelShapeType ShapeType => ExcelShapeType.Unknown;
 		public int ShapeRotation { get; set; }
@@ -309,7 +248,7 @@ namespace Syncfusion.XlsIO.Implementation.Shapes
 		public GroupFrame GroupFrame { get; set; }
 		public GroupShapeImpl Group { get; set; }
 		public virtual IShapeLineFormat Line => m_line ??= CreateLine();
-		public virtual IFill Fill => m_fill ??= new ShapeFillImpl(this);
+		public virtual IFill Fill => m_fill ??= new ShapeFillImpl();
 		public virtual ITextFrame TextFrame => TextFrameInternal;
 		public TextFrame TextFrameInternal => m_textFrame ??= new TextFrame(this);
 		protected virtual ShapeLineFormatImpl CreateLine() => new ShapeLineFormatImpl();
@@ -381,16 +320,6 @@ namespace Syncfusion.XlsIO.Implementation.Shapes
 		{
 			get => m_height;
 			set => m_height = Math.Max(0, value);
-		}
-		public int Left
-		{
-			get => (int)Math.Round(LeftDouble);
-			set => LeftDouble = value;
-		}
-		public int Top
-		{
-			get => (int)Math.Round(TopDouble);
-			set => TopDouble = value;
 		}
 		public int Width
 		{
@@ -516,11 +445,6 @@ namespace Syncfusion.XlsIO.Implementation.Shapes
 				default: return this is AutoShapeImpl ? Color.FromArgb(255, 255, 255, 255) : Color.FromArgb(255, 0, 0, 0);
 			}
 		}
-
-		public void Remove()
-		{
-			(m_sheet as WorksheetImpl)?.InnerShapes.Remove(this);
-		}
 	}
 
 	// Every drawing object of one worksheet in drawing order. Pictures, charts, text boxes, comments and form controls are views over it.
@@ -537,7 +461,6 @@ namespace Syncfusion.XlsIO.Implementation.Shapes
 		public object Parent => Worksheet;
 		public int Count => m_list.Count;
 		public IShape this[int index] => m_list[index];
-		public IShape this[string name] => m_list.Find(s => string.Equals(s.Name, name, StringComparison.OrdinalIgnoreCase));
 		public IEnumerator<IShape> GetEnumerator() => m_list.GetEnumerator();
 		IEnumerator IEnumerable.GetEnumerator() => m_list.GetEnumerator();
 
@@ -547,10 +470,6 @@ namespace Syncfusion.XlsIO.Implementation.Shapes
 			if (string.IsNullOrEmpty(shape.Name))
 				shape.Name = prefix + " " + m_list.Count;
 			return shape;
-		}
-		public void Remove(IShape shape)
-		{
-			m_list.Remove(shape);
 		}
 		public IEnumerable<T> OfType<T>()
 		{
@@ -564,18 +483,6 @@ namespace Syncfusion.XlsIO.Implementation.Shapes
 			AutoShapeImpl shape = new AutoShapeImpl(Application, this, type);
 			shape.PlaceAt(topRow, leftColumn, height, width);
 			return Add(shape, "AutoShape");
-		}
-		public ITextBoxShape AddTextBox()
-		{
-			TextBoxShapeImpl shape = new TextBoxShapeImpl(Application, this);
-			shape.PlaceAt(1, 1, 40, 120);
-			return Add(shape, "TextBox");
-		}
-		public ITextBoxShape AddTextBox(int row, int column, int height, int width)
-		{
-			TextBoxShapeImpl shape = new TextBoxShapeImpl(Application, this);
-			shape.PlaceAt(row, column, height, width);
-			return Add(shape, "TextBox");
 		}
 		// Moves the shapes into a new group that spans them; each keeps its place through its group frame.
 		public IGroupShape Group(IShape[] shapes)

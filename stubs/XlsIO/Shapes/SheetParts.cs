@@ -30,37 +30,27 @@ namespace Syncfusion.XlsIO
 	{
 		int Count { get; }
 		IPictureShape this[int index] { get; }
-		IPictureShape this[string name] { get; }
 		IPictureShape AddPicture(int topRow, int leftColumn, Stream stream);
-		IPictureShape AddPicture(int topRow, int leftColumn, Stream stream, int scaleWidth, int scaleHeight);
 		IPictureShape AddPicture(int topRow, int leftColumn, int bottomRow, int rightColumn, Stream stream);
 	}
 
 	public partial interface ITextBoxes : IEnumerable<ITextBoxShape>
 	{
-		int Count { get; }
-		ITextBoxShape this[int index] { get; }
 		ITextBoxShape AddTextBox(int row, int column, int height, int width);
 	}
 
 	public partial interface ICheckBoxes : IEnumerable<ICheckBoxShape>
 	{
-		int Count { get; }
-		ICheckBoxShape this[int index] { get; }
 		ICheckBoxShape AddCheckBox(int row, int column, int height, int width);
 	}
 
 	public partial interface IOptionButtons : IEnumerable<IOptionButtonShape>
 	{
-		int Count { get; }
-		IOptionButtonShape this[int index] { get; }
 		IOptionButtonShape AddOptionButton(int row, int column, int height, int width);
 	}
 
 	public partial interface IComboBoxes : IEnumerable<IComboBoxShape>
 	{
-		int Count { get; }
-		IComboBoxShape this[int index] { get; }
 		IComboBoxShape AddComboBox(int row, int column, int height, int width);
 	}
 }
@@ -78,7 +68,6 @@ namespace Syncfusion.XlsIO.Implementation.Shapes
 		protected List<T> Items => new List<T>(m_shapes.OfType<T>());
 		public int Count => Items.Count;
 		public T this[int index] => Items[index];
-		public T this[string name] => Items.Find(s => string.Equals((s as IShape).Name, name, StringComparison.OrdinalIgnoreCase));
 		public IEnumerator<T> GetEnumerator() => Items.GetEnumerator();
 		IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
 		protected S Place<S>(S shape, int row, int column, double height, double width, string prefix) where S : ShapeImpl
