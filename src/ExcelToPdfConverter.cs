@@ -535,14 +535,14 @@ namespace Syncfusion.XlsIORenderer
 						_pdfDocument = this.DrawSheet(_workSheet, ranges);
 						_sortedListCf.Clear();
 						isSheetDrawn = true;
-						_hasContent = true;
 					}
 				}
 				if (!isSheetDrawn && _excelToPdfSettings.ThrowWhenExcelFileIsEmpty)
 				{
 					// The empty-document exception is raised only when nothing was drawn, the
-					// sheet is not hidden and no sheet before it had content.
-					if (tempWorksheet.Visibility != WorksheetVisibility.Hidden && !this._hasContent)
+					// sheet is not hidden and no sheet or chart sheet has been drawn yet (drawing one
+					// clears _hasContent).
+					if (tempWorksheet.Visibility != WorksheetVisibility.Hidden && this._hasContent)
 						throw new ExcelToPDFConverterException("The Empty Excel Document cannot be converted to an PDF document. You can disable this exception by using Boolean ThrowWhenExcelFileIsEmpty property to True or False.");
 				}
 				OnSheetAfterDrawn(_workSheet.Index);

@@ -28,6 +28,15 @@ public class SlipTests
 			IWorkbook partly = engine.Excel.Workbooks.Create(2);
 			partly.Worksheets[0].Range["A1"].Text = "Content";
 			Assert.Contains("Content", Pdf.Text(Pdf.Convert(partly, new XlsIORendererSettings { ThrowWhenExcelFileIsEmpty = true })));
+			// Text, a chart sheet, then a blank sheet: two pages and no exception.
+			((ApplicationImpl)engine.Excel).XlsIORenderer = new XlsIORenderer();
+			IWorkbook charted = engine.Excel.Workbooks.Create(1);
+			charted.Worksheets[0].Range["A1"].Text = "Content";
+			charted.Worksheets[0].Range["B1"].Number = 3;
+			charted.Charts.Add("Chart").DataRange = charted.Worksheets[0].Range["A1:B1"];
+			charted.Worksheets.Create("Blank");
+			Assert.Equal(2, Pdf.PageCount(Pdf.Convert(charted, new XlsIORendererSettings { ThrowWhenExcelFileIsEmpty = true })));
+			Assert.NotNull(Record.Exception(() => new XlsIORenderer().ConvertToPDF(charted.Worksheets[1], settings)));
 		}
 	}
 

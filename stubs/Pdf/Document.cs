@@ -188,6 +188,13 @@ namespace Syncfusion.Pdf
 						a.Write(pp, page, map);
 				}
 			}
+			// A document that drew no page is saved with one blank page of its page size.
+			if (doc.PageCount == 0)
+			{
+				var blank = doc.AddPage();
+				blank.Width = XUnit.FromPoint(PageSettings.Width);
+				blank.Height = XUnit.FromPoint(PageSettings.Height);
+			}
 			Form.Write(doc, map);
 			// PDFsharp refers to an outline root it does not write when the root has no entries.
 			if (Bookmarks.Count > 0)
