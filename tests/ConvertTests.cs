@@ -20,4 +20,25 @@ public class ConvertTests
 			Assert.Contains("42", text);
 		}
 	}
+
+	// J4: a workbook changed in memory has its formulas worked out again at each conversion.
+	[Fact]
+	public void FormulasShowTheirCurrentValueAtEachConversion()
+	{
+		using (ExcelEngine engine = new ExcelEngine())
+		{
+			IWorksheet sheet = engine.Excel.Workbooks.Create(1).Worksheets[0];
+			sheet.Range["A1"].Number = 2;
+			sheet.Range["A2"].Formula = "=A1*3";
+			sheet.Range["A2"].FormulaNumberValue = 99;
+			sheet.Range["B1"].Formula = "=FOOBAR(1)";
+			sheet.Range["B1"].FormulaNumberValue = 7;
+			string text = Pdf.Text(Pdf.Convert(sheet));
+			Assert.Contains("6", text);
+			Assert.DoesNotContain("99", text);
+			Assert.Contains("7", text);
+			sheet.Range["A1"].Number = 5;
+			Assert.Contains("15", Pdf.Text(Pdf.Convert(sheet)));
+		}
+	}
 }

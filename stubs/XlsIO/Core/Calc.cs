@@ -359,8 +359,10 @@ namespace Syncfusion.XlsIO.Implementation
 			CellData c = sheet.GetCell(row, col);
 			if (c == null) return null;
 			WorksheetImpl.TRangeValueType t = c.Type & ~WorksheetImpl.TRangeValueType.Formula;
-			if (c.Formula != null && t == WorksheetImpl.TRangeValueType.Blank)
-				return Evaluate(sheet, c.Formula) ?? throw new Unsupported();
+			// A referenced formula is worked out when it has no stored value or its sheet's calculation is on.
+			object v = c.Formula != null && (t == WorksheetImpl.TRangeValueType.Blank || sheet.CalcEngine != null) ? Evaluate(sheet, c.Formula) : null;
+			if (v != null || (c.Formula != null && t == WorksheetImpl.TRangeValueType.Blank))
+				return v ?? throw new Unsupported();
 			if (t == WorksheetImpl.TRangeValueType.Number) return c.Number;
 			if (t == WorksheetImpl.TRangeValueType.Boolean) return c.Bool;
 			return c.Text;

@@ -540,9 +540,12 @@ namespace Syncfusion.XlsIO.Implementation
 			CellData c = ws?.GetCell(row, column);
 			if (c == null || c.Formula == null || ws.CalcEngine == null)
 				return;
-			if ((c.Type & ~WorksheetImpl.TRangeValueType.Formula) != WorksheetImpl.TRangeValueType.Blank)
+			// While calculation is on, a formula shows what it works out to now; one that cannot be worked
+			// out keeps the value stored with it.
+			object value = FormulaEvaluator.Evaluate(ws, c.Formula);
+			if (value == null)
 				return;
-			(WorksheetImpl.TRangeValueType t, double n, string s, bool b) = Result(FormulaEvaluator.Evaluate(ws, c.Formula));
+			(WorksheetImpl.TRangeValueType t, double n, string s, bool b) = Result(value);
 			c.Type = WorksheetImpl.TRangeValueType.Formula | t;
 			c.Number = n;
 			c.Text = s;
