@@ -144,6 +144,27 @@ public class DocumentTests
 		Assert.Contains("odd and even", warning.Description);
 	}
 
+	// A font the system lacks is reported with the family its text is drawn in; an installed one is not reported.
+	[Fact]
+	public void WarningNamesTheFontThatStandsInForAMissingOne()
+	{
+		using ExcelEngine engine = new ExcelEngine();
+		IWorksheet sheet = engine.Excel.Workbooks.Create(1).Worksheets[0];
+		sheet.Range["A1"].Text = "Missing";
+		sheet.Range["A1"].CellStyle.Font.FontName = "NoSuchFont Pro";
+		sheet.Range["A2"].Text = "Installed";
+		sheet.Range["A2"].CellStyle.Font.FontName = "Liberation Serif";
+		List<ConversionWarningEventArgs> warnings = new List<ConversionWarningEventArgs>();
+		XlsIORenderer renderer = new XlsIORenderer();
+		renderer.Warning += (s, e) => warnings.Add(e);
+		string path = Pdf.Save(renderer.ConvertToPDF(sheet));
+		ConversionWarningEventArgs warning = Assert.Single(warnings);
+		Assert.Equal(WarningType.FontSubstitute, warning.Type);
+		Assert.StartsWith("\"NoSuchFont Pro\"", warning.Description);
+		string used = Regex.Match(warning.Description, "font : \"(.+)\"$").Groups[1].Value;
+		Assert.Contains("+" + used + " ", Pdf.Run("pdffonts", "\"" + path + "\""));
+	}
+
 	[Fact]
 	public void PdfA1bIsDeclaredWithEmbeddedFonts()
 	{

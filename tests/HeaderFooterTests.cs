@@ -77,9 +77,12 @@ public class HeaderFooterTests
 			IWorkbook workbook = engine.Excel.Workbooks.Create(2);
 			Pages(workbook.Worksheets[0], 1);
 			Pages(workbook.Worksheets[1], 2);
+			// A section that begins with a page code has no font settings of its own.
+			workbook.Worksheets[1].PageSetup.LeftFooter = "&P/&N";
 			string path = Pdf.Convert(workbook, new XlsIORendererSettings { RenderBySheet = true });
 			for (int page = 1; page <= 3; page++)
 				Assert.Contains("Page " + page + " of 3", Pdf.Text(path, page));
+			Assert.Contains("3/3", Pdf.Text(path, 3));
 		}
 	}
 

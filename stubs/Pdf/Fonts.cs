@@ -134,9 +134,10 @@ namespace Syncfusion.Pdf.Graphics
 			return (float)(f.Size * f.Metrics.Ascent / f.Metrics.UnitsPerEm);
 		}
 
+		// Measured as it is drawn: right-to-left lines in visual order, Arabic letters joined.
 		internal float Width(string text, float size)
 		{
-			return string.IsNullOrEmpty(text) ? 0 : (float)FontResolver.Measure(text, XFontOf(size));
+			return string.IsNullOrEmpty(text) ? 0 : (float)FontResolver.Measure(PdfGraphics.Visual(text), XFontOf(size));
 		}
 
 		public SizeF MeasureString(string text)
@@ -359,6 +360,9 @@ namespace Syncfusion.Pdf.Graphics
 			float spacing = format?.CharacterSpacing ?? 0;
 			var lines = new List<LineInfo>();
 			string[] paragraphs = text.Replace("\r\n", "\n").Replace('\r', '\n').Split('\n');
+			// A line break at the very end opens no line of its own.
+			if (paragraphs.Length > 1 && paragraphs[^1].Length == 0)
+				Array.Resize(ref paragraphs, paragraphs.Length - 1);
 			foreach (string para in paragraphs)
 			{
 				string rest = para;

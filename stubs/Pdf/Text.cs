@@ -59,7 +59,8 @@ namespace Syncfusion.Pdf.Graphics
 			{
 				var xf = font.XFontOf(size);
 				var color = brush != null ? brush.MainColor : pen != null ? pen.Color : new PdfColor(Syncfusion.Drawing.Color.Black);
-				if (color.IsEmpty || color.A == 0)
+				// A colour never set has no alpha of its own and draws black; a transparent one draws nothing.
+				if (color.A == 0)
 					return;
 				var xb = new XSolidBrush(color.ToX(c.Alpha));
 				XGraphicsState st = null;
@@ -107,7 +108,7 @@ namespace Syncfusion.Pdf.Graphics
 
 		// PDFsharp lays glyphs out left to right: Hebrew and Arabic lines are put in visual order by reversing them, keeping
 		// runs of Latin letters and digits (with . , : between them) in reading order; Arabic letters take their joined forms first.
-		private static string Visual(string text)
+		internal static string Visual(string text)
 		{
 			static bool Rtl(char ch) => (ch >= '\u0590' && ch <= '\u08FF') || (ch >= '\uFB1D' && ch <= '\uFEFC');
 			bool any = false;
