@@ -153,6 +153,7 @@ internal partial class ExcelToPdfConverter : IDisposable
                 if (_dicBorderLineStyle[excelLineStyle].Count > 1)
                 {
                     _sortedBorders!.Clear();
+                    sortedBorders = new List<ExcelBordersIndex>();
                     primaryBorders = _dicBorderLineStyle[excelLineStyle];
                     foreach (var excelBordersIndex in primaryBorders!)
                     {

@@ -28,8 +28,8 @@ namespace Syncfusion.XlsIORenderer
 		Invisible,
 		/// <summary>Gridlines follow the sheet's "print gridlines" page setting.</summary>
 		PageSetupSettings,
-		/// <summary>Fills leave room for gridlines when the sheet prints them.</summary>
-		Sheet
+		/// <summary>Another name for PageSetupSettings: the two are one setting.</summary>
+		Sheet = PageSetupSettings
 	}
 
 	/// <summary>

@@ -279,6 +279,31 @@ public class CellTests
 		Assert.Matches("1.8 w[\\s\\S]*?" + Regex.Escape(fill.Groups[1].Value) + "\\s+h\\s+S", content);
 	}
 
+	// The outline set through a merged range: its right edge is kept on the last column, its bottom on the last row.
+	[Fact]
+	public void MergedBlockShowsEachEdgeSetOnItsRange()
+	{
+		string path = Convert(sheet =>
+		{
+			IRange block = sheet.Range["B2:D4"];
+			block.Merge();
+			block.Borders[ExcelBordersIndex.EdgeTop].LineStyle = ExcelLineStyle.Thick;
+			block.Borders[ExcelBordersIndex.EdgeTop].ColorRGB = Red;
+			block.Borders[ExcelBordersIndex.EdgeLeft].LineStyle = ExcelLineStyle.Medium;
+			block.Borders[ExcelBordersIndex.EdgeLeft].ColorRGB = Blue;
+			block.Borders[ExcelBordersIndex.EdgeRight].LineStyle = ExcelLineStyle.Dashed;
+			block.Borders[ExcelBordersIndex.EdgeRight].ColorRGB = Green;
+			block.Borders[ExcelBordersIndex.EdgeBottom].LineStyle = ExcelLineStyle.Double;
+			block.Borders[ExcelBordersIndex.EdgeBottom].ColorRGB = Color.FromArgb(255, 255, 0, 255);
+		});
+		// Each edge in its own width, dash and colour, as poppler draws the page.
+		string svg = Pdf.Run("pdftocairo", "-svg \"" + path + "\" -");
+		Assert.Matches("stroke-width:3;[^\"]*stroke:rgb\\(100%,0%,0%\\)", svg);
+		Assert.Matches("stroke-width:1.8;[^\"]*stroke:rgb\\(0%,0%,100%\\)", svg);
+		Assert.Matches("stroke-width:0.9;[^\"]*stroke:rgb\\(0%,100%,0%\\);[^\"]*stroke-dasharray:2.7,0.9;", svg);
+		Assert.Equal(2, Regex.Matches(svg, "stroke-width:1;[^\"]*stroke:rgb\\(100%,0%,100%\\)").Count);
+	}
+
 	// A long text runs on over empty cells to its right; a filled neighbour cuts it at the cell edge.
 	[Theory]
 	[InlineData(false)]

@@ -145,6 +145,24 @@ public class SlipTests
 	}
 
 	[Fact]
+	public void DottedInsideLinesOfAMediumOutlineAreDrawnOnce()
+	{
+		using (ExcelEngine engine = new ExcelEngine())
+		{
+			IWorksheet sheet = engine.Excel.Workbooks.Create(1).Worksheets[0];
+			IRange block = sheet.Range["B2:D4"];
+			foreach (ExcelBordersIndex edge in new[] { ExcelBordersIndex.EdgeTop, ExcelBordersIndex.EdgeBottom, ExcelBordersIndex.EdgeLeft, ExcelBordersIndex.EdgeRight })
+				block.Borders[edge].LineStyle = ExcelLineStyle.Medium;
+			block.Borders[ExcelBordersIndex.InsideHorizontal].LineStyle = ExcelLineStyle.Dotted;
+			block.Borders[ExcelBordersIndex.InsideVertical].LineStyle = ExcelLineStyle.Dotted;
+			// Twelve cell edges inside and twelve on the outline, each stroked once: a second, offset stroke fills a dotted line's gaps.
+			string svg = Svg(Pdf.Convert(sheet));
+			Assert.Equal(12, Regex.Matches(svg, "stroke-width:0.9;[^\"]*stroke-dasharray:0.9;").Count);
+			Assert.Equal(12, Regex.Matches(svg, "stroke-width:1.8;").Count);
+		}
+	}
+
+	[Fact]
 	public void TaggedOverflowPageHasOneHeader()
 	{
 		using (ExcelEngine engine = new ExcelEngine())

@@ -138,7 +138,17 @@ namespace Syncfusion.XlsIO.Implementation
 				return set;
 			}
 		}
-		public ExtendedFormatImpl GetFormat(MergeCellsRecord.MergedRegion region) => m_sheet.ParentWorkbook.InnerExtFormats[m_sheet.GetXFIndex(region.RowFrom + 1, region.ColumnFrom + 1)];
+		// The top-left cell's format, with the right edge of the region's right column and the bottom edge of its bottom row.
+		// It is not one of the workbook's formats, so it has no index there.
+		public ExtendedFormatImpl GetFormat(MergeCellsRecord.MergedRegion region)
+		{
+			ExtendedFormatImpl format = Format(region.RowFrom, region.ColumnFrom).CloneFormat();
+			format.Index = -1;
+			format.m_borders.m_borders[ExcelBordersIndex.EdgeRight] = Format(region.RowFrom, region.ColumnTo).m_borders.m_borders[ExcelBordersIndex.EdgeRight].CloneBorder(format.m_borders);
+			format.m_borders.m_borders[ExcelBordersIndex.EdgeBottom] = Format(region.RowTo, region.ColumnFrom).m_borders.m_borders[ExcelBordersIndex.EdgeBottom].CloneBorder(format.m_borders);
+			return format;
+		}
+		ExtendedFormatImpl Format(int row, int column) => m_sheet.ParentWorkbook.InnerExtFormats[m_sheet.GetXFIndex(row + 1, column + 1)];
 		public MergeCellsRecord.MergedRegion Find(int row, int col) => Find(r => r.Contains(row - 1, col - 1));
 	}
 
