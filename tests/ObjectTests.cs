@@ -143,6 +143,9 @@ public class ObjectTests
 			string path = Pdf.Convert(sheet);
 			Assert.Contains("Top", Pdf.Text(path));
 			AssertColor(Page(path), X(3), Y(16), 255, 0, 0);
+			// The 2 x 2 TIFF (red, lime / blue, white) is drawn once, over its cells.
+			Assert.Equal(4, Pdf.Run("pdfimages", "-list \"" + path + "\"").Trim().Split('\n').Length);
+			AssertColor(Page(path), X(2) + 1, Y(8) + 1, 255, 0, 0);
 		}
 	}
 

@@ -27,7 +27,7 @@ namespace Syncfusion.Drawing
 
 		public byte[] ImageData { get; }
 		public ImageFormat RawFormat { get; set; }
-		public ImageFormat Format => RawFormat;
+		public ImageFormat Format => RawFormat == ImageFormat.Tiff ? ImageFormat.Png : RawFormat;
 		public int Width { get; }
 		public int Height { get; }
 

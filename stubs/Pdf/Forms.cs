@@ -179,7 +179,7 @@ namespace Syncfusion.Pdf.Interactive
 		}
 
 		public PdfListFieldItemCollection Items { get; } = new PdfListFieldItemCollection();
-		public int SelectedIndex { get; set; }
+		public int SelectedIndex { get; set; } = -1;
 		internal override string Type => "/Ch";
 
 		internal override void Write(P.PdfDocument doc, P.PdfPage pp, P.PdfArray all)

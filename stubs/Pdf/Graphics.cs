@@ -480,7 +480,20 @@ namespace Syncfusion.Pdf.Graphics
 			if (data == null)
 				return null;
 			if (!c.Images.TryGetValue(this, out var x))
-				c.Images[this] = x = XImage.FromStream(new MemoryStream(data));
+			{
+				byte[] bytes = data;
+				// PDFsharp drops the alpha mask under PDF/A, so there a PNG is laid onto white first (a JPEG has no alpha).
+				if (c.Owner.ConformanceLevel != PdfConformanceLevel.None && data[0] != 0xFF)
+				{
+					using var bmp = SKBitmap.Decode(data);
+					using var white = new SKBitmap(width, height, true);
+					using var canvas = new SKCanvas(white);
+					canvas.Clear(SKColors.White);
+					canvas.DrawBitmap(bmp, 0, 0);
+					bytes = white.Encode(SKEncodedImageFormat.Png, 100).ToArray();
+				}
+				c.Images[this] = x = XImage.FromStream(new MemoryStream(bytes));
+			}
 			return x;
 		}
 
