@@ -483,7 +483,7 @@ namespace Syncfusion.Pdf.Graphics
 			{
 				byte[] bytes = data;
 				// PDFsharp drops the alpha mask under PDF/A, so there a PNG is laid onto white first (a JPEG has no alpha).
-				if (c.Owner.ConformanceLevel != PdfConformanceLevel.None && data[0] != 0xFF)
+				if (c.Owner.ConformanceLevel != PdfConformanceLevel.None && Syncfusion.Drawing.Image.DetectFormat(data) == ImageFormat.Png)
 				{
 					using var bmp = SKBitmap.Decode(data);
 					using var white = new SKBitmap(width, height, true);

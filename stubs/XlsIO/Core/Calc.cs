@@ -360,9 +360,12 @@ namespace Syncfusion.XlsIO.Implementation
 			if (c == null) return null;
 			WorksheetImpl.TRangeValueType t = c.Type & ~WorksheetImpl.TRangeValueType.Formula;
 			// A referenced formula is worked out when it has no stored value or its sheet's calculation is on.
-			object v = c.Formula != null && (t == WorksheetImpl.TRangeValueType.Blank || sheet.CalcEngine != null) ? Evaluate(sheet, c.Formula) : null;
-			if (v != null || (c.Formula != null && t == WorksheetImpl.TRangeValueType.Blank))
-				return v ?? throw new Unsupported();
+			if (c.Formula != null && (t == WorksheetImpl.TRangeValueType.Blank || sheet.CalcEngine != null))
+			{
+				object v = Evaluate(sheet, c.Formula);
+				if (v != null || t == WorksheetImpl.TRangeValueType.Blank)
+					return v ?? throw new Unsupported();
+			}
 			if (t == WorksheetImpl.TRangeValueType.Number) return c.Number;
 			if (t == WorksheetImpl.TRangeValueType.Boolean) return c.Bool;
 			return c.Text;
