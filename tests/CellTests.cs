@@ -297,7 +297,7 @@ public class CellTests
 			block.Borders[ExcelBordersIndex.EdgeBottom].ColorRGB = Color.FromArgb(255, 255, 0, 255);
 		});
 		// Each edge in its own width, dash and colour, as poppler draws the page.
-		string svg = Pdf.Run("pdftocairo", "-svg \"" + path + "\" -");
+		string svg = Pdf.Svg(path);
 		Assert.Matches("stroke-width:3;[^\"]*stroke:rgb\\(100%,0%,0%\\)", svg);
 		Assert.Matches("stroke-width:1.8;[^\"]*stroke:rgb\\(0%,0%,100%\\)", svg);
 		Assert.Matches("stroke-width:0.9;[^\"]*stroke:rgb\\(0%,100%,0%\\);[^\"]*stroke-dasharray:2.7,0.9;", svg);

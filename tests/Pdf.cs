@@ -34,6 +34,9 @@ static class Pdf
 		return Run("pdftotext", (page > 0 ? "-f " + page + " -l " + page + " " : "") + "-layout \"" + path + "\" -");
 	}
 
+	// The page drawn as SVG by poppler: strokes and fills as paths in page points.
+	public static string Svg(string path) => Run("pdftocairo", "-svg \"" + path + "\" -");
+
 	public static int PageCount(string path)
 	{
 		foreach (string line in Run("pdfinfo", "\"" + path + "\"").Split('\n'))

@@ -12,9 +12,6 @@ using Xunit;
 // Mended slips whose jobs' tests would not show them.
 public class SlipTests
 {
-	// The page drawn as SVG by poppler: strokes and fills as paths in page points.
-	static string Svg(string path) => Pdf.Run("pdftocairo", "-svg \"" + path + "\" -");
-
 	[Fact]
 	public void EmptyFileThrowsOnlyWhenNothingBeforeHadContent()
 	{
@@ -137,7 +134,7 @@ public class SlipTests
 			sheet.Range["B2"].CellStyle.Borders.LineStyle = ExcelLineStyle.Double;
 			// Each end of the eight lines meets exactly one other line's end at a corner.
 			List<string> ends = new List<string>();
-			foreach (Match line in Regex.Matches(Svg(Pdf.Convert(sheet)), "d=\"M ([\\d.]+ [\\d.]+) L ([\\d.]+ [\\d.]+) \""))
+			foreach (Match line in Regex.Matches(Pdf.Svg(Pdf.Convert(sheet)), "d=\"M ([\\d.]+ [\\d.]+) L ([\\d.]+ [\\d.]+) \""))
 				ends.AddRange(new[] { line.Groups[1].Value, line.Groups[2].Value });
 			Assert.Equal(16, ends.Count);
 			Assert.All(ends, end => Assert.Equal(2, ends.FindAll(other => other == end).Count));
@@ -156,7 +153,7 @@ public class SlipTests
 			block.Borders[ExcelBordersIndex.InsideHorizontal].LineStyle = ExcelLineStyle.Dotted;
 			block.Borders[ExcelBordersIndex.InsideVertical].LineStyle = ExcelLineStyle.Dotted;
 			// Twelve cell edges inside and twelve on the outline, each stroked once: a second, offset stroke fills a dotted line's gaps.
-			string svg = Svg(Pdf.Convert(sheet));
+			string svg = Pdf.Svg(Pdf.Convert(sheet));
 			Assert.Equal(12, Regex.Matches(svg, "stroke-width:0.9;[^\"]*stroke-dasharray:0.9;").Count);
 			Assert.Equal(12, Regex.Matches(svg, "stroke-width:1.8;").Count);
 		}
@@ -185,7 +182,7 @@ public class SlipTests
 			IWorksheet sheet = engine.Excel.Workbooks.Create(1).Worksheets[0];
 			sheet.Range["A1"].CellStyle.Color = Color.FromArgb(255, 255, 0, 0);
 			sheet.PageSetup.PrintGridlines = true;
-			Func<GridLinesDisplayStyle, string> fill = style => Regex.Match(Svg(Pdf.Convert(sheet, new XlsIORendererSettings { DisplayGridLines = style })), "fill:rgb\\(100%,0%,0%\\)[^>]* d=\"([^\"]+)\"").Groups[1].Value;
+			Func<GridLinesDisplayStyle, string> fill = style => Regex.Match(Pdf.Svg(Pdf.Convert(sheet, new XlsIORendererSettings { DisplayGridLines = style })), "fill:rgb\\(100%,0%,0%\\)[^>]* d=\"([^\"]+)\"").Groups[1].Value;
 			string visible = fill(GridLinesDisplayStyle.Visible);
 			Assert.StartsWith("M ", visible);
 			Assert.Equal(visible, fill(GridLinesDisplayStyle.PageSetupSettings));

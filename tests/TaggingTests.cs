@@ -85,17 +85,16 @@ public class TaggingTests
 	}
 
 	// With fallback fonts, the first listed font able to draw the text is used (the second face of a font collection here).
-	[Theory]
-	[InlineData("Missing Font, WenQuanYi Zen Hei Mono", "WenQuanYi Zen Hei Mono")]
-	public void TextTheCellFontLacksIsDrawnWithAFallbackFont(string fallbackFonts, string used)
+	[Fact]
+	public void TextTheCellFontLacksIsDrawnWithAFallbackFont()
 	{
 		using ExcelEngine engine = new ExcelEngine();
-		engine.Excel.FallbackFonts.Add(new FallbackFont(0x3040, 0x9FFF, fallbackFonts));
+		engine.Excel.FallbackFonts.Add(new FallbackFont(0x3040, 0x9FFF, "Missing Font, WenQuanYi Zen Hei Mono"));
 		IWorkbook workbook = engine.Excel.Workbooks.Create(1);
 		workbook.Worksheets[0].Range["A1"].Text = "你好世界";
 		workbook.Worksheets[0].Range["A2"].Text = "こんにちは";
 		string path = Pdf.Convert(workbook);
 		Assert.Equal("你好世界\nこんにちは", Pdf.Text(path).Trim());
-		Assert.Contains("+" + used + " ", Pdf.Run("pdffonts", "\"" + path + "\""));
+		Assert.Contains("+WenQuanYi Zen Hei Mono ", Pdf.Run("pdffonts", "\"" + path + "\""));
 	}
 }
