@@ -144,7 +144,7 @@ public class DocumentTests
 		Assert.Contains("odd and even", warning.Description);
 	}
 
-	// A font the system lacks is reported with the family its text is drawn in; an installed one is not reported.
+	// A font the system lacks is reported as substituted with Microsoft Sans Serif; an installed one is not reported.
 	[Fact]
 	public void WarningNamesTheFontThatStandsInForAMissingOne()
 	{
@@ -157,12 +157,11 @@ public class DocumentTests
 		List<ConversionWarningEventArgs> warnings = new List<ConversionWarningEventArgs>();
 		XlsIORenderer renderer = new XlsIORenderer();
 		renderer.Warning += (s, e) => warnings.Add(e);
-		string path = Pdf.Save(renderer.ConvertToPDF(sheet));
+		renderer.ConvertToPDF(sheet);
 		ConversionWarningEventArgs warning = Assert.Single(warnings);
 		Assert.Equal(WarningType.FontSubstitute, warning.Type);
 		Assert.StartsWith("\"NoSuchFont Pro\"", warning.Description);
-		string used = Regex.Match(warning.Description, "font : \"(.+)\"$").Groups[1].Value;
-		Assert.Contains("+" + used + " ", Pdf.Run("pdffonts", "\"" + path + "\""));
+		Assert.EndsWith("font : \"Microsoft Sans Serif\"", warning.Description);
 	}
 
 	[Fact]

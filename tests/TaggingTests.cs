@@ -84,17 +84,21 @@ public class TaggingTests
 		Assert.Equal(text, Pdf.Text(path).Trim().Trim('\u202B', '\u202C').Normalize(NormalizationForm.FormKC));
 	}
 
-	// With fallback fonts, the first listed font able to draw the text is used (the second face of a font collection here).
-	[Fact]
-	public void TextTheCellFontLacksIsDrawnWithAFallbackFont()
+	// Without fallback fonts the converter's script rule names a font the system lacks and a system font with the glyphs
+	// stands in; with them, the first listed font able to draw the text is used (the second face of a font collection here).
+	[Theory]
+	[InlineData(null, "WenQuanYi Zen Hei")]
+	[InlineData("Missing Font, WenQuanYi Zen Hei Mono", "WenQuanYi Zen Hei Mono")]
+	public void TextTheCellFontLacksIsDrawnWithAFallbackFont(string fallbackFonts, string used)
 	{
 		using ExcelEngine engine = new ExcelEngine();
-		engine.Excel.FallbackFonts.Add(new FallbackFont(0x3040, 0x9FFF, "Missing Font, WenQuanYi Zen Hei Mono"));
+		if (fallbackFonts != null)
+			engine.Excel.FallbackFonts.Add(new FallbackFont(0x3040, 0x9FFF, fallbackFonts));
 		IWorkbook workbook = engine.Excel.Workbooks.Create(1);
 		workbook.Worksheets[0].Range["A1"].Text = "你好世界";
 		workbook.Worksheets[0].Range["A2"].Text = "こんにちは";
 		string path = Pdf.Convert(workbook);
 		Assert.Equal("你好世界\nこんにちは", Pdf.Text(path).Trim());
-		Assert.Contains("+WenQuanYi Zen Hei Mono ", Pdf.Run("pdffonts", "\"" + path + "\""));
+		Assert.Contains("+" + used + " ", Pdf.Run("pdffonts", "\"" + path + "\""));
 	}
 }

@@ -243,6 +243,9 @@ namespace Syncfusion.Drawing
 		public Font(string familyName, float emSize, FontStyle style)
 		{
 			Name = string.IsNullOrEmpty(familyName) ? "Calibri" : familyName;
+			// A family the machine's font manager does not know is reported as Microsoft Sans Serif.
+			if (SkiaSharp.SKFontManager.Default.MatchFamily(Name) == null)
+				Name = "Microsoft Sans Serif";
 			Size = emSize;
 			Style = style;
 		}

@@ -180,8 +180,7 @@ namespace Syncfusion.XlsIO.Implementation
 			}
 		}
 		static readonly Dictionary<(string, float, FontStyle), Font> s_native = new Dictionary<(string, float, FontStyle), Font>();
-		// Equal fonts give the same (immutable) native font object, so caches keyed by it hit. A font that the
-		// font manager does not know is named after the family that its text is drawn with instead.
+		// Equal fonts give the same (immutable) native font object, so caches keyed by it hit.
 		public Font GenerateNativeFont()
 		{
 			FontStyle style = FontStyle.Regular;
@@ -193,7 +192,7 @@ namespace Syncfusion.XlsIO.Implementation
 			lock (s_native)
 			{
 				if (!s_native.TryGetValue(key, out Font font))
-					s_native[key] = font = new Font(SkiaSharp.SKFontManager.Default.MatchFamily(m_name) != null ? m_name : Syncfusion.Pdf.Graphics.FontResolver.Match(m_name, m_bold, m_italic).FamilyName, (float)m_size, style);
+					s_native[key] = font = new Font(m_name, (float)m_size, style);
 				return font;
 			}
 		}
