@@ -143,13 +143,13 @@ namespace Syncfusion.XlsIORenderer
             switch (lineFormat.DashStyle)
             {
                 case ExcelShapeDashLineStyle.Dotted:
+                case ExcelShapeDashLineStyle.Dotted_Round:
                     pen.DashStyle = DashStyle.Dot;
                     break;
                 case ExcelShapeDashLineStyle.Dashed:
                 case ExcelShapeDashLineStyle.Medium_Dashed:
                     pen.DashStyle = DashStyle.Dash;
                     break;
-                case ExcelShapeDashLineStyle.Dotted_Round:
                 case ExcelShapeDashLineStyle.Dash_Dot:
                     pen.DashStyle = DashStyle.DashDot;
                     break;

@@ -655,15 +655,15 @@ namespace Syncfusion.XlsIORenderer
         }
 
         /// <summary>
-        /// This totals the widths of the region's columns that fall at or before lastColumn. With
-        /// printed columns 1..10 and region 8..12, it totals 8..10. The start is the region's first
-        /// column even when that lies before firstColumn.
+        /// This totals the widths of the region's columns that fall within firstColumn..lastColumn.
+        /// With printed columns 1..10 and region 8..12, it totals 8..10; with printed columns 4..10
+        /// and region 2..6, it totals 4..6, the part printed from the page's first column on.
         /// </summary>
         private float GetMergedWidth(int firstColumn, int lastColumn, int mergedFirstColumn, int mergedLastColumn)
         {
             int startColumn = firstColumn;
             int endColumn = lastColumn;
-            if (mergedFirstColumn <= lastColumn)
+            if (mergedFirstColumn <= lastColumn && mergedFirstColumn > firstColumn)
             {
                 startColumn = mergedFirstColumn;
             }

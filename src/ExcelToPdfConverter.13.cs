@@ -123,7 +123,7 @@ namespace Syncfusion.XlsIORenderer
                 return 0.75f;
             else if (fontSize <= 16)
                 return 1f;
-            else if (fontSize >= 17)
+            else if (fontSize > 16)
                 return 1.25f;
             else
                 return 0f;

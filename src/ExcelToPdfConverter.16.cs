@@ -318,7 +318,7 @@ namespace Syncfusion.XlsIORenderer
                     {
                         case Syncfusion.XlsIO.ExcelBordersIndex.EdgeTop:
                             x1 -= halfWidth;
-                            x2 -= halfWidth;
+                            x2 += halfWidth;
                             break;
                         case Syncfusion.XlsIO.ExcelBordersIndex.EdgeRight:
                             y1 -= halfWidth;

@@ -680,9 +680,10 @@ namespace Syncfusion.XlsIORenderer
                 {
                     chartStream = new MemoryStream();
                     chart.SaveAsImage(chartStream);
-                    chartStream.Position = 0;
                     _chartImageCollection.Add(chart, chartStream);
                 }
+                // A cached stream was read to its end by the previous draw.
+                chartStream.Position = 0;
                 Image image = Image.FromStream(chartStream);
                 if (chartStream.Length > 0)
                 {

@@ -220,9 +220,9 @@ namespace Syncfusion.XlsIORenderer
             else
             {
                 // For right-to-left text, removal starts at the front of the string instead.
-                for (int j = 0; j < characters.Count - 1; j++)
+                for (int j = characters.Count - 1; j > 0; j--)
                 {
-                    characters.RemoveAt(j);
+                    characters.RemoveAt(0);
                     displayText = new string(characters.ToArray());
                     if (font.MeasureString(displayText, format).Width <= availableWidth)
                         break;
@@ -349,6 +349,8 @@ namespace Syncfusion.XlsIORenderer
                 StringBuilder sb = new StringBuilder();
                 foreach (var itm in characterList)
                     sb.Append(itm);
+                // The removed characters are wrapped in turn into the following pieces.
+                splitTextList = GetDisplayWrapTextList(pdfFont, pdfFormat, sb.ToString(), cellRect, splitTextList);
             }
             characters.Clear();
             characterList.Clear();

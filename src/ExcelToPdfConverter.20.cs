@@ -324,8 +324,8 @@ namespace Syncfusion.XlsIORenderer
 						}
 						else if (!string.IsNullOrEmpty(headerList[0]))
 						{
-							// Once a text token has had a leading '&' removed, _isUnicodeFont
-							// stays true for the rest of this call, including later sections.
+							// _isUnicodeFont tells whether this token had a leading '&' removed.
+							_isUnicodeFont = false;
 							if (headerList[0].StartsWith("&",StringComparison.Ordinal))
 							{
 								headerList[0] = headerList[0].Remove(headerList[0].IndexOf('&'), 1);

@@ -1041,6 +1041,7 @@ namespace Syncfusion.XlsIORenderer
                 PdfTrueTypeFont pdfTrueTypeFont = GetPdfFont(font, true, null) as PdfTrueTypeFont;
                 if (pdfTrueTypeFont == null)
                 {
+                    font.Dispose();
                     return charactersAvailable;
                 }
 

@@ -820,7 +820,7 @@ internal partial class ExcelToPdfConverter : IDisposable
                 }
                 else if (textbound.X > 0)
                 {
-                    textbound.X += textWidth - textbound.Width;
+                    textbound.X -= textWidth - textbound.Width;
                 }
 
                 _pdfPageTemplate!.Graphics.DrawString(text!, font, brush, textbound, format);

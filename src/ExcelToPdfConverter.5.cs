@@ -82,10 +82,10 @@ namespace Syncfusion.XlsIORenderer
                         GetHeaderFooterInformation(headerFooterSection, headerFooterCollection, section, pageSetupBase, headerFooterSection.HeaderFooterCollections, headerTemplate, headerFooterSection.Width, headerFooterSection.Height, headerFooterSection.SectionName, headerFooter.HeaderFooterName, System.Convert.ToString(currentPageCount, iformatProvider));
                         
                     }
-                          // The template is drawn scaled to the client width, so its height scales
-                          // by the same ratio. For example, a template 800 wide and 40 tall on a
-                          // 600-point client gives 40 / (800 / 600) = 30.
-                          headerHeight = headerTemplate.Height / (headerTemplate.Width / page.GetClientSize().Width);
+                          // The template is drawn scaled to width, so its height scales by the same
+                          // ratio. For example, a template 800 wide and 40 tall drawn 600 points
+                          // wide gives 40 / (800 / 600) = 30.
+                          headerHeight = headerTemplate.Height / (headerTemplate.Width / width);
                     page.Graphics.DrawPdfTemplate(headerTemplate, new Syncfusion.Drawing.PointF(xLocation, headerMargin), new Syncfusion.Drawing.SizeF(width, headerHeight));
                 }
                 else if (headerFooter.HeaderFooterName == "Footer" && isFooter && !_allowFooter)
@@ -413,13 +413,13 @@ namespace Syncfusion.XlsIORenderer
                                 Syncfusion.Pdf.Graphics.PdfGraphicsState state = _pdfGraphics.Save();
                                 // The body is clipped to the area right of the column titles and
                                 // below the row titles so it cannot paint over them.
-                                _printTitleTemplate.Graphics.SetClip(new Syncfusion.Drawing.RectangleF(IsPrintTitleColumnPage ? _printTitleTemplate.Width : 0, IsPrintTitleRowPage ? _printTitleTemplate.Height : 0, _pdfPageTemplate.Width, _pdfPageTemplate.Height));
+                                _pdfGraphics.SetClip(new Syncfusion.Drawing.RectangleF(IsPrintTitleColumnPage ? _printTitleTemplate.Width : 0, IsPrintTitleRowPage ? _printTitleTemplate.Height : 0, _pdfPageTemplate.Width, _pdfPageTemplate.Height));
                                 DrawRow(wkSheet, startColIndex, endColIndex, startRowIndex, endRowIndex, xValue, yValue, originalWidth, startX, startY, designedColumnWidth, designedRowHeight);
                                 // The state is restored only when it was saved from the same
                                 // graphics that was clipped.
-                                if (state.Graphics == _printTitleTemplate.Graphics)
+                                if (state.Graphics == _pdfGraphics)
                                 {
-                                    _printTitleTemplate.Graphics.Restore(state);
+                                    _pdfGraphics.Restore(state);
                                 }
                             }
                             else

@@ -31,7 +31,7 @@ namespace Syncfusion.XlsIORenderer
             float bottom = Pdf_UnitConverter.ConvertFromPixels(RowHeightGetter.GetTotal(lastRow), PdfGraphicsUnit.Point);
 
             //FDF-301802-Issue in Excel document to PDF conversion at the time of Auto Tag support
-            if (!ExcelToPdfSettings.AutoTag || (left != 0 && top != 0))
+            if (!ExcelToPdfSettings.AutoTag || (left != 0 || top != 0))
             {
                 // With AutoTag on, a page starting at the sheet origin (left and top both 0) is
                 // not shifted here. The shift happens later, and only for a shape that will be
@@ -481,10 +481,9 @@ namespace Syncfusion.XlsIORenderer
             {
                 AutoShapeType autoShape = (shape as AutoShapeImpl).ShapeExt.AutoShapeType;
                 // This depends on the declaration order of AutoShapeType: every value between the
-                // two bounds of each range counts as a line shape, and line shapes get no text
+                // two bounds of the range counts as a line shape, and line shapes get no text
                 // drawn.
-                if ((autoShape >= AutoShapeType.StraightConnector && autoShape <= AutoShapeType.CurvedConnector)
-                    || (autoShape >= AutoShapeType.VerticalScroll && autoShape <= AutoShapeType.HorizontalScroll))
+                if (autoShape >= AutoShapeType.StraightConnector && autoShape <= AutoShapeType.CurvedConnector)
                     return true;
             }
             return false;

@@ -363,11 +363,12 @@ namespace Syncfusion.XlsIORenderer
                     case Path2D.Path2DElements.ArcTo:
                         pathLength = pathElements[i + 1] * 2;
                         RectangleF rectangle = new RectangleF();
-                        rectangle.X = bounds.X;
-                        rectangle.Y = bounds.Y;
+                        // The arc starts at the current point, so the ellipse's centre lies one
+                        // radius back along the start angle from it.
+                        rectangle.X = lastPoint.X - EmuToPoint((int)pathElements[i + 2]) * (1 + (float)Math.Cos(pathElements[i + 4] / 60000 * Math.PI / 180));
+                        rectangle.Y = lastPoint.Y - EmuToPoint((int)pathElements[i + 3]) * (1 + (float)Math.Sin(pathElements[i + 4] / 60000 * Math.PI / 180));
                         // The stored values are radii in EMU. Doubling the converted size gives
-                        // the width and height of the ellipse box passed to AddArc, and that box
-                        // is anchored at the bounds origin.
+                        // the width and height of the ellipse box passed to AddArc.
                         rectangle.Width = (float)EmuToPoint((int)pathElements[i + 2]) * 2;
                         rectangle.Height = (float)EmuToPoint((int)pathElements[i + 3]) * 2;
                         // Angles are stored in 60000ths of a degree, so a stored 5400000 becomes

@@ -128,7 +128,7 @@ namespace Syncfusion.XlsIORenderer
                     break;
                 case ExcelFillType.Gradient:
                     // GetGradientBrush returns null when there are no stops or the type is neither
-                    // linear nor circular. The value is passed to DrawPath as is.
+                    // linear, circular nor rectangular. The value is passed to DrawPath as is.
                     PdfBrush gradientBrush = GetGradientBrush(path, format, shape);
                     pdfGraphics.DrawPath(gradientBrush, path);
                     break;
@@ -205,8 +205,8 @@ namespace Syncfusion.XlsIORenderer
 
             // Circle and Shape types are kept. Any other type is overwritten from GradientStyle,
             // and this writes back into the shape's GradientStops object, not a copy. From_Corner
-            // and From_Center become Rect, which the switch below does not handle, so they return
-            // null.
+            // and From_Center become Rect, which the switch below draws with the radial brush,
+            // its corner or centre taken from FillToRect.
             if (gradientStops.GradientType != GradientType.Circle && gradientStops.GradientType != GradientType.Shape)
             {
                 var gradientStyle = format.GradientStyle;
@@ -234,6 +234,7 @@ namespace Syncfusion.XlsIORenderer
                     break;
 
                 case GradientType.Circle:
+                case GradientType.Rect:
                     {
                         pdfBrush = GetPdfRadialGradientBrush(gradientStops, pathBounds, gradientColorBlend, format);
                     }

@@ -172,6 +172,7 @@ namespace Syncfusion.XlsIORenderer
 				if (extendedFormatImpl != null && extendedFormatImpl is ExtendedFormatStandAlone)
 				{
 					drawCell = (extendedFormatImpl as ExtendedFormatStandAlone).ShowValue;
+					iconOnly = (extendedFormatImpl as ExtendedFormatStandAlone).ShowIconOnly;
 				}
 			}
 			// Visible comments record the cell rectangle once per cell index, unless comments
@@ -919,6 +920,8 @@ namespace Syncfusion.XlsIORenderer
                                         IFont currentFont = fonts[index];
                                         strRich.RemoveAt(index);
                                         fonts.RemoveAt(index);
+                                        // The next free place for this run's entries.
+                                        int at = index;
                                         for (int num = 0; num < part.Length; num++)
                                         {
                                             if (Char.IsHighSurrogate(part[num]) && num + 1 < part.Length && Char.IsLowSurrogate(part[num + 1]))
@@ -926,28 +929,28 @@ namespace Syncfusion.XlsIORenderer
                                                 string sr = new string(new char[] { part[num], part[num + 1] });
                                                 if (sr == "\U000f0147")
                                                 {
-                                                    strRich.Insert(index + num, sr);
-                                                    fonts.Insert(index + num, currentFont);
+                                                    strRich.Insert(at, sr);
+                                                    fonts.Insert(at++, currentFont);
                                                     num++;
                                                 }
                                                 else
 
                                                 {
-                                                    strRich.Insert(index + num, part[num].ToString());
-                                                    fonts.Insert(index + num, currentFont);
+                                                    strRich.Insert(at, part[num].ToString());
+                                                    fonts.Insert(at++, currentFont);
                                                 }
                                             }
                                             else
                                             {
-                                                strRich.Insert(index + num, part[num].ToString());
-                                                fonts.Insert(index + num, currentFont);
+                                                strRich.Insert(at, part[num].ToString());
+                                                fonts.Insert(at++, currentFont);
                                             }
                                         }
-                                        index += part.Length;
+                                        index = at - 1;
                                     }
                                 }
-                                DrawRTFText(cellRect, adjacentRect, graphics, fonts, strRich, false, true, false, false, false);
                             }
+                            DrawRTFText(cellRect, adjacentRect, graphics, fonts, strRich, false, true, false, false, false);
                         }
                         else if (blsRichText)
                         {

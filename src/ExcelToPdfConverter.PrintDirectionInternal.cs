@@ -375,7 +375,9 @@ namespace Syncfusion.XlsIORenderer
             for (int c = firstColumn; c <= lastColumn; c++)
             {
                 x += Pdf_UnitConverter.ConvertFromPixels(this.ColumnWidthGetter.GetSize(c), PdfGraphicsUnit.Point);
-                y = 0 + .25f;
+                // startY was moved half a point up above; the run starts a quarter point below
+                // the block's top.
+                y = startY + .5f + .25f;
                 if (sheet.HasMergedCells && mergeHeight != null && mergeHeight.ContainsKey(c) && mergeHeight[c].Count != 0)
                 {
                     mergeHeight[c].Sort();

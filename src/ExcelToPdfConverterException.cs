@@ -12,7 +12,7 @@ namespace Syncfusion.XlsIORenderer
 		private const String DefaultMessage = "Can't convert the Excel file to an PDF document.\n";
 
 		public ExcelToPDFConverterException()
-			: this(DefaultMessage)
+			: this(string.Empty)
 		{ }
 
 		/// <summary>

@@ -644,7 +644,8 @@ namespace Syncfusion.XlsIORenderer
                     }
                     top = 0;
                     hfactor = leftTemp;
-                    if (i == 0)
+                    // Tagged pages counted their section while they were drawn.
+                    if (i == 0 && !ExcelToPdfSettings.AutoTag)
                     {
                         _sectionCount += 1;
                     }                    

@@ -41,7 +41,7 @@ namespace Syncfusion.XlsIORenderer
 			// With auto-tagging on, a range at the sheet origin keeps its offsets here. It is
 			// shifted further down only once CanDrawShape has confirmed the shape is drawn, so an
 			// untagged skipped shape never moves the origin.
-			if (!ExcelToPdfSettings.AutoTag || (left != 0 && top != 0))
+			if (!ExcelToPdfSettings.AutoTag || (left != 0 || top != 0))
             {
 				left -= startX;
 				top -= startY;
@@ -302,8 +302,8 @@ namespace Syncfusion.XlsIORenderer
 						{
 							image = ApplyDuoTone(image, imageShape.DuoTone);
 						}
-						// tempVal is always 1.0, so any transparency is applied at full opacity.
-						tempVal = 1.0;
+						// Amount is the opacity in thousandths of a percent: 50000 draws at half.
+						tempVal = imageShape.Amount / 100000.0;
 						// Amount is divided as an integer, so this holds only when Amount is below
 						// 100000.
 						if ((imageShape.Amount / 100000) < 1)

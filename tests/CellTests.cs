@@ -422,6 +422,23 @@ public class CellTests
 		Assert.True(drawn ? lines >= 8 : lines == 0, lines.ToString());
 	}
 
+	// Below a title row, the gridline inside a merged cell is left out on the merged row itself.
+	[Fact]
+	public void GridlinesBelowPrintTitlesSkipTheInsideOfAMergedCell()
+	{
+		string path = Convert(sheet =>
+		{
+			sheet.Range["A1"].Text = "Title";
+			sheet.Range["C20"].Text = "End";
+			sheet.Range["B12:C12"].Merge();
+			sheet.PageSetup.PrintArea = "A10:C20";
+			sheet.PageSetup.PrintTitleRows = "$1:$1";
+		}, new XlsIORendererSettings { DisplayGridLines = GridLinesDisplayStyle.Visible });
+		// Row 1 at 54 pt, then row 10 from 69 pt; B and C meet at 146.4 pt.
+		Assert.Equal(0, Ink(path, 145, 101, 3, 10));
+		Assert.True(Ink(path, 145, 86, 3, 10) > 0);
+	}
+
 	// The file with every Flate stream inflated in place, to look for drawing operators in.
 	static string Content(string path)
 	{

@@ -247,6 +247,28 @@ public class FormatTests
 		}
 	}
 
+	// Cells beside a pivot table, at or below its first row, still follow an icon-only rule.
+	[Fact]
+	public void IconOnlyRuleBesideAPivotTableHidesTheValues()
+	{
+		using (ExcelEngine engine = new ExcelEngine())
+		{
+			IWorkbook workbook = SalesPivot(engine);
+			IWorksheet sheet = workbook.Worksheets[1];
+			for (int i = 1; i <= 3; i++)
+				sheet.Range[3 + i, 5].Number = 7000 + i;
+			IConditionalFormat cf = sheet.Range["E4:E6"].ConditionalFormats.AddCondition();
+			cf.FormatType = ExcelCFType.IconSet;
+			cf.IconSet.IconSet = ExcelIconSetType.ThreeTrafficLights1;
+			cf.IconSet.ShowIconOnly = true;
+			string pdf = Pdf.Convert(workbook);
+			// The pivot table's columns are widened to its text, so the icon of E4 sits at 276 pt.
+			Color red = At(pdf, 2, 276, 105);
+			Assert.True(red.R > 200 && red.G < 100, "icon of 7001");
+			Assert.DoesNotContain("7001", Pdf.Text(pdf, 2));
+		}
+	}
+
 	[Fact]
 	public void LightPivotStyleOutlinesThePageFilterCells()
 	{

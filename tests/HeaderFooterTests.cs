@@ -155,6 +155,20 @@ public class HeaderFooterTests
 			Assert.Equal(110, Box(boxes, "Body")[0], 0);
 			Assert.Equal(72, Box(boxes, "Head")[1], 0);
 			Assert.Equal(792 - 36, Box(boxes, "Foot")[3], 0);
+			Assert.True(Math.Abs(Height(boxes, "Head") - Height(boxes, "Foot")) < 0.5, boxes);
+		}
+	}
+
+	// "&&" prints one ampersand; a later word that starts with K stays text, not a colour code.
+	[Fact]
+	public void EscapedAmpersandLeavesLaterWordsAsText()
+	{
+		using (ExcelEngine engine = new ExcelEngine())
+		{
+			IWorksheet sheet = engine.Excel.Workbooks.Create(1).Worksheets[0];
+			sheet.Range["A1"].Text = "Body";
+			sheet.PageSetup.CenterHeader = "R&&D &BKeys";
+			Assert.Contains("R&D Keys", Pdf.Text(Pdf.Convert(sheet)));
 		}
 	}
 

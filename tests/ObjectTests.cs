@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Text;
 using System.Text.RegularExpressions;
@@ -101,6 +102,8 @@ public class ObjectTests
 			link.Type = ExcelHyperLinkType.Url;
 			link.Address = "https://example.com/picture";
 			((BitmapShapeImpl)sheet.Pictures.AddPicture(14, 2, 16, 4, Picture(SKColors.Blue, SKColors.Blue))).Hyperlink = link;
+			// At half opacity red on white is drawn pink.
+			((BitmapShapeImpl)sheet.Pictures.AddPicture(14, 5, 16, 7, Picture(SKColors.Red, SKColors.Red))).Amount = 50000;
 			string path = Pdf.Convert(sheet);
 			SKBitmap page = Page(path);
 			AssertColor(page, X(2) + 5, Y(4), 0, 255, 0);
@@ -109,6 +112,7 @@ public class ObjectTests
 			AssertColor(page, X(3), Y(10), 76, 76, 76);
 			AssertColor(page, X(5) + 5, Y(10), 255, 255, 255);
 			AssertColor(page, X(7) - 5, Y(10), 0, 255, 0);
+			AssertColor(page, X(6), Y(15), 255, 128, 128);
 			Assert.Contains("https://example.com/picture", Pdf.Run("pdfinfo", "-url \"" + path + "\""));
 		}
 	}
@@ -168,6 +172,20 @@ public class ObjectTests
 			IShape line = sheet.Shapes.AddAutoShape(AutoShapeType.StraightConnector, 16, 2, 80, 128);
 			line.Line.ForeColor = Color.FromArgb(255, 0, 0, 255);
 			line.Line.Weight = 4;
+			// A from-centre gradient read as the rectangular type still gets a brush.
+			IShape centre = sheet.Shapes.AddAutoShape(AutoShapeType.Rectangle, 22, 2, 80, 128);
+			centre.Fill.TwoColorGradient(ExcelGradientStyle.From_Center, ExcelGradientVariants.ShadingVariants_1);
+			GradientStops stops = ((ShapeFillImpl)centre.Fill).GradientStops;
+			stops.GradientType = GradientType.Rect;
+			((ShapeFillImpl)centre.Fill).GradientStops = stops;
+			// Custom geometry (EMU from the shape's corner): from the top middle, a half circle of radius 24 pt round to the
+			// right, so the arc's circle is centred 24 pt below where it starts.
+			AutoShapeImpl custom = (AutoShapeImpl)sheet.Shapes.AddAutoShape(AutoShapeType.Unknown, 22, 6, 96, 128);
+			custom.Fill.ForeColor = Color.FromArgb(255, 255, 0, 0);
+			Path2D arc = new Path2D(0, 0);
+			arc.PathElements.AddRange(new double[] { 2, 1, 609600, 0, 4, 2, 304800, 304800, 16200000, 10800000, 1, 0 });
+			custom.ShapeExt.IsCustomGeometry = true;
+			custom.ShapeExt.Path2DList = new List<Path2D> { arc };
 			SKBitmap page = Page(Pdf.Convert(sheet));
 			AssertColor(page, X(3), Y(4), 255, 0, 0);
 			AssertColor(page, X(2) + 4, Y(2) + 4, 255, 255, 255);
@@ -180,6 +198,10 @@ public class ObjectTests
 			AssertColor(page, X(6) + 3, Y(9) + 3, 255, 255, 255);
 			AssertColor(page, X(3), Y(18), 0, 0, 255);
 			AssertColor(page, X(2) + 4, Y(20) - 4, 255, 255, 255);
+			SKColor gradientCentre = page.GetPixel((int)X(3), (int)Y(24));
+			Assert.True(gradientCentre.Red + gradientCentre.Green + gradientCentre.Blue < 600, gradientCentre.ToString());
+			AssertColor(page, X(6) + 62, Y(22) + 24, 255, 0, 0);
+			AssertColor(page, X(6) + 30, Y(22) + 24, 255, 255, 255);
 		}
 	}
 
@@ -203,9 +225,11 @@ public class ObjectTests
 			vertical.TextRotation = 90;
 			sheet.Range["H30"].Text = "LinkedValue";
 			sheet.TextBoxes.AddTextBox(14, 2, 40, 128).TextLink = "=Sheet1!H30";
+			sheet.Shapes.AddAutoShape(AutoShapeType.VerticalScroll, 18, 2, 80, 128).TextFrame.TextRange.Text = "ScrollWords";
 			string path = Pdf.Convert(sheet);
 			string text = Pdf.Text(path);
 			Assert.Contains("ShapeWords", text);
+			Assert.Contains("ScrollWords", text);
 			Assert.Equal(2, Regex.Matches(text, "LinkedValue").Count);
 			string boxes = Pdf.Run("pdftotext", "-f 1 -l 1 -bbox \"" + path + "\" -");
 			double[] Box(string word)
@@ -219,6 +243,33 @@ public class ObjectTests
 			double[] up = Box("Upright");
 			Assert.True(up[3] - up[1] > up[2] - up[0], "vertical text runs down the box");
 			Assert.Contains("Bold", Pdf.Run("pdffonts", "\"" + path + "\""));
+		}
+	}
+
+	// A page that starts at column A but below row 1, under a title row: tagged or not, the shape and the picture keep
+	// their place and the shape that reaches up past the page's first row stays under the title row.
+	[Theory]
+	[InlineData(false)]
+	[InlineData(true)]
+	public void ObjectsKeepTheirPlaceUnderPrintTitles(bool autoTag)
+	{
+		using (ExcelEngine engine = new ExcelEngine())
+		{
+			IWorksheet sheet = Sheet(engine);
+			sheet.Range["B1"].CellStyle.Color = Color.FromArgb(255, 0, 255, 0);
+			sheet.Range["A40"].Text = "End";
+			sheet.PageSetup.PrintArea = "A10:F40";
+			sheet.PageSetup.PrintTitleRows = "$1:$1";
+			sheet.Shapes.AddAutoShape(AutoShapeType.Rectangle, 5, 2, 200, 64).Fill.ForeColor = Color.FromArgb(255, 255, 0, 0);
+			sheet.Pictures.AddPicture(12, 4, 14, 5, Picture(SKColors.Blue, SKColors.Blue));
+			SKBitmap page = Page(Pdf.Convert(sheet, new XlsIORendererSettings { AutoTag = autoTag }));
+			// Row 1 at 54 pt, then row 10 from 69 pt.
+			double Row(int row) => 69 + 15 * (row - 10);
+			AssertColor(page, X(2) + 24, Y(1) + 7, 0, 255, 0);
+			AssertColor(page, X(2) + 24, Row(14) + 7, 255, 0, 0);
+			AssertColor(page, X(2) + 24, Row(15) + 7, 255, 255, 255);
+			AssertColor(page, X(4) + 24, Row(13) + 7, 0, 0, 255);
+			AssertColor(page, X(4) + 24, Row(14) + 7, 255, 255, 255);
 		}
 	}
 

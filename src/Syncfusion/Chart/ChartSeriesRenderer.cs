@@ -390,10 +390,10 @@ namespace Syncfusion.Chart
                                                 fontInfo.Strikeout = labelFont.Strikethrough;
                                                 fontInfo.Facename = labelFont.FontName;
                                                 var rgbColor = labelFont.RGBColor;
-                                                // Automatic font colour gives alpha 0, so the text
-                                                // is transparent. An explicit colour with alpha 0 or
-                                                // 255 is drawn opaque.
-                                                var alpha = (!labelFont.IsAutoColor && (rgbColor.A == 0 || rgbColor.A == 255)) ? 255 : 0;
+                                                // Automatic font colour and an explicit colour with
+                                                // alpha 0 are drawn opaque; a partly transparent
+                                                // colour keeps its alpha.
+                                                var alpha = (labelFont.IsAutoColor || rgbColor.A == 0) ? 255 : rgbColor.A;
                                                 dataStyle.TextColor = Color.FromArgb(alpha, rgbColor.R, rgbColor.G, rgbColor.B);
                                                 if (category == "Q1" || category == "Median" || category == "Q3" || category == "Min" || category == "Max" || category == "Mean")
                                                 {
