@@ -363,10 +363,6 @@ namespace Syncfusion.XlsIORenderer
                     case Path2D.Path2DElements.ArcTo:
                         pathLength = pathElements[i + 1] * 2;
                         RectangleF rectangle = new RectangleF();
-                        // The arc starts at the current point, so the ellipse's centre lies one
-                        // radius back along the start angle from it.
-                        rectangle.X = lastPoint.X - EmuToPoint((int)pathElements[i + 2]) * (1 + (float)Math.Cos(pathElements[i + 4] / 60000 * Math.PI / 180));
-                        rectangle.Y = lastPoint.Y - EmuToPoint((int)pathElements[i + 3]) * (1 + (float)Math.Sin(pathElements[i + 4] / 60000 * Math.PI / 180));
                         // The stored values are radii in EMU. Doubling the converted size gives
                         // the width and height of the ellipse box passed to AddArc.
                         rectangle.Width = (float)EmuToPoint((int)pathElements[i + 2]) * 2;
@@ -375,6 +371,10 @@ namespace Syncfusion.XlsIORenderer
                         // 90 degrees.
                         float startAngle = (float)pathElements[i + 4] / 60000f;
                         float sweepAngle = (float)pathElements[i + 5] / 60000f;
+                        // The arc starts at the current point, so the ellipse's centre lies one
+                        // radius back along the start angle from it.
+                        rectangle.X = lastPoint.X - rectangle.Width / 2 * (1 + (float)Math.Cos(startAngle * Math.PI / 180));
+                        rectangle.Y = lastPoint.Y - rectangle.Height / 2 * (1 + (float)Math.Sin(startAngle * Math.PI / 180));
                         path.AddArc(rectangle, startAngle, sweepAngle);
                         // The arc's end is taken from the last point now in the path, so the next
                         // segment continues from where the arc stops.
