@@ -165,7 +165,11 @@ namespace Syncfusion.XlsIORenderer
                     borders2 = (cellRange as Syncfusion.XlsIO.Implementation.RangeImpl).Workbook.InnerExtFormats[extendedFormatIndex1].Borders;
                 }
                 if (borders1[Syncfusion.XlsIO.ExcelBordersIndex.EdgeTop].LineStyle == Syncfusion.XlsIO.ExcelLineStyle.Double)
+                {
+                    (cell.CellStyle as Syncfusion.XlsIO.Implementation.CellStyle).AskAdjacent = true;
+                    (cellRange.CellStyle as Syncfusion.XlsIO.Implementation.CellStyle).AskAdjacent = true;
                     return true;
+                }
                 contrBorder = borders2[Syncfusion.XlsIO.ExcelBordersIndex.EdgeBottom];
             }
             else if (row + 1 < rowCount)
@@ -184,11 +188,16 @@ namespace Syncfusion.XlsIORenderer
                 }
                 (cellRange.CellStyle as Syncfusion.XlsIO.Implementation.CellStyle).AskAdjacent = false;
                 if (borders1[Syncfusion.XlsIO.ExcelBordersIndex.EdgeBottom].LineStyle == Syncfusion.XlsIO.ExcelLineStyle.Double)
+                {
+                    (cell.CellStyle as Syncfusion.XlsIO.Implementation.CellStyle).AskAdjacent = true;
+                    (cellRange.CellStyle as Syncfusion.XlsIO.Implementation.CellStyle).AskAdjacent = true;
                     return true;
+                }
                 contrBorder = borders3[Syncfusion.XlsIO.ExcelBordersIndex.EdgeTop];
             }
             else
             {
+                (cell.CellStyle as Syncfusion.XlsIO.Implementation.CellStyle).AskAdjacent = true;
                 return false;
             }
             
@@ -374,6 +383,9 @@ namespace Syncfusion.XlsIORenderer
             {
                 grpics.DrawImage(itsImage, new Syncfusion.Drawing.RectangleF(0, 0, scaledPicture.Width, scaledPicture.Height));
             }
+            // The PDF image holds its own copy, so the canvas and its scaled copy are released.
+            scaledPicture.Dispose();
+            image.Dispose();
             if (height.Count != 0)
             {
                 height.Clear();

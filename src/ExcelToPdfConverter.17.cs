@@ -725,10 +725,12 @@ namespace Syncfusion.XlsIORenderer
             }
 
             gra.DrawImage(cropableImage, destRect);
+            gra.Dispose();
 
             // Saving to PNG and decoding again returns a fresh bitmap independent of bmp.
             MemoryStream ms = new MemoryStream();
             bmp.Save(ms, ImageFormat.Png);
+            bmp.Dispose();
             Bitmap bitmap2 = Image.FromStream(ms) as Bitmap;
             ms.Dispose();
             return bitmap2;

@@ -592,6 +592,7 @@ internal partial class ExcelToPdfConverter : IDisposable
                             // at once and leaves the remaining split texts undrawn.
                             if (pdfFont == null)
                             {
+                                sysFont.Dispose();
                                 return;
                             }
                             width1 += pdfFont.MeasureString(splitText.RichText[i]).Width;

@@ -726,7 +726,7 @@ namespace Syncfusion.XlsIORenderer
                             {
                                 if (rightBorder == 0.5f || rightBorder == 1)
                                 {
-                                    if (borders[ExcelBordersIndex.EdgeLeft].LineStyle != ExcelLineStyle.Double && ExcelToPdfSettings.LayoutOptions == LayoutOptions.FitSheetOnOnePage && zoomVal < 100)
+                                    if (borders[ExcelBordersIndex.EdgeRight].LineStyle != ExcelLineStyle.Double && ExcelToPdfSettings.LayoutOptions == LayoutOptions.FitSheetOnOnePage && zoomVal < 100)
                                     {
                                         margin = ((rightBorder == 0.5f || rightBorder == 1) && borders[ExcelBordersIndex.EdgeRight].LineStyle != ExcelLineStyle.Double) ? GetTextMargin(font.Size) : 0;
                                         margin /= zoomVal / 100;

@@ -33,6 +33,7 @@ namespace Syncfusion.XlsIORenderer
 			PdfDocument.EnableCache = false;
 			LayoutOptions layoutOptions = _excelToPdfSettings.LayoutOptions;
 			bool enableCalculations = false;
+			List<IWorksheet> calculatedSheets = new List<IWorksheet>();
 			if (this._workBook != null)
 			{
 				_pdfDocument.EnableMemoryOptimization = true;
@@ -70,6 +71,7 @@ namespace Syncfusion.XlsIORenderer
 							{
 								_workSheet.EnableSheetCalculations();
 								enableCalculations = true;
+								calculatedSheets.Add(_workSheet);
 							}
 							var calcEngine = _workSheet.CalcEngine;
 							if (calcEngine != null)
@@ -159,6 +161,7 @@ namespace Syncfusion.XlsIORenderer
 					{
 						_workSheet.EnableSheetCalculations();
 						enableCalculations = true;
+						calculatedSheets.Add(_workSheet);
 					}
 					_workBookImpl.CalcEngineMemberValuesOnSheet(false);
 					var calcEngine = _workSheet.CalcEngine;
@@ -267,15 +270,11 @@ namespace Syncfusion.XlsIORenderer
 			_isConverted = true;
 			if (enableCalculations)
 			{
-				// Calculations were enabled on one sheet at most in the single-sheet path; in the
-				// workbook path only the first worksheet is switched off here.
-				if (_workSheet != null)
+				// Calculations are switched off again on every sheet that had them enabled here,
+				// and left on where the caller had enabled them.
+				foreach (IWorksheet sheet in calculatedSheets)
 				{
-					_workSheet.DisableSheetCalculations();
-				}
-				else if (_workBook != null && _workBook.Worksheets.Count > 0)
-				{
-					_workBook.Worksheets[0].DisableSheetCalculations();
+					sheet.DisableSheetCalculations();
 				}
 			}
 			if (wookBookImpl != null)
