@@ -1,5 +1,5 @@
 // The converter's own auto-shape outlines: preset shape geometry (adjust values, guide formulas and
-// path lists in the manner of the open DrawingML preset shape definitions, see ShapePath.2.cs) evaluated
+// path lists in the manner of the open DrawingML preset shape definitions, see ShapePath.Presets.cs) evaluated
 // for a bounds rectangle into PDF paths (and GDI-style paths for connectors).
 using System;
 using System.Collections.Generic;
