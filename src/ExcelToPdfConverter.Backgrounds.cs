@@ -222,9 +222,9 @@ namespace Syncfusion.XlsIORenderer
             ExtendedFormatImpl extendedFormatImpl = null;
             int pivotTableRow = 1;
             int pivotTableColumn = 1;
-            var stylePivot = cell.CellStyle as CellStyle;
-            if (stylePivot is not null)
-                extendedFormatImpl = stylePivot.Wrapped;
+            var cellStyle = cell.CellStyle as CellStyle;
+            if (cellStyle is not null)
+                extendedFormatImpl = cellStyle.Wrapped;
             for (int i = 0; i < cell.Worksheet.PivotTables.Count; i++)
             {
                 if (cell.Worksheet.PivotTables[i].Location is not null
@@ -268,10 +268,10 @@ namespace Syncfusion.XlsIORenderer
                 && this._pivotTableRange.Column <= cell.Column && this._pivotTableRange.LastColumn >= cell.LastColumn
                 && _pivotImpl is not null && _pivotImpl.PivotLayout is not null)
             {
-                int currentCellValue = cell.Row - pivotTableRow;
+                int pivotRowOffset = cell.Row - pivotTableRow;
                 PivotTableOptions pivotTableOptions = _pivotImpl.Options as PivotTableOptions;
                 if (!_pivotImpl.Options.ShowValuesRow && cell.Row - pivotTableRow <= _pivotImpl.PivotLayout.maxRowCount &&
-                   _pivotImpl.PivotLayout[currentCellValue].Count > cell.Column - pivotTableColumn)
+                   _pivotImpl.PivotLayout[pivotRowOffset].Count > cell.Column - pivotTableColumn)
                 {
                     // Only a white fill, opaque or fully transparent, compared by name, is
                     // replaced. Any other explicit fill colour is kept.
@@ -283,24 +283,24 @@ namespace Syncfusion.XlsIORenderer
                 }
                 else if (_pivotImpl.Options.ShowValuesRow && pivotTableOptions is not null
                     && pivotTableOptions.IsValuesRowAdded && cell.Row - pivotTableRow <= _pivotImpl.PivotLayout.maxRowCount + 1
-                    && (cell.Row - pivotTableRow == 0 ? _pivotImpl.PivotLayout[currentCellValue].Count > cell.Column - pivotTableColumn
-                    : _pivotImpl.PivotLayout[currentCellValue - 1].Count > cell.Column - pivotTableColumn))
+                    && (cell.Row - pivotTableRow == 0 ? _pivotImpl.PivotLayout[pivotRowOffset].Count > cell.Column - pivotTableColumn
+                    : _pivotImpl.PivotLayout[pivotRowOffset - 1].Count > cell.Column - pivotTableColumn))
                 {
                     if (cell.CellStyle.Color.Name == Drawing.Color.FromArgb(255, 255, 255, 255).Name ||
                         cell.CellStyle.Color.Name == Drawing.Color.FromArgb(0, 255, 255, 255).Name)
                     {
-                        if (currentCellValue == 0)
+                        if (pivotRowOffset == 0)
                         {
                             extendedFormatImpl = _pivotImpl.PivotLayout[cell.Row - pivotTableRow, cell.Column - pivotTableColumn].XF;
                         }
-                        else if (currentCellValue > 0)
+                        else if (pivotRowOffset > 0)
                         {
                             extendedFormatImpl = _pivotImpl.PivotLayout[cell.Row - pivotTableRow - 1, cell.Column - pivotTableColumn].XF;
                         }
                     }
                 }
                 else if (cell.Row - pivotTableRow <= _pivotImpl.PivotLayout.maxRowCount &&
-                   _pivotImpl.PivotLayout[currentCellValue].Count > cell.Column - pivotTableColumn)
+                   _pivotImpl.PivotLayout[pivotRowOffset].Count > cell.Column - pivotTableColumn)
                 {
                     if (cell.CellStyle.Color.Name == Drawing.Color.FromArgb(255, 255, 255, 255).Name ||
                            cell.CellStyle.Color.Name == Drawing.Color.FromArgb(0, 255, 255, 255).Name)
@@ -316,8 +316,8 @@ namespace Syncfusion.XlsIORenderer
                 long? index = (((long)cell.Row << ColumnBitsInCellIndex) + cell.Column);
                 if (_sortedListCf.ContainsKey((long)index))
                 {
-                    _sortedListCf.TryGetValue((long)index, out ExtendedFormatImpl? imp);
-                    extendedFormatImpl = imp;
+                    _sortedListCf.TryGetValue((long)index, out ExtendedFormatImpl? conditionalFormat);
+                    extendedFormatImpl = conditionalFormat;
                 }
             }
             DrawBackground(extendedFormatImpl, rectangle, graphics, cell);
@@ -325,17 +325,17 @@ namespace Syncfusion.XlsIORenderer
 
         private void DrawBackground(IInternalExtendedFormat internalExtendedFormat, RectangleF rect, PdfGraphics graphics, IRange cell)
         {
-            ExtendedFormatStandAlone ex = internalExtendedFormat as ExtendedFormatStandAlone;
+            ExtendedFormatStandAlone xf = internalExtendedFormat as ExtendedFormatStandAlone;
             // Data bar geometry is recomputed here only for merged cells.
-            if (_isDataBar && ex is not null && ex.HasDataBar && IsMerged(cell))
+            if (_isDataBar && xf is not null && xf.HasDataBar && IsMerged(cell))
             {
 
                 WorksheetImpl sheet = (cell as IParentApplication).Parent as WorksheetImpl;
                 MigrantRangeImpl migrantRange = new MigrantRangeImpl(sheet is not null ? sheet.Application : null, sheet as IWorksheet);
                 // The absolute value is passed in. DrawDataBar reads the sign again from
-                // ex.DataBarPercent.
-                float dataBarPercent = Math.Abs((float)ex.DataBarPercent);
-                rect = this.DrawDataBar(ex, dataBarPercent, rect.Left, rect.Right, rect.Top, rect.Bottom,
+                // xf.DataBarPercent.
+                float dataBarPercent = Math.Abs((float)xf.DataBarPercent);
+                rect = this.DrawDataBar(xf, dataBarPercent, rect.Left, rect.Right, rect.Top, rect.Bottom,
                     rect.X, rect.Y, rect.Width, rect.Height, sheet, graphics, migrantRange);
                 }
             // A zero or negative size, including one returned by DrawDataBar, paints nothing.
@@ -367,24 +367,24 @@ namespace Syncfusion.XlsIORenderer
                 {
                     if (_isDataBar)
                     {
-                        if (ex is not null && ex.HasDataBar && ex.HasGradientFill)
+                        if (xf is not null && xf.HasDataBar && xf.HasGradientFill)
                         {
                             // A positive left-to-right bar, or a negative right-to-left one, runs
                             // from white to the bar colour. The other cases run the reverse way,
                             // so white ends up at the opposite end.
-                            if ((ex.DataBarDirection == DataBarDirection.rightToLeft && ex.CellValue < 0) ||
-                                    (ex.DataBarDirection != DataBarDirection.rightToLeft && ex.CellValue > 0))
+                            if ((xf.DataBarDirection == DataBarDirection.rightToLeft && xf.CellValue < 0) ||
+                                    (xf.DataBarDirection != DataBarDirection.rightToLeft && xf.CellValue > 0))
                             {
-                                brush = new PdfLinearGradientBrush(updatedSize, new PdfColor(Color.White), new PdfColor(NormalizeColor(ex.DataBarColor)), PdfLinearGradientMode.Horizontal);
+                                brush = new PdfLinearGradientBrush(updatedSize, new PdfColor(Color.White), new PdfColor(NormalizeColor(xf.DataBarColor)), PdfLinearGradientMode.Horizontal);
                             }
                             else
                             {
-                                brush = new PdfLinearGradientBrush(updatedSize, new PdfColor(NormalizeColor(ex.DataBarColor)), new PdfColor(Color.White), PdfLinearGradientMode.Horizontal);
+                                brush = new PdfLinearGradientBrush(updatedSize, new PdfColor(NormalizeColor(xf.DataBarColor)), new PdfColor(Color.White), PdfLinearGradientMode.Horizontal);
                             }
                         }
-                        else if (ex is not null)
+                        else if (xf is not null)
                         {
-                            brush = new PdfSolidBrush(NormalizeColor(ex.DataBarColor));
+                            brush = new PdfSolidBrush(NormalizeColor(xf.DataBarColor));
                         }
                     }
                     else
@@ -397,9 +397,9 @@ namespace Syncfusion.XlsIORenderer
                         rect.Height -= 3;
                         var border = internalExtendedFormat.Borders;
                         rect = UpdateRectangleCoordinates(rect, border);
-                        if (!(_isDataBar) && cfSet && ex is not null)
+                        if (!(_isDataBar) && cfSet && xf is not null)
                         {
-                            brush = new PdfSolidBrush(NormalizeColor(ex.Color));
+                            brush = new PdfSolidBrush(NormalizeColor(xf.Color));
                         }
                         else
                         {
@@ -433,16 +433,16 @@ namespace Syncfusion.XlsIORenderer
                         rect.Height = 1;
                     }
                     Syncfusion.Drawing.SkiaSharpHelper.Bitmap image = new Syncfusion.Drawing.SkiaSharpHelper.Bitmap((int)rect.Width, (int)rect.Height);
-                    Syncfusion.Drawing.SkiaSharpHelper.Graphics graphics1 = Syncfusion.Drawing.SkiaSharpHelper.Graphics.FromImage(image);
-                    graphics1.FillRectangle(hatchBrush, 0, 0, rect.Width, rect.Height);
+                    Syncfusion.Drawing.SkiaSharpHelper.Graphics hatchGraphics = Syncfusion.Drawing.SkiaSharpHelper.Graphics.FromImage(image);
+                    hatchGraphics.FillRectangle(hatchBrush, 0, 0, rect.Width, rect.Height);
                     System.IO.Stream stream = new System.IO.MemoryStream();
-                    graphics1.SkSurface.Snapshot().Encode(SkiaSharp.SKEncodedImageFormat.Png, 100).SaveTo(stream);
+                    hatchGraphics.SkSurface.Snapshot().Encode(SkiaSharp.SKEncodedImageFormat.Png, 100).SaveTo(stream);
                     if(stream != null)
                     {
                         graphics.DrawImage(graphics.GetImage(stream, _pdfDocument), rect);
                     }
                     stream.Dispose();
-                    graphics1.Dispose();
+                    hatchGraphics.Dispose();
                     image.Dispose();
                     hatchBrush.Dispose();
                 }
@@ -450,21 +450,21 @@ namespace Syncfusion.XlsIORenderer
                 {
                     if (_isDataBar)
                     {
-                        if (ex is not null && ex.HasDataBar && ex.HasGradientFill)
+                        if (xf is not null && xf.HasDataBar && xf.HasGradientFill)
                         {
-                            if ((ex.DataBarDirection == DataBarDirection.rightToLeft && ex.CellValue < 0) ||
-                                    (ex.DataBarDirection != DataBarDirection.rightToLeft && ex.CellValue > 0))
+                            if ((xf.DataBarDirection == DataBarDirection.rightToLeft && xf.CellValue < 0) ||
+                                    (xf.DataBarDirection != DataBarDirection.rightToLeft && xf.CellValue > 0))
                             {
-                                brush = new PdfLinearGradientBrush(updatedSize, new PdfColor(Color.White), new PdfColor(NormalizeColor(ex.DataBarColor)), PdfLinearGradientMode.Horizontal);
+                                brush = new PdfLinearGradientBrush(updatedSize, new PdfColor(Color.White), new PdfColor(NormalizeColor(xf.DataBarColor)), PdfLinearGradientMode.Horizontal);
                             }
                             else
                             {
-                                brush = new PdfLinearGradientBrush(updatedSize, new PdfColor(NormalizeColor(ex.DataBarColor)), new PdfColor(Color.White), PdfLinearGradientMode.Horizontal);
+                                brush = new PdfLinearGradientBrush(updatedSize, new PdfColor(NormalizeColor(xf.DataBarColor)), new PdfColor(Color.White), PdfLinearGradientMode.Horizontal);
                             }
                         }
-                        else if (ex is not null)
+                        else if (xf is not null)
                         {
-                            brush = new PdfSolidBrush(NormalizeColor(ex.DataBarColor));
+                            brush = new PdfSolidBrush(NormalizeColor(xf.DataBarColor));
                         }
                     }
                     else
@@ -586,27 +586,27 @@ namespace Syncfusion.XlsIORenderer
         {
             ExtendedFormatImpl styleObject = sheet.MergeCells.GetFormat(mergedRegion);
 
-            float merged_row_height = Pdf_UnitConverter.ConvertFromPixels(this.RowHeightGetter.GetSize(mergedRegion.RowFrom + 1), PdfGraphicsUnit.Point);
-            float merged_column_width = Pdf_UnitConverter.ConvertFromPixels(this.ColumnWidthGetter.GetSize(mergedRegion.ColumnFrom + 1), PdfGraphicsUnit.Point);
+            float mergedY = Pdf_UnitConverter.ConvertFromPixels(this.RowHeightGetter.GetSize(mergedRegion.RowFrom + 1), PdfGraphicsUnit.Point);
+            float mergedX = Pdf_UnitConverter.ConvertFromPixels(this.ColumnWidthGetter.GetSize(mergedRegion.ColumnFrom + 1), PdfGraphicsUnit.Point);
 
             // This is the first printed row and column of the region: the later of the page start
             // and the region start.
             int rowIndex = firstRow > mergedRegion.RowFrom + 1 ? firstRow : mergedRegion.RowFrom + 1;
             int columnIndex = firstColumn > mergedRegion.ColumnFrom + 1 ? firstColumn : mergedRegion.ColumnFrom + 1;
 
-            merged_row_height = Pdf_UnitConverter.ConvertFromPixels(this.RowHeightGetter.GetTotal(firstRow, rowIndex), PdfGraphicsUnit.Point) - merged_row_height;
-            merged_column_width = Pdf_UnitConverter.ConvertFromPixels(this.ColumnWidthGetter.GetTotal(firstColumn, columnIndex), PdfGraphicsUnit.Point) - merged_column_width;
+            mergedY = Pdf_UnitConverter.ConvertFromPixels(this.RowHeightGetter.GetTotal(firstRow, rowIndex), PdfGraphicsUnit.Point) - mergedY;
+            mergedX = Pdf_UnitConverter.ConvertFromPixels(this.ColumnWidthGetter.GetTotal(firstColumn, columnIndex), PdfGraphicsUnit.Point) - mergedX;
 
             // Row and column totals are converted from pixels to points before startX and startY
             // are added.
-            merged_row_height = merged_row_height + startY;
-            merged_column_width = merged_column_width + startX;
+            mergedY = mergedY + startY;
+            mergedX = mergedX + startX;
 
             // In right-to-left mode x is mirrored, and the width is subtracted further down. With
             // originalWidth 500, x 100 and width 80, the left edge becomes 320.
             if (this._excelToPdfSettings.EnableRTL)
             {
-                merged_column_width = originalWidth - merged_column_width;
+                mergedX = originalWidth - mergedX;
             }
 
             float merged_height = this.RowHeightGetter.GetTotal(rowIndex, mergedRegion.RowTo + 1);
@@ -620,14 +620,14 @@ namespace Syncfusion.XlsIORenderer
             // after its x offset.
             if (merged_width > totalWidth)
             {
-                merged_width = totalWidth - merged_column_width;
+                merged_width = totalWidth - mergedX;
             }
             if (this._excelToPdfSettings.EnableRTL)
             {
-                merged_column_width = merged_column_width - merged_width;
+                mergedX = mergedX - merged_width;
             }
             IRange rangeImpl = sheet[rowIndex, mergedRegion.ColumnFrom + 1];
-            RectangleF rect = new RectangleF(merged_column_width, merged_row_height, merged_width, merged_height);
+            RectangleF rect = new RectangleF(mergedX, mergedY, merged_width, merged_height);
             if (merged_height > 0 && merged_width > 0)
             {
                 // Both sides are grown by 1 point before drawing.
