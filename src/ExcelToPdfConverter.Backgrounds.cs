@@ -334,7 +334,7 @@ namespace Syncfusion.XlsIORenderer
                 MigrantRangeImpl migrantRange = new MigrantRangeImpl(sheet is not null ? sheet.Application : null, sheet as IWorksheet);
                 // The absolute value is passed in. DrawDataBar reads the sign again from
                 // xf.DataBarPercent.
-                float dataBarPercent = Math.Abs((float)xf.DataBarPercent);
+                float dataBarPercent = Math.Abs(xf.DataBarPercent);
                 rect = this.DrawDataBar(xf, dataBarPercent, rect.Left, rect.Right, rect.Top, rect.Bottom,
                     rect.X, rect.Y, rect.Width, rect.Height, sheet, graphics, migrantRange);
                 }

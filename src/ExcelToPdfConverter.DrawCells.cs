@@ -155,8 +155,8 @@ namespace Syncfusion.XlsIORenderer
                             IBorders border = null;
                             // Borders are looked up in the per-format cache first and fall back to
                             // the workbook's extended format.
-                            if (!_extBorders.TryGetValue((int)excessMigrantRange.ExtendedFormatIndex, out border))
-                                border = excessMigrantRange.Workbook.InnerExtFormats[(int)excessMigrantRange.ExtendedFormatIndex].Borders;
+                            if (!_extBorders.TryGetValue(excessMigrantRange.ExtendedFormatIndex, out border))
+                                border = excessMigrantRange.Workbook.InnerExtFormats[excessMigrantRange.ExtendedFormatIndex].Borders;
                             if (!((excessMigrantRange.HasStyle && CheckCellBorderStyle(border)) || CheckCellStyles(excessMigrantRange) || (excessMigrantRange.Comment != null && excessMigrantRange.Comment.IsVisible)))
                                 continue;
                         }
