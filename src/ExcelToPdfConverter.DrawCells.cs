@@ -32,7 +32,7 @@ namespace Syncfusion.XlsIORenderer
 
             MigrantRangeImpl migrantRange = new MigrantRangeImpl(sheet.Application, sheet);
             MigrantRangeImpl mergedMigrantRange = new MigrantRangeImpl(sheet.Application, sheet);
-            MigrantRangeImpl excessMigrantRange = new MigrantRangeImpl(sheet.Application, sheet);
+            MigrantRangeImpl cell = new MigrantRangeImpl(sheet.Application, sheet);
 
             float currX = 0;
             float currY = 0;
@@ -145,19 +145,19 @@ namespace Syncfusion.XlsIORenderer
                 {
                     for (int column = firstColumn; column <= lastColumn; column++)
                     {
-                        excessMigrantRange.ResetRowColumn(row, column);
+                        cell.ResetRowColumn(row, column);
                         // A cell without a record is drawn only if it has a border style, another
                         // cell style or a visible comment. When split text is pending or the sheet
                         // has pivot tables, every cell goes on to be drawn. A cell with a visible
                         // comment always passes the inner check.
-                        if ((!sheet.CellRecords.Contains(row, column) && _splitTextCollection.Count == 0 && sheet.PivotTables.Count == 0) || (excessMigrantRange.Comment != null && excessMigrantRange.Comment.IsVisible))
+                        if ((!sheet.CellRecords.Contains(row, column) && _splitTextCollection.Count == 0 && sheet.PivotTables.Count == 0) || (cell.Comment != null && cell.Comment.IsVisible))
                         {
                             IBorders border = null;
                             // Borders are looked up in the per-format cache first and fall back to
                             // the workbook's extended format.
-                            if (!_extBorders.TryGetValue(excessMigrantRange.ExtendedFormatIndex, out border))
-                                border = excessMigrantRange.Workbook.InnerExtFormats[excessMigrantRange.ExtendedFormatIndex].Borders;
-                            if (!((excessMigrantRange.HasStyle && CheckCellBorderStyle(border)) || CheckCellStyles(excessMigrantRange) || (excessMigrantRange.Comment != null && excessMigrantRange.Comment.IsVisible)))
+                            if (!_extBorders.TryGetValue(cell.ExtendedFormatIndex, out border))
+                                border = cell.Workbook.InnerExtFormats[cell.ExtendedFormatIndex].Borders;
+                            if (!((cell.HasStyle && CheckCellBorderStyle(border)) || CheckCellStyles(cell) || (cell.Comment != null && cell.Comment.IsVisible)))
                                 continue;
                         }
 
@@ -165,9 +165,9 @@ namespace Syncfusion.XlsIORenderer
                         if (_excelToPdfSettings.EnableRTL)
                             currX = originalWidth - currX;
                         if (this._workSheet.PageSetup.BlackAndWhite)
-                            excessMigrantRange.CellStyle.Font.Color = ExcelKnownColors.Black;
+                            cell.CellStyle.Font.Color = ExcelKnownColors.Black;
                         // Only non-merged cells are drawn here.
-                        if (!IsMerged(excessMigrantRange))
+                        if (!IsMerged(cell))
                         {
                             isCurrentCellNotMerged = false;
                             float currWidth = Pdf_UnitConverter.ConvertFromPixels(ColumnWidthGetter.GetSize(column), PdfGraphicsUnit.Point);
@@ -188,15 +188,15 @@ namespace Syncfusion.XlsIORenderer
                             {
                                 RectangleF currRect = new RectangleF(currX, currY, currWidth, currRowHeight);
                                 bool removeFill = false;
-                                RectangleF adjacentRect = GetAdjacentCells(excessMigrantRange, currRect, firstColumn, mergedMigrantRange, originalWidth, ref removeFill);
+                                RectangleF adjacentRect = GetAdjacentCells(cell, currRect, firstColumn, mergedMigrantRange, originalWidth, ref removeFill);
                                 if (_hasPrintTitleColumn)
                                     adjacentRect.X = currX;
                                 float mergedWidth = 0;
                                 int lastCell = 0;
                                 // lastCell is 1 only for cells in the block's last row.
-                                if (excessMigrantRange.Row == lastRow)
+                                if (cell.Row == lastRow)
                                     lastCell = 1;
-                                DrawCell(excessMigrantRange, currRect, adjacentRect, graphics, mergedWidth, lastCell);
+                                DrawCell(cell, currRect, adjacentRect, graphics, mergedWidth, lastCell);
                                 isFirstColumnOfPage = false;
                             }
                             isCurrentCellNotMerged = true;
@@ -214,9 +214,9 @@ namespace Syncfusion.XlsIORenderer
             {
                 mergedMigrantRange = null;
             }
-            if (excessMigrantRange != null)
+            if (cell != null)
             {
-                excessMigrantRange = null;
+                cell = null;
             }
             if (sheet != null)
             {
@@ -363,10 +363,10 @@ namespace Syncfusion.XlsIORenderer
                 _parentElement.Remove("TR");
 
             PdfStructureElement Table = new PdfStructureElement(PdfTagType.Table);
-            PdfStructureElement firstTable = null;
+            PdfStructureElement existingTable = null;
             // One Table element exists per table name. It is created under "Sec" on the first cell
             // seen, and later cells reuse it.
-            if (!_parentTableElement.TryGetValue(table.Name, out firstTable))
+            if (!_parentTableElement.TryGetValue(table.Name, out existingTable))
             {
                 _parentTableElement.Add(table.Name, Table);
                 Table.Parent = _parentElement["Sec"];
@@ -374,7 +374,7 @@ namespace Syncfusion.XlsIORenderer
             }
             else
             {
-                Table = firstTable;
+                Table = existingTable;
                 _parentElement.Add("Table", Table);
             }
 
@@ -460,8 +460,8 @@ namespace Syncfusion.XlsIORenderer
                 _parentElement.Remove("TR");
 
             PdfStructureElement Table = new PdfStructureElement(PdfTagType.Table);
-            PdfStructureElement firstTable = null;
-            if (!_parentTableElement.TryGetValue(table.Name, out firstTable))
+            PdfStructureElement existingTable = null;
+            if (!_parentTableElement.TryGetValue(table.Name, out existingTable))
             {
                 _parentTableElement.Add(table.Name, Table);
                 Table.Parent = _parentElement["Sec"];
@@ -469,7 +469,7 @@ namespace Syncfusion.XlsIORenderer
             }
             else
             {
-                Table = firstTable;
+                Table = existingTable;
                 _parentElement.Add("Table", Table);
             }
 
