@@ -72,26 +72,26 @@ namespace Syncfusion.XlsIORenderer
                     if ((range.LastColumn == range.Column + 2)) //Case: When range contains only begin value and end value in third column           
                     {
                         //Case: Checks the range contains Min value only 
-                        string range1 = "Table," + range.Column + "," + range.Row + "," + range.LastRow;
-                        if (!_parentElement.Keys.Contains(range1))
+                        string columnKey = "Table," + range.Column + "," + range.Row + "," + range.LastRow;
+                        if (!_parentElement.Keys.Contains(columnKey))
                         {
-                            _parentElement.Add(range1, TableTag);
+                            _parentElement.Add(columnKey, TableTag);
                         }
 
                         //Case: Checks the range contains Max value only 
-                        range1 = "Table," + range.LastColumn + "," + range.Row + "," + range.LastRow;
-                        if (!_parentElement.ContainsKey(range1))
+                        columnKey = "Table," + range.LastColumn + "," + range.Row + "," + range.LastRow;
+                        if (!_parentElement.ContainsKey(columnKey))
                         {
-                            _parentElement.Add(range1, TableTag);
+                            _parentElement.Add(columnKey, TableTag);
                         }
                         continue;
                     }
-                    string range2 = "Table," + range.Column + "," + range.Row + "," + range.LastColumn + "," + range.LastRow;
-                    if (_parentElement.ContainsKey(range2))
+                    string rangeKey = "Table," + range.Column + "," + range.Row + "," + range.LastColumn + "," + range.LastRow;
+                    if (_parentElement.ContainsKey(rangeKey))
                     {
-                        _parentElement.Remove(range2);
+                        _parentElement.Remove(rangeKey);
                     }
-                    _parentElement.Add(range2, TableTag);
+                    _parentElement.Add(rangeKey, TableTag);
                 }
             }
             // remove table tag when tag is exist
@@ -338,11 +338,11 @@ namespace Syncfusion.XlsIORenderer
         {
             var builder = new System.Text.StringBuilder(text);
             float textWidth = pdfFont.MeasureString(text, _pdfTextformat).Width;
-            float diff = textWidth;
-            while (bounds.Width > textWidth + diff)
+            float copyWidth = textWidth;
+            while (bounds.Width > textWidth + copyWidth)
             {
                 builder.Append(text);
-                textWidth += diff;
+                textWidth += copyWidth;
             }
             return builder.ToString();
         }
@@ -364,20 +364,20 @@ namespace Syncfusion.XlsIORenderer
 
             if (this.ExcelToPdfSettings.AutoTag && !isShape && !isHeaderFooter)
             {
-                PdfStructureElement tdtag = new PdfStructureElement(PdfTagType.Paragraph);
+                PdfStructureElement paragraphTag = new PdfStructureElement(PdfTagType.Paragraph);
                 // The paragraph hangs under the pending TH, or else the pending TD, and consumes
                 // that entry, so each cell must register its own TH or TD before drawing.
                 if (_parentElement.Keys.Contains("TH"))
                 {
-                    tdtag.Parent = _parentElement["TH"];
+                    paragraphTag.Parent = _parentElement["TH"];
                     _parentElement.Remove("TH");
                 }
                 else
                 {
-                    tdtag.Parent = _parentElement["TD"];
+                    paragraphTag.Parent = _parentElement["TD"];
                     _parentElement.Remove("TD");
                 }
-                SetTag(tdtag, graphics);
+                SetTag(paragraphTag, graphics);
             }
 
             PDFRenderer pdfRenderer = new PDFRenderer(_currentCell, graphics, this, _pdfTextformat, richTextFont, drawString, _workBookImpl, _parentElement, _currentPage);
