@@ -669,17 +669,17 @@ namespace Syncfusion.XlsIORenderer
             if (_workSheet.ListObjects.Count != 0 && _tableBorderColorList != null && _tableBorderColorList.Count != 0)
             {
                 long index = RangeImpl.GetCellIndex(cell.Column, cell.Row);
-                Dictionary<ExcelBordersIndex, Color> border2 = null;
-                if (_tableBorderColorList.TryGetValue(index, out border2))
+                Dictionary<ExcelBordersIndex, Color> tableBorderColors = null;
+                if (_tableBorderColorList.TryGetValue(index, out tableBorderColors))
                 {
                     if (leftBorderColor.IsEmpty)
-                        border2.TryGetValue(ExcelBordersIndex.EdgeLeft, out leftBorderColor);
+                        tableBorderColors.TryGetValue(ExcelBordersIndex.EdgeLeft, out leftBorderColor);
                     if (rightBorderColor.IsEmpty)
-                        border2.TryGetValue(ExcelBordersIndex.EdgeRight, out rightBorderColor);
+                        tableBorderColors.TryGetValue(ExcelBordersIndex.EdgeRight, out rightBorderColor);
                     if (topBorderColor.IsEmpty)
-                        border2.TryGetValue(ExcelBordersIndex.EdgeTop, out topBorderColor);
+                        tableBorderColors.TryGetValue(ExcelBordersIndex.EdgeTop, out topBorderColor);
                     if (bottomBorderColor.IsEmpty)
-                        border2.TryGetValue(ExcelBordersIndex.EdgeBottom, out bottomBorderColor);
+                        tableBorderColors.TryGetValue(ExcelBordersIndex.EdgeBottom, out bottomBorderColor);
                     _tableBorderColorList.Remove(index);
                 }
             }
