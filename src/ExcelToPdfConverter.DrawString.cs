@@ -696,8 +696,7 @@ namespace Syncfusion.XlsIORenderer
             DrawBorder(borders, border, rect.Left, rect.Top, rect.Left, rect.Bottom, graphics, cell, leftBorderColor, excelBordersleft);
 
             border = borders[ExcelBordersIndex.EdgeTop];
-            ExcelBordersIndex excelBordersTop = ExcelBordersIndex.EdgeTop;
-            DrawBorder(borders, border, rect.Left, rect.Top, rect.Right, rect.Top, graphics, cell, topBorderColor, excelBordersTop);
+            DrawBorder(borders, border, rect.Left, rect.Top, rect.Right, rect.Top, graphics, cell, topBorderColor, ExcelBordersIndex.EdgeTop);
 
             border = borders[ExcelBordersIndex.EdgeRight];
             ExcelBordersIndex excelBordersRight = ExcelBordersIndex.EdgeRight;
@@ -709,20 +708,17 @@ namespace Syncfusion.XlsIORenderer
             DrawBorder(borders, border, rect.Right, rect.Top, rect.Right, rect.Bottom, graphics, cell, rightBorderColor, excelBordersRight);
 
             border = borders[ExcelBordersIndex.EdgeBottom];
-            ExcelBordersIndex excelBordersBottom = ExcelBordersIndex.EdgeBottom;
-            DrawBorder(borders, border, rect.Left, rect.Bottom, rect.Right, rect.Bottom, graphics, cell, bottomBorderColor, excelBordersBottom);
+            DrawBorder(borders, border, rect.Left, rect.Bottom, rect.Right, rect.Bottom, graphics, cell, bottomBorderColor, ExcelBordersIndex.EdgeBottom);
 
             // Diagonals pass Color.Empty, so table colors never apply to them. DiagonalDown runs
             // from top-left to bottom-right, and DiagonalUp from bottom-left to top-right.
             border = borders[ExcelBordersIndex.DiagonalDown];
-            ExcelBordersIndex excelBordersDda = ExcelBordersIndex.DiagonalDown;
             if (border.ShowDiagonalLine)
-                DrawBorder(borders, border, rect.Left, rect.Top, rect.Right, rect.Bottom, graphics, cell, Color.Empty, excelBordersDda);
+                DrawBorder(borders, border, rect.Left, rect.Top, rect.Right, rect.Bottom, graphics, cell, Color.Empty, ExcelBordersIndex.DiagonalDown);
 
             border = borders[ExcelBordersIndex.DiagonalUp];
-            ExcelBordersIndex excelBordersDua = ExcelBordersIndex.DiagonalUp;
             if (border.ShowDiagonalLine)
-                DrawBorder(borders, border, rect.Left, rect.Bottom, rect.Right, rect.Top, graphics, cell, Color.Empty, excelBordersDua);
+                DrawBorder(borders, border, rect.Left, rect.Bottom, rect.Right, rect.Top, graphics, cell, Color.Empty, ExcelBordersIndex.DiagonalUp);
         }
         #endregion
     }
