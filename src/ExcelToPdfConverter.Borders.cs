@@ -98,16 +98,16 @@ internal partial class ExcelToPdfConverter : IDisposable
         // Sec. _parentElement must be set whenever AutoTag is on.
         if (ExcelToPdfSettings.AutoTag && isTaggedBorder)
         {
-            var tableElement = new PdfStructureElement(PdfTagType.Span)
+            var spanElement = new PdfStructureElement(PdfTagType.Span)
             {
                 Parent = _parentElement!["Sec"]
             };
             PdfStructureElement? element;
             if (_parentElement.TryGetValue("Span", out element))
             {
-                tableElement = element;
+                spanElement = element;
             }
-            SetTag(tableElement, graphics);
+            SetTag(spanElement, graphics);
         }
         // Single-rectangle path. All four edges share style and colour, no diagonal is shown, no
         // conditional format applies, no edge is interior, and the style is not Double. Double
@@ -131,8 +131,8 @@ internal partial class ExcelToPdfConverter : IDisposable
         {
             // The four edges are equal here, so the right edge stands for all of them.
             var mainBorder = borders[ExcelBordersIndex.EdgeRight];
-            var cellBorder = CreatePen(mainBorder, leftColor);
-            graphics.DrawRectangle(cellBorder, rect.X,rect.Y, rect.Width, rect.Height);
+            var borderPen = CreatePen(mainBorder, leftColor);
+            graphics.DrawRectangle(borderPen, rect.X,rect.Y, rect.Width, rect.Height);
         }
         else
         {
@@ -271,15 +271,15 @@ internal partial class ExcelToPdfConverter : IDisposable
 
     /// <summary>
     /// Puts each edge whose style is not None into its style's bucket, with diagonals included
-    /// whatever ShowDiagonalLine says. count is the number of edges placed and lst holds the
-    /// distinct styles. Because the field is replaced afterwards, SortBorderLineStyle must run
-    /// before every call.
+    /// whatever ShowDiagonalLine says. count is the number of edges placed and distinctStyles
+    /// holds the distinct styles. Because the field is replaced afterwards, SortBorderLineStyle
+    /// must run before every call.
     /// </summary>
     private void FillBorderLineStyle(IBorders borders)
     {
         List<ExcelBordersIndex>? borderIndexList = null;
         ExcelLineStyle lineStyle = ExcelLineStyle.None;
-        List<ExcelLineStyle> lst = [];
+        List<ExcelLineStyle> distinctStyles = [];
         int count = 0;
 
         lineStyle = borders[ExcelBordersIndex.EdgeLeft].LineStyle;
@@ -289,7 +289,7 @@ internal partial class ExcelToPdfConverter : IDisposable
             borderIndexList!.Add(ExcelBordersIndex.EdgeLeft);
             _dicBorderLineStyle[lineStyle] = borderIndexList;
             count++;
-            lst.Add(lineStyle);
+            distinctStyles.Add(lineStyle);
         }
 
         lineStyle = borders[ExcelBordersIndex.EdgeTop].LineStyle;
@@ -299,9 +299,9 @@ internal partial class ExcelToPdfConverter : IDisposable
             borderIndexList!.Add(ExcelBordersIndex.EdgeTop);
             _dicBorderLineStyle[lineStyle] = borderIndexList;
             count++;
-            if (!lst.Contains(lineStyle))
+            if (!distinctStyles.Contains(lineStyle))
             {
-                lst.Add(lineStyle);
+                distinctStyles.Add(lineStyle);
             }
         }
 
@@ -312,9 +312,9 @@ internal partial class ExcelToPdfConverter : IDisposable
             borderIndexList!.Add(ExcelBordersIndex.EdgeRight);
             _dicBorderLineStyle[lineStyle] = borderIndexList;
             count++;
-            if (!lst.Contains(lineStyle))
+            if (!distinctStyles.Contains(lineStyle))
             {
-                lst.Add(lineStyle);
+                distinctStyles.Add(lineStyle);
             }
         }
         lineStyle = borders[ExcelBordersIndex.EdgeBottom].LineStyle;
@@ -324,9 +324,9 @@ internal partial class ExcelToPdfConverter : IDisposable
             borderIndexList!.Add(ExcelBordersIndex.EdgeBottom);
             _dicBorderLineStyle[lineStyle] = borderIndexList;
             count++;
-            if (!lst.Contains(lineStyle))
+            if (!distinctStyles.Contains(lineStyle))
             {
-                lst.Add(lineStyle);
+                distinctStyles.Add(lineStyle);
             }
         }
         lineStyle = borders[ExcelBordersIndex.DiagonalDown].LineStyle;
@@ -337,9 +337,9 @@ internal partial class ExcelToPdfConverter : IDisposable
             borderIndexList!.Add(ExcelBordersIndex.DiagonalDown);
             _dicBorderLineStyle[lineStyle] = borderIndexList;
             count++;
-            if (!lst.Contains(lineStyle))
+            if (!distinctStyles.Contains(lineStyle))
             {
-                lst.Add(lineStyle);
+                distinctStyles.Add(lineStyle);
             }
         }
         lineStyle = borders[ExcelBordersIndex.DiagonalUp].LineStyle;
@@ -350,18 +350,18 @@ internal partial class ExcelToPdfConverter : IDisposable
             borderIndexList!.Add(ExcelBordersIndex.DiagonalUp);
             _dicBorderLineStyle[lineStyle] = borderIndexList;
             count++;
-            if (!lst.Contains(lineStyle))
+            if (!distinctStyles.Contains(lineStyle))
             {
-                lst.Add(lineStyle);
+                distinctStyles.Add(lineStyle);
             }
         }
         // With one style in use, only that bucket is kept.
-        if (lst.Count == 1)
+        if (distinctStyles.Count == 1)
         {
-            Dictionary<ExcelLineStyle, List<ExcelBordersIndex>> local1 = [];
-            local1.Add(lst[0], _dicBorderLineStyle[lst[0]]);
+            Dictionary<ExcelLineStyle, List<ExcelBordersIndex>> singleStyleBuckets = [];
+            singleStyleBuckets.Add(distinctStyles[0], _dicBorderLineStyle[distinctStyles[0]]);
             _dicBorderLineStyle.Clear();
-            _dicBorderLineStyle = local1;
+            _dicBorderLineStyle = singleStyleBuckets;
         }
         else
         {
@@ -374,19 +374,19 @@ internal partial class ExcelToPdfConverter : IDisposable
     /// left and top Thin and bottom Thick, count 3 drops to 1 after Thin and to 0 after Thick. With
     /// no edges at all the result is empty.
     /// </summary>
-    private Dictionary<ExcelLineStyle, List<ExcelBordersIndex>> RemoveUnwantedBorderStyle(Dictionary<ExcelLineStyle, List<ExcelBordersIndex>> m_dicBorderLineStyle, int count)
+    private Dictionary<ExcelLineStyle, List<ExcelBordersIndex>> RemoveUnwantedBorderStyle(Dictionary<ExcelLineStyle, List<ExcelBordersIndex>> borderLineStyles, int count)
     {
-        ExcelLineStyle[] keyArray = new ExcelLineStyle[m_dicBorderLineStyle.Count];
+        ExcelLineStyle[] keyArray = new ExcelLineStyle[borderLineStyles.Count];
         Dictionary<ExcelLineStyle, List<ExcelBordersIndex>> result = [];
-        m_dicBorderLineStyle.Keys.CopyTo(keyArray, 0);
+        borderLineStyles.Keys.CopyTo(keyArray, 0);
         foreach (ExcelLineStyle excelLineStyle in keyArray)
         {
             if (count > 0)
             {
-                if (m_dicBorderLineStyle[excelLineStyle].Count > 0)
+                if (borderLineStyles[excelLineStyle].Count > 0)
                 {
-                    result.Add(excelLineStyle, m_dicBorderLineStyle[excelLineStyle]);
-                    count -= m_dicBorderLineStyle[excelLineStyle].Count;
+                    result.Add(excelLineStyle, borderLineStyles[excelLineStyle]);
+                    count -= borderLineStyles[excelLineStyle].Count;
                 }
             }
             else
@@ -400,12 +400,12 @@ internal partial class ExcelToPdfConverter : IDisposable
 
     private void BorderColorContrast(IBorders borders, ExcelBordersIndex index)
     {
-        double brightness = 0;
+        double darkness = 0;
         // Gives 1 minus the weighted luma, so 0 is white and 1 is black. For pure red (255,0,0)
         // this is 1 - 0.3 = 0.7.
-        brightness = 1 - (((0.3 * borders[index].ColorRGB.R) + (0.59 * borders[index].ColorRGB.G) + (0.11 * borders[index].ColorRGB.B)) / 255);
+        darkness = 1 - (((0.3 * borders[index].ColorRGB.R) + (0.59 * borders[index].ColorRGB.G) + (0.11 * borders[index].ColorRGB.B)) / 255);
         if (!_sortedBorders!.ContainsKey(index))
-            _sortedBorders.Add(index, brightness);
+            _sortedBorders.Add(index, darkness);
     }
 
     /// <summary>
