@@ -146,10 +146,10 @@ namespace Syncfusion.XlsIORenderer
 
             Syncfusion.XlsIO.IRange cellRange = null;
             int extendedFormatIndex = (cell as Syncfusion.XlsIO.Implementation.RangeImpl).ExtendedFormatIndex;
-            Syncfusion.XlsIO.IBorders borders1 = null;
-            if (!_extBorders.TryGetValue(extendedFormatIndex, out borders1))
+            Syncfusion.XlsIO.IBorders cellBorders = null;
+            if (!_extBorders.TryGetValue(extendedFormatIndex, out cellBorders))
             {
-                borders1 = (cell as Syncfusion.XlsIO.Implementation.RangeImpl).Workbook.InnerExtFormats[extendedFormatIndex].Borders;
+                cellBorders = (cell as Syncfusion.XlsIO.Implementation.RangeImpl).Workbook.InnerExtFormats[extendedFormatIndex].Borders;
             }
             (cell.CellStyle as Syncfusion.XlsIO.Implementation.CellStyle).AskAdjacent = false;
             // A top edge is compared with the bottom edge of the cell above. Every other case is
@@ -158,42 +158,42 @@ namespace Syncfusion.XlsIORenderer
             {
                 cellRange = sheet[row - 1, column];
                 (cellRange.CellStyle as Syncfusion.XlsIO.Implementation.CellStyle).AskAdjacent = false;
-                int extendedFormatIndex1 = (cellRange as Syncfusion.XlsIO.Implementation.RangeImpl).ExtendedFormatIndex;
-                Syncfusion.XlsIO.IBorders borders2 = null;
-                if (!_extBorders.TryGetValue(extendedFormatIndex1, out borders2))
+                int aboveFormatIndex = (cellRange as Syncfusion.XlsIO.Implementation.RangeImpl).ExtendedFormatIndex;
+                Syncfusion.XlsIO.IBorders aboveBorders = null;
+                if (!_extBorders.TryGetValue(aboveFormatIndex, out aboveBorders))
                 {
-                    borders2 = (cellRange as Syncfusion.XlsIO.Implementation.RangeImpl).Workbook.InnerExtFormats[extendedFormatIndex1].Borders;
+                    aboveBorders = (cellRange as Syncfusion.XlsIO.Implementation.RangeImpl).Workbook.InnerExtFormats[aboveFormatIndex].Borders;
                 }
-                if (borders1[Syncfusion.XlsIO.ExcelBordersIndex.EdgeTop].LineStyle == Syncfusion.XlsIO.ExcelLineStyle.Double)
+                if (cellBorders[Syncfusion.XlsIO.ExcelBordersIndex.EdgeTop].LineStyle == Syncfusion.XlsIO.ExcelLineStyle.Double)
                 {
                     (cell.CellStyle as Syncfusion.XlsIO.Implementation.CellStyle).AskAdjacent = true;
                     (cellRange.CellStyle as Syncfusion.XlsIO.Implementation.CellStyle).AskAdjacent = true;
                     return true;
                 }
-                contrBorder = borders2[Syncfusion.XlsIO.ExcelBordersIndex.EdgeBottom];
+                contrBorder = aboveBorders[Syncfusion.XlsIO.ExcelBordersIndex.EdgeBottom];
             }
             else if (row + 1 < rowCount)
             {
                 cellRange = sheet[row + 1, column];
-                int extendedFormatIndex2 = (cellRange as Syncfusion.XlsIO.Implementation.RangeImpl).ExtendedFormatIndex;
-                Syncfusion.XlsIO.IBorders borders3 = null;
-                if (!_extBorders.TryGetValue(extendedFormatIndex2, out borders3))
+                int belowFormatIndex = (cellRange as Syncfusion.XlsIO.Implementation.RangeImpl).ExtendedFormatIndex;
+                Syncfusion.XlsIO.IBorders belowBorders = null;
+                if (!_extBorders.TryGetValue(belowFormatIndex, out belowBorders))
                 {
-                    Syncfusion.XlsIO.Implementation.ExtendedFormatImpl format = (cellRange as Syncfusion.XlsIO.Implementation.RangeImpl).Workbook.InnerExtFormats[extendedFormatIndex2];
-                    borders3 = format.Borders;
+                    Syncfusion.XlsIO.Implementation.ExtendedFormatImpl format = (cellRange as Syncfusion.XlsIO.Implementation.RangeImpl).Workbook.InnerExtFormats[belowFormatIndex];
+                    belowBorders = format.Borders;
                     // Pivot formats are not cached. Every other format is stored under its
                     // extended format index, so later cells with the same index reuse it.
                     if(!format.IsPivotFormat)
-                        _extBorders.Add(extendedFormatIndex2, borders3);
+                        _extBorders.Add(belowFormatIndex, belowBorders);
                 }
                 (cellRange.CellStyle as Syncfusion.XlsIO.Implementation.CellStyle).AskAdjacent = false;
-                if (borders1[Syncfusion.XlsIO.ExcelBordersIndex.EdgeBottom].LineStyle == Syncfusion.XlsIO.ExcelLineStyle.Double)
+                if (cellBorders[Syncfusion.XlsIO.ExcelBordersIndex.EdgeBottom].LineStyle == Syncfusion.XlsIO.ExcelLineStyle.Double)
                 {
                     (cell.CellStyle as Syncfusion.XlsIO.Implementation.CellStyle).AskAdjacent = true;
                     (cellRange.CellStyle as Syncfusion.XlsIO.Implementation.CellStyle).AskAdjacent = true;
                     return true;
                 }
-                contrBorder = borders3[Syncfusion.XlsIO.ExcelBordersIndex.EdgeTop];
+                contrBorder = belowBorders[Syncfusion.XlsIO.ExcelBordersIndex.EdgeTop];
             }
             else
             {
@@ -204,7 +204,7 @@ namespace Syncfusion.XlsIORenderer
             // Drawn when the neighbour's facing edge is None, or when this cell's bottom edge is
             // not Double.
             bool result = contrBorder.LineStyle == Syncfusion.XlsIO.ExcelLineStyle.None ||
-                (borders1[Syncfusion.XlsIO.ExcelBordersIndex.EdgeBottom].LineStyle != Syncfusion.XlsIO.ExcelLineStyle.Double);
+                (cellBorders[Syncfusion.XlsIO.ExcelBordersIndex.EdgeBottom].LineStyle != Syncfusion.XlsIO.ExcelLineStyle.Double);
             
             (cell.CellStyle as Syncfusion.XlsIO.Implementation.CellStyle).AskAdjacent = true;
             if (cellRange != null)
@@ -258,8 +258,8 @@ namespace Syncfusion.XlsIORenderer
         private void DrawOuterBorderLine(PdfGraphics graphics, PdfPen pen,
             Syncfusion.XlsIO.ExcelBordersIndex borderIndex, float x1, float y1, float x2, float y2, int deltaX, int deltaY, Syncfusion.XlsIO.IRange cell)
         {
-            Syncfusion.XlsIO.ExcelBordersIndex index1, index2;
-            GetStartEndBorderIndex(borderIndex, out index1, out index2);
+            Syncfusion.XlsIO.ExcelBordersIndex startIndex, endIndex;
+            GetStartEndBorderIndex(borderIndex, out startIndex, out endIndex);
 
             int startX = deltaX;
             int endX = deltaX;
@@ -277,10 +277,10 @@ namespace Syncfusion.XlsIORenderer
 
             UpdateBorderDelta(cell.Worksheet, row, column,
                 deltaX, deltaY,
-                ref startX, ref startY, true, contrBorders, index2, index1, true);
+                ref startX, ref startY, true, contrBorders, endIndex, startIndex, true);
             UpdateBorderDelta(cell.Worksheet, row, column,
                 deltaX, deltaY,
-                ref endX, ref endY, true, contrBorders, index1, index2, false);
+                ref endX, ref endY, true, contrBorders, startIndex, endIndex, false);
 
             graphics.DrawLine(pen, x1 + startX, y1 + startY, x2 + endX, y2 + endY);
         }
@@ -289,8 +289,8 @@ namespace Syncfusion.XlsIORenderer
             Syncfusion.XlsIO.ExcelBordersIndex borderIndex, float x1, float y1, float x2, float y2, int deltaX, int deltaY, Syncfusion.XlsIO.IRange cell)
         {
 
-            Syncfusion.XlsIO.ExcelBordersIndex index2, index1;
-            GetStartEndBorderIndex(borderIndex, out index1, out index2);
+            Syncfusion.XlsIO.ExcelBordersIndex endIndex, startIndex;
+            GetStartEndBorderIndex(borderIndex, out startIndex, out endIndex);
 
             int startX = deltaX;
             int endX = deltaX;
@@ -304,10 +304,10 @@ namespace Syncfusion.XlsIORenderer
 
             UpdateBorderDelta(sheet, row, column,
                 -deltaX, -deltaY,
-                ref startX, ref startY, false, borders, index2, index1, true);
+                ref startX, ref startY, false, borders, endIndex, startIndex, true);
             UpdateBorderDelta(sheet, row, column,
                 -deltaX, -deltaY, 
-                ref endX, ref endY, false, borders, index1, index2, false);
+                ref endX, ref endY, false, borders, startIndex, endIndex, false);
 
             // Subtracting the offsets moves this line into the cell, the opposite way from the
             // outer line.
@@ -366,22 +366,22 @@ namespace Syncfusion.XlsIORenderer
             int maxValueHeight = GetMaxValue(height);
             int maxValueWidth = GetMaxValue(width);
             Syncfusion.Drawing.SkiaSharpHelper.Image image = new Syncfusion.Drawing.SkiaSharpHelper.Bitmap(maxValueWidth, maxValueHeight);
-            using (Syncfusion.Drawing.SkiaSharpHelper.Graphics grphs = Syncfusion.Drawing.SkiaSharpHelper.Graphics.FromImage(image))
+            using (Syncfusion.Drawing.SkiaSharpHelper.Graphics canvasGraphics = Syncfusion.Drawing.SkiaSharpHelper.Graphics.FromImage(image))
             {
-                grphs.FillRectangle(Syncfusion.Drawing.SkiaSharpHelper.Brushes.White, new Syncfusion.Drawing.Rectangle(0, 0, maxValueWidth, maxValueHeight));
+                canvasGraphics.FillRectangle(Syncfusion.Drawing.SkiaSharpHelper.Brushes.White, new Syncfusion.Drawing.Rectangle(0, 0, maxValueWidth, maxValueHeight));
                 foreach (Syncfusion.XlsIO.IPictureShape pictureShape in imageCollection)
                 {
-                    grphs.DrawImage(pictureShape.Picture, new Syncfusion.Drawing.Rectangle((int)pictureShape.LeftDouble, (int)pictureShape.TopDouble, (int)pictureShape.WidthDouble, (int)pictureShape.HeightDouble));
+                    canvasGraphics.DrawImage(pictureShape.Picture, new Syncfusion.Drawing.Rectangle((int)pictureShape.LeftDouble, (int)pictureShape.TopDouble, (int)pictureShape.WidthDouble, (int)pictureShape.HeightDouble));
                 }
             }
             // A new page is added on every call, even when the image cannot be converted and
             // nothing is drawn on it.
-            PdfGraphics grpics = _pdfDocument.Pages.Add().Graphics;
+            PdfGraphics pageGraphics = _pdfDocument.Pages.Add().Graphics;
             Syncfusion.Drawing.SkiaSharpHelper.Image scaledPicture = GetScaledPicture(image, (int)pageBreakWidth, (int)pageBreakHeight);
-            PdfImage itsImage = GetPdfImage(scaledPicture, null);
-            if (itsImage != null)
+            PdfImage pdfImage = GetPdfImage(scaledPicture, null);
+            if (pdfImage != null)
             {
-                grpics.DrawImage(itsImage, new Syncfusion.Drawing.RectangleF(0, 0, scaledPicture.Width, scaledPicture.Height));
+                pageGraphics.DrawImage(pdfImage, new Syncfusion.Drawing.RectangleF(0, 0, scaledPicture.Width, scaledPicture.Height));
             }
             // The PDF image holds its own copy, so the canvas and its scaled copy are released.
             scaledPicture.Dispose();
