@@ -48,7 +48,7 @@ namespace Syncfusion.XlsIORenderer
             if (lastColumn == sheet.LastColumn && !repeatFixed && sheet.PageSetup.PrintTitleColumns == null && sheet.PageSetup.PrintTitleRows == null && _excelToPdfSettings.LayoutOptions != LayoutOptions.CustomScaling)
             {
                 float resultsWidth = 0;
-                float[] rows = new float[lastRow];
+                float[] rowWidths = new float[lastRow];
                 float maxResultWidth = 0;
                 bool iterateColumn = false;
 
@@ -59,7 +59,7 @@ namespace Syncfusion.XlsIORenderer
                     // Width of lastColumn alone: its running total minus the total through the
                     // previous column. Totals of 300 and 240 pixels give a 60-pixel column before
                     // conversion.
-                    float SizeresultsWidth = Pdf_UnitConverter.ConvertFromPixels(this.ColumnWidthGetter.GetTotal(lastColumn), PdfGraphicsUnit.Point) - Pdf_UnitConverter.ConvertFromPixels(this.ColumnWidthGetter.GetTotal(lastColumn - 1), PdfGraphicsUnit.Point);
+                    float lastColumnWidth = Pdf_UnitConverter.ConvertFromPixels(this.ColumnWidthGetter.GetTotal(lastColumn), PdfGraphicsUnit.Point) - Pdf_UnitConverter.ConvertFromPixels(this.ColumnWidthGetter.GetTotal(lastColumn - 1), PdfGraphicsUnit.Point);
                     SizeF NeedWidth = sheet.MeasureCell(sheet.Range[r, lastColumn], false, false);
 
                     // A hidden column or wrapped text never spills, so such a cell needs no extra
@@ -69,7 +69,7 @@ namespace Syncfusion.XlsIORenderer
                         NeedWidth = new SizeF(0, 0);
                     }
 
-                    bool IscelMerge = false;
+                    bool isTextFromLeft = false;
                     if ((lastColumn - 1) > 0)
                     {
                         // A blank last cell or hidden last column can still be covered by text
@@ -90,7 +90,7 @@ namespace Syncfusion.XlsIORenderer
                                     }
                                     else
                                     {
-                                        IscelMerge = true;
+                                        isTextFromLeft = true;
                                         // The measured text width minus the columns from c through
                                         // lastColumn - 1 is what lands in lastColumn or beyond.
                                         // Text of 200 pt starting 150 pt before lastColumn leaves
@@ -110,7 +110,7 @@ namespace Syncfusion.XlsIORenderer
                     if (sheet.Range[r, lastColumn].HorizontalAlignment == ExcelHAlign.HAlignRight)
                         NeedWidth = new SizeF(0, 0);
                     float workingwidth = 0;
-                    if (IscelMerge)
+                    if (isTextFromLeft)
                     {
                         workingwidth = NeedWidth.Width;
                     }
@@ -122,17 +122,17 @@ namespace Syncfusion.XlsIORenderer
                     // Only text wider than the column marks the page for widening. Otherwise a row
                     // whose text does not come from the left records the column's own width, and a
                     // spilled row records nothing.
-                    if (SizeresultsWidth < workingwidth)
+                    if (lastColumnWidth < workingwidth)
                     {
                         resultsWidth += workingwidth;
                         iterateColumn = true;
                     }
-                    else if (!IscelMerge)
+                    else if (!isTextFromLeft)
                     {
-                        resultsWidth += SizeresultsWidth;
+                        resultsWidth += lastColumnWidth;
 
                     }
-                    rows[r - 1] = resultsWidth;
+                    rowWidths[r - 1] = resultsWidth;
                     //assign width
                     resultsWidth = 0;
                 }
@@ -140,7 +140,7 @@ namespace Syncfusion.XlsIORenderer
                 /// additional column is added and draws the cell Borders with a extended width. 
                 if (iterateColumn)
                 {
-                    foreach (float item in rows)
+                    foreach (float item in rowWidths)
                     {
                         if (maxResultWidth < item)
                             maxResultWidth = item;
@@ -215,67 +215,67 @@ namespace Syncfusion.XlsIORenderer
 
             pen.Width = 0.1f;
             //Left and Right lines
-            Dictionary<int, List<int>> mergeWidth = new Dictionary<int, List<int>>();
-            Dictionary<int, List<int>> mergeHeight = new Dictionary<int, List<int>>();
+            Dictionary<int, List<int>> mergedColumnsByRow = new Dictionary<int, List<int>>();
+            Dictionary<int, List<int>> mergedRowsByColumn = new Dictionary<int, List<int>>();
             if (sheet.HasMergedCells)
             {
                 foreach (KeyValuePair<long, MergedCellInfo> entry in this._mergedRegions)
                 {
                     int row = RangeImpl.GetRowFromCellIndex(entry.Key);
                     int col = RangeImpl.GetColumnFromCellIndex(entry.Key);
-                    int wid = row + (entry.Value.RowSpan - 1);
-                    int hei = col + (entry.Value.ColSpan - 1);
+                    int mergeLastRow = row + (entry.Value.RowSpan - 1);
+                    int mergeLastColumn = col + (entry.Value.ColSpan - 1);
 
                     // Only the entry flagged as first is used for each merge, and only merges
                     // starting at or above lastRow can affect this page.
                     if (entry.Value.IsFirst && row <= lastRow)
                     {
-                        List<int> heightEle;
+                        List<int> mergedColumns;
                         // Stops before the merge's last row so that row's bottom line is still
                         // drawn as the merge's outer border.
-                        for (int i = row; i < wid; i++)
+                        for (int i = row; i < mergeLastRow; i++)
                         {
-                            heightEle = new List<int>();
-                            for (int t = col; t <= hei; t++)
+                            mergedColumns = new List<int>();
+                            for (int t = col; t <= mergeLastColumn; t++)
                             {
                                 if (firstColumn <= t && t <= lastColumn)
-                                    heightEle.Add(t);
+                                    mergedColumns.Add(t);
                             }
                             // A row already touched by another merge gets the new columns added
                             // without duplicates.
-                            if (mergeWidth != null && mergeWidth.ContainsKey(i))
+                            if (mergedColumnsByRow != null && mergedColumnsByRow.ContainsKey(i))
                             {
-                                for (int j = 0; j < heightEle.Count; j++)
+                                for (int j = 0; j < mergedColumns.Count; j++)
                                 {
-                                    if (!mergeWidth[i].Contains(heightEle[j]) && firstColumn <= heightEle[j] && heightEle[j] <= lastColumn)
-                                        mergeWidth[i].Add(heightEle[j]);
+                                    if (!mergedColumnsByRow[i].Contains(mergedColumns[j]) && firstColumn <= mergedColumns[j] && mergedColumns[j] <= lastColumn)
+                                        mergedColumnsByRow[i].Add(mergedColumns[j]);
                                 }
                             }
                             else
-                                mergeWidth.Add(i, heightEle);
+                                mergedColumnsByRow.Add(i, mergedColumns);
                         }
 
-                        List<int> widthEle;
+                        List<int> mergedRows;
                         // Stops before the merge's last column so its right-hand line is still
                         // drawn as the merge's outer border.
-                        for (int k = col; k < hei; k++)
+                        for (int k = col; k < mergeLastColumn; k++)
                         {
-                            widthEle = new List<int>();
-                            for (int t = row; t <= wid; t++)
+                            mergedRows = new List<int>();
+                            for (int t = row; t <= mergeLastRow; t++)
                             {
                                 if (firstRow <= t && t <= lastRow)
-                                    widthEle.Add(t);
+                                    mergedRows.Add(t);
                             }
-                            if (mergeHeight != null && mergeHeight.ContainsKey(k))
+                            if (mergedRowsByColumn != null && mergedRowsByColumn.ContainsKey(k))
                             {
-                                for (int j = 0; j < widthEle.Count; j++)
+                                for (int j = 0; j < mergedRows.Count; j++)
                                 {
-                                    if (!mergeHeight[k].Contains(widthEle[j]) && firstRow <= widthEle[j] && widthEle[j] <= lastRow)
-                                        mergeHeight[k].Add(widthEle[j]);
+                                    if (!mergedRowsByColumn[k].Contains(mergedRows[j]) && firstRow <= mergedRows[j] && mergedRows[j] <= lastRow)
+                                        mergedRowsByColumn[k].Add(mergedRows[j]);
                                 }
                             }
                             else
-                                mergeHeight.Add(k, widthEle);
+                                mergedRowsByColumn.Add(k, mergedRows);
                         }
                     }
                 }
@@ -285,10 +285,10 @@ namespace Syncfusion.XlsIORenderer
                 // y is advanced first, so each line falls on the row's bottom edge.
                 y += Pdf_UnitConverter.ConvertFromPixels(this.RowHeightGetter.GetSize(r), PdfGraphicsUnit.Point);
                 x = startX;
-                if (sheet.HasMergedCells && mergeWidth != null && mergeWidth.ContainsKey(r) && mergeWidth[r].Count != 0)
+                if (sheet.HasMergedCells && mergedColumnsByRow != null && mergedColumnsByRow.ContainsKey(r) && mergedColumnsByRow[r].Count != 0)
                 {
                     // Sorted so runs between suppressed columns are found from left to right.
-                    mergeWidth[r].Sort();
+                    mergedColumnsByRow[r].Sort();
                     int start = firstColumn;
                     int end = 0;
                     int previousEnd = firstColumn - 1;
@@ -297,14 +297,14 @@ namespace Syncfusion.XlsIORenderer
                     // drawn, and the next run starts after it. With firstColumn 1, suppressed {3,
                     // 4} and lastColumn 6, this loop draws columns 1–2 and the tail below draws
                     // 5–6.
-                    foreach (int value in mergeWidth[r])
+                    foreach (int value in mergedColumnsByRow[r])
                     {
                         if (start == value)
                             start = value + 1;
                         else
                         {
                             end = (value - 1);
-                            float width1;
+                            float runWidth;
                             if (start == end)
                             {
                                 // x is advanced by the columns between the previous run's start
@@ -312,16 +312,16 @@ namespace Syncfusion.XlsIORenderer
                                 // being drawn; previousEnd records how far x has been advanced.
                                 x += Pdf_UnitConverter.ConvertFromPixels(this.ColumnWidthGetter.GetTotal((start - 1)),
                                     PdfGraphicsUnit.Point) - Pdf_UnitConverter.ConvertFromPixels(this.ColumnWidthGetter.GetTotal(previousEnd), PdfGraphicsUnit.Point);
-                                width1 = Pdf_UnitConverter.ConvertFromPixels(this.ColumnWidthGetter.GetSize(start), PdfGraphicsUnit.Point);
+                                runWidth = Pdf_UnitConverter.ConvertFromPixels(this.ColumnWidthGetter.GetSize(start), PdfGraphicsUnit.Point);
                             }
                             else
                             {
                                 x += Pdf_UnitConverter.ConvertFromPixels(this.ColumnWidthGetter.GetTotal(start - 1), PdfGraphicsUnit.Point) - Pdf_UnitConverter.ConvertFromPixels(this.ColumnWidthGetter.GetTotal(previousEnd), PdfGraphicsUnit.Point);
-                                width1 = Pdf_UnitConverter.ConvertFromPixels(this.ColumnWidthGetter.GetTotal(end), PdfGraphicsUnit.Point) - Pdf_UnitConverter.ConvertFromPixels(this.ColumnWidthGetter.GetTotal((start - 1)), PdfGraphicsUnit.Point);
+                                runWidth = Pdf_UnitConverter.ConvertFromPixels(this.ColumnWidthGetter.GetTotal(end), PdfGraphicsUnit.Point) - Pdf_UnitConverter.ConvertFromPixels(this.ColumnWidthGetter.GetTotal((start - 1)), PdfGraphicsUnit.Point);
                             }
 
                             previousEnd = start - 1;
-                            graphics.DrawLine(pen, 0 + x, 0 + y, 0 + x + width1, 0 + y);
+                            graphics.DrawLine(pen, 0 + x, 0 + y, 0 + x + runWidth, 0 + y);
                             start = (value + 1);
                         }
                     }
@@ -378,35 +378,35 @@ namespace Syncfusion.XlsIORenderer
                 // startY was moved half a point up above; the run starts a quarter point below
                 // the block's top.
                 y = startY + .5f + .25f;
-                if (sheet.HasMergedCells && mergeHeight != null && mergeHeight.ContainsKey(c) && mergeHeight[c].Count != 0)
+                if (sheet.HasMergedCells && mergedRowsByColumn != null && mergedRowsByColumn.ContainsKey(c) && mergedRowsByColumn[c].Count != 0)
                 {
-                    mergeHeight[c].Sort();
+                    mergedRowsByColumn[c].Sort();
                     int start = firstRow;
                     int end = 0;
                     int previousEnd = firstRow - 1;
 
                     // Same run walk as for horizontal lines, over rows whose right-hand line lies
                     // inside a merge in this column.
-                    foreach (int value in mergeHeight[c])
+                    foreach (int value in mergedRowsByColumn[c])
                     {
                         if (start == value)
                             start = value + 1;
                         else
                         {
                             end = (value - 1);
-                            float height1;
+                            float runHeight;
                             if (start == end)
                             {
                                 y += Pdf_UnitConverter.ConvertFromPixels(this.RowHeightGetter.GetTotal(start - 1), PdfGraphicsUnit.Point) - Pdf_UnitConverter.ConvertFromPixels(this.RowHeightGetter.GetTotal(previousEnd), PdfGraphicsUnit.Point);
-                                height1 = Pdf_UnitConverter.ConvertFromPixels(this.RowHeightGetter.GetSize(start), PdfGraphicsUnit.Point);
+                                runHeight = Pdf_UnitConverter.ConvertFromPixels(this.RowHeightGetter.GetSize(start), PdfGraphicsUnit.Point);
                             }
                             else
                             {
                                 y += Pdf_UnitConverter.ConvertFromPixels(this.RowHeightGetter.GetTotal(start - 1), PdfGraphicsUnit.Point) - Pdf_UnitConverter.ConvertFromPixels(this.RowHeightGetter.GetTotal(previousEnd), PdfGraphicsUnit.Point);
-                                height1 = Pdf_UnitConverter.ConvertFromPixels(this.RowHeightGetter.GetTotal(end), PdfGraphicsUnit.Point) - Pdf_UnitConverter.ConvertFromPixels(this.RowHeightGetter.GetTotal((start - 1)), PdfGraphicsUnit.Point);
+                                runHeight = Pdf_UnitConverter.ConvertFromPixels(this.RowHeightGetter.GetTotal(end), PdfGraphicsUnit.Point) - Pdf_UnitConverter.ConvertFromPixels(this.RowHeightGetter.GetTotal((start - 1)), PdfGraphicsUnit.Point);
                             }
                             previousEnd = start - 1;
-                            graphics.DrawLine(pen, 0 + x, 0 + y, 0 + x, 0 + y + height1);
+                            graphics.DrawLine(pen, 0 + x, 0 + y, 0 + x, 0 + y + runHeight);
                             start = (value + 1);
                         }
                     }
@@ -453,8 +453,8 @@ namespace Syncfusion.XlsIORenderer
             {
                 PdfStructureElement tr = new PdfStructureElement(PdfTagType.TableRow);
                 tr.Parent = _parentElement["Table"];
-                PdfStructureElement ch = null;
-                if (_parentElement.TryGetValue("TR", out ch))
+                PdfStructureElement existing = null;
+                if (_parentElement.TryGetValue("TR", out existing))
                 {
                     _parentElement.Remove("TR");
                 }
@@ -502,8 +502,8 @@ namespace Syncfusion.XlsIORenderer
             // Merged region rows and columns are zero-based; the sheet indexer is one-based.
             IRange firstCell = sheet[mergedRegion.RowFrom + 1, mergedRegion.ColumnFrom + 1];
             // Width in points from the merge's first column to the page's last column.
-            float hiddencolumnwidth = ColumnWidthGetter.GetTotal(mergedRegion.ColumnFrom + 1, lastColumn);
-            hiddencolumnwidth = Pdf_UnitConverter.ConvertFromPixels(hiddencolumnwidth, PdfGraphicsUnit.Point);
+            float widthToLastColumn = ColumnWidthGetter.GetTotal(mergedRegion.ColumnFrom + 1, lastColumn);
+            widthToLastColumn = Pdf_UnitConverter.ConvertFromPixels(widthToLastColumn, PdfGraphicsUnit.Point);
             float actualWidth = 0;
             // For auto fit page 1,the width is incremented when it is greater than the sheet width
             if (lastColumn == sheet.LastColumn)
@@ -513,10 +513,10 @@ namespace Syncfusion.XlsIORenderer
                 if (firstCellRectangle.Right > _sheetWidth)
                 {
                     actualWidth = firstCellRectangle.Width;
-                    firstCellRectangle.Width = hiddencolumnwidth;
+                    firstCellRectangle.Width = widthToLastColumn;
                 }
             }
-            else if (firstCellRectangle.Width > hiddencolumnwidth) // when the combined width is greater than overall column width,the width is incremented.
+            else if (firstCellRectangle.Width > widthToLastColumn) // when the combined width is greater than overall column width,the width is incremented.
             {
                 actualWidth = firstCellRectangle.Width;
             }
@@ -525,8 +525,8 @@ namespace Syncfusion.XlsIORenderer
             {
                 PdfStructureElement td = new PdfStructureElement(PdfTagType.TableDataCell);
                 td.Parent = _parentElement["TR"];
-                PdfStructureElement ch = null;
-                if (_parentElement.TryGetValue("TD", out ch))
+                PdfStructureElement existing = null;
+                if (_parentElement.TryGetValue("TD", out existing))
                 {
                     _parentElement.Remove("TD");
                 }
@@ -622,7 +622,7 @@ namespace Syncfusion.XlsIORenderer
             float y = 0;
             x += startX;
             y += startY;
-            bool _isAutoFitWidth = false;
+            bool spanOpened = false;
             for (int r = firstRow; r <= lastRow; r++)
             {
                 y = Pdf_UnitConverter.ConvertFromPixels(this.RowHeightGetter.GetTotal(firstRow, r - 1), PdfGraphicsUnit.Point) + startY;
@@ -639,17 +639,17 @@ namespace Syncfusion.XlsIORenderer
                         {
                             // Only the first filled cell opens a Span tag under "Sec"; the
                             // following cells share it.
-                            if (ExcelToPdfSettings.AutoTag && !_isAutoFitWidth)
+                            if (ExcelToPdfSettings.AutoTag && !spanOpened)
                             {
-                                PdfStructureElement td = new PdfStructureElement(PdfTagType.Span);
-                                td.Parent = _parentElement["Sec"];
-                                PdfStructureElement ch = null;
-                                if (_parentElement.TryGetValue("Span", out ch))
+                                PdfStructureElement span = new PdfStructureElement(PdfTagType.Span);
+                                span.Parent = _parentElement["Sec"];
+                                PdfStructureElement existing = null;
+                                if (_parentElement.TryGetValue("Span", out existing))
                                 {
                                     _parentElement.Remove("Span");
                                 }
-                                _parentElement.Add("Span", td);
-                                this.SetTag(td, graphics);
+                                _parentElement.Add("Span", span);
+                                this.SetTag(span, graphics);
                             }
                             x = Pdf_UnitConverter.ConvertFromPixels(this.ColumnWidthGetter.GetTotal(firstColumn, c - 1), PdfGraphicsUnit.Point) + startX;
                             float width = Pdf_UnitConverter.ConvertFromPixels(this.ColumnWidthGetter.GetSize(c), PdfGraphicsUnit.Point);
@@ -661,9 +661,9 @@ namespace Syncfusion.XlsIORenderer
 
                             }
 
-                            _isAutoFitWidth = true;
+                            spanOpened = true;
                             float left = x;
-                            float width1 = width;
+                            float fillWidth = width;
                             float top = y;
                             float height = rowHeight;
                             long cellIndex = RangeImpl.GetCellIndex(c, r);
@@ -676,11 +676,11 @@ namespace Syncfusion.XlsIORenderer
                                 if (c == firstColumn)
                                 {
                                     left += addiwidth;
-                                    width1 -= addiwidth;
+                                    fillWidth -= addiwidth;
                                 }
                                 else if (c == lastColumn)
                                 {
-                                    width1 -= addiwidth;
+                                    fillWidth -= addiwidth;
                                 }
                                 if (r == firstRow)
                                 {
@@ -692,7 +692,7 @@ namespace Syncfusion.XlsIORenderer
                                     height -= addiwidth;
                                 }
                             }
-                            RectangleF rectFillCell = new RectangleF(left, top, width1, height);
+                            RectangleF rectFillCell = new RectangleF(left, top, fillWidth, height);
                             method(cell, rectFillCell, graphics);
                             if (_sortedListCf.ContainsKey(cellIndex))
                             {
@@ -708,23 +708,23 @@ namespace Syncfusion.XlsIORenderer
                                         // The absolute value is used, so negative percentages give
                                         // a bar of the same length.
                                         float datapercent = Math.Abs(format.DataBarPercent);
-                                        RectangleF rect1 = new RectangleF(x, y, width, rowHeight);
-                                        rect1 = DrawDataBar(format, datapercent, x, width, y, rowHeight, x, y, width, rowHeight, sheet, graphics, cell);
-                                        left = rect1.Left;
-                                        width1 = rect1.Width;
-                                        top = rect1.Top;
-                                        height = rect1.Height;
+                                        RectangleF dataBarRect = new RectangleF(x, y, width, rowHeight);
+                                        dataBarRect = DrawDataBar(format, datapercent, x, width, y, rowHeight, x, y, width, rowHeight, sheet, graphics, cell);
+                                        left = dataBarRect.Left;
+                                        fillWidth = dataBarRect.Width;
+                                        top = dataBarRect.Top;
+                                        height = dataBarRect.Height;
                                         if ((this._excelToPdfSettings.DisplayGridLines == GridLinesDisplayStyle.PageSetupSettings && sheet.PageSetup.PrintGridlines) || this._excelToPdfSettings.DisplayGridLines == GridLinesDisplayStyle.Visible)
                                         {
                                             float addiwidth = 0.5f;
                                             if (c == firstColumn)
                                             {
                                                 left += addiwidth;
-                                                width1 -= addiwidth;
+                                                fillWidth -= addiwidth;
                                             }
                                             else if (c == lastColumn)
                                             {
-                                                width1 -= addiwidth;
+                                                fillWidth -= addiwidth;
                                             }
                                             if (r == firstRow)
                                             {
@@ -737,7 +737,7 @@ namespace Syncfusion.XlsIORenderer
                                             }
                                         }
                                         _isDataBar = true;
-                                        rectFillCell = new RectangleF(left, top, width1, height);
+                                        rectFillCell = new RectangleF(left, top, fillWidth, height);
                                         method(cell, rectFillCell, graphics);
                                         _isDataBar = false;
                                     }
