@@ -26,7 +26,7 @@ namespace Syncfusion.Chart
             // Callout styling decides everything below: when it is off, symbols and data labels
             // are drawn; when it is on, only the callout text is built and drawn.
             ChartStyleInfo style = point.Style;
-            PointF pointt = PointF.Empty;
+            PointF symbolPoint = PointF.Empty;
             List<PointF> points = new List<PointF>();
             bool enable = style.Callout.Enable;
             bool isHiLo = (m_series.Type == ChartSeriesType.HiLo);
@@ -49,15 +49,15 @@ namespace Syncfusion.Chart
                             RectangleF rect = this.m_series.PlotAreaRect;
                             // When another renderer owns this series, the symbol position comes
                             // from that renderer, so both paths put the marker in the same place.
-                            pointt = (this.m_series.Renderer == this) ? this.GetSymbolPoint(point) : this.m_series.Renderer.GetSymbolPoint(point);
+                            symbolPoint = (this.m_series.Renderer == this) ? this.GetSymbolPoint(point) : this.m_series.Renderer.GetSymbolPoint(point);
                             // The clip is reset so a symbol on the plot area edge is not cut off.
                             // The saved state is restored and the clip is set back to the plot
                             // area afterwards, so later drawing in this pass stays clipped.
                             Syncfusion.Drawing.SkiaSharpHelper.GraphicsState state = g.Save();
                             g.ResetClip();
-                            if (pointt.X >= rect.Left && pointt.X <= rect.Right && pointt.Y >= rect.Top && pointt.Y <= rect.Bottom)
+                            if (symbolPoint.X >= rect.Left && symbolPoint.X <= rect.Right && symbolPoint.Y >= rect.Top && symbolPoint.Y <= rect.Bottom)
                             {
-                                RenderingHelper.DrawPointSymbol(g, point.Style, pointt, false);
+                                RenderingHelper.DrawPointSymbol(g, point.Style, symbolPoint, false);
 
                             }
                             g.Restore(state);
@@ -65,15 +65,15 @@ namespace Syncfusion.Chart
                         }
                         else
                         {
-                            pointt = (this.m_series.Renderer == this) ? this.GetSymbolPoint(point) : this.m_series.Renderer.GetSymbolPoint(point);
-                            RenderingHelper.DrawPointSymbol(g, point.Style, pointt, false);
+                            symbolPoint = (this.m_series.Renderer == this) ? this.GetSymbolPoint(point) : this.m_series.Renderer.GetSymbolPoint(point);
+                            RenderingHelper.DrawPointSymbol(g, point.Style, symbolPoint, false);
                         }
 
                     }
                     else
                     {
-                        pointt = (this.m_series.Renderer == this) ? this.GetSymbolPoint(point) : this.m_series.Renderer.GetSymbolPoint(point);
-                        RenderingHelper.DrawPointSymbol(g, point.Style, pointt, false);
+                        symbolPoint = (this.m_series.Renderer == this) ? this.GetSymbolPoint(point) : this.m_series.Renderer.GetSymbolPoint(point);
+                        RenderingHelper.DrawPointSymbol(g, point.Style, symbolPoint, false);
                     }
                 }
                 if (isHiLo || isCandle)
@@ -82,12 +82,12 @@ namespace Syncfusion.Chart
                     // array is indexed by point index, so the loop below gathers the same point
                     // from every series.
                     Dictionary<int, ChartStyledPoint[]> dict = m_series.Type == ChartSeriesType.HiLo ? CalculateSpaceStockHiLoChart(m_chart.Series, m_chart) : CalculateSpaceStockOpenHiLoChart(m_chart.Series, m_chart);
-                    List<ChartStyledPoint> stockCharts = new List<ChartStyledPoint>();
+                    List<ChartStyledPoint> stockPoints = new List<ChartStyledPoint>();
                     for (int j = 0; j < dict.Keys.Count; j++)
                     {
                         // GetValue throws when the index is outside an array. The "as" cast gives
                         // null for a slot that is not a ChartStyledPoint.
-                        stockCharts.Add(dict[j].GetValue(point.Index) as ChartStyledPoint);
+                        stockPoints.Add(dict[j].GetValue(point.Index) as ChartStyledPoint);
                     }
 
                     dict.Clear();
@@ -106,7 +106,7 @@ namespace Syncfusion.Chart
 
                     }
 
-                    DrawText(g, stockCharts, points);
+                    DrawText(g, stockPoints, points);
                 }
                 else if (m_series.Type == ChartSeriesType.BoxAndWhisker)
                 {
@@ -285,7 +285,7 @@ namespace Syncfusion.Chart
                     for (int i = 0; i < boxValues.Count; i++)
                     {
                         string category = boxValues[i].Item1;
-                        double xvalue = boxValues[i].Item2;
+                        double yValue = boxValues[i].Item2;
                         {
                             if (category != "Mean" || m_series.ShowMeanMarker)
                             {
@@ -336,19 +336,19 @@ namespace Syncfusion.Chart
                                                     if (dataLabels.NumberFormat != null && dataLabels.NumberFormat.ToLower() != "general")
                                                     {
                                                         if (!dataLabels.IsPercentage || dataLabels.IsSourceLinked)
-                                                            val = ApplyNumberFormat(xvalue, dataLabels.NumberFormat);
+                                                            val = ApplyNumberFormat(yValue, dataLabels.NumberFormat);
                                                     }
                                                     else
                                                     {
-                                                        val = xvalue.ToString();
+                                                        val = yValue.ToString();
                                                         // Long default text is rounded to 9 decimals and
                                                         // formatted with the invariant culture, so trailing
                                                         // zeros are trimmed. For example, 0.1+0.2 becomes
                                                         // "0.3".
                                                         if (val.Length > 9)
                                                         {
-                                                            xvalue = Math.Round(xvalue, 9);
-                                                            val = xvalue.ToString(CultureInfo.InvariantCulture).TrimEnd('0');
+                                                            yValue = Math.Round(yValue, 9);
+                                                            val = yValue.ToString(CultureInfo.InvariantCulture).TrimEnd('0');
                                                         }
                                                     }
                                                     content = (content + (string.IsNullOrEmpty(content) ? val : (delim) + " " + val));
@@ -371,14 +371,14 @@ namespace Syncfusion.Chart
                                                     dataStyle.TextShape.Color = Color.FromArgb(255, fillColor.R, fillColor.G, fillColor.B);
                                                     dataStyle.DrawTextShape = true;
                                                 }
-                                                ChartBorderImpl visiblity = dataLabels.FrameFormat.Border as ChartBorderImpl;
-                                                if (visiblity != null && !visiblity.IsAutoLineColor)
+                                                ChartBorderImpl border = dataLabels.FrameFormat.Border as ChartBorderImpl;
+                                                if (border != null && !border.IsAutoLineColor)
                                                 {
-                                                    var borderColor = visiblity.LineColor;
+                                                    var borderColor = border.LineColor;
                                                     dataStyle.DrawTextShape = true;
-                                                    dataStyle.TextShape.BorderColor = Color.FromArgb((int)this.AlphaFromTransparencyValue(visiblity.Transparency), borderColor.R, borderColor.G, borderColor.B);
-                                                    if (visiblity.LineWeightString != null)
-                                                        dataStyle.TextShape.BorderWidth = (float)(Convert.ToDouble(visiblity.LineWeightString) / 12700.0);
+                                                    dataStyle.TextShape.BorderColor = Color.FromArgb((int)this.AlphaFromTransparencyValue(border.Transparency), borderColor.R, borderColor.G, borderColor.B);
+                                                    if (border.LineWeightString != null)
+                                                        dataStyle.TextShape.BorderWidth = (float)(Convert.ToDouble(border.LineWeightString) / 12700.0);
                                                     else
                                                         dataStyle.TextShape.BorderWidth = 1;
 
@@ -402,18 +402,18 @@ namespace Syncfusion.Chart
                                                     // series orientation rather than the per-label one.
                                                     if (orientation == ChartTextOrientation.Center || orientation == ChartTextOrientation.Down || orientation == ChartTextOrientation.Up)
                                                     {
-                                                        var textPoint = arg.GetPoint(center, xvalue);
+                                                        var textPoint = arg.GetPoint(center, yValue);
 
                                                         dataStyle.Text = content;
                                                         if (category == "Mean")
                                                         {
                                                             if (style.TextOrientation == ChartTextOrientation.Up)
                                                             {
-                                                                textPoint = arg.GetPoint(center, xvalue + 0.2);
+                                                                textPoint = arg.GetPoint(center, yValue + 0.2);
                                                             }
                                                             else if (style.TextOrientation == ChartTextOrientation.Down)
                                                             {
-                                                                textPoint = arg.GetPoint(center, xvalue - 0.2);
+                                                                textPoint = arg.GetPoint(center, yValue - 0.2);
                                                             }
                                                         }
 
@@ -436,11 +436,11 @@ namespace Syncfusion.Chart
                                                         {
                                                             // The Delta terms cancel, so this is
                                                             // 1.25*0.05*Delta/2, about 3% of the slot width.
-                                                            float pixelvalue1 = (float)(1.25 * range.Delta * (range.Delta * 0.05) / range.Delta) / 2;
-                                                            x = center + pixelvalue1;
+                                                            float meanOffset = (float)(1.25 * range.Delta * (range.Delta * 0.05) / range.Delta) / 2;
+                                                            x = center + meanOffset;
 
                                                         }
-                                                        var textPoint = arg.GetPoint(x, xvalue);
+                                                        var textPoint = arg.GetPoint(x, yValue);
                                                         dataStyle.Text = content;
                                                         DrawText(g, dataPoint, textPoint);
                                                     }
@@ -457,23 +457,23 @@ namespace Syncfusion.Chart
                                                         }
                                                         else if (category == "Mean")
                                                         {
-                                                            float pixelvalue1 = (float)(1.25 * range.Delta * (range.Delta * 0.05) / range.Delta) / 2;
-                                                            x = center - pixelvalue1;
+                                                            float meanOffset = (float)(1.25 * range.Delta * (range.Delta * 0.05) / range.Delta) / 2;
+                                                            x = center - meanOffset;
                                                         }
-                                                        var textPoint = arg.GetPoint(x, xvalue);
+                                                        var textPoint = arg.GetPoint(x, yValue);
                                                         dataStyle.Text = content;
                                                         DrawText(g, dataPoint, textPoint);
                                                     }
                                                 }
                                                 else if (category.Contains("InnerPoint"))
                                                 {
-                                                    var textPoint = arg.GetPoint(center, xvalue);
+                                                    var textPoint = arg.GetPoint(center, yValue);
                                                     dataStyle.Text = content;
                                                     DrawText(g, dataPoint, textPoint);
                                                 }
                                                 else if (category.Contains("OuterPoint"))
                                                 {
-                                                    var textPoint = arg.GetPoint(point.X + range.Median, xvalue);
+                                                    var textPoint = arg.GetPoint(point.X + range.Median, yValue);
                                                     dataStyle.Text = content;
                                                     DrawText(g, dataPoint, textPoint);
                                                 }
@@ -486,22 +486,22 @@ namespace Syncfusion.Chart
                                             if (settings.NumberFormat != null && settings.NumberFormat.ToLower() != "general")
                                             {
                                                 if (!settings.IsPercentage || settings.IsSourceLinked)
-                                                    value = ApplyNumberFormat(xvalue, settings.NumberFormat);
+                                                    value = ApplyNumberFormat(yValue, settings.NumberFormat);
                                             }
                                             else
                                             {
-                                                value = xvalue.ToString();
+                                                value = yValue.ToString();
                                                 if (value.Length > 9)
                                                 {
-                                                    xvalue = Math.Round(xvalue, 9);
-                                                    value = xvalue.ToString(CultureInfo.InvariantCulture).TrimEnd('0');
+                                                    yValue = Math.Round(yValue, 9);
+                                                    value = yValue.ToString(CultureInfo.InvariantCulture).TrimEnd('0');
                                                 }
                                             }
                                             if (category == "Q1" || category == "Median" || category == "Q3" || category == "Min" || category == "Max" || category == "Mean")
                                             {
                                                 if (style.TextOrientation == ChartTextOrientation.Center || style.TextOrientation == ChartTextOrientation.Down || style.TextOrientation == ChartTextOrientation.Up)
                                                 {
-                                                    var textPoint = arg.GetPoint(center, xvalue);
+                                                    var textPoint = arg.GetPoint(center, yValue);
                                                     if (isValue)
                                                     {
                                                         if (string.IsNullOrEmpty(text))
@@ -520,11 +520,11 @@ namespace Syncfusion.Chart
                                                     {
                                                         if (style.TextOrientation == ChartTextOrientation.Up)
                                                         {
-                                                            textPoint = arg.GetPoint(center, xvalue + 0.2);
+                                                            textPoint = arg.GetPoint(center, yValue + 0.2);
                                                         }
                                                         else if (style.TextOrientation == ChartTextOrientation.Down)
                                                         {
-                                                            textPoint = arg.GetPoint(center, xvalue - 0.2);
+                                                            textPoint = arg.GetPoint(center, yValue - 0.2);
                                                         }
                                                     }
                                                     DrawText(g, point, textPoint);
@@ -542,10 +542,10 @@ namespace Syncfusion.Chart
                                                     }
                                                     else if (category == "Mean")
                                                     {
-                                                        float pixelvalue1 = (float)(1.25 * range.Delta * (range.Delta * 0.05) / range.Delta) / 2;
-                                                        x = center + pixelvalue1;
+                                                        float meanOffset = (float)(1.25 * range.Delta * (range.Delta * 0.05) / range.Delta) / 2;
+                                                        x = center + meanOffset;
                                                     }
-                                                    var textPoint = arg.GetPoint(x, xvalue);
+                                                    var textPoint = arg.GetPoint(x, yValue);
                                                     if (isValue)
                                                     {
                                                         if (string.IsNullOrEmpty(text))
@@ -572,10 +572,10 @@ namespace Syncfusion.Chart
                                                     }
                                                     else if (category == "Mean")
                                                     {
-                                                        float pixelvalue1 = (float)(1.25 * range.Delta * (range.Delta * 0.05) / range.Delta) / 2;
-                                                        x = center - pixelvalue1;
+                                                        float meanOffset = (float)(1.25 * range.Delta * (range.Delta * 0.05) / range.Delta) / 2;
+                                                        x = center - meanOffset;
                                                     }
-                                                    var textPoint = arg.GetPoint(x, xvalue);
+                                                    var textPoint = arg.GetPoint(x, yValue);
                                                     if (isValue)
                                                     {
                                                         if (string.IsNullOrEmpty(text))
@@ -592,7 +592,7 @@ namespace Syncfusion.Chart
                                             }
                                             else if (category.Contains("InnerPoint"))
                                             {
-                                                var textPoint = arg.GetPoint(center, xvalue);
+                                                var textPoint = arg.GetPoint(center, yValue);
                                                 if (isValue)
                                                 {
                                                     if (string.IsNullOrEmpty(text))
@@ -609,7 +609,7 @@ namespace Syncfusion.Chart
                                             }
                                             else if (category.Contains("OuterPoint"))
                                             {
-                                                var textPoint = arg.GetPoint(point.X + range.Median, xvalue);
+                                                var textPoint = arg.GetPoint(point.X + range.Median, yValue);
                                                 if (isValue)
                                                 {
                                                     if (string.IsNullOrEmpty(text))
@@ -642,47 +642,47 @@ namespace Syncfusion.Chart
                     // it if it has already been computed.
                     if (style.DisplayText && style.Text != string.Empty)
                     {
-                        if (pointt.IsEmpty)
+                        if (symbolPoint.IsEmpty)
                         {
-                            pointt = (this.m_series.Renderer == this) ? this.GetSymbolPoint(point) : this.m_series.Renderer.GetSymbolPoint(point);
+                            symbolPoint = (this.m_series.Renderer == this) ? this.GetSymbolPoint(point) : this.m_series.Renderer.GetSymbolPoint(point);
                         }
-                        DrawText(g, point, pointt);
+                        DrawText(g, point, symbolPoint);
                     }
                 }
             }
             else if (enable)
             {
-                if (pointt.IsEmpty)
+                if (symbolPoint.IsEmpty)
                 {
-                    pointt = this.GetSymbolPoint(point);
+                    symbolPoint = this.GetSymbolPoint(point);
                 }
-                if (!pointt.IsEmpty)
+                if (!symbolPoint.IsEmpty)
                 {
                     int idx = point.Index;
                     string displayformat = style.Callout.DisplayTextAndFormat;
                     // Format slots: {0} series name, {1} category, date or x, and {2} onward the y
                     // values in order.
-                    object[] str = new object[2 + m_series.Points[idx].YValues.Length];
-                    str[0] = m_series.Name;
+                    object[] formatArgs = new object[2 + m_series.Points[idx].YValues.Length];
+                    formatArgs[0] = m_series.Name;
                     if (m_series.Points.isCategory)
                     {
-                        str[1] = m_series.Points[idx].Category;
+                        formatArgs[1] = m_series.Points[idx].Category;
                     }
                     else if (m_series.XAxis.ValueType == ChartValueType.DateTime)
                     {
-                        str[1] = m_series.Points[idx].DateX;
+                        formatArgs[1] = m_series.Points[idx].DateX;
                     }
                     else
                     {
-                        str[1] = m_series.Points[idx].X;
+                        formatArgs[1] = m_series.Points[idx].X;
                     }
-                    str[2] = m_series.Points[idx].YValues[0];
-                    for (int i = 3; i < str.Length; i++)
+                    formatArgs[2] = m_series.Points[idx].YValues[0];
+                    for (int i = 3; i < formatArgs.Length; i++)
                     {
-                        str[i] = m_series.Points[point.Index].YValues[i - 2];
+                        formatArgs[i] = m_series.Points[point.Index].YValues[i - 2];
                     }
-                    style.Callout.Text = string.Format(displayformat, str);
-                    DrawCalloutShapeText(g, point, pointt);
+                    style.Callout.Text = string.Format(displayformat, formatArgs);
+                    DrawCalloutShapeText(g, point, symbolPoint);
                 }
             }
         }
