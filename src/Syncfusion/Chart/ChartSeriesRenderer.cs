@@ -697,9 +697,7 @@ namespace Syncfusion.Chart
             else if (transparency > 1)
                 transparency = 1;
 
-            byte alpha = (byte)Math.Round(255 * (1.0 - transparency));
-
-            return alpha;
+            return (byte)Math.Round(255 * (1.0 - transparency));
         }
         private string ApplyNumberFormat(object value, string numberFormat)
         {
