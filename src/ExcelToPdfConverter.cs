@@ -326,8 +326,8 @@ namespace Syncfusion.XlsIORenderer
 				{
 					// Column A holds the labels and column B the cell reference and text, one
 					// comment per row starting at row 1.
-					string cellNoteText = "A" + rowIndex.ToString();
-					string cellNoteComment = "B" + rowIndex.ToString();
+					string labelAddress = "A" + rowIndex.ToString();
+					string noteAddress = "B" + rowIndex.ToString();
 					var commentShapeImpl = comments[i] as Syncfusion.XlsIO.Implementation.Shapes.CommentShapeImpl;
 					bool isThreadedComment = false;
 					if (commentShapeImpl != null)
@@ -336,12 +336,12 @@ namespace Syncfusion.XlsIORenderer
 					}
 					if (!isThreadedComment)
 					{
-						_workSheet.Range[cellNoteText].Text = " Cell: " + "\n" + "Note: ";
-						_workSheet.Range[cellNoteComment].Text = RangeImpl.GetCellName(comments[i].Column, comments[i].Row) + "\n" + comments[i].Text + "\n";
+						_workSheet.Range[labelAddress].Text = " Cell: " + "\n" + "Note: ";
+						_workSheet.Range[noteAddress].Text = RangeImpl.GetCellName(comments[i].Column, comments[i].Row) + "\n" + comments[i].Text + "\n";
 					}
 					else
 					{
-						_workSheet.Range[cellNoteText].Text = " Cell: " + "\n" + "Comment: ";
+						_workSheet.Range[labelAddress].Text = " Cell: " + "\n" + "Comment: ";
 						var comment = sheet.ThreadedComments[comments[i].Row, comments[i].Column] as Syncfusion.XlsIO.Implementation.ThreadedComment;
 						if (comment == null)
 						{
@@ -350,7 +350,7 @@ namespace Syncfusion.XlsIORenderer
 							continue;
 						}
 						string commentText = comment.Author + "\n" + comment.Text + "\n" + comment.CreatedTime.ToLocalTime().ToString("MM/dd/yyyy hh:mm tt");
-						_workSheet.Range[cellNoteComment].Text = RangeImpl.GetCellName(comments[i].Column, comments[i].Row) + "\n" + commentText;
+						_workSheet.Range[noteAddress].Text = RangeImpl.GetCellName(comments[i].Column, comments[i].Row) + "\n" + commentText;
 						if (comment.Replies.Count > 0)
 						{
 							// Each reply takes its own row under the parent comment, so rowIndex
@@ -358,18 +358,18 @@ namespace Syncfusion.XlsIORenderer
 							for (int j = 0; j < comment.Replies.Count; j++)
 							{
 								rowIndex++;
-								cellNoteText = "A" + rowIndex.ToString();
-								cellNoteComment = "B" + rowIndex.ToString();
-								_workSheet.Range[cellNoteText].Text = "Reply: ";
-								var replies = comment.Replies[j] as Syncfusion.XlsIO.Implementation.ThreadedComment;
-								if (replies != null)
+								labelAddress = "A" + rowIndex.ToString();
+								noteAddress = "B" + rowIndex.ToString();
+								_workSheet.Range[labelAddress].Text = "Reply: ";
+								var reply = comment.Replies[j] as Syncfusion.XlsIO.Implementation.ThreadedComment;
+								if (reply != null)
 								{
-									commentText = replies.Author + "\n" + replies.Text + "\n" + replies.CreatedTime.ToLocalTime().ToString("MM/dd/yyyy hh:mm tt");
-									_workSheet.Range[cellNoteComment].Text = commentText;
+									commentText = reply.Author + "\n" + reply.Text + "\n" + reply.CreatedTime.ToLocalTime().ToString("MM/dd/yyyy hh:mm tt");
+									_workSheet.Range[noteAddress].Text = commentText;
 								}
 							}
 						}
-						_workSheet.Range[cellNoteComment].Text += "\n";
+						_workSheet.Range[noteAddress].Text += "\n";
 					}
 					rowIndex++;
 				}
@@ -461,8 +461,8 @@ namespace Syncfusion.XlsIORenderer
 						return;
 					if (_pivotImpl.CustomStyleName != null)
 					{
-						string str = "Custom style in the pivot Table : \"" + pivotTable.Name + "\" is not supported.";
-						RaiseWarning(str, WarningType.Exceptions);
+						string message = "Custom style in the pivot Table : \"" + pivotTable.Name + "\" is not supported.";
+						RaiseWarning(message, WarningType.Exceptions);
 					}
 					var workbook = _workBook as WorkbookImpl;
 					if (((PivotTableImpl)pivotTable).Cache != null && ((PivotTableImpl)pivotTable).Cache.SourceRange != null)
