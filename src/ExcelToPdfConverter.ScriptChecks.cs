@@ -225,14 +225,14 @@ namespace Syncfusion.XlsIORenderer
 		private bool CheckForKhmer(String unicodeText)
 		{
 			var charSeeker = unicodeText.ToCharArray();
-			bool flag = true;
+			bool isKhmer = true;
 			for (int i = 0; i < charSeeker.Length; i++)
 			{
 				if (charSeeker[i] > 0xFF && Array.IndexOf(_numberFormatChar, charSeeker[i]) < 0)
 				{
 					if (charSeeker[i] < 0x1780 || charSeeker[i] > 0x17FF)
 					{
-						flag = false;
+						isKhmer = false;
 						break;
 					}
 				}
@@ -244,9 +244,9 @@ namespace Syncfusion.XlsIORenderer
 					break;
 				}
 				if (charSeeker[i] == '\u17DB')
-					flag = true;
+					isKhmer = true;
 			}
-			return flag;
+			return isKhmer;
 		}
 		
 		/// <summary>
@@ -411,14 +411,14 @@ namespace Syncfusion.XlsIORenderer
 		private bool CheckForBengali(String unicodeText)
 		{
 			var charSeeker = unicodeText.ToCharArray();
-			bool flag = true;
+			bool isBengali = true;
 			for (int i = 0; i < charSeeker.Length; i++)
 			{
 				if (charSeeker[i] > 0xFF && Array.IndexOf(_numberFormatChar, charSeeker[i]) < 0)
 				{
 					if (charSeeker[i] < 0x0980 || charSeeker[i] > 0x09FF)
 					{
-						flag = false;
+						isBengali = false;
 						break;
 					}
 				}
@@ -430,9 +430,9 @@ namespace Syncfusion.XlsIORenderer
 					break;
 				}
 				if (charSeeker[i] == '\u09F3')
-					flag = true;
+					isBengali = true;
 			}
-			return flag;
+			return isBengali;
 		}
 		
 		private bool CheckForOdia(String unicodeText)
@@ -550,26 +550,26 @@ namespace Syncfusion.XlsIORenderer
 		private bool CanDrawShape(int firstrow, int lastRow, int firstColumn, int lastColumn, ShapeImpl shape, out bool inBetween)
 		{
 			// True when the shape's top or bottom row lies within firstrow..lastRow.
-			bool topAndBottom = ((firstrow <= shape.TopRow) && (lastRow >= shape.TopRow)) || ((firstrow <= shape.BottomRow) && (lastRow >= shape.BottomRow));
+			bool rowEdgeInside = ((firstrow <= shape.TopRow) && (lastRow >= shape.TopRow)) || ((firstrow <= shape.BottomRow) && (lastRow >= shape.BottomRow));
 			// True when the shape extends above and below the range on both sides, fully spanning
 			// its rows.
-			bool leftandRight = ((firstrow > shape.TopRow) && (shape.BottomRow > lastRow));
-			bool leftAndRight = ((firstColumn <= shape.LeftColumn) && (lastColumn >= shape.LeftColumn)) || ((firstColumn <= shape.RightColumn) && (lastColumn >= shape.RightColumn));
-			bool TopAndBottom = ((firstColumn > shape.LeftColumn) && (shape.RightColumn > lastColumn));
+			bool spansRows = ((firstrow > shape.TopRow) && (shape.BottomRow > lastRow));
+			bool columnEdgeInside = ((firstColumn <= shape.LeftColumn) && (lastColumn >= shape.LeftColumn)) || ((firstColumn <= shape.RightColumn) && (lastColumn >= shape.RightColumn));
+			bool spansColumns = ((firstColumn > shape.LeftColumn) && (shape.RightColumn > lastColumn));
 			// The inBetween result is set before the early return, so it holds even for unanchored
 			// shapes.
-			inBetween = (TopAndBottom && topAndBottom) || (leftandRight && leftAndRight) || (TopAndBottom && leftandRight);
+			inBetween = (spansColumns && rowEdgeInside) || (spansRows && columnEdgeInside) || (spansColumns && spansRows);
 			if (shape.TopRow == 0 || shape.LeftColumn == 0)
 			{
 				return true;
 			}
 
-			if ((leftandRight && leftAndRight) || (TopAndBottom && topAndBottom) || (TopAndBottom && leftandRight))
+			if ((spansRows && columnEdgeInside) || (spansColumns && rowEdgeInside) || (spansColumns && spansRows))
 			{
 				return true;
 			}
 
-			if ((shape.TopRow != 0 && shape.LeftColumn != 0) && (leftAndRight && topAndBottom))
+			if ((shape.TopRow != 0 && shape.LeftColumn != 0) && (columnEdgeInside && rowEdgeInside))
 			{
 				return true;
 			}
