@@ -85,7 +85,7 @@ namespace Syncfusion.XlsIORenderer
             List<int> blankColumns = new List<int>();
             HashSet<Rectangle> mergedRegions;
             WorksheetImpl worksheet;
-            bool isNeedtoProceed;
+            bool isFormattedRowFound;
 
             if (checkRow)
             {
@@ -221,7 +221,7 @@ namespace Syncfusion.XlsIORenderer
             indexes.Sort();
             columnIndexes.Sort();
             worksheet = sheet as WorksheetImpl;
-            isNeedtoProceed = false;
+            isFormattedRowFound = false;
             if (checkRow)
             {
                 // If no content row was found, the topmost blank row is the lowest row the
@@ -232,9 +232,9 @@ namespace Syncfusion.XlsIORenderer
                 // fills still print. Only that one row is added.
                 if (blankRows.Count != 0 && blankRows[blankRows.Count - 1] > lastindex)
                 {
-                    for (int rowIndex = blankRows[blankRows.Count - 1]; rowIndex >= lastindex && !isNeedtoProceed; rowIndex--)
+                    for (int rowIndex = blankRows[blankRows.Count - 1]; rowIndex >= lastindex && !isFormattedRowFound; rowIndex--)
                     {
-                        for (int columnIndex = oldStartColumn; columnIndex <= oldEndColumn && !isNeedtoProceed; columnIndex++)
+                        for (int columnIndex = oldStartColumn; columnIndex <= oldEndColumn && !isFormattedRowFound; columnIndex++)
                         {
                             RowStorage row = (sheet as IInternalWorksheet).GetOrCreateRow(rowIndex - 1, false);
                             // A row with no storage, or a hidden row, never extends the range,
@@ -242,7 +242,7 @@ namespace Syncfusion.XlsIORenderer
                             if (!_stylewithoutBorderFill.Contains(worksheet.GetXFIndex(rowIndex, columnIndex)) && row != null && !row.IsHidden)
                             {
                                 indexes.Add(rowIndex);
-                                isNeedtoProceed = true;
+                                isFormattedRowFound = true;
                                 break;
                             }
                         }
@@ -539,20 +539,20 @@ namespace Syncfusion.XlsIORenderer
             if (rowValidate <= 0 || rowValidate > maxRowCount || columnValidate <= 0 || columnValidate > maxColumnCount)
                 return;     
 
-            IBorders borders2 = sheet[row + deltaX, column + deltaY].Borders;
+            IBorders neighbourBorders = sheet[row + deltaX, column + deltaY].Borders;
             // A double line on this cell's end edge or the neighbour's start edge reverses the
             // adjustment, and isInvertCondition flips that test.
-            bool isCondition1 = borders[end].LineStyle == ExcelLineStyle.Double ||
-                                borders2[start].LineStyle == ExcelLineStyle.Double;
+            bool isReversed = borders[end].LineStyle == ExcelLineStyle.Double ||
+                                neighbourBorders[start].LineStyle == ExcelLineStyle.Double;
 
             if ( isInvertCondition)
-                isCondition1 = !isCondition1;
+                isReversed = !isReversed;
 
             int delta;
 
             // With end set to -1, the double-line result is ignored and the default direction
             // applies.
-            if ((end != (ExcelBordersIndex)(-1)) && isCondition1)
+            if ((end != (ExcelBordersIndex)(-1)) && isReversed)
                 delta = isLineStart ? -1 : 1;
             else
                 delta = isLineStart ? 1 : -1;
@@ -730,30 +730,30 @@ namespace Syncfusion.XlsIORenderer
         internal PdfPageTemplateElement AddPDFHeaderFooter(IPageSetupBase PageSetup,PdfSection PdfSection, bool IsHeader,bool isChart)
         {
             HeaderFooter headerFooter;
-            PdfPageTemplateElement header;
+            PdfPageTemplateElement templateElement;
             // Page setup margins are in inches. At 72 points per inch, a 0.75-inch margin is 54
             // points.
-            float topMargin = Pdf_UnitConverter.ConvertUnits((float)PageSetup.TopMargin, PdfGraphicsUnit.Inch, PdfGraphicsUnit.Point);
+            float bandHeight = Pdf_UnitConverter.ConvertUnits((float)PageSetup.TopMargin, PdfGraphicsUnit.Inch, PdfGraphicsUnit.Point);
             if (IsHeader)
             {
                 headerFooter = _headerFooter[0];
                 // The header band takes the largest of its tallest section, the page's top margin
                 // and TopMargin.
                 float maxHeight = GetMaxHeight(headerFooter.HeaderFooterSections);
-                topMargin = maxHeight > topMargin ? maxHeight : topMargin;
-                if (topMargin < TopMargin)
+                bandHeight = maxHeight > bandHeight ? maxHeight : bandHeight;
+                if (bandHeight < TopMargin)
                 {
-                    topMargin = TopMargin;
+                    bandHeight = TopMargin;
                 }
                 if (isChart)
                 {
-                    header = new PdfPageTemplateElement(new RectangleF(0, 0, _pdfSection.PageSettings.GetActualSize().Width, topMargin));
+                    templateElement = new PdfPageTemplateElement(new RectangleF(0, 0, _pdfSection.PageSettings.GetActualSize().Width, bandHeight));
                 }
                 else
                 {
                     // Non-chart bands take the width of the first page's client area, so the
                     // document must already hold a page.
-                    header = new PdfPageTemplateElement(new RectangleF(0, 0, _pdfDocument.Pages[0].GetClientSize().Width, topMargin));
+                    templateElement = new PdfPageTemplateElement(new RectangleF(0, 0, _pdfDocument.Pages[0].GetClientSize().Width, bandHeight));
                 }
             }
             else
@@ -767,32 +767,32 @@ namespace Syncfusion.XlsIORenderer
                 float maxHeight = GetMaxHeight(headerFooter.HeaderFooterSections);
                 // Footer height is capped at 50 points, then raised to at least _bottomMargin, so
                 // the bottom margin wins over the cap.
-                topMargin = maxHeight > 50 ? 50 : maxHeight;
-                if (topMargin < _bottomMargin)
+                bandHeight = maxHeight > 50 ? 50 : maxHeight;
+                if (bandHeight < _bottomMargin)
                 {
-                    topMargin = _bottomMargin;
+                    bandHeight = _bottomMargin;
                 }
                 if (isChart)
                 {
-                    header = new PdfPageTemplateElement(new RectangleF(0, 0, _pdfSection.PageSettings.GetActualSize().Width, topMargin));
+                    templateElement = new PdfPageTemplateElement(new RectangleF(0, 0, _pdfSection.PageSettings.GetActualSize().Width, bandHeight));
                 }
                 else
                 {
-                    header = new PdfPageTemplateElement(new RectangleF(0, 0, _pdfDocument.Pages[0].GetClientSize().Width, topMargin));
+                    templateElement = new PdfPageTemplateElement(new RectangleF(0, 0, _pdfDocument.Pages[0].GetClientSize().Width, bandHeight));
                 }
             }
             foreach (HeaderFooterSection section in headerFooter.HeaderFooterSections)
             {
                 if (section.HeaderFooterCollections != null)
                 {
-                    AddHeaderFooterSection(header, section);
+                    AddHeaderFooterSection(templateElement, section);
                 }
             }
             // Every call drops the first entry. So a header call followed by a footer call
             // consumes both entries in turn.
             _headerFooter.RemoveAt(0);
 
-            return header;
+            return templateElement;
         }
 
         internal void AddHeaderFooterSection(PdfPageTemplateElement pageTemplate, HeaderFooterSection Section)
