@@ -825,15 +825,13 @@ namespace Syncfusion.XlsIORenderer
                 // page number and page count fields.
                 if (text == "&P")
                 {
-                    PdfAutomaticField field = pageNumber;
-                    fields.Add(field);
+                    fields.Add(pageNumber);
                     formattedString += "{" + count + "}";
                     count++;
                 }
                 else if (text == "&N")
                 {
-                    PdfAutomaticField field = pageCount;
-                    fields.Add(field);
+                    fields.Add(pageCount);
                     formattedString += "{" + count + "}";
                     count++;
                 }
