@@ -39,7 +39,7 @@ namespace Syncfusion.XlsIORenderer
             string fontName = extendedFormatImpl.Font.FontName;
             double size = extendedFormatImpl.Font.Size;
             SplitText richText = null;
-            bool blsRichText = false;
+            bool isOverflowRichText = false;
             bool drawCell = true;
             int pvtRow = 1;
             int pvtCol = 1;
@@ -165,10 +165,10 @@ namespace Syncfusion.XlsIORenderer
 			// This lookup runs for pivot cells too, so a conditional format always overrides a
 			// pivot format. When ShowValue is false, no text is drawn, but the borders are still
 			// drawn at 831.
-			long combKey1 = ((long)cell.Row << ColumnBitsInCellIndex) + cell.Column;
-			if (_sortedListCf.ContainsKey(combKey1))
+			long cellKey = ((long)cell.Row << ColumnBitsInCellIndex) + cell.Column;
+			if (_sortedListCf.ContainsKey(cellKey))
 			{
-				_sortedListCf.TryGetValue(combKey1, out extendedFormatImpl);
+				_sortedListCf.TryGetValue(cellKey, out extendedFormatImpl);
 				if (extendedFormatImpl != null && extendedFormatImpl is ExtendedFormatStandAlone)
 				{
 					drawCell = (extendedFormatImpl as ExtendedFormatStandAlone).ShowValue;
@@ -212,7 +212,7 @@ namespace Syncfusion.XlsIORenderer
 						_pdfTextformat = splitText.Format;
 						if(splitText.RichText != null && splitText.RichText.Count > 1)
 						{
-							blsRichText = true;
+							isOverflowRichText = true;
 							richText = splitText;
 						}
 						cellText = splitText.Text;
@@ -256,12 +256,12 @@ namespace Syncfusion.XlsIORenderer
 				// drawn for them.
 				float totalBorderWidth = GetBorderWidth(borders[ExcelBordersIndex.EdgeLeft]) * 2;
 				float rightBordor = GetBorderWidth(borders[ExcelBordersIndex.EdgeRight]);
-				float topBorder = GetBorderWidth(borders[ExcelBordersIndex.EdgeBottom]);
+				float bottomBorder = GetBorderWidth(borders[ExcelBordersIndex.EdgeBottom]);
 				adjacentRect.X += (totalBorderWidth);
 				adjacentRect.Width -= (totalBorderWidth + rightBordor);
-				adjacentRect.Y -= topBorder;
-				var newCell = GetAdjacentRange(cell);
-				adjacentRect.Y += (GetBorderWidth(borders[ExcelBordersIndex.EdgeBottom]) > GetBorderWidth(borders[ExcelBordersIndex.EdgeTop])) ? GetBorderWidth(newCell.Borders[ExcelBordersIndex.EdgeBottom]) : GetBorderWidth(borders[ExcelBordersIndex.EdgeTop]);
+				adjacentRect.Y -= bottomBorder;
+				var adjacentRange = GetAdjacentRange(cell);
+				adjacentRect.Y += (GetBorderWidth(borders[ExcelBordersIndex.EdgeBottom]) > GetBorderWidth(borders[ExcelBordersIndex.EdgeTop])) ? GetBorderWidth(adjacentRange.Borders[ExcelBordersIndex.EdgeBottom]) : GetBorderWidth(borders[ExcelBordersIndex.EdgeTop]);
 				DrawIconSet(graphics, extendedFormatImpl, ref adjacentRect, null, cellText);
             }
 
@@ -271,15 +271,15 @@ namespace Syncfusion.XlsIORenderer
 			{
 				float totalBorderWidth = GetBorderWidth(borders[ExcelBordersIndex.EdgeLeft]) * 2;
 				float rightBordor = GetBorderWidth(borders[ExcelBordersIndex.EdgeRight]);
-				float topBorder = GetBorderWidth(borders[ExcelBordersIndex.EdgeBottom]);
+				float bottomBorder = GetBorderWidth(borders[ExcelBordersIndex.EdgeBottom]);
 				adjacentRect.X += (totalBorderWidth);
 				adjacentRect.Width -= (totalBorderWidth + rightBordor);
-				adjacentRect.Y -= topBorder;
-				var newCell = GetAdjacentRange(cell);
-				adjacentRect.Y += (GetBorderWidth(borders[ExcelBordersIndex.EdgeBottom]) > GetBorderWidth(borders[ExcelBordersIndex.EdgeTop])) ? GetBorderWidth(newCell.Borders[ExcelBordersIndex.EdgeBottom]) : GetBorderWidth(borders[ExcelBordersIndex.EdgeTop]);
+				adjacentRect.Y -= bottomBorder;
+				var adjacentRange = GetAdjacentRange(cell);
+				adjacentRect.Y += (GetBorderWidth(borders[ExcelBordersIndex.EdgeBottom]) > GetBorderWidth(borders[ExcelBordersIndex.EdgeTop])) ? GetBorderWidth(adjacentRange.Borders[ExcelBordersIndex.EdgeBottom]) : GetBorderWidth(borders[ExcelBordersIndex.EdgeTop]);
 
 			}
-            bool isNewSurrogate = false;
+            bool isFontSwitched = false;
             Syncfusion.Drawing.FontStyle fontStyle;
             if ((cellText != "" && !(iconOnly)) && drawCell)
             {
@@ -299,9 +299,9 @@ namespace Syncfusion.XlsIORenderer
                 // forces embedding below.
                 font.FontName = (_workBook.Application as ApplicationImpl).TryGetFontStream(font.FontName, (float)font.Size, fontStyle, out customstream);
                 string unicodeValue = cellText;
-                int value = 0;
+                int firstUnicodeIndex = 0;
                 if (unicodeValue != null)
-                    unicodeString = CheckUnicodestring(unicodeValue, out value);
+                    unicodeString = CheckUnicodestring(unicodeValue, out firstUnicodeIndex);
                 if (unicodeString)
                 {
 
@@ -322,7 +322,7 @@ namespace Syncfusion.XlsIORenderer
                         font.FontName = SwitchFonts(unicodeValue, fontCharSet, defFontName);
                     }
                     if (defFontName != font.FontName)
-                        isNewSurrogate = true;
+                        isFontSwitched = true;
                 }
                 Syncfusion.Drawing.Color color = NormalizeColor(font.RGBColor);
                 if (cellColor != Syncfusion.Drawing.Color.Empty)
@@ -399,11 +399,11 @@ namespace Syncfusion.XlsIORenderer
 
 				if (pdfFont == null)
 					return;
-                if (isNewSurrogate && nativeFont.Name != pdfFont.Name)
+                if (isFontSwitched && nativeFont.Name != pdfFont.Name)
                 {
                     if (unicodeString)
                     {
-                        Stream fallBackfontStream = Syncfusion.Drawing.SkiaSharpHelper.Extension.GetUnicodeFontStream(cellText[value].ToString(), pdfFont.Name);
+                        Stream fallBackfontStream = Syncfusion.Drawing.SkiaSharpHelper.Extension.GetUnicodeFontStream(cellText[firstUnicodeIndex].ToString(), pdfFont.Name);
                         if (fallBackfontStream != null)
                             pdfFont = new PdfTrueTypeFont(fallBackfontStream, pdfFont.Size, true, string.Empty, pdfFont.Style);
                     }
@@ -422,7 +422,7 @@ namespace Syncfusion.XlsIORenderer
                 bool hasRichText = cell.HasRichText;
                 // Plain text is measured by the PDF font with no bounds. Rich text is measured by
                 // the worksheet in pixels and converted to points.
-                if (!hasRichText && !blsRichText)
+                if (!hasRichText && !isOverflowRichText)
 				{
 					textSize = pdfFont.MeasureString(cellText, new SizeF(0, 0), _pdfTextformat, out result);
 					width = textSize.Width;
@@ -503,9 +503,9 @@ namespace Syncfusion.XlsIORenderer
                         char[] chars = cellText.ToCharArray();
                         Syncfusion.Drawing.SizeF firstCharsize = pdfFont.MeasureString(chars[0].ToString(), _pdfTextformat);
                         Syncfusion.Drawing.SizeF firstRotatedTextSize = new SizeF(firstCharsize.Width, firstCharsize.Height);
-                        float finalCharSize = pdfFont.MeasureString(cellText, _pdfTextformat).Width;
-                        Syncfusion.Drawing.SizeF finalcharSize = pdfFont.MeasureString(chars[chars.Length - 1].ToString(), _pdfTextformat);
-                        Syncfusion.Drawing.SizeF lastRotatedTextSize = new SizeF(finalcharSize.Width, finalcharSize.Height);
+                        float textWidth = pdfFont.MeasureString(cellText, _pdfTextformat).Width;
+                        Syncfusion.Drawing.SizeF lastCharSize = pdfFont.MeasureString(chars[chars.Length - 1].ToString(), _pdfTextformat);
+                        Syncfusion.Drawing.SizeF lastRotatedTextSize = new SizeF(lastCharSize.Width, lastCharSize.Height);
                         if (_pdfTextformat.Alignment == PdfTextAlignment.Right || (cell.HorizontalAlignment == ExcelHAlign.HAlignGeneral && GetCounterClockwiseRotation(extendedFormatImpl.Rotation) <= 0))
                         {
                             adjacentRect.Width -= _borderWidth;
@@ -529,15 +529,15 @@ namespace Syncfusion.XlsIORenderer
                             {
                                 StringBuilder  builder = new StringBuilder();
                                 string[] textSplitter = cellText.Split(new string[] { "\n" }, StringSplitOptions.RemoveEmptyEntries);
-                                for (int text = 0; text < textSplitter.Length; text++)
+                                for (int lineIndex = 0; lineIndex < textSplitter.Length; lineIndex++)
                                 {
-                                    if (adjacentRect.Width > pdfFont.MeasureString(textSplitter[text], _pdfTextformat).Height + pdfFont.MeasureString(builder.ToString(), _pdfTextformat).Height)
-                                        builder.Append(textSplitter[text] + "\n");
+                                    if (adjacentRect.Width > pdfFont.MeasureString(textSplitter[lineIndex], _pdfTextformat).Height + pdfFont.MeasureString(builder.ToString(), _pdfTextformat).Height)
+                                        builder.Append(textSplitter[lineIndex] + "\n");
                                 }
                                 cellText = builder.ToString();
                             }
                         }
-                        DrawRotatedText(adjacentRect, extendedFormatImpl, cell, cellText, graphics, pdfFont, pdfBrush, _pdfTextformat, firstRotatedTextSize, finalCharSize, lastRotatedTextSize);
+                        DrawRotatedText(adjacentRect, extendedFormatImpl, cell, cellText, graphics, pdfFont, pdfBrush, _pdfTextformat, firstRotatedTextSize, textWidth, lastRotatedTextSize);
                     }
                     else
                     {
@@ -605,11 +605,11 @@ namespace Syncfusion.XlsIORenderer
 								if (hasRichText)
 								{
 									RangeRichTextString rangeRichText = cell.RichText as RangeRichTextString;
-									List<IFont> tabFonts = new List<IFont>();
-									text.RichText = _workBookImpl.GetDrawString(cell.Text, rangeRichText, out tabFonts, font);
-									text.RichTextFont = tabFonts;
+									List<IFont> runFonts = new List<IFont>();
+									text.RichText = _workBookImpl.GetDrawString(cell.Text, rangeRichText, out runFonts, font);
+									text.RichTextFont = runFonts;
 								}
-								if(blsRichText)
+								if(isOverflowRichText)
 								{
 									text.RichText = new List<string>(richText.RichText);
 									text.RichTextFont =	new List<IFont>(richText.RichTextFont);
@@ -742,9 +742,9 @@ namespace Syncfusion.XlsIORenderer
                                 if (!cell.WrapText && (cell.HasNumber || cell.HasFormulaNumberValue) && cell.NumberFormat.Contains("*") && cellText.StartsWith(" ") && cellText.EndsWith(" "))
                                 {
 									bool isRepeat = false;
-									for (int colindex = 0; colindex <= cell.ConditionalFormats.Count - 1; colindex++)
+									for (int cfIndex = 0; cfIndex <= cell.ConditionalFormats.Count - 1; cfIndex++)
 									{
-										if (cell.ConditionalFormats[colindex].FormatType == ExcelCFType.LowestHighestValue)
+										if (cell.ConditionalFormats[cfIndex].FormatType == ExcelCFType.LowestHighestValue)
                                         {
 											isRepeat = true;
 											break;
@@ -813,13 +813,13 @@ namespace Syncfusion.XlsIORenderer
                             {
                                 adjacentRect.Y -= GetBorderWidth(borders[ExcelBordersIndex.EdgeBottom]);
 
-                                var newCell = GetAdjacentRange(cell);
+                                var adjacentRange = GetAdjacentRange(cell);
 
-                                adjacentRect.Y += (GetBorderWidth(newCell.Borders[ExcelBordersIndex.EdgeBottom]) > GetBorderWidth(borders[ExcelBordersIndex.EdgeTop])) ? GetBorderWidth(newCell.Borders[ExcelBordersIndex.EdgeBottom]) : GetBorderWidth(borders[ExcelBordersIndex.EdgeTop]);
+                                adjacentRect.Y += (GetBorderWidth(adjacentRange.Borders[ExcelBordersIndex.EdgeBottom]) > GetBorderWidth(borders[ExcelBordersIndex.EdgeTop])) ? GetBorderWidth(adjacentRange.Borders[ExcelBordersIndex.EdgeBottom]) : GetBorderWidth(borders[ExcelBordersIndex.EdgeTop]);
                             }
                         }
                         bool isTextDrawn = false;
-                        if (!hasRichText && !blsRichText)
+                        if (!hasRichText && !isOverflowRichText)
                         {
                             if (!isSymbol || (isSymbol && cell.HasNumber))
                             {
@@ -922,27 +922,27 @@ namespace Syncfusion.XlsIORenderer
                                         fonts.RemoveAt(index);
                                         // The next free place for this run's entries.
                                         int at = index;
-                                        for (int num = 0; num < part.Length; num++)
+                                        for (int charIndex = 0; charIndex < part.Length; charIndex++)
                                         {
-                                            if (Char.IsHighSurrogate(part[num]) && num + 1 < part.Length && Char.IsLowSurrogate(part[num + 1]))
+                                            if (Char.IsHighSurrogate(part[charIndex]) && charIndex + 1 < part.Length && Char.IsLowSurrogate(part[charIndex + 1]))
                                             {
-                                                string sr = new string(new char[] { part[num], part[num + 1] });
-                                                if (sr == "\U000f0147")
+                                                string surrogatePair = new string(new char[] { part[charIndex], part[charIndex + 1] });
+                                                if (surrogatePair == "\U000f0147")
                                                 {
-                                                    strRich.Insert(at, sr);
+                                                    strRich.Insert(at, surrogatePair);
                                                     fonts.Insert(at++, currentFont);
-                                                    num++;
+                                                    charIndex++;
                                                 }
                                                 else
 
                                                 {
-                                                    strRich.Insert(at, part[num].ToString());
+                                                    strRich.Insert(at, part[charIndex].ToString());
                                                     fonts.Insert(at++, currentFont);
                                                 }
                                             }
                                             else
                                             {
-                                                strRich.Insert(at, part[num].ToString());
+                                                strRich.Insert(at, part[charIndex].ToString());
                                                 fonts.Insert(at++, currentFont);
                                             }
                                         }
@@ -952,7 +952,7 @@ namespace Syncfusion.XlsIORenderer
                             }
                             DrawRTFText(cellRect, adjacentRect, graphics, fonts, strRich, false, true, false, false, false);
                         }
-                        else if (blsRichText)
+                        else if (isOverflowRichText)
                         {
                             // Overflow rich text is drawn from the runs saved with it.
                             DrawRTFText(cellRect, adjacentRect, graphics, richText.RichTextFont, richText.RichText, false, true, false, false, false);
