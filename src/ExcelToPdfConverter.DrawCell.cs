@@ -164,7 +164,7 @@ namespace Syncfusion.XlsIORenderer
             }
 			// This lookup runs for pivot cells too, so a conditional format always overrides a
 			// pivot format. When ShowValue is false, no text is drawn, but the borders are still
-			// drawn at 831.
+			// drawn at the end.
 			long cellKey = ((long)cell.Row << ColumnBitsInCellIndex) + cell.Column;
 			if (_sortedListCf.ContainsKey(cellKey))
 			{
@@ -218,7 +218,7 @@ namespace Syncfusion.XlsIORenderer
 						cellText = splitText.Text;
 						adjacentRect = splitText.OriginRect;
 						// OriginRect was stored with the old page width and start offset already
-						// subtracted (534), so adding the current start offset places it on this
+						// subtracted when queued, so adding the current start offset places it on this
 						// page.
 						adjacentRect.X += _startPageXPosition;
 						SplitTexts.RemoveAt(i);
@@ -266,7 +266,7 @@ namespace Syncfusion.XlsIORenderer
             }
 
 			// Hidden-value cells get the same inset, but nothing is drawn into it; only the
-			// borders are drawn at 831.
+			// borders are drawn, at the end.
 			if (!drawCell)
 			{
 				float totalBorderWidth = GetBorderWidth(borders[ExcelBordersIndex.EdgeLeft]) * 2;
@@ -388,8 +388,8 @@ namespace Syncfusion.XlsIORenderer
 				if (unicodeString && !_fontList.Contains(nativeFont.Name))
 				{
 					// When the switched font is not in _fontList, the native font is regenerated
-					// from the renamed format font. nameIsChanged then changes right alignment at
-					// 630.
+					// from the renamed format font. nameIsChanged then changes right alignment
+					// further down.
 					nativeFont = extendedFormatImpl.Font.GenerateNativeFont();
 					nameIsChanged = true;
 				}
