@@ -43,7 +43,7 @@ namespace Syncfusion.XlsIORenderer
 			string[] headerValue;
 			float width = 0f;
 
-			bool _isUnicodeFont = false;
+			bool isControlRemoved = false;
 			bool _allowHeaderFooterOption = false;
 			bool _hasPicture = false;
 			foreach (KeyValuePair<string, string> keyValue in pageSetups)
@@ -324,12 +324,12 @@ namespace Syncfusion.XlsIORenderer
 						}
 						else if (!string.IsNullOrEmpty(headerList[0]))
 						{
-							// _isUnicodeFont tells whether this token had a leading '&' removed.
-							_isUnicodeFont = false;
+							// isControlRemoved tells whether this token had a leading '&' removed.
+							isControlRemoved = false;
 							if (headerList[0].StartsWith("&",StringComparison.Ordinal))
 							{
 								headerList[0] = headerList[0].Remove(headerList[0].IndexOf('&'), 1);
-								_isUnicodeFont = true;
+								isControlRemoved = true;
 							}
 							// If stripping the '&' leaves an empty string, no entry is added, but
 							// the token is still removed.
@@ -337,7 +337,7 @@ namespace Syncfusion.XlsIORenderer
 							{
 								headerValue = new string[1];
 								headerList.CopyTo(0, headerValue, 0, 1);
-								hfFontColorSettings = GetHeaderFooterValues(headerValue, headerValue.Length, hfFontColorSettings, _isUnicodeFont);
+								hfFontColorSettings = GetHeaderFooterValues(headerValue, headerValue.Length, hfFontColorSettings, isControlRemoved);
 								// Braces are doubled so the string.Format below prints them
 								// literally: "{x}" becomes "{{x}}", which formats back to "{x}".
 								headerList[0] = FormatHeaderFooterString(headerList[0]);
@@ -425,21 +425,21 @@ namespace Syncfusion.XlsIORenderer
 				// "100" is ignored and the previous size is kept.
 				if (headerFooterValues[hfCount].Length >= 1 && headerFooterValues[hfCount].Length <= 2 && this.CheckDigit(headerFooterValues[hfCount]))
 				{
-					for (int count1 = 0; count1 < headerFooterValues[hfCount].Length; count1++)
+					for (int charIndex = 0; charIndex < headerFooterValues[hfCount].Length; charIndex++)
 					{
-						if (Char.IsDigit(headerFooterValues[hfCount][count1])) // '&'+", in case of normal
+						if (Char.IsDigit(headerFooterValues[hfCount][charIndex])) // '&'+", in case of normal
 						{
 							if (headerFooterValues[hfCount].Length != 1 && !headerFooterValues[hfCount].StartsWith("&",StringComparison.Ordinal))
 							{
-								if (!Char.IsDigit(headerFooterValues[hfCount][count1 + 1])) // in case of size all in single word
+								if (!Char.IsDigit(headerFooterValues[hfCount][charIndex + 1])) // in case of size all in single word
 								{
 									continue;
 								}
 								
-								fontSize = Int32.Parse(new string(new char[2] { headerFooterValues[hfCount][count1], headerFooterValues[hfCount][count1 + 1] }),System.Globalization.NumberStyles.Any,invariantCulture);
+								fontSize = Int32.Parse(new string(new char[2] { headerFooterValues[hfCount][charIndex], headerFooterValues[hfCount][charIndex + 1] }),System.Globalization.NumberStyles.Any,invariantCulture);
 								break;
 							}
-							fontSize = Int32.Parse(headerFooterValues[hfCount][count1].ToString(),System.Globalization.NumberStyles.Any,invariantCulture);
+							fontSize = Int32.Parse(headerFooterValues[hfCount][charIndex].ToString(),System.Globalization.NumberStyles.Any,invariantCulture);
 							break;
 						}
 					}
@@ -563,10 +563,9 @@ namespace Syncfusion.XlsIORenderer
 		{
 			// An empty string returns true. The only caller checks for a length of at least one
 			// first.
-			string tempValues = values;
-			for (int charCount = 0; charCount < tempValues.Length; charCount++)
+			for (int charCount = 0; charCount < values.Length; charCount++)
 			{
-				if (!Char.IsDigit(tempValues[charCount]))
+				if (!Char.IsDigit(values[charCount]))
 				{
 					return false;
 				}
@@ -603,7 +602,7 @@ namespace Syncfusion.XlsIORenderer
 		{
 
 			bool isRich = true;
-			bool exist = false;
+			bool hasPlainText = false;
 
 			for (int _count = 0; _count < headervalues.Length; _count++)
 			{
@@ -612,9 +611,9 @@ namespace Syncfusion.XlsIORenderer
 				bool isSeparatedHFValue = headervalues[_count].StartsWith("&\"") || (headervalues[_count].Length > 2 && Char.IsDigit(headervalues[_count][1]) && !(headervalues[_count][0] == '&'));
 
 				if (headervalues[_count] != string.Empty && !isSeparatedHFValue)
-					exist = true;
+					hasPlainText = true;
 
-				else if (exist & isSeparatedHFValue)
+				else if (hasPlainText & isSeparatedHFValue)
 					isRich = false;
 			}
 			// Returns false once a separated font or size token follows plain text. For example,
@@ -720,60 +719,60 @@ namespace Syncfusion.XlsIORenderer
 		{
 			// RectangleF is a struct, so changes to rect below stay local. The only effect outside
 			// the returned point is on _cellDisplayText.
-			int _rotationAngle = rotationAngle;
+			int actualAngle = rotationAngle;
 			float _stringLength = stringLength;
-			PointF first = PointF.Empty;
-			PointF second = PointF.Empty;
+			PointF point = PointF.Empty;
+			PointF displayPoint = PointF.Empty;
 
 			// The absolute angle drives the sine terms. The signed rotationAngle still decides the
 			// direction of each branch.
-			if (_rotationAngle <= 0)
-				_rotationAngle = -rotationAngle;
+			if (actualAngle <= 0)
+				actualAngle = -rotationAngle;
 
 			if (verticalAlign == ExcelVAlign.VAlignTop)
 			{
 				// Integer division: 90/rotationAngle is 2 at 45° and 1 for 46° to 89°, so the
 				// offset is half the first character's size at 45° and its full size above that.
-				first = rotationAngle < 0 ? new PointF(rect.Left + firstCharSize.Width / 2, rect.Top + firstCharSize.Width / 2) : ((rotationAngle >= 45 && rotationAngle < 90) ? new PointF(rect.Left + firstCharSize.Height/(90/rotationAngle), rect.Top + firstCharSize.Width/(90/rotationAngle)) : new PointF(rect.Left + firstCharSize.Width, rect.Top));
+				point = rotationAngle < 0 ? new PointF(rect.Left + firstCharSize.Width / 2, rect.Top + firstCharSize.Width / 2) : ((rotationAngle >= 45 && rotationAngle < 90) ? new PointF(rect.Left + firstCharSize.Height/(90/rotationAngle), rect.Top + firstCharSize.Width/(90/rotationAngle)) : new PointF(rect.Left + firstCharSize.Width, rect.Top));
 
 				if (rotationAngle == 90)
-					first = new PointF(rect.Left + firstCharSize.Height, rect.Top + firstCharSize.Width);
+					point = new PointF(rect.Left + firstCharSize.Height, rect.Top + firstCharSize.Width);
 
-				var X = first.X;
-				var Y = first.Y;
+				var x = point.X;
+				var y = point.Y;
 
 				// Vertical extent of the rotated text. For example, a length of 100 at 30° gives
 				// 50.
-				double sin = _stringLength * Math.Sin(DegreeToRadian(_rotationAngle));
+				double verticalExtent = _stringLength * Math.Sin(DegreeToRadian(actualAngle));
 				if (rotationAngle < 0)
 				{
 					// For clockwise text, the drop is capped at the cell height less one character
 					// height.
-					if (sin > rect.Height)
+					if (verticalExtent > rect.Height)
 					{
-						Y += rect.Height;
-						Y -= firstCharSize.Height;
+						y += rect.Height;
+						y -= firstCharSize.Height;
 
 					}
 					else
-						Y += (float)sin;
+						y += (float)verticalExtent;
 				}
 				else
 				{
-					Y = first.Y;
+					y = point.Y;
 				}
 
-				if (Y > rect.Bottom + rect.Top)
+				if (y > rect.Bottom + rect.Top)
 				{
 					//changed. b'cos firstCharSize position may change.
-					Y = rect.Top + rect.Bottom;
-					X -= firstCharSize.Width;
-					Y -= firstCharSize.Width;
+					y = rect.Top + rect.Bottom;
+					x -= firstCharSize.Width;
+					y -= firstCharSize.Width;
 				}
 
 				// At ±90° the text is wrapped to the cell height less one character width. Each
-				// wrapped line except the first and bare "\r\n" lines moves X right by the line
-				// spacing plus the height of its first character. At -90° X does not move.
+				// wrapped line except the first and bare "\r\n" lines moves x right by the line
+				// spacing plus the height of its first character. At -90° x does not move.
 				if (rotationAngle == 90 || rotationAngle == -90)
 				{
 					rect.Width = rect.Height - firstCharSize.Width;
@@ -797,7 +796,7 @@ namespace Syncfusion.XlsIORenderer
 						}
 						if (rotationAngle != -90)
 						{
-							X += lineSpacing;
+							x += lineSpacing;
 						}
 
 					}
@@ -810,14 +809,14 @@ namespace Syncfusion.XlsIORenderer
 				{
 					PointF rectTopRight = PointF.Empty;
 					rectTopRight.X = rect.Right;
-					rectTopRight.Y = rect.Top + (float)(stringLength * Math.Sin(DegreeToRadian(_rotationAngle)));
+					rectTopRight.Y = rect.Top + (float)(stringLength * Math.Sin(DegreeToRadian(actualAngle)));
 
 					// Distance from the start point to the cell's right edge at the height the
 					// text reaches. When it exceeds the cell width, the text is re-fitted to that
 					// longer length.
-					float xx = rectTopRight.X - X;
-					float yy = rectTopRight.Y - Y;
-					float stringSpace = (float)Math.Sqrt(xx * xx + yy * yy);
+					float deltaX = rectTopRight.X - x;
+					float deltaY = rectTopRight.Y - y;
+					float stringSpace = (float)Math.Sqrt(deltaX * deltaX + deltaY * deltaY);
 
 					if (stringSpace > rect.Width)
 					{
@@ -828,38 +827,38 @@ namespace Syncfusion.XlsIORenderer
 				}
 
 
-				second = new PointF(X, Y);
+				displayPoint = new PointF(x, y);
 			}
 			else if (verticalAlign == ExcelVAlign.VAlignCenter)
 			{
-				PointF p1 = new PointF(rect.Left, rect.Top);
-				PointF p2 = new PointF(rect.Left, rect.Bottom);
-				PointF center = new PointF((p1.X + p2.X) / 2, (p1.Y + p2.Y) / 2);
+				PointF topLeft = new PointF(rect.Left, rect.Top);
+				PointF bottomLeft = new PointF(rect.Left, rect.Bottom);
+				PointF center = new PointF((topLeft.X + bottomLeft.X) / 2, (topLeft.Y + bottomLeft.Y) / 2);
 				// The offset grows with the angle: a length of 90 at 45° gives 22.5 above or below
 				// the centre.
-				float _value = stringLength / 180 * _rotationAngle;
+				float centerOffset = stringLength / 180 * actualAngle;
 				//	Detect the where the rotation is applied.
 				if (rotationAngle > 0)
 				{
 					//	Anti-clockwise rotation.
-					second = new PointF(center.X, center.Y - _value);
+					displayPoint = new PointF(center.X, center.Y - centerOffset);
 					if (rotationAngle < 45)
 					{
-						second.X = second.X + firstCharSize.Width;
-						second.Y = second.Y - (firstCharSize.Width / 2.0f);
+						displayPoint.X = displayPoint.X + firstCharSize.Width;
+						displayPoint.Y = displayPoint.Y - (firstCharSize.Width / 2.0f);
 					}
 					else if (rotationAngle >= 45 && rotationAngle < 90)
 					{
-						second.X = second.X + firstCharSize.Height;
-						second.Y = second.Y - (firstCharSize.Width / 2.0f);
+						displayPoint.X = displayPoint.X + firstCharSize.Height;
+						displayPoint.Y = displayPoint.Y - (firstCharSize.Width / 2.0f);
 					}
 					else
-						second.X = second.X + firstCharSize.Height;
+						displayPoint.X = displayPoint.X + firstCharSize.Height;
 				}
 				else
 				{
-					second = new PointF(center.X, center.Y + _value);
-					second.X = second.X + (firstCharSize.Width / 2.0f);
+					displayPoint = new PointF(center.X, center.Y + centerOffset);
+					displayPoint.X = displayPoint.X + (firstCharSize.Width / 2.0f);
 				}
 
 				if (rotationAngle == 90 || rotationAngle == -90)
@@ -885,7 +884,7 @@ namespace Syncfusion.XlsIORenderer
 						}
 						if (rotationAngle != -90)
 						{
-							second.X = second.X + lineSpacing;
+							displayPoint.X = displayPoint.X + lineSpacing;
 						}
 
 					}
@@ -897,41 +896,41 @@ namespace Syncfusion.XlsIORenderer
 			{
 				// Bottom alignment starts one character above the bottom edge. Above 45° the
 				// character's width and height swap roles, matching the rotated glyph.
-				first = rotationAngle < 0 ? new PointF(rect.Left + firstCharSize.Width / 2, rect.Bottom - firstCharSize.Height) : rotationAngle > 45 ? new PointF(rect.Left + firstCharSize.Height, rect.Bottom - firstCharSize.Width) : new PointF(rect.Left + firstCharSize.Width, rect.Bottom - firstCharSize.Height);
+				point = rotationAngle < 0 ? new PointF(rect.Left + firstCharSize.Width / 2, rect.Bottom - firstCharSize.Height) : rotationAngle > 45 ? new PointF(rect.Left + firstCharSize.Height, rect.Bottom - firstCharSize.Width) : new PointF(rect.Left + firstCharSize.Width, rect.Bottom - firstCharSize.Height);
 
 
 				if (rotationAngle == 90)
-					first = new PointF(rect.Left + firstCharSize.Height, rect.Bottom - firstCharSize.Width);
+					point = new PointF(rect.Left + firstCharSize.Height, rect.Bottom - firstCharSize.Width);
 				else if (rotationAngle == -90)
-					first = new PointF(rect.Left + firstCharSize.Height / 4, rect.Bottom - firstCharSize.Width);
+					point = new PointF(rect.Left + firstCharSize.Height / 4, rect.Bottom - firstCharSize.Width);
 
-				var X1 = first.X;
-				var Y1 = first.Y;
-				double sin = _stringLength * Math.Sin(DegreeToRadian(_rotationAngle));
+				var x = point.X;
+				var y = point.Y;
+				double verticalExtent = _stringLength * Math.Sin(DegreeToRadian(actualAngle));
 				// For anti-clockwise text the start moves up by the vertical extent. Only at
 				// exactly 90° is that move capped at the cell height less one character height.
 				if (rotationAngle > 0)
 				{
 					if (rotationAngle != 90)
 					{
-						Y1 -= (float)sin;
+						y -= (float)verticalExtent;
 					}
 
-					else if (sin > rect.Height)
+					else if (verticalExtent > rect.Height)
 					{
-						Y1 -= rect.Height;
-						Y1 += firstCharSize.Height;
+						y -= rect.Height;
+						y += firstCharSize.Height;
 					}
 					else
-						Y1 -= (float)sin;
+						y -= (float)verticalExtent;
 
 				}
-				if (Y1 > rect.Bottom + rect.Top)
+				if (y > rect.Bottom + rect.Top)
 				{
 					//changed. b'cos firstCharSize position may change.
-					Y1 = rect.Top + rect.Bottom;
-					X1 -= firstCharSize.Width / 2;
-					Y1 -= firstCharSize.Width / 2;
+					y = rect.Top + rect.Bottom;
+					x -= firstCharSize.Width / 2;
+					y -= firstCharSize.Width / 2;
 				}
 
 				if (rotationAngle == 90 || rotationAngle == -90)
@@ -959,7 +958,7 @@ namespace Syncfusion.XlsIORenderer
 						}
 						if (rotationAngle != -90)
 						{
-							X1 = X1 + lineSpacing;
+							x = x + lineSpacing;
 						}
 
 					}
@@ -970,11 +969,11 @@ namespace Syncfusion.XlsIORenderer
 				{
 					PointF rectTopRight = PointF.Empty;
 					rectTopRight.X = rect.Right;
-					rectTopRight.Y = rect.Top + (float)(stringLength * Math.Sin(DegreeToRadian(_rotationAngle)));
+					rectTopRight.Y = rect.Top + (float)(stringLength * Math.Sin(DegreeToRadian(actualAngle)));
 
-					float xx = rectTopRight.X - X1;
-					float yy = rectTopRight.Y - Y1;
-					float stringSpace = (float)Math.Sqrt(xx * xx + yy * yy);
+					float deltaX = rectTopRight.X - x;
+					float deltaY = rectTopRight.Y - y;
+					float stringSpace = (float)Math.Sqrt(deltaX * deltaX + deltaY * deltaY);
 
 					if (stringSpace > rect.Width)
 					{
@@ -984,10 +983,10 @@ namespace Syncfusion.XlsIORenderer
 
 				}
 
-				second = new PointF(X1, Y1);
+				displayPoint = new PointF(x, y);
 			}
 			// Vertical alignments other than top, centre and bottom return PointF.Empty.
-			return second;
+			return displayPoint;
 		}
 		#endregion //TextDirectionWithRotationAngle
     }
