@@ -41,20 +41,20 @@ namespace Syncfusion.XlsIORenderer
                 point = rotationAngle < 0 ? (rotationAngle > -45) ? new PointF((rect.Right - lastCharSize.Width), rect.Top) : new PointF(rect.Right - lastCharSize.Height, rect.Top + lastCharSize.Width) : rotationAngle < 45 ? new PointF(rect.Right - lastCharSize.Width, rect.Top) : new PointF(rect.Right, rect.Top);
                 float x = point.X;
                 float y = point.Y;
-                // horizontalOffset holds the vertical rise (sine) and verticalOffset the
+                // verticalOffset holds the vertical rise (sine) and horizontalOffset the
                 // horizontal run (cosine) of the rotated text. Example: length 100 at 30 degrees
                 // gives a rise of 50 and a run of about 86.6, so x moves 86.6 left.
-                double horizontalOffset = actualStringLength * Math.Sin(DegreeToRadian(actualAngle));
-                double verticalOffset = actualStringLength * Math.Cos(DegreeToRadian(actualAngle));
-                x = x - (float)verticalOffset;
+                double verticalOffset = actualStringLength * Math.Sin(DegreeToRadian(actualAngle));
+                double horizontalOffset = actualStringLength * Math.Cos(DegreeToRadian(actualAngle));
+                x = x - (float)horizontalOffset;
                 if (rotationAngle < 0)
                 {
-                    if (horizontalOffset > rect.Height)
+                    if (verticalOffset > rect.Height)
                     {
-                        horizontalOffset = rect.Height;
-                        horizontalOffset -= firstCharSize.Width;
+                        verticalOffset = rect.Height;
+                        verticalOffset -= firstCharSize.Width;
                     }
-                    y = y + (float)horizontalOffset;
+                    y = y + (float)verticalOffset;
                 }
                 else
                 {
@@ -85,17 +85,17 @@ namespace Syncfusion.XlsIORenderer
                 if (rotationAngle == 90 || rotationAngle == -90)
                 {
                     rect.Width = rect.Height - firstCharSize.Width;
-                    List<string> charsList = GetDisplayWrapTextList(nativeFont, format, _cellDisplayText, rect);
+                    List<string> wrappedLines = GetDisplayWrapTextList(nativeFont, format, _cellDisplayText, rect);
                     float totalHeight = 0;
 
                     StringBuilder wrapText = new StringBuilder();
-                    // charsList[0] is read without a count check, so GetDisplayWrapTextList is
+                    // wrappedLines[0] is read without a count check, so GetDisplayWrapTextList is
                     // expected to return at least one piece here.
-                    wrapText.Append(charsList[0]);
-                    charsList.RemoveAt(0);
-                    if (charsList.Count != 0)
+                    wrapText.Append(wrappedLines[0]);
+                    wrappedLines.RemoveAt(0);
+                    if (wrappedLines.Count != 0)
                     {
-                        foreach (string str in charsList)
+                        foreach (string str in wrappedLines)
                         {
                             if (str != "\r\n")
                             {
@@ -167,14 +167,14 @@ namespace Syncfusion.XlsIORenderer
                         point.Y -= (lastCharSize.Width / (90 / actualAngle));
                     }
                 }
-                double horizontalOffset = actualStringLength * Math.Sin(DegreeToRadian(actualAngle));
-                double verticalOffset = actualStringLength * Math.Cos(DegreeToRadian(actualAngle));
+                double verticalOffset = actualStringLength * Math.Sin(DegreeToRadian(actualAngle));
+                double horizontalOffset = actualStringLength * Math.Cos(DegreeToRadian(actualAngle));
                 float x = point.X;
                 float y = point.Y;
-                x = x - (float)verticalOffset;
+                x = x - (float)horizontalOffset;
                 if (rotationAngle > 0)
                 {
-                    y = y - (float)horizontalOffset;
+                    y = y - (float)verticalOffset;
                     // The start point is clamped to the cell's top edge for upward text and to its
                     // bottom edge for downward text.
                     if (y < rect.Top)
@@ -182,22 +182,22 @@ namespace Syncfusion.XlsIORenderer
                 }
                 else
                 {
-                    y = y + (float)horizontalOffset;
+                    y = y + (float)verticalOffset;
                     if (y > rect.Bottom)
                         y = rect.Bottom;
                 }
                 if (rotationAngle == 90 || rotationAngle == -90)
                 {
                     rect.Width = rect.Height - firstCharSize.Width;
-                    List<string> charsList = GetDisplayWrapTextList(nativeFont, format, _cellDisplayText, rect);
+                    List<string> wrappedLines = GetDisplayWrapTextList(nativeFont, format, _cellDisplayText, rect);
                     float totalHeight = 0;
 
                     StringBuilder wrapText = new StringBuilder();
-                    wrapText.Append(charsList[0]);
-                    charsList.RemoveAt(0);
-                    if (charsList.Count != 0)
+                    wrapText.Append(wrappedLines[0]);
+                    wrappedLines.RemoveAt(0);
+                    if (wrappedLines.Count != 0)
                     {
-                        foreach (string str in charsList)
+                        foreach (string str in wrappedLines)
                         {
                             if (str != "\r\n")
                             {
@@ -223,9 +223,9 @@ namespace Syncfusion.XlsIORenderer
                 point = rotationAngle < 0 ? (rotationAngle < -45) ? new PointF((rect.Right - lastCharSize.Width /(90 /actualAngle)), (rect.Bottom - (lastCharSize.Width))) : ((rotationAngle > -23) ? (new PointF((rect.Right - lastCharSize.Width), (rect.Bottom - lastCharSize.Height))) : (new PointF(rect.Right - (lastCharSize.Width), rect.Bottom - lastCharSize.Width))) : (rotationAngle > 45) ? new PointF((rect.Right - lastCharSize.Width / (90 / actualAngle)), (rect.Bottom - lastCharSize.Width/(90/actualAngle))) : new PointF((rect.Right - lastCharSize.Width), (rect.Bottom - lastCharSize.Height));
                 float x = point.X;
                 float y = point.Y;
-                double horizontalOffset = actualStringLength * Math.Sin(DegreeToRadian(actualAngle));
-                double verticalOffset = actualStringLength * Math.Cos(DegreeToRadian(actualAngle));
-                x = x - (float)verticalOffset;
+                double verticalOffset = actualStringLength * Math.Sin(DegreeToRadian(actualAngle));
+                double horizontalOffset = actualStringLength * Math.Cos(DegreeToRadian(actualAngle));
+                x = x - (float)horizontalOffset;
                 if (rotationAngle < 0)
                 {
                     if (rotationAngle > -45)
@@ -247,19 +247,19 @@ namespace Syncfusion.XlsIORenderer
                 {
                     // At +90, text longer than the cell height starts one cell height above the
                     // bottom, plus one character height, instead of its full rise.
-                    if (horizontalOffset > rect.Height)
+                    if (verticalOffset > rect.Height)
                     {
                         y -= rect.Height;
                         y += firstCharSize.Height;
                     }
                     else
                     {
-                        y -= (float)horizontalOffset;
+                        y -= (float)verticalOffset;
                     }
                 }
                 else
                 {
-                    y = y - (float)horizontalOffset;
+                    y = y - (float)verticalOffset;
                 }
                 if (y > (rect.Bottom + rect.Top))
                 {
@@ -270,19 +270,19 @@ namespace Syncfusion.XlsIORenderer
                 if (rotationAngle == 90 || rotationAngle == -90)
                 {
                     rect.Width = rect.Height - firstCharSize.Height;
-                    List<string> charsList = GetDisplayWrapTextList(nativeFont, format, _cellDisplayText, rect);
+                    List<string> wrappedLines = GetDisplayWrapTextList(nativeFont, format, _cellDisplayText, rect);
                     float totalHeight = 0;
                     StringBuilder wrapText = new StringBuilder();
                     // Unlike the other wrap blocks, this one tolerates an empty wrap list and then
                     // leaves _cellDisplayText empty.
-                    if (charsList.Count > 0)
+                    if (wrappedLines.Count > 0)
                     {
-                        wrapText.Append(charsList[0]);
-                        charsList.RemoveAt(0);
+                        wrapText.Append(wrappedLines[0]);
+                        wrappedLines.RemoveAt(0);
                     }
-                    if (charsList.Count != 0)
+                    if (wrappedLines.Count != 0)
                     {
-                        foreach (string str in charsList)
+                        foreach (string str in wrappedLines)
                         {
                             if (str != "\r\n")
                             {
@@ -345,10 +345,10 @@ namespace Syncfusion.XlsIORenderer
                 {
                     point = new PointF((midPoint.X + midRigthOffset), midPoint.Y);
                     point.Y += lastCharSize.Width;
-                    double horizontalOffset = actualStringLength * Math.Sin(DegreeToRadian(actualAngle));
-                    double verticalOffset = actualStringLength * Math.Cos(DegreeToRadian(actualAngle));
-                    x = (float)(point.X - verticalOffset);
-                    y = (float)(point.Y + horizontalOffset);
+                    double verticalOffset = actualStringLength * Math.Sin(DegreeToRadian(actualAngle));
+                    double horizontalOffset = actualStringLength * Math.Cos(DegreeToRadian(actualAngle));
+                    x = (float)(point.X - horizontalOffset);
+                    y = (float)(point.Y + verticalOffset);
                     if (y > rect.Bottom)
                     {
                         y = rect.Bottom;
@@ -363,14 +363,14 @@ namespace Syncfusion.XlsIORenderer
                 if (rotationAngle == 90 || rotationAngle == -90)
                 {
                     rect.Width = rect.Height - firstCharSize.Width;
-                    List<string> charsList = GetDisplayWrapTextList(nativeFont, format, _cellDisplayText, rect);
+                    List<string> wrappedLines = GetDisplayWrapTextList(nativeFont, format, _cellDisplayText, rect);
                     float totalHeight = 0;
                     StringBuilder wrapText = new StringBuilder();
-                    wrapText.Append(charsList[0]);
-                    charsList.RemoveAt(0);
-                    if (charsList.Count != 0)
+                    wrapText.Append(wrappedLines[0]);
+                    wrappedLines.RemoveAt(0);
+                    if (wrappedLines.Count != 0)
                     {
-                        foreach (string str in charsList)
+                        foreach (string str in wrappedLines)
                         {
                             if (str != "\r\n")
                             {
@@ -399,23 +399,23 @@ namespace Syncfusion.XlsIORenderer
                 PointF midPoint = new PointF(rect.Left + rect.Width / 2, rect.Top + (rect.Height / 2));
                 // Half the length is used so the middle of the rotated text lands on the cell
                 // centre.
-                float newstringLength = stringLength / 2;
-                double horizontalOffset = newstringLength * Math.Sin(DegreeToRadian(actualAngle));
-                double verticalOffset = newstringLength * Math.Cos(DegreeToRadian(actualAngle));
+                float halfStringLength = stringLength / 2;
+                double verticalOffset = halfStringLength * Math.Sin(DegreeToRadian(actualAngle));
+                double horizontalOffset = halfStringLength * Math.Cos(DegreeToRadian(actualAngle));
                 if (rotationAngle < 0 && rotationAngle >= -90)
                 {
-                    midPoint.Y += (float)horizontalOffset;
-                    float heightCount = 0;
-                    // For multi-line text, heightCount estimates the line count as total height
+                    midPoint.Y += (float)verticalOffset;
+                    float lineCount = 0;
+                    // For multi-line text, lineCount estimates the number of lines as total height
                     // over one character height. Example: 36 over 12 is 3 lines, so x moves a
                     // further 18 left.
                     if(_cellDisplayText.Contains("\n"))
                     {
-                        heightCount = (nativeFont.MeasureString(_cellDisplayText, format).Height) / (firstCharSize.Height);
-                        midPoint.X -= ((float)verticalOffset + (firstCharSize.Height * heightCount) / 2);
+                        lineCount = (nativeFont.MeasureString(_cellDisplayText, format).Height) / (firstCharSize.Height);
+                        midPoint.X -= ((float)horizontalOffset + (firstCharSize.Height * lineCount) / 2);
                     }
                     else
-                        midPoint.X -= ((float)verticalOffset + (firstCharSize.Height / 2));
+                        midPoint.X -= ((float)horizontalOffset + (firstCharSize.Height / 2));
                     displayPoint = new PointF(midPoint.X, midPoint.Y);
                     if (displayPoint.Y > rect.Bottom)
                     {
@@ -425,8 +425,8 @@ namespace Syncfusion.XlsIORenderer
                 }
                 else if (rotationAngle > 0 && rotationAngle <= 90)
                 {
-                    midPoint.Y -= (float)horizontalOffset;
-                    midPoint.X -= ((float)verticalOffset - (firstCharSize.Height / 2));
+                    midPoint.Y -= (float)verticalOffset;
+                    midPoint.X -= ((float)horizontalOffset - (firstCharSize.Height / 2));
                     displayPoint = new PointF(midPoint.X, midPoint.Y);
                     if (displayPoint.Y < rect.Top)
                     {
@@ -445,17 +445,17 @@ namespace Syncfusion.XlsIORenderer
                     }
                     else
                         rect.Width = rect.Height - firstCharSize.Width;
-                    List<string> charsList = GetDisplayWrapTextList(nativeFont, format, _cellDisplayText, rect);
+                    List<string> wrappedLines = GetDisplayWrapTextList(nativeFont, format, _cellDisplayText, rect);
                     float totalHeight = 0;
                     StringBuilder wrapText = new StringBuilder();
-                    if (charsList.Count > 0)
+                    if (wrappedLines.Count > 0)
                     {
-                        wrapText.Append(charsList[0]);
-                        charsList.RemoveAt(0);
+                        wrapText.Append(wrappedLines[0]);
+                        wrappedLines.RemoveAt(0);
                     }
-                    if (charsList.Count != 0)
+                    if (wrappedLines.Count != 0)
                     {
-                        foreach (string str in charsList)
+                        foreach (string str in wrappedLines)
                         {
                             if (str != "\r\n")
                             {
@@ -499,10 +499,10 @@ namespace Syncfusion.XlsIORenderer
                     point = new PointF((midPoint.X + midRigthOffset), midPoint.Y);
                     if (rotationAngle != 90)
                         point.Y -= lastCharSize.Height;
-                    double horizontalOffset = actualStringLength * Math.Sin(DegreeToRadian(actualAngle));
-                    double verticalOffset = actualStringLength * Math.Cos(DegreeToRadian(actualAngle));
-                    x = (float)(point.X - verticalOffset);
-                    y = (float)(point.Y - horizontalOffset);
+                    double verticalOffset = actualStringLength * Math.Sin(DegreeToRadian(actualAngle));
+                    double horizontalOffset = actualStringLength * Math.Cos(DegreeToRadian(actualAngle));
+                    x = (float)(point.X - horizontalOffset);
+                    y = (float)(point.Y - verticalOffset);
                     if (y < rect.Top)
                     {
                         y = rect.Top;
@@ -512,14 +512,14 @@ namespace Syncfusion.XlsIORenderer
                 if (rotationAngle == 90 || rotationAngle == -90)
                 {
                     rect.Width = rect.Height - firstCharSize.Height;
-                    List<string> charsList = GetDisplayWrapTextList(nativeFont, format, _cellDisplayText, rect);
+                    List<string> wrappedLines = GetDisplayWrapTextList(nativeFont, format, _cellDisplayText, rect);
                     float totalHeight = 0;
                     StringBuilder wrapText = new StringBuilder();
-                    wrapText.Append(charsList[0]);
-                    charsList.RemoveAt(0);
-                    if (charsList.Count != 0)
+                    wrapText.Append(wrappedLines[0]);
+                    wrappedLines.RemoveAt(0);
+                    if (wrappedLines.Count != 0)
                     {
-                        foreach (string str in charsList)
+                        foreach (string str in wrappedLines)
                         {
                             if (str != "\r\n")
                             {
@@ -590,9 +590,9 @@ namespace Syncfusion.XlsIORenderer
             float maxValue = int.MinValue;
             for (int k = 0; k < maxList.Count; k++)
             {
-                float num = maxList[k];
-                if (num > maxValue)
-                    maxValue = num;
+                float value = maxList[k];
+                if (value > maxValue)
+                    maxValue = value;
             }
             return maxValue;
         }
@@ -602,9 +602,9 @@ namespace Syncfusion.XlsIORenderer
             int maxValue = int.MinValue;
             for (int k = 0; k < maxList.Count; k++)
             {
-                int num = maxList[k];
-                if (num > maxValue)
-                    maxValue = num;
+                int value = maxList[k];
+                if (value > maxValue)
+                    maxValue = value;
             }
             return maxValue;
         }
@@ -617,15 +617,15 @@ namespace Syncfusion.XlsIORenderer
         /// </summary>
         private RectangleF GetMergedRectangle(WorksheetImpl sheet, MergeCellsRecord.MergedRegion mergedRegion, int firstRow, int firstColumn, int lastRow, int lastColumn, float startX, float startY)
         {
-            float mergedHeight = Pdf_UnitConverter.ConvertFromPixels(RowHeightGetter.GetTotal(mergedRegion.RowFrom), PdfGraphicsUnit.Point);
-            float mergedWidth = Pdf_UnitConverter.ConvertFromPixels(ColumnWidthGetter.GetTotal(mergedRegion.ColumnFrom), PdfGraphicsUnit.Point);
-            mergedHeight -= Pdf_UnitConverter.ConvertFromPixels(RowHeightGetter.GetTotal(firstRow - 1), PdfGraphicsUnit.Point);
-            mergedWidth -= Pdf_UnitConverter.ConvertFromPixels(ColumnWidthGetter.GetTotal(firstColumn - 1), PdfGraphicsUnit.Point);
-            mergedHeight += startY;
-            float actualStartX = mergedWidth + startX;
-            IRange newcell = (sheet[mergedRegion.RowFrom + 1, mergedRegion.ColumnFrom + 1]);
-            int extFormatIndex = (newcell as RangeImpl).ExtendedFormatIndex;
-            ExtendedFormatImpl extFormat = (newcell as RangeImpl).Workbook.InnerExtFormats[extFormatIndex];
+            float mergedY = Pdf_UnitConverter.ConvertFromPixels(RowHeightGetter.GetTotal(mergedRegion.RowFrom), PdfGraphicsUnit.Point);
+            float mergedX = Pdf_UnitConverter.ConvertFromPixels(ColumnWidthGetter.GetTotal(mergedRegion.ColumnFrom), PdfGraphicsUnit.Point);
+            mergedY -= Pdf_UnitConverter.ConvertFromPixels(RowHeightGetter.GetTotal(firstRow - 1), PdfGraphicsUnit.Point);
+            mergedX -= Pdf_UnitConverter.ConvertFromPixels(ColumnWidthGetter.GetTotal(firstColumn - 1), PdfGraphicsUnit.Point);
+            mergedY += startY;
+            float actualStartX = mergedX + startX;
+            IRange firstCell = (sheet[mergedRegion.RowFrom + 1, mergedRegion.ColumnFrom + 1]);
+            int extFormatIndex = (firstCell as RangeImpl).ExtendedFormatIndex;
+            ExtendedFormatImpl extFormat = (firstCell as RangeImpl).Workbook.InnerExtFormats[extFormatIndex];
             if (extFormat != null)
             {
                 // Unless the first cell's rotation is 90 or 270, RowTo is lowered to lastRow - 1,
@@ -638,7 +638,7 @@ namespace Syncfusion.XlsIORenderer
             }
             float mergedCellHeight = Pdf_UnitConverter.ConvertFromPixels(RowHeightGetter.GetTotal(mergedRegion.RowFrom + 1, mergedRegion.RowTo + 1), PdfGraphicsUnit.Point);
             float mergedCellWidth = Pdf_UnitConverter.ConvertFromPixels(ColumnWidthGetter.GetTotal(mergedRegion.ColumnFrom + 1, mergedRegion.ColumnTo + 1), PdfGraphicsUnit.Point);
-            RectangleF mergedRect = new RectangleF(actualStartX, mergedHeight, mergedCellWidth, mergedCellHeight);
+            RectangleF mergedRect = new RectangleF(actualStartX, mergedY, mergedCellWidth, mergedCellHeight);
             return mergedRect;
         }
 
@@ -933,7 +933,7 @@ namespace Syncfusion.XlsIORenderer
         /// Returns the width given to the section named by align in a header or footer, based on
         /// which other sections exist. Example: with Left enumerated before Right, align "Left",
         /// temps {Left: 120 wide, Right: 80 wide} and dividedWidth 100. Left sets left = 100 and
-        /// rigthCount = 120. Right then gives centerWidth = 100, plus 100 because there is no
+        /// currentWidth = 120. Right then gives centerWidth = 100, plus 100 because there is no
         /// Center, and nothing more because Right exists, so the result is 200. If align matches no
         /// key, the result is left, which is 0.
         /// </summary>
@@ -941,22 +941,22 @@ namespace Syncfusion.XlsIORenderer
         {
             float left = 0;
             Alignment current = Alignment.None;
-            float rigthCount = 0;
+            float currentWidth = 0;
             float centerCount = 0;
             float centerWidth = 0;
             float rightWidth = 0;
-            foreach (var text in temps)
+            foreach (var entry in temps)
             {
                 // Each key must be the name of an Alignment member, because Enum.Parse throws
                 // ArgumentException for any other text. Only the entry whose key equals align sets
-                // left, current and rigthCount. Entries enumerated before it see Alignment.None
+                // left, current and currentWidth. Entries enumerated before it see Alignment.None
                 // and add nothing, so the result depends on the dictionary's enumeration order.
-                Alignment keyAlign = (Alignment)Enum.Parse(typeof(Alignment), text.Key);
-                if (text.Key == align)
+                Alignment keyAlign = (Alignment)Enum.Parse(typeof(Alignment), entry.Key);
+                if (entry.Key == align)
                 {
                     left += dividedWidth;
                     current = keyAlign;
-                    rigthCount = text.Value.Width;
+                    currentWidth = entry.Value.Width;
                 }
                 else
                 {
@@ -967,7 +967,7 @@ namespace Syncfusion.XlsIORenderer
                         if (!temps.TryGetValue("Center", out template))
                         {
                             centerWidth += dividedWidth;
-                            if (left < rigthCount)
+                            if (left < currentWidth)
                             {
                                 if (!temps.TryGetValue("Right", out template))
                                 {
@@ -1005,7 +1005,7 @@ namespace Syncfusion.XlsIORenderer
                         if (!temps.TryGetValue("Center", out template))
                         {
                             centerCount += dividedWidth;
-                            if (left < rigthCount)
+                            if (left < currentWidth)
                             {
                                 if (!temps.TryGetValue("Right", out template))
                                 {
