@@ -119,8 +119,8 @@ namespace Syncfusion.XlsIORenderer
                     PointF endPoint = PointF.Empty;
                     endPoint.X = rect.Width;
                     endPoint.Y = rect.Y + (float)(stringLength * Math.Sin(DegreeToRadian(actualAngle)));
-                    float differenceOfX = (float)(endPoint.X - x);
-                    float differenceOfY = (float)endPoint.Y - y;
+                    float differenceOfX = endPoint.X - x;
+                    float differenceOfY = endPoint.Y - y;
                     //Get the total width we need to allocated for rendering the text
                     float width = (float)Math.Sqrt(differenceOfX * differenceOfX + differenceOfY * differenceOfY);
                     if (width > rect.Width)
@@ -303,8 +303,8 @@ namespace Syncfusion.XlsIORenderer
                     PointF endPoint = PointF.Empty;
                     endPoint.X = rect.Width;
                     endPoint.Y = rect.Y + (float)(stringLength * Math.Sin(DegreeToRadian(actualAngle)));
-                    float differenceOfX = (float)(endPoint.X - x);
-                    float differenceOfY = (float)endPoint.Y - y;
+                    float differenceOfX = endPoint.X - x;
+                    float differenceOfY = endPoint.Y - y;
                     float width = (float)Math.Sqrt(differenceOfX * differenceOfX + differenceOfY * differenceOfY);
                     if (width > rect.Width)
                     {
@@ -638,8 +638,7 @@ namespace Syncfusion.XlsIORenderer
             }
             float mergedCellHeight = Pdf_UnitConverter.ConvertFromPixels(RowHeightGetter.GetTotal(mergedRegion.RowFrom + 1, mergedRegion.RowTo + 1), PdfGraphicsUnit.Point);
             float mergedCellWidth = Pdf_UnitConverter.ConvertFromPixels(ColumnWidthGetter.GetTotal(mergedRegion.ColumnFrom + 1, mergedRegion.ColumnTo + 1), PdfGraphicsUnit.Point);
-            RectangleF mergedRect = new RectangleF(actualStartX, mergedY, mergedCellWidth, mergedCellHeight);
-            return mergedRect;
+            return new RectangleF(actualStartX, mergedY, mergedCellWidth, mergedCellHeight);
         }
 
         /// <summary>
@@ -698,7 +697,7 @@ namespace Syncfusion.XlsIORenderer
             {
                 float scaledWidth = 0;
                 float scaledHeight = 0;
-                float aspectRatio = (float)originalWidth / (float)originalHeight;
+                float aspectRatio = originalWidth / originalHeight;
                 if (maxHeight > 0 && maxWidth > 0)
                 {
                     // With fitPage, a page smaller than both limits keeps its size. A wider page
@@ -769,7 +768,7 @@ namespace Syncfusion.XlsIORenderer
             {
                 float scaledWidth;
                 float scaledHeight;
-                float aspectRatio = (float)originalWidth / (float)originalHeight;
+                float aspectRatio = originalWidth / originalHeight;
                 if (maxHeight > 0 && maxWidth > 0)
                 {
                     if ((originalWidth < maxWidth) && (originalHeight < maxHeight))
