@@ -32,10 +32,10 @@ namespace Syncfusion.XlsIORenderer
         /// </summary>
         private string[] GetSplitted(string pageSetup)
         {
-            bool value = false;
+            bool isSplit = false;
             string result = string.Empty;
             string[] splittedText;
-            while(!value){
+            while(!isSplit){
             pageSetup = pageSetup.Replace("$", Dollar);
             if (pageSetup.Contains("_x005F_x000D_") || pageSetup.Contains("_x005F_x005F_"))
             {
@@ -118,7 +118,7 @@ namespace Syncfusion.XlsIORenderer
             splitList = null;
             result = new string(splitArray);
             splitArray = null;
-            value = true;
+            isSplit = true;
            }
             splittedText = result.Split(new char[] { '$' }, StringSplitOptions.RemoveEmptyEntries);
             if (result.Contains(Dollar))
@@ -179,10 +179,10 @@ namespace Syncfusion.XlsIORenderer
             {
                 if (pageSetup.LeftHeaderImage != null && pageSetup.LeftHeader.Contains("&G") && align == "Left")
                 {
-                    string lh = (worksheet.HeaderFooterShapes["LH"] as ShapeImpl).PreserveStyleString;
-                    if (lh != null)
+                    string styleString = (worksheet.HeaderFooterShapes["LH"] as ShapeImpl).PreserveStyleString;
+                    if (styleString != null)
                     {
-                        float[] dimension = GetHFScaledWidthHeight(lh);
+                        float[] dimension = GetHFScaledWidthHeight(styleString);
                         imageWidth = (int)dimension[0];
                         imageHeight = (int)dimension[1];
                     }
@@ -193,10 +193,10 @@ namespace Syncfusion.XlsIORenderer
                 }
                 if (pageSetup.CenterHeaderImage != null && pageSetup.CenterHeader.Contains("&G") && align == "Center")
                 {
-                    string lh = (worksheet.HeaderFooterShapes["CH"] as ShapeImpl).PreserveStyleString;
-                    if (lh != null)
+                    string styleString = (worksheet.HeaderFooterShapes["CH"] as ShapeImpl).PreserveStyleString;
+                    if (styleString != null)
                     {
-                        float[] dimension = GetHFScaledWidthHeight(lh);
+                        float[] dimension = GetHFScaledWidthHeight(styleString);
                         imageHeight = (int)dimension[1];
                         imageWidth = (int)dimension[0];
                     }
@@ -207,10 +207,10 @@ namespace Syncfusion.XlsIORenderer
                 }
                 if (pageSetup.RightHeaderImage != null && pageSetup.RightHeader.Contains("&G") && align == "Right")
                 {
-                    string lh = (worksheet.HeaderFooterShapes["RH"] as ShapeImpl).PreserveStyleString;
-                    if (lh != null)
+                    string styleString = (worksheet.HeaderFooterShapes["RH"] as ShapeImpl).PreserveStyleString;
+                    if (styleString != null)
                     {
-                        float[] dimension = GetHFScaledWidthHeight(lh);
+                        float[] dimension = GetHFScaledWidthHeight(styleString);
                         imageWidth = (int)dimension[0];
                         imageHeight = (int)dimension[1];
                         return;
@@ -222,10 +222,10 @@ namespace Syncfusion.XlsIORenderer
             {
                 if (pageSetup.LeftFooterImage != null && pageSetup.LeftFooter.Contains("&G") && align == "Left")
                 {
-                    string lh = (worksheet.HeaderFooterShapes["LF"] as ShapeImpl).PreserveStyleString;
-                    if (lh != null)
+                    string styleString = (worksheet.HeaderFooterShapes["LF"] as ShapeImpl).PreserveStyleString;
+                    if (styleString != null)
                     {
-                        float[] dimension = GetHFScaledWidthHeight(lh);
+                        float[] dimension = GetHFScaledWidthHeight(styleString);
                         imageWidth = (int)dimension[0];
                         imageHeight = (int)dimension[1];
                     }
@@ -236,10 +236,10 @@ namespace Syncfusion.XlsIORenderer
                 }
                 if (pageSetup.CenterFooterImage != null && pageSetup.CenterFooter.Contains("&G") && align == "Center")
                 {
-                    string lh = (worksheet.HeaderFooterShapes["CF"] as ShapeImpl).PreserveStyleString;
-                    if (lh != null)
+                    string styleString = (worksheet.HeaderFooterShapes["CF"] as ShapeImpl).PreserveStyleString;
+                    if (styleString != null)
                     {
-                        float[] dimension = GetHFScaledWidthHeight(lh);
+                        float[] dimension = GetHFScaledWidthHeight(styleString);
                         imageHeight = (int)dimension[1];
                         imageWidth = (int)dimension[0];
                     }
@@ -250,10 +250,10 @@ namespace Syncfusion.XlsIORenderer
                 }
                 if (pageSetup.RightFooterImage != null && pageSetup.RightFooter.Contains("&G") && align == "Right")
                 {
-                    string lh = (worksheet.HeaderFooterShapes["RF"] as ShapeImpl).PreserveStyleString;
-                    if (lh != null)
+                    string styleString = (worksheet.HeaderFooterShapes["RF"] as ShapeImpl).PreserveStyleString;
+                    if (styleString != null)
                     {
-                        float[] dimension = GetHFScaledWidthHeight(lh);
+                        float[] dimension = GetHFScaledWidthHeight(styleString);
                         imageWidth = (int)dimension[0];
                         imageHeight = (int)dimension[1];
                         return;
@@ -549,17 +549,17 @@ namespace Syncfusion.XlsIORenderer
             string pattern = @"HYPERLINK\([^\)]+\)";
             foreach (Match match in Regex.Matches(formula, pattern)) // view all hyperlinks
             {
-                string group1 = "";
-                string group2 = "";
+                string linkLocation = "";
+                string friendlyName = "";
                 if (match.Success)
                 {
-                    Match match2 = Regex.Match(match.ToString(), @"HYPERLINK\((?<group1>""{0}.*""{1})" + _workBook.Application.ArgumentsSeparator + @"(?<group2>""{0}.*""{1})\)");
-                    if (match2.Success)
+                    Match argumentsMatch = Regex.Match(match.ToString(), @"HYPERLINK\((?<group1>""{0}.*""{1})" + _workBook.Application.ArgumentsSeparator + @"(?<group2>""{0}.*""{1})\)");
+                    if (argumentsMatch.Success)
                     {
-                        group1 = match2.Groups["group1"].Value;
-                        group2 = match2.Groups["group2"].Value;
+                        linkLocation = argumentsMatch.Groups["group1"].Value;
+                        friendlyName = argumentsMatch.Groups["group2"].Value;
 
-                        formula = formula.Replace(match.ToString(), "HYPERLINK(" + group2 + _workBook.Application.ArgumentsSeparator + group1 + ")");
+                        formula = formula.Replace(match.ToString(), "HYPERLINK(" + friendlyName + _workBook.Application.ArgumentsSeparator + linkLocation + ")");
                     }
                 }
             }
