@@ -281,9 +281,9 @@ namespace Syncfusion.XlsIORenderer
             darkColor = duotone[0];
 
             //Remove alpha of 2 colors in case if there is alpha.
-            Color colorOneLight = Color.FromArgb(255 - darkColor.GetRGB(_workBook).A, darkColor.GetRGB(_workBook));
+            Color darkToneColor = Color.FromArgb(255 - darkColor.GetRGB(_workBook).A, darkColor.GetRGB(_workBook));
 
-            Color colorTwoDark = Color.FromArgb(255 - lightColor.GetRGB(_workBook).A, lightColor.GetRGB(_workBook));
+            Color lightToneColor = Color.FromArgb(255 - lightColor.GetRGB(_workBook).A, lightColor.GetRGB(_workBook));
 
             Rectangle rect = new Rectangle(0, 0, sourceBitmap.Width, sourceBitmap.Height);
 
@@ -312,15 +312,15 @@ namespace Syncfusion.XlsIORenderer
             {
                 // Both bitmaps are locked as 32bppArgb, so each pixel sits in memory as B, G, R,
                 // A. Reading here and writing below both use that order.
-                Color colorOne = Color.FromArgb(pixels[i + 3], pixels[i + 2], pixels[i + 1], pixels[i]);
+                Color sourcePixelColor = Color.FromArgb(pixels[i + 3], pixels[i + 2], pixels[i + 1], pixels[i]);
 
-                float intensity = (float)Math.Sqrt(0.299 * colorOne.R * colorOne.R + 0.587 * colorOne.G * colorOne.G + 0.114 * colorOne.B * colorOne.B);
+                float intensity = (float)Math.Sqrt(0.299 * sourcePixelColor.R * sourcePixelColor.R + 0.587 * sourcePixelColor.G * sourcePixelColor.G + 0.114 * sourcePixelColor.B * sourcePixelColor.B);
 
                 float factor = intensity / 255f;
 
                 Color newOpacityModifiedColor = Color.Empty;
-                // Intensity 0 takes colorOneLight, built from duotone[0], and intensity 255 takes
-                // colorTwoDark, built from duotone[1]. In both cases the pixel keeps its own
+                // Intensity 0 takes darkToneColor, built from duotone[0], and intensity 255 takes
+                // lightToneColor, built from duotone[1]. In both cases the pixel keeps its own
                 // alpha, and anything between is blended. White (255,255,255) gives
                 // sqrt(0.299+0.587+0.114)*255 = 255; mid grey 128 gives 128, a factor of about
                 // 0.5.
@@ -328,16 +328,16 @@ namespace Syncfusion.XlsIORenderer
                 {
                     if (intensity == 255)
                     {
-                        newOpacityModifiedColor = Color.FromArgb(colorOne.A, colorTwoDark);
+                        newOpacityModifiedColor = Color.FromArgb(sourcePixelColor.A, lightToneColor);
                     }
                     else
                     {
-                        newOpacityModifiedColor = Color.FromArgb(colorOne.A, colorOneLight);
+                        newOpacityModifiedColor = Color.FromArgb(sourcePixelColor.A, darkToneColor);
                     }
                 }
                 else
                 {
-                    newOpacityModifiedColor = ExecuteLinearInterpolation(colorOneLight, colorTwoDark, colorOne, factor);
+                    newOpacityModifiedColor = ExecuteLinearInterpolation(darkToneColor, lightToneColor, sourcePixelColor, factor);
                 }
                 newPixels[i + 0] = newOpacityModifiedColor.B;
                 newPixels[i + 1] = newOpacityModifiedColor.G;
@@ -427,23 +427,23 @@ namespace Syncfusion.XlsIORenderer
             if (angle > 360)
                 angle %= 360;
 
-            bool v = false;
-            bool h = false;
+            bool flipV = false;
+            bool flipH = false;
 
             if (shapeImpl is AutoShapeImpl)
             {
-                v = ((shapeImpl as AutoShapeImpl)).ShapeExt.FlipVertical;
-                h = ((shapeImpl as AutoShapeImpl)).ShapeExt.FlipHorizontal;
+                flipV = ((shapeImpl as AutoShapeImpl)).ShapeExt.FlipVertical;
+                flipH = ((shapeImpl as AutoShapeImpl)).ShapeExt.FlipHorizontal;
             }
             else if (shapeImpl is TextBoxShapeImpl)
             {
-                v = (shapeImpl as TextBoxShapeImpl).FlipVertical;
-                h = (shapeImpl as TextBoxShapeImpl).FlipHorizontal;
+                flipV = (shapeImpl as TextBoxShapeImpl).FlipVertical;
+                flipH = (shapeImpl as TextBoxShapeImpl).FlipHorizontal;
             }
             else if (shapeImpl is BitmapShapeImpl)
             {
-                v = (shapeImpl as BitmapShapeImpl).FlipVertical;
-                h = (shapeImpl as BitmapShapeImpl).FlipHorizontal;
+                flipV = (shapeImpl as BitmapShapeImpl).FlipVertical;
+                flipH = (shapeImpl as BitmapShapeImpl).FlipHorizontal;
             }
             if (shapeImpl.Group != null)
             {
@@ -453,28 +453,28 @@ namespace Syncfusion.XlsIORenderer
                 // inside a horizontally flipped group cancels out.
                 if (IsGroupFlipH(shapeImpl.Group) || IsGroupFlipV(shapeImpl.Group))
                 {
-                    int flipVCount = GetFlipVCount(shapeImpl.Group, v == true ? 1 : 0);
-                    int flipHCount = GetFlipHCount(shapeImpl.Group, h == true ? 1 : 0);
+                    int flipVCount = GetFlipVCount(shapeImpl.Group, flipV == true ? 1 : 0);
+                    int flipHCount = GetFlipHCount(shapeImpl.Group, flipH == true ? 1 : 0);
                     graphics.Transform = GetTransformMatrix(rectangleF, angle, flipVCount % 2 == 0 ? false : true, flipHCount % 2 == 0 ? false : true);
                 }
-                else if (angle != 0 || v || h)
+                else if (angle != 0 || flipV || flipH)
                 {
-                    graphics.Transform = GetTransformMatrix(rectangleF, angle, v, h);
+                    graphics.Transform = GetTransformMatrix(rectangleF, angle, flipV, flipH);
                 }
             }
-            else if (angle != 0 || v || h)
+            else if (angle != 0 || flipV || flipH)
             {
-                graphics.Transform = GetTransformMatrix(rectangleF, angle, v, h);
+                graphics.Transform = GetTransformMatrix(rectangleF, angle, flipV, flipH);
             }
             // A Scene3d element replaces any transform set above. The vertical flip is dropped,
             // the angle comes from lat and the horizontal flip comes from lon.
             if ((shapeImpl is AutoShapeImpl) && (shapeImpl as AutoShapeImpl).ShapeExt.PreservedElements.ContainsKey("Scene3d"))
             {
-                h = false;
-                v = false;
-                angle = GetLatFromScene3D(shapeImpl as AutoShapeImpl, out h);
+                flipH = false;
+                flipV = false;
+                angle = GetLatFromScene3D(shapeImpl as AutoShapeImpl, out flipH);
                 if (angle != 0)
-                    graphics.Transform = GetTransformMatrix(rectangleF, angle, v, h);
+                    graphics.Transform = GetTransformMatrix(rectangleF, angle, flipV, flipH);
             }
         }
 
@@ -565,18 +565,18 @@ namespace Syncfusion.XlsIORenderer
         private void ApplyRotation(ShapeImpl shape, RectangleF bounds, float rotationAngle, PdfGraphics graphics)
         {
             int flipHCount;
-            bool h = false;
-            bool v = false;
-            // h is taken from FlipVertical and v from FlipHorizontal.
+            bool flipV = false;
+            bool flipH = false;
+            // flipV and flipH hold the shape's own vertical and horizontal flips.
             if (shape is AutoShapeImpl)
             {
-                h = (shape as AutoShapeImpl).ShapeExt.FlipVertical;
-                v = (shape as AutoShapeImpl).ShapeExt.FlipHorizontal;
+                flipV = (shape as AutoShapeImpl).ShapeExt.FlipVertical;
+                flipH = (shape as AutoShapeImpl).ShapeExt.FlipHorizontal;
             }
             else if (shape is TextBoxShapeImpl)
             {
-                h = (shape as TextBoxShapeImpl).FlipVertical;
-                v = (shape as TextBoxShapeImpl).FlipHorizontal;
+                flipV = (shape as TextBoxShapeImpl).FlipVertical;
+                flipH = (shape as TextBoxShapeImpl).FlipHorizontal;
             }
             // The vertical count wins. An odd vertical count rotates with both axes flipped;
             // otherwise an odd horizontal count rotates without flipping; with both even, the
@@ -584,17 +584,17 @@ namespace Syncfusion.XlsIORenderer
             // the shape's own flags, using rotationAngle as passed.
             if (shape.Group != null && (IsGroupFlipH(shape.Group) || IsGroupFlipV(shape.Group)))
             {
-                int flipVCount = GetFlipVCount(shape.Group, h == true ? 1 : 0);
-                flipHCount = GetFlipHCount(shape.Group, v == true ? 1 : 0);
+                int flipVCount = GetFlipVCount(shape.Group, flipV == true ? 1 : 0);
+                flipHCount = GetFlipHCount(shape.Group, flipH == true ? 1 : 0);
                 rotationAngle = shape.GetShapeRotation();
                 if (flipVCount % 2 != 0)
                     graphics.Transform = GetTransformMatrix(bounds, rotationAngle, true, true);
                 else if (flipHCount % 2 != 0)
                     graphics.Transform = GetTransformMatrix(bounds, rotationAngle, false, false);
             }
-            else if (h)
+            else if (flipV)
                 graphics.Transform = GetTransformMatrix(bounds, rotationAngle, true, true);
-            else if (v)
+            else if (flipH)
                 graphics.Transform = GetTransformMatrix(bounds, rotationAngle, false, false);
         }
 
@@ -619,7 +619,7 @@ namespace Syncfusion.XlsIORenderer
             Matrix matrix = new Matrix();
             Matrix vMatrix = new Matrix(1, 0, 0, -1, 0, 0);
             Matrix hMatrix = new Matrix(-1, 0, 0, 1, 0, 0);
-            PointF p = new PointF(bounds.X + bounds.Width / 2, bounds.Y + bounds.Height / 2);
+            PointF center = new PointF(bounds.X + bounds.Width / 2, bounds.Y + bounds.Height / 2);
 
             // Flips are appended before the rotation, so mirroring happens about the centre of the
             // unrotated bounds. A vertical flip maps y to 2·cy − y: bounds at y 10 with height 20
@@ -627,14 +627,14 @@ namespace Syncfusion.XlsIORenderer
             if (flipV)
             {
                 matrix.Multiply(vMatrix, MatrixOrder.Append);
-                matrix.Translate(0, p.Y * 2, MatrixOrder.Append);
+                matrix.Translate(0, center.Y * 2, MatrixOrder.Append);
             }
             if (flipH)
             {
                 matrix.Multiply(hMatrix, MatrixOrder.Append);
-                matrix.Translate(p.X * 2, 0, MatrixOrder.Append);
+                matrix.Translate(center.X * 2, 0, MatrixOrder.Append);
             }
-            matrix.RotateAt(ang, p, MatrixOrder.Append);
+            matrix.RotateAt(ang, center, MatrixOrder.Append);
 
             return matrix;
         }
@@ -731,9 +731,9 @@ namespace Syncfusion.XlsIORenderer
             MemoryStream ms = new MemoryStream();
             bmp.Save(ms, ImageFormat.Png);
             bmp.Dispose();
-            Bitmap bitmap2 = Image.FromStream(ms) as Bitmap;
+            Bitmap croppedBitmap = Image.FromStream(ms) as Bitmap;
             ms.Dispose();
-            return bitmap2;
+            return croppedBitmap;
         }
 
         #endregion
