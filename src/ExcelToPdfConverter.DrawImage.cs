@@ -195,7 +195,7 @@ namespace Syncfusion.XlsIORenderer
 								if (imageStream != null)
 								{
 									_streamDictionary[shape.Name] = imageStream;
-									image = (Image)Image.FromStream(imageStream);
+									image = Image.FromStream(imageStream);
 									image.RawFormat = (ImageFormat.Png);
 								}
 								else
@@ -216,7 +216,7 @@ namespace Syncfusion.XlsIORenderer
 								if (memoryStream1 != null)
 								{
 									memoryStream1.Position = 0;
-									image = (Image)Image.FromStream(memoryStream1);
+									image = Image.FromStream(memoryStream1);
 									image.RawFormat = (ImageFormat.Png);
 								}
 							}
@@ -224,7 +224,7 @@ namespace Syncfusion.XlsIORenderer
 						else if (stream != null)
 						{
 							stream.Position = 0;
-							image = (Image)Image.FromStream(stream);
+							image = Image.FromStream(stream);
 							image.RawFormat = ImageFormat.Png;
 						}
 					}
@@ -236,7 +236,7 @@ namespace Syncfusion.XlsIORenderer
 						// TIFF data is drawn.
 						if (GetImageHasStyleProperties(shape as BitmapShapeImpl, bounds, imageObj.Width, imageObj.Height))
 						{
-							image = (Image)(Bitmap)Image.FromStream(TiffImageConverter.ConvertToPng(new MemoryStream(image.ImageData)));
+							image = (Bitmap)Image.FromStream(TiffImageConverter.ConvertToPng(new MemoryStream(image.ImageData)));
 							image.RawFormat = ImageFormat.Png;
 						}
 						else
@@ -408,7 +408,7 @@ namespace Syncfusion.XlsIORenderer
 						graphics.SetClip(path);
 					}
 					if (shape is Syncfusion.XlsIO.Implementation.Shapes.BitmapShapeImpl)
-						Rotate(graphics, (shape as Syncfusion.XlsIO.Implementation.Shapes.BitmapShapeImpl) as ShapeImpl, bounds);
+						Rotate(graphics, (shape as Syncfusion.XlsIO.Implementation.Shapes.BitmapShapeImpl), bounds);
 					if (memorystream.Length != 0)
 					{
 						PdfImage bitmapImage;

@@ -166,7 +166,7 @@ namespace Syncfusion.XlsIORenderer
 
             // Matrix33 scales alpha while the other entries stay identity, so 0.5 halves every
             // pixel's alpha and leaves colour alone. This applies to bitmaps only.
-            colorMatrix.Matrix33 = (float)transparency;
+            colorMatrix.Matrix33 = transparency;
 
             imgAttribute.SetColorMatrix(colorMatrix, ColorMatrixFlag.Default,
                 ColorAdjustType.Bitmap);

@@ -367,14 +367,14 @@ namespace Syncfusion.XlsIORenderer
                     else if (zoomValue >= 60)
                     {
                         _sheetHeight = _sheetHeight + _sheetHeight / 4 +
-                                       ((float)_footerMargin + _headerMargin + _topMargin + (2 * _bottomMargin));
-                        _sheetWidth = (_sheetWidth + _sheetWidth / 2) + ((float)(3 * _rightMargin) + 3 * _leftMargin);
+                                       (_footerMargin + _headerMargin + _topMargin + (2 * _bottomMargin));
+                        _sheetWidth = (_sheetWidth + _sheetWidth / 2) + ((3 * _rightMargin) + 3 * _leftMargin);
                     }
                     else
                     {
                         _sheetHeight = _sheetHeight + _sheetHeight / 2 +
-                                       ((float)_footerMargin + _headerMargin + _topMargin + (_bottomMargin));
-                        _sheetWidth = (_sheetWidth + _sheetWidth / 2) + ((float)(3 * _rightMargin) + 3 * _leftMargin);
+                                       (_footerMargin + _headerMargin + _topMargin + (_bottomMargin));
+                        _sheetWidth = (_sheetWidth + _sheetWidth / 2) + ((3 * _rightMargin) + 3 * _leftMargin);
                     }
                 }
                 else
