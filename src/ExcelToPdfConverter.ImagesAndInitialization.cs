@@ -513,13 +513,13 @@ namespace Syncfusion.XlsIORenderer
         /// Gets changed cell and end column for left and right wrap depends upon horizontal alignment of the excel cell.
         /// </summary>
         /// <param name="firstColumn"></param>
-        /// <param name="cell2"></param>
+        /// <param name="adjacentCell"></param>
         /// <param name="originalWidth"></param>
         /// <param name="lastColumnChanged"></param>
         /// <param name="cell"></param>
         /// <param name="rect"></param>
         /// <returns></returns>
-        private RectangleF GetAdjacentCells(IRange cell, RectangleF rect, int firstColumn, MigrantRangeImpl cell2, float originalWidth, ref bool lastColumnChanged)
+        private RectangleF GetAdjacentCells(IRange cell, RectangleF rect, int firstColumn, MigrantRangeImpl adjacentCell, float originalWidth, ref bool lastColumnChanged)
         {
             RectangleF cropRect = rect;
             RangeImpl rangeImpl = cell as RangeImpl;
@@ -543,7 +543,7 @@ namespace Syncfusion.XlsIORenderer
                 cell.HorizontalAlignment != ExcelHAlign.HAlignFill &&
                 cell.HorizontalAlignment != ExcelHAlign.HAlignJustify && !cell.CellStyle.ShrinkToFit)
             {
-                float adjacentRect;
+                float adjacentX;
                 float newWidth;
                 float rectHeight = rect.Height;
                 int rowIndex = cell.Row;
@@ -594,16 +594,16 @@ namespace Syncfusion.XlsIORenderer
                     else if (!hasUnicode && !CheckForArabicOrHebrew(strValue) && alignment == ExcelHAlign.HAlignGeneral)
                         return cropRect;
 
-                    cell2.ResetRowColumn(rowIndex, cellColumn + delta);
-                    bool isBlank = cell2.IsBlank;
+                    adjacentCell.ResetRowColumn(rowIndex, cellColumn + delta);
+                    bool isBlank = adjacentCell.IsBlank;
                     // Centered text spills both ways, so it is enough for either neighbour to be
                     // blank.
                     if (alignment == ExcelHAlign.HAlignCenter)
                     {
-                        cell2.ResetRowColumn(rowIndex, cellColumn + 1);
-                        isBlank = cell2.IsBlank;
-                        cell2.ResetRowColumn(rowIndex, cellColumn - 1);
-                        isBlank |= cell2.IsBlank;
+                        adjacentCell.ResetRowColumn(rowIndex, cellColumn + 1);
+                        isBlank = adjacentCell.IsBlank;
+                        adjacentCell.ResetRowColumn(rowIndex, cellColumn - 1);
+                        isBlank |= adjacentCell.IsBlank;
                     }
                     if (isBlank)
                     {
@@ -613,7 +613,7 @@ namespace Syncfusion.XlsIORenderer
                         {
                             if (alignment != ExcelHAlign.HAlignCenter)
                             {
-                                adjacentRect = GetAdjacentRectangle(cell, firstColumn, cell2,
+                                adjacentX = GetAdjacentRectangle(cell, firstColumn, adjacentCell,
                                     out lastColumnChanged, rowIndex, cellColumn, delta,
                                     lastPossibleColumn, width, currentWidth, sheetImpl, out newWidth);
                             }
@@ -624,13 +624,13 @@ namespace Syncfusion.XlsIORenderer
                                 // i.e. 20 more on its side. The right pass runs first with delta
                                 // 1, then the left pass with -1, and the two extras are added back
                                 // onto currentWidth.
-                                adjacentRect = GetAdjacentRectangle(cell, firstColumn, cell2,
+                                adjacentX = GetAdjacentRectangle(cell, firstColumn, adjacentCell,
                                     out lastColumnChanged, rowIndex, cellColumn, delta,
                                     lastPossibleColumn, currentWidth + ((width - currentWidth) / 2),
                                     currentWidth, sheetImpl, out newWidth);
                                 _rightWidth = newWidth - currentWidth;
                                 delta = -1;
-                                adjacentRect = GetAdjacentRectangle(cell, firstColumn, cell2,
+                                adjacentX = GetAdjacentRectangle(cell, firstColumn, adjacentCell,
                                     out lastColumnChanged, rowIndex, cellColumn, delta,
                                     lastPossibleColumn, currentWidth + ((width - currentWidth) / 2),
                                     currentWidth, sheetImpl, out newWidth);
@@ -642,15 +642,15 @@ namespace Syncfusion.XlsIORenderer
                             {
                                 // Under RTL the x position is mirrored: originalWidth minus the
                                 // offset minus the new width.
-                                adjacentRect = originalWidth - adjacentRect;
-                                adjacentRect -= newWidth;
+                                adjacentX = originalWidth - adjacentX;
+                                adjacentX -= newWidth;
                             }
                             if (_startPageXPosition != 0)
                             {
-                                adjacentRect += _startPageXPosition;
+                                adjacentX += _startPageXPosition;
                             }
 
-                            cropRect = new RectangleF(adjacentRect, rect.Y, newWidth, rectHeight);
+                            cropRect = new RectangleF(adjacentX, rect.Y, newWidth, rectHeight);
 
                             int index = rangeImpl.ExtendedFormatIndex;
                             ExtendedFormatImpl extendedFormat = rangeImpl.Workbook.InnerExtFormats[index];
@@ -663,7 +663,7 @@ namespace Syncfusion.XlsIORenderer
                                 (GetHorizontalAlignmentFromExtendedFormat(extendedFormat, rangeImpl) ==
                                  PdfTextAlignment.Right && _excelToPdfSettings.EnableRTL))
                                 _borderRange =
-                                    cell[cell.Row, cell.Column, cell.Row, cell2.Column - 1];
+                                    cell[cell.Row, cell.Column, cell.Row, adjacentCell.Column - 1];
                         }
                     }
                 }
@@ -676,7 +676,7 @@ namespace Syncfusion.XlsIORenderer
         /// </summary>
         /// <param name="cell"></param>
         /// <param name="firstColumn"></param>
-        /// <param name="cell2"></param>
+        /// <param name="adjacentCell"></param>
         /// <param name="lastColumnChanged"></param>
         /// <param name="rowIndex"></param>
         /// <param name="lastColumnIndex"></param>
@@ -687,57 +687,57 @@ namespace Syncfusion.XlsIORenderer
         /// <param name="sheetImpl"></param>
         /// <param name="newWidth"></param>
         /// <returns></returns>
-        private float GetAdjacentRectangle(IRange cell, int firstColumn, MigrantRangeImpl cell2, out bool lastColumnChanged, int rowIndex, int lastColumnIndex, int deltaIndex, int lastPossibleColumn, float requiredWidth, float currentWidth, WorksheetImpl sheetImpl, out float newWidth)
+        private float GetAdjacentRectangle(IRange cell, int firstColumn, MigrantRangeImpl adjacentCell, out bool lastColumnChanged, int rowIndex, int lastColumnIndex, int deltaIndex, int lastPossibleColumn, float requiredWidth, float currentWidth, WorksheetImpl sheetImpl, out float newWidth)
         {
-            float adjacentRect;
+            float adjacentX;
             lastColumnChanged = false;
 
-            cell2.ResetRowColumn(rowIndex, lastColumnIndex + deltaIndex);
+            adjacentCell.ResetRowColumn(rowIndex, lastColumnIndex + deltaIndex);
             // Neighbours are taken one at a time while they are blank and not merged, the index
             // stays within 1 and the workbook's column limit, and the width gathered is still
             // short of requiredWidth. The loop can stop early, so newWidth may be less than
             // requiredWidth.
-            while (cell2.IsBlank && !IsMerged(cell2) && lastColumnIndex < lastPossibleColumn && lastColumnIndex > 0 &&
+            while (adjacentCell.IsBlank && !IsMerged(adjacentCell) && lastColumnIndex < lastPossibleColumn && lastColumnIndex > 0 &&
                    requiredWidth > currentWidth)
             {
-                int columnIndex = cell2.Column;
+                int columnIndex = adjacentCell.Column;
                 if (columnIndex == 0)
                     columnIndex = 1;
                 currentWidth += Pdf_UnitConverter.ConvertFromPixels(ColumnWidthGetter.GetSize(columnIndex),
                     PdfGraphicsUnit.Point);
                 lastColumnIndex = lastColumnIndex + deltaIndex;
-                cell2.ResetRowColumn(rowIndex, lastColumnIndex + deltaIndex);
+                adjacentCell.ResetRowColumn(rowIndex, lastColumnIndex + deltaIndex);
             }
             //Calculate first column
-            int phRowIndex = Math.Min(lastColumnIndex, cell.Column);
-            if (phRowIndex == 0)
-                phRowIndex = 1;
-            int endPara = Math.Max(lastColumnIndex, cell.Column);
+            int spanStartColumn = Math.Min(lastColumnIndex, cell.Column);
+            if (spanStartColumn == 0)
+                spanStartColumn = 1;
+            int spanEndColumn = Math.Max(lastColumnIndex, cell.Column);
             // This is set when the overflow reaches past the last used column, so that the caller
             // can extend the printed column range.
-            if (endPara > sheetImpl.UsedRange.LastColumn)
+            if (spanEndColumn > sheetImpl.UsedRange.LastColumn)
                 lastColumnChanged = true;
             // Spilling left past the first printed column gives a negative x offset: minus the
-            // width of columns phRowIndex to firstColumn - 1. For example, with firstColumn 3 and
+            // width of columns spanStartColumn to firstColumn - 1. For example, with firstColumn 3 and
             // a span starting at column 1, the offset is minus the width of columns 1 and 2. In
             // every other case the offset is the width of the columns from firstColumn up to the
             // column before the span.
-            if (deltaIndex == -1 && phRowIndex < firstColumn)
+            if (deltaIndex == -1 && spanStartColumn < firstColumn)
             {
-                adjacentRect = -Pdf_UnitConverter.ConvertFromPixels(
-                    ColumnWidthGetter.GetTotal(phRowIndex, phRowIndex + firstColumn - phRowIndex - 1),
+                adjacentX = -Pdf_UnitConverter.ConvertFromPixels(
+                    ColumnWidthGetter.GetTotal(spanStartColumn, spanStartColumn + firstColumn - spanStartColumn - 1),
                     PdfGraphicsUnit.Point);
             }
             else
             {
-                adjacentRect = Pdf_UnitConverter.ConvertFromPixels(ColumnWidthGetter.GetTotal(firstColumn, phRowIndex - 1),
+                adjacentX = Pdf_UnitConverter.ConvertFromPixels(ColumnWidthGetter.GetTotal(firstColumn, spanStartColumn - 1),
                     PdfGraphicsUnit.Point);
             }
 
             //Calculate width
-            newWidth = Pdf_UnitConverter.ConvertFromPixels(ColumnWidthGetter.GetTotal(phRowIndex, endPara),
+            newWidth = Pdf_UnitConverter.ConvertFromPixels(ColumnWidthGetter.GetTotal(spanStartColumn, spanEndColumn),
                 PdfGraphicsUnit.Point);
-            return adjacentRect;
+            return adjacentX;
         }
 
         /// <summary>
