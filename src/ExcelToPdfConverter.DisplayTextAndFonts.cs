@@ -154,24 +154,24 @@ namespace Syncfusion.XlsIORenderer
 
         private bool CheckIndex(int index, string text, string splitValue, string value)
         {
-            bool checkLength = false;
+            bool isAtIndex = false;
             // An index at or past text.Length is taken to lie in splitValue, which follows text.
             // For text "abc" and splitValue "x&P", "&P" matches only at index 1 + 3 = 4.
             if (index >= text.Length)
             {
                 if ((splitValue.IndexOf(value) + text.Length) == index)
                 {
-                    checkLength = true;
+                    isAtIndex = true;
                 }
             }
             else if (index <= splitValue.Length)
             {
                 if (text.IndexOf(value) == index)
                 {
-                    checkLength = true;
+                    isAtIndex = true;
                 }
             }
-            return checkLength;
+            return isAtIndex;
         }
 
         private void ClearKeywords(ref string splitValue, ref string text, Dictionary<int, string> keywords, string sourceString)
@@ -404,8 +404,8 @@ namespace Syncfusion.XlsIORenderer
             string strFontName = "Calibri";
             if (name[0] == '"')
             {
-                string[] strArray1 = name.Split('"');
-                string[] fontNames = strArray1[1].Split(',');
+                string[] quotedParts = name.Split('"');
+                string[] fontNames = quotedParts[1].Split(',');
                 // Without a comma the name stays Calibri, and the styles come from fontSettings.
                 if (fontNames.Length > 1)
                 {
@@ -418,16 +418,16 @@ namespace Syncfusion.XlsIORenderer
                         italic = FontStyle.Regular;
                         underline = FontStyle.Regular;
                     }
-                    string[] strArray2 = fontNames[1].Split(' ');
-                    for (int i = 0; i < strArray2.Length; i++)
+                    string[] styleWords = fontNames[1].Split(' ');
+                    for (int i = 0; i < styleWords.Length; i++)
                     {
-                        if (strArray2[i] == "Bold")
+                        if (styleWords[i] == "Bold")
                             bold = FontStyle.Bold;
-                        if (strArray2[i] == "Italic")
+                        if (styleWords[i] == "Italic")
                             italic = FontStyle.Italic;
                         // "Regular" clears only bold. Italic set earlier or by fontSettings stays
                         // on.
-                        if (strArray2[i] == "Regular")
+                        if (styleWords[i] == "Regular")
                             bold = FontStyle.Regular;
                     }
                 }
@@ -452,18 +452,18 @@ namespace Syncfusion.XlsIORenderer
             // quoted form sets the name, and the only style words read are Bold and Italic.
             if (name[0] == '"')
             {
-                string[] strArray1 = name.Split('"');
-                string[] strArray = strArray1[1].Split(',');
-                if (strArray.Length > 1)
+                string[] quotedParts = name.Split('"');
+                string[] fontNames = quotedParts[1].Split(',');
+                if (fontNames.Length > 1)
                 {
-                    if (strArray[0] != "-")
-                        strFontName = strArray[0];
-                    string[] strArray2 = strArray[1].Split(' ');
-                    for (int i = 0; i < strArray2.Length; i++)
+                    if (fontNames[0] != "-")
+                        strFontName = fontNames[0];
+                    string[] styleWords = fontNames[1].Split(' ');
+                    for (int i = 0; i < styleWords.Length; i++)
                     {
-                        if (strArray2[i] == "Bold")
+                        if (styleWords[i] == "Bold")
                             bold = FontStyle.Bold;
-                        if (strArray2[i] == "Italic")
+                        if (styleWords[i] == "Italic")
                             italic = FontStyle.Italic;
                     }
                 }
@@ -548,14 +548,14 @@ namespace Syncfusion.XlsIORenderer
 
                     else if (value.Contains("&N"))
                     {
-                        int length = 0;
+                        int pageCount = 0;
                         // The page count is the sum of pages over all PDF sections at the time
                         // this runs, so it counts only pages that already exist.
                         for (int documentindex = 0; documentindex < _pdfDocument.Sections.Count; documentindex++)
                         {
-                            length = length + _pdfDocument.Sections[documentindex].Pages.Count;
+                            pageCount = pageCount + _pdfDocument.Sections[documentindex].Pages.Count;
                         }
-                        value = length.ToString();
+                        value = pageCount.ToString();
                         UpdateHeaderFooterText(hfsection, value, rtfString, richTextHFString, ref j);
                     }
                     else
@@ -600,28 +600,28 @@ namespace Syncfusion.XlsIORenderer
                 // The run after a page number or page count is checked for a "+n" or "-n" offset.
                 // Text[1] is read whenever that run starts with '+' or '-', so such a run must be
                 // at least two characters long.
-                char value_par = hfsection.RTF[index + 1].Text[0];
-                if (value_par.Equals('+'))
+                char nextRunFirstChar = hfsection.RTF[index + 1].Text[0];
+                if (nextRunFirstChar.Equals('+'))
                 {
                     string incString = hfsection.RTF[index + 1].Text;
                     if (char.IsDigit(hfsection.RTF[index + 1].Text[1]))
                     {
-                        string itemp = null;
-                        for (int itempdx = 1; itempdx < incString.Length; itempdx++)
+                        string offsetDigits = null;
+                        for (int digitIndex = 1; digitIndex < incString.Length; digitIndex++)
                         {
-                            if (!char.IsDigit(incString[itempdx]))
+                            if (!char.IsDigit(incString[digitIndex]))
                                 break;
-                            itemp += incString[itempdx];
+                            offsetDigits += incString[digitIndex];
                         }
-                        if (itemp.Length + 1 <= incString.Length)
+                        if (offsetDigits.Length + 1 <= incString.Length)
                         {
                             // Adds the offset to the number and keeps the rest of the run as text.
-                            // For a page number "3" followed by the run "+2 of", itemp is "2" and
+                            // For a page number "3" followed by the run "+2 of", offsetDigits is "2" and
                             // the result is "5" followed by " of". XmlConvert.ToInt32 throws if
                             // either part is not an integer.
-                            stringContent = (XmlConvert.ToInt32(stringContent) + XmlConvert.ToInt32(itemp)).ToString();
+                            stringContent = (XmlConvert.ToInt32(stringContent) + XmlConvert.ToInt32(offsetDigits)).ToString();
                             richTextHFString.AddText(stringContent, rtfString.GetFont(0));
-                            incString = incString.Replace("+" + itemp, "");
+                            incString = incString.Replace("+" + offsetDigits, "");
                             if (!string.IsNullOrEmpty(incString))
                             {
                                 richTextHFString.AddText(incString, hfsection.RTF[index + 1].GetFont(0));
@@ -661,26 +661,26 @@ namespace Syncfusion.XlsIORenderer
             }
             if (index + 1 < hfsection.RTF.Count)
             {
-                char value_from = hfsection.RTF[index + 1].Text[0];
-                if (value_from.Equals('-'))
+                char nextRunFirstChar = hfsection.RTF[index + 1].Text[0];
+                if (nextRunFirstChar.Equals('-'))
                 {
                     string decString = hfsection.RTF[index + 1].Text;
                     if (char.IsDigit(hfsection.RTF[index + 1].Text[1]))
                     {
-                        string temp = null;
-                        for (int tempdx = 1; tempdx < decString.Length; tempdx++)
+                        string offsetDigits = null;
+                        for (int digitIndex = 1; digitIndex < decString.Length; digitIndex++)
                         {
-                            if (!char.IsDigit(decString[tempdx]))
+                            if (!char.IsDigit(decString[digitIndex]))
                                 break;
-                            temp += decString[tempdx];
+                            offsetDigits += decString[digitIndex];
                         }
-                        if (temp.Length + 1 <= decString.Length)
+                        if (offsetDigits.Length + 1 <= decString.Length)
                         {
                             // Works like the '+' branch, but subtracts. For "7" followed by "-1
                             // left" the result is "6" followed by " left".
-                            stringContent = (XmlConvert.ToInt32(stringContent) - XmlConvert.ToInt32(temp)).ToString();
+                            stringContent = (XmlConvert.ToInt32(stringContent) - XmlConvert.ToInt32(offsetDigits)).ToString();
                             richTextHFString.AddText(stringContent, rtfString.GetFont(0));
-                            decString = decString.Replace("-" + temp, "");
+                            decString = decString.Replace("-" + offsetDigits, "");
                             if (!string.IsNullOrEmpty(decString))
                             {
                                 richTextHFString.AddText(decString, hfsection.RTF[index + 1].GetFont(0));
@@ -844,12 +844,12 @@ namespace Syncfusion.XlsIORenderer
         /// <returns>The measured size.</returns>
         private SizeF MeasureString(string text, IFont font)
         {
-            bool val;
+            bool isEmbedFont;
             // The font is embedded when EmbedFonts is on, or when the text has any non-ASCII
             // character. Only then is the UTF-8 byte count larger than the character count.
-            val = _excelToPdfSettings.EmbedFonts ? true : (System.Text.Encoding.UTF8.GetByteCount(text) != text.Length);
+            isEmbedFont = _excelToPdfSettings.EmbedFonts ? true : (System.Text.Encoding.UTF8.GetByteCount(text) != text.Length);
             // The font size is truncated to an int, so 10.5 pt is measured as 10.
-            PdfFont newFont = GetPdfFont(GetFont(font, font.FontName, (int)font.Size), val, null);
+            PdfFont newFont = GetPdfFont(GetFont(font, font.FontName, (int)font.Size), isEmbedFont, null);
             if (newFont == null)
             {
                 // If no PDF font can be built, the part measures as zero size.
