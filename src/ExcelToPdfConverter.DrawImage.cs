@@ -211,12 +211,12 @@ namespace Syncfusion.XlsIORenderer
 								{
 									return;
 								}
-								MemoryStream memoryStream1 = new MemoryStream(data);
-								_streamDictionary[shape.Name] = memoryStream1;
-								if (memoryStream1 != null)
+								MemoryStream convertedStream = new MemoryStream(data);
+								_streamDictionary[shape.Name] = convertedStream;
+								if (convertedStream != null)
 								{
-									memoryStream1.Position = 0;
-									image = Image.FromStream(memoryStream1);
+									convertedStream.Position = 0;
+									image = Image.FromStream(convertedStream);
 									image.RawFormat = (ImageFormat.Png);
 								}
 							}
@@ -251,7 +251,7 @@ namespace Syncfusion.XlsIORenderer
 						Syncfusion.XlsIO.Implementation.Shapes.BitmapShapeImpl imageShape = shape as Syncfusion.XlsIO.Implementation.Shapes.BitmapShapeImpl;
 							 
 
-						double tempVal;
+						double opacity;
 						// A black-and-white page setup turns each pixel into the plain average of
 						// R, G and B and keeps alpha. For example, (200, 100, 0) becomes (100,
 						// 100, 100).
@@ -303,18 +303,18 @@ namespace Syncfusion.XlsIORenderer
 							image = ApplyDuoTone(image, imageShape.DuoTone);
 						}
 						// Amount is the opacity in thousandths of a percent: 50000 draws at half.
-						tempVal = imageShape.Amount / 100000.0;
+						opacity = imageShape.Amount / 100000.0;
 						// Amount is divided as an integer, so this holds only when Amount is below
 						// 100000.
 						if ((imageShape.Amount / 100000) < 1)
 						{
-							if (tempVal < 0)
+							if (opacity < 0)
 							{
-								tempVal = 0;
+								opacity = 0;
 							}
 							if (imageAttributes == null)
 								imageAttributes = new ImageAttributes(); 
-							ApplyImageTransparency(imageAttributes, (float)tempVal);
+							ApplyImageTransparency(imageAttributes, (float)opacity);
 						}
 
 						// Attributes are baked into a new bitmap of the same size, because the PDF
@@ -335,24 +335,24 @@ namespace Syncfusion.XlsIORenderer
                     {
 						Syncfusion.XlsIO.Implementation.Shapes.BitmapShapeImpl imageShape = shape as Syncfusion.XlsIO.Implementation.Shapes.BitmapShapeImpl;
 						// Crop offsets are stored in thousandths, so 250 means a fraction of 0.25.
-						double left1 = imageShape.CropLeftOffset / 1000.0;
-						double top1 = imageShape.CropTopOffset / 1000.0;
-						double right1 = imageShape.CropRightOffset / 1000.0;
-						double bottom1 = imageShape.CropBottomOffset / 1000.0;
-						bool ImgRawFormat = image.RawFormat.Equals(ImageFormat.Png);
+						double cropLeft = imageShape.CropLeftOffset / 1000.0;
+						double cropTop = imageShape.CropTopOffset / 1000.0;
+						double cropRight = imageShape.CropRightOffset / 1000.0;
+						double cropBottom = imageShape.CropBottomOffset / 1000.0;
+						bool isPng = image.RawFormat.Equals(ImageFormat.Png);
 						// Cropping happens only when the source is larger than the drawn bounds in
 						// both directions.
 						if ((bounds.Height < image.Size.Height && bounds.Width < image.Width))
 						{
 							if (imageShape.CropLeftOffset > 0 || imageShape.CropTopOffset > 0 || imageShape.CropRightOffset > 0 || imageShape.CropBottomOffset > 0)
 							{
-								image = CropHFImage(image, left1, top1, right1, bottom1, imageShape.HasTransparency);
+								image = CropHFImage(image, cropLeft, cropTop, cropRight, cropBottom, imageShape.HasTransparency);
 							}
 						}
 						// Only PNG, transparent images, or quality-export non-transparent images
 						// are written to memorystream. An empty stream sends drawing to the
 						// GetPdfImage path below.
-						if (imageShape.HasTransparency || ImgRawFormat)
+						if (imageShape.HasTransparency || isPng)
 						{
 							image.Save(memorystream, ImageFormat.Png);
 						}
@@ -474,10 +474,10 @@ namespace Syncfusion.XlsIORenderer
 										image = GetResizedImage(image, (int)pixelWidth, (int)pixelHeight);
 									}
 						}
-						Syncfusion.XlsIO.Implementation.Shapes.BitmapShapeImpl isImageThreshold = (shape as Syncfusion.XlsIO.IPictureShape) as Syncfusion.XlsIO.Implementation.Shapes.BitmapShapeImpl;
+						Syncfusion.XlsIO.Implementation.Shapes.BitmapShapeImpl bitmapShape = (shape as Syncfusion.XlsIO.IPictureShape) as Syncfusion.XlsIO.Implementation.Shapes.BitmapShapeImpl;
                         // Sets the converter-wide threshold flag that GetPdfImage reads for this
                         // image.
-                        hasImageThreshold = isImageThreshold != null ? isImageThreshold.Threshold > 0 : false;
+                        hasImageThreshold = bitmapShape != null ? bitmapShape.Threshold > 0 : false;
 
                         PdfImage imageToDraw = GetPdfImage(image, null);
 						if (imageToDraw != null)
