@@ -160,13 +160,13 @@ namespace Syncfusion.XlsIORenderer
             }
             return false;
         }
-        private void ApplyImageTransparency(ImageAttributes imgAttribute, float transparency)
+        private void ApplyImageTransparency(ImageAttributes imgAttribute, float opacity)
         {
             ColorMatrix colorMatrix = new ColorMatrix();
 
             // Matrix33 scales alpha while the other entries stay identity, so 0.5 halves every
             // pixel's alpha and leaves colour alone. This applies to bitmaps only.
-            colorMatrix.Matrix33 = transparency;
+            colorMatrix.Matrix33 = opacity;
 
             imgAttribute.SetColorMatrix(colorMatrix, ColorMatrixFlag.Default,
                 ColorAdjustType.Bitmap);
