@@ -210,8 +210,7 @@ namespace Syncfusion.XlsIORenderer
             stream.Dispose();
             if (buffer == null)
                 return null;
-            MemoryStream stream1 = new MemoryStream(buffer);
-            return stream1;
+            return new MemoryStream(buffer);
         }
 
         /// <summary>
