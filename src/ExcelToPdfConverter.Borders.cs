@@ -459,7 +459,7 @@ internal partial class ExcelToPdfConverter : IDisposable
                 // A left edge shared with a visible previous column is checked against that cell's
                 // right edge. The check is skipped in the first column of a page, where no
                 // neighbour is drawn beside it.
-                if (!_excelToPdfSettings.EnableRTL && !isFirstColumnOfPage && !isCurrentCellNotMerged && _workSheet.IsColumnVisible(cell.Column - 1))
+                if (!_excelToPdfSettings.EnableRTL && !isFirstColumnOfPage && !isCurrentCellMerged && _workSheet.IsColumnVisible(cell.Column - 1))
                 {
                     IBorders? extBorders = null;
                     Color tableBorder = Color.Empty;
@@ -513,7 +513,7 @@ internal partial class ExcelToPdfConverter : IDisposable
                 break;
             case ExcelBordersIndex.EdgeTop:
                 // Skipped on the first row of a page so the top line appears on every page.
-                if(!_isFirstRowOfPage && !isCurrentCellNotMerged && _workSheet.IsRowVisible(cell.Row - 1))
+                if(!_isFirstRowOfPage && !isCurrentCellMerged && _workSheet.IsRowVisible(cell.Row - 1))
                 {
                     IBorders? extBorders = null;
                     Color tableBorder = Color.Empty;

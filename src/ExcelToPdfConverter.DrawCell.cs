@@ -236,9 +236,10 @@ namespace Syncfusion.XlsIORenderer
             }
             bool isConditionalFormat = false;
 			IBorders borders = null;
-			// Merged cells may take borders from _extBorders by format index. Only the other path
-			// applies black-and-white colours to the format and checks conditional formats.
-			if (isCurrentCellNotMerged || !_extBorders.TryGetValue(extendedFormatImpl.Index, out borders))
+			// Cells of the cell loop may take borders from _extBorders by format index; merged cells
+			// read the format's own. Only that path applies black-and-white colours to the format
+			// and checks conditional formats.
+			if (isCurrentCellMerged || !_extBorders.TryGetValue(extendedFormatImpl.Index, out borders))
             {
                 borders = extendedFormatImpl.Borders;
                 if (_workSheet.PageSetup.BlackAndWhite)

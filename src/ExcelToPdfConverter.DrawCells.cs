@@ -169,7 +169,7 @@ namespace Syncfusion.XlsIORenderer
                         // Only non-merged cells are drawn here.
                         if (!IsMerged(cell))
                         {
-                            isCurrentCellNotMerged = false;
+                            isCurrentCellMerged = false;
                             float currWidth = Pdf_UnitConverter.ConvertFromPixels(ColumnWidthGetter.GetSize(column), PdfGraphicsUnit.Point);
                             // For a single column on A4 portrait with no scaling, the width is
                             // capped at _sheetWidth so the cell cannot run past the sheet.
@@ -199,7 +199,7 @@ namespace Syncfusion.XlsIORenderer
                                 DrawCell(cell, currRect, adjacentRect, graphics, mergedWidth, lastCell);
                                 isFirstColumnOfPage = false;
                             }
-                            isCurrentCellNotMerged = true;
+                            isCurrentCellMerged = true;
                         }
                     }
 

@@ -133,7 +133,7 @@ namespace Syncfusion.XlsIORenderer
 		private bool hasImageThreshold;
 		private bool isContainsChart;
 		private bool isFirstColumnOfPage;
-		private bool isCurrentCellNotMerged;
+		private bool isCurrentCellMerged;
 
 		private List<HeaderFooter> _headerFooter = new List<HeaderFooter>();
 		private Dictionary<int, HeaderFooterImpl> _headerFooterImplCollection = new Dictionary<int, HeaderFooterImpl>();
