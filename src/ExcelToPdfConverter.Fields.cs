@@ -40,7 +40,7 @@ namespace Syncfusion.XlsIORenderer
 		// Escaped tab in header/footer strings.
 		internal const string TabKey = "_x0009_";
 		// Font size used when a font is only probed for glyphs.
-		internal const float TopandBottomMargin = 10f;
+		internal const float GlyphProbeFontSize = 10f;
 		// General-format text of a number too wide for its cell.
 		internal const string ExponentialFormatString = "{0:0.#####E+00}";
 		#endregion

@@ -1032,7 +1032,7 @@ namespace Syncfusion.XlsIORenderer
                 checkForOtherCharacters = true;
             }
             bool charactersAvailable = false;
-            Font font = new Font(fontName, TopandBottomMargin);
+            Font font = new Font(fontName, GlyphProbeFontSize);
             // A font that resolves to Microsoft Sans Serif is always reported as unable to draw.
             if (!font.Name.Equals("Microsoft Sans Serif", StringComparison.OrdinalIgnoreCase))
             {
