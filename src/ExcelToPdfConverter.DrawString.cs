@@ -461,7 +461,7 @@ namespace Syncfusion.XlsIORenderer
         /// is drawn as a wrapped box turned about a corner; any other text is a single line placed
         /// at the point from GetVector.
         /// </summary>
-        private void DrawRotatedText(RectangleF adjacentRect, ExtendedFormatImpl extendedFormatImpl, IRange cell, string value, PdfGraphics graphics, PdfFont nativeFont, PdfBrush brush, PdfStringFormat format, SizeF firstCharWidth, float totalWidth, SizeF lastCharSize)
+        private void DrawRotatedText(RectangleF adjacentRect, ExtendedFormatImpl extendedFormatImpl, IRange cell, string value, PdfGraphics graphics, PdfFont nativeFont, PdfBrush brush, PdfStringFormat format, SizeF firstCharSize, float totalWidth, SizeF lastCharSize)
         {
             _cellDisplayText = value;
             IWorksheet sheet = cell.Worksheet;
@@ -469,7 +469,7 @@ namespace Syncfusion.XlsIORenderer
             int rotationAngle = GetCounterClockwiseRotation(extendedFormatImpl.Rotation);
             //save graphics.
             PdfGraphicsState state = graphics.Save();
-            PointF point = GetVector(rotationAngle, totalWidth, adjacentRect, extendedFormatImpl, lastCharSize, firstCharWidth, nativeFont, format);
+            PointF point = GetVector(rotationAngle, totalWidth, adjacentRect, extendedFormatImpl, lastCharSize, firstCharSize, nativeFont, format);
             // The wrap test only takes effect when _cellDisplayText no longer equals value after
             // GetVector, since it was set to value just above.
             if ((!value.Equals(_cellDisplayText) && cell.WrapText) || (rotationAngle == 90 || rotationAngle == -90))
