@@ -115,8 +115,8 @@ namespace Syncfusion.XlsIORenderer
             if (chartPageSetup.FullFooterString != string.Empty)
                 _pdfSection.PageSettings.Margins.Bottom = 0;
 
-            float width = 0;
-            float height = 0;
+            float headerHeight = 0;
+            float footerHeight = 0;
             if (_headerFooter.Count != 0)
             {
                 if (!_excelToPdfSettings.RenderBySheet)
@@ -133,7 +133,7 @@ namespace Syncfusion.XlsIORenderer
                 }
 
                 if ((chart as ChartImpl) != null && _headerFooter.Count != 0)
-                    DrawPdfPageHeaderFooter(_pdfSection, _headerFooter, (chart as ChartImpl).PageSetupBase, _topMargin, _bottomMargin, _pdfSection.Pages[0], out width, out height, _excelToPdfSettings.LayoutOptions, _excelToPdfSettings.HeaderFooterOption.ShowHeader, _excelToPdfSettings.HeaderFooterOption.ShowFooter, _pdfPageTemplate, false, _footerMargin, _headerMargin);
+                    DrawPdfPageHeaderFooter(_pdfSection, _headerFooter, (chart as ChartImpl).PageSetupBase, _topMargin, _bottomMargin, _pdfSection.Pages[0], out headerHeight, out footerHeight, _excelToPdfSettings.LayoutOptions, _excelToPdfSettings.HeaderFooterOption.ShowHeader, _excelToPdfSettings.HeaderFooterOption.ShowFooter, _pdfPageTemplate, false, _footerMargin, _headerMargin);
             }
             // When the section's top margin has been set to zero, the chart is pushed down by the
             // sheet's top margin instead. This keeps the drawn position the same whether or not
@@ -149,8 +149,8 @@ namespace Syncfusion.XlsIORenderer
                     SizeF pageSize = _pdfSection.Pages[0].Size;
                     pageSize.Width -= (_leftMargin + _rightMargin);
                     pageSize.Height -= (_topMargin + _bottomMargin);
-                    float x = pageSize.Width;
-                    float y = pageSize.Height;
+                    float areaWidth = pageSize.Width;
+                    float areaHeight = pageSize.Height;
                     // Fit the chart inside the printable area while keeping its aspect ratio. The
                     // axis with the larger template-to-area ratio is the limiting one, so it takes
                     // the full area length and the other axis is scaled to match. For example, a
@@ -163,7 +163,7 @@ namespace Syncfusion.XlsIORenderer
                     // The fitted size is centred in the printable area, with the leftover space
                     // split evenly on both sides. The vertical offset also adds chartTop, which
                     // restores the top margin when the section margin was cleared for a header.
-                    _pdfSection.Pages[0].Graphics.DrawPdfTemplate(_pdfPageTemplate, new PointF((x - pageSize.Width) / 2, chartTop + (y - pageSize.Height) / 2), pageSize);
+                    _pdfSection.Pages[0].Graphics.DrawPdfTemplate(_pdfPageTemplate, new PointF((areaWidth - pageSize.Width) / 2, chartTop + (areaHeight - pageSize.Height) / 2), pageSize);
                 }
                 else
                     _pdfSection.Pages[0].Graphics.DrawPdfTemplate(_pdfPageTemplate, new PointF(0, chartTop), new SizeF((_pdfPageTemplate.Width - (_leftMargin + _rightMargin)), (_pdfPageTemplate.Height - (_topMargin + _bottomMargin))));
@@ -220,8 +220,8 @@ namespace Syncfusion.XlsIORenderer
                     float chartTop = _pdfSection.PageSettings.Margins.Top == 0 ? _topMargin : 0;
                     pageSize.Width -= (_leftMargin + _rightMargin);
                     pageSize.Height -= (_topMargin + _bottomMargin);
-                    float x = pageSize.Width;
-                    float y = pageSize.Height;
+                    float areaWidth = pageSize.Width;
+                    float areaHeight = pageSize.Height;
                     // This is the same aspect-preserving fit as the untagged path in
                     // DrawChartSheet. The result becomes the image bounds, because tagged output
                     // draws straight onto the current page rather than onto the template.
@@ -229,7 +229,7 @@ namespace Syncfusion.XlsIORenderer
                         pageSize.Height = _pdfPageTemplate.Height * (pageSize.Width / _pdfPageTemplate.Width);
                     else
                         pageSize.Width = _pdfPageTemplate.Width * (pageSize.Height / _pdfPageTemplate.Height);
-                    chartBounds = new RectangleF((x - pageSize.Width) / 2, chartTop + (y - pageSize.Height) / 2, pageSize.Width, pageSize.Height);
+                    chartBounds = new RectangleF((areaWidth - pageSize.Width) / 2, chartTop + (areaHeight - pageSize.Height) / 2, pageSize.Width, pageSize.Height);
 
                 }
                 PdfStructureElement pdfStructureElement = new PdfStructureElement(PdfTagType.Figure);
