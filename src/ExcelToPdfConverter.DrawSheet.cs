@@ -35,8 +35,8 @@ namespace Syncfusion.XlsIORenderer
             {
                 _pageCount = SheetPageSetup.FirstPageNumber;
             }
-            float hfactor = 0, vfactor = 0;
-            int width = 0, height = 0;
+            float contentWidth = 0, contentHeight = 0;
+            int pagesWide = 0, pagesTall = 0;
             int[] colBreaks = null;
             List<float> centerHorizontalList = new List<float>();
             List<float> centerVerticalList = new List<float>();
@@ -100,12 +100,12 @@ namespace Syncfusion.XlsIORenderer
             }
             foreach (IRange printRange in printAreas)
             {
-                int droppingRow = 1;
-                int droppingColumn = 1;
+                int firstRow = 1;
+                int firstColumn = 1;
                 // The defaults of 1 above are always overwritten here. They are only forced back
                 // to 1 by the no-break, no-print-area case below.
-                droppingRow = printRange.Row ;
-                droppingColumn = printRange.Column;
+                firstRow = printRange.Row ;
+                firstColumn = printRange.Column;
                 int lastRow,
                     lastCol;
                 lastRow = printRange.LastRow;
@@ -113,15 +113,15 @@ namespace Syncfusion.XlsIORenderer
                 // When no vertical break, horizontal break or print area is set, the sheet is drawn from its first row and column.
                 if (!this._pageSetupOption.HasVerticalBreak && !this._pageSetupOption.HasHorizontalBreak && !this._pageSetupOption.HasPrintArea)
                 {
-                    droppingColumn = 1;
-                    droppingRow = 1;
+                    firstColumn = 1;
+                    firstRow = 1;
                 }
                 //convert worksheet page setup to PDF Page
-                hfactor = Pdf_UnitConverter.ConvertFromPixels(ColumnWidthGetter.GetTotal(droppingColumn,lastCol), PdfGraphicsUnit.Point);
-                vfactor = Pdf_UnitConverter.ConvertFromPixels(RowHeightGetter.GetTotal(droppingRow,lastRow), PdfGraphicsUnit.Point);
+                contentWidth = Pdf_UnitConverter.ConvertFromPixels(ColumnWidthGetter.GetTotal(firstColumn,lastCol), PdfGraphicsUnit.Point);
+                contentHeight = Pdf_UnitConverter.ConvertFromPixels(RowHeightGetter.GetTotal(firstRow,lastRow), PdfGraphicsUnit.Point);
                 int startCol = 0;
-                width = 0;
-                height = 0;
+                pagesWide = 0;
+                pagesTall = 0;
                 // Sized to the format's column and row limits. Index 0 holds the first column or
                 // row. Each later index k holds the last column or row of page strip k, so a strip
                 // runs from the previous end + 1 to entry k. Example: rowBreaks {1, 40, 80} with
@@ -134,8 +134,8 @@ namespace Syncfusion.XlsIORenderer
                 // layout or breaker calls.
                 _sheetHeight = 0;
                 _sheetWidth = 0;
-                float height1 = vfactor;
-                float width1 = hfactor;
+                float rangeHeight = contentHeight;
+                float rangeWidth = contentWidth;
                 _pdfSection.PageSettings.Margins.Left = _leftMargin;
                 _pdfSection.PageSettings.Margins.Right = _rightMargin;
                 _pdfSection.PageSettings.Margins.Top = _topMargin;
@@ -163,52 +163,52 @@ namespace Syncfusion.XlsIORenderer
                 switch (_excelToPdfSettings.LayoutOptions)
                 {
                     case LayoutOptions.FitSheetOnOnePage:
-                        _excelToPdfPageLayout.FitSheetOnPage(_pdfSection, _pageSetup, width1, height1);
-                        rowBreaks[0] = droppingRow;
+                        _excelToPdfPageLayout.FitSheetOnPage(_pdfSection, _pageSetup, rangeWidth, rangeHeight);
+                        rowBreaks[0] = firstRow;
                         rowBreaks[1] = lastRow;
-                        colBreaks[0] = droppingColumn;
+                        colBreaks[0] = firstColumn;
                         colBreaks[1] = lastCol;
-                        height = 1;
-                        width = 1;
+                        pagesTall = 1;
+                        pagesWide = 1;
                         break;
                     case LayoutOptions.FitAllColumnsOnOnePage:
-                        _excelToPdfPageLayout.FitAllColumnOnOnePage(_pdfSection, SheetPageSetup, width1, height1);
-                        colBreaks[0] = droppingColumn;
+                        _excelToPdfPageLayout.FitAllColumnOnOnePage(_pdfSection, SheetPageSetup, rangeWidth, rangeHeight);
+                        colBreaks[0] = firstColumn;
                         colBreaks[1] = lastCol;
-                        width = 1;
-                        rowBreaks = _helper.RowBreaker(droppingRow, lastRow, _sheetHeight, RowHeightGetter, out numbRowBreaks, _excelToPdfSettings);
+                        pagesWide = 1;
+                        rowBreaks = _helper.RowBreaker(firstRow, lastRow, _sheetHeight, RowHeightGetter, out numbRowBreaks, _excelToPdfSettings);
                         // The final entry is forced to lastRow, so the last strip always reaches
                         // the end of the range whatever the breaker produced.
                         rowBreaks[numbRowBreaks] = lastRow;
-                        height = numbRowBreaks;
+                        pagesTall = numbRowBreaks;
                         break;
                     case LayoutOptions.FitAllRowsOnOnePage:
-                        _excelToPdfPageLayout.FitAllRowsOnOnePage(_pdfSection, SheetPageSetup, width1, height1);
+                        _excelToPdfPageLayout.FitAllRowsOnOnePage(_pdfSection, SheetPageSetup, rangeWidth, rangeHeight);
                         _pdfPageTemplate = new PdfTemplate(SheetWidth + 3, SheetHeight + 3);
-                        rowBreaks[0] = droppingRow;
+                        rowBreaks[0] = firstRow;
                         rowBreaks[1] = lastRow;
-                        height = 1;
-                        colBreaks = _helper.ColumnBreaker(droppingColumn, lastCol, _sheetWidth, ColumnWidthGetter, out numbColumnBreaks,_excelToPdfSettings);
+                        pagesTall = 1;
+                        colBreaks = _helper.ColumnBreaker(firstColumn, lastCol, _sheetWidth, ColumnWidthGetter, out numbColumnBreaks,_excelToPdfSettings);
                         colBreaks[numbColumnBreaks] = lastCol;
-                        width = numbColumnBreaks;
+                        pagesWide = numbColumnBreaks;
                         break;
                     case LayoutOptions.NoScaling:
-                        _excelToPdfPageLayout.NoScaling(_pdfSection, SheetPageSetup, width1, height1);
-                        rowBreaks = _helper.RowBreaker(droppingRow, lastRow, _sheetHeight, RowHeightGetter, out numbRowBreaks, _excelToPdfSettings);
+                        _excelToPdfPageLayout.NoScaling(_pdfSection, SheetPageSetup, rangeWidth, rangeHeight);
+                        rowBreaks = _helper.RowBreaker(firstRow, lastRow, _sheetHeight, RowHeightGetter, out numbRowBreaks, _excelToPdfSettings);
                         rowBreaks[numbRowBreaks] = lastRow;
-                        height = numbRowBreaks;
-                        colBreaks = _helper.ColumnBreaker(droppingColumn, lastCol, _sheetWidth, ColumnWidthGetter, out numbColumnBreaks,_excelToPdfSettings);
+                        pagesTall = numbRowBreaks;
+                        colBreaks = _helper.ColumnBreaker(firstColumn, lastCol, _sheetWidth, ColumnWidthGetter, out numbColumnBreaks,_excelToPdfSettings);
                         colBreaks[numbColumnBreaks] = lastCol;
-                        width = numbColumnBreaks;
+                        pagesWide = numbColumnBreaks;
                         break;
                     case LayoutOptions.CustomScaling:
-                        _excelToPdfPageLayout.CustomScaling(_pdfSection, SheetPageSetup, width1, height1, printAreas);
-                        rowBreaks = _helper.RowBreaker(droppingRow, lastRow, _sheetHeight, RowHeightGetter, out numbRowBreaks, _excelToPdfSettings);
+                        _excelToPdfPageLayout.CustomScaling(_pdfSection, SheetPageSetup, rangeWidth, rangeHeight, printAreas);
+                        rowBreaks = _helper.RowBreaker(firstRow, lastRow, _sheetHeight, RowHeightGetter, out numbRowBreaks, _excelToPdfSettings);
                         rowBreaks[numbRowBreaks] = lastRow;
-                        height = numbRowBreaks;
-                        colBreaks = _helper.ColumnBreaker(droppingColumn, lastCol, _sheetWidth, ColumnWidthGetter, out numbColumnBreaks,_excelToPdfSettings);
+                        pagesTall = numbRowBreaks;
+                        colBreaks = _helper.ColumnBreaker(firstColumn, lastCol, _sheetWidth, ColumnWidthGetter, out numbColumnBreaks,_excelToPdfSettings);
                         colBreaks[numbColumnBreaks] = lastCol;
-                        width = numbColumnBreaks;
+                        pagesWide = numbColumnBreaks;
                         break;
                 }
 
@@ -216,7 +216,7 @@ namespace Syncfusion.XlsIORenderer
                 int left = colBreaks[startCol] == 0 ? 1 : colBreaks[startCol];
                 startCol++;
                 int right = colBreaks[startCol];
-                float hfactor1 = 0;
+                float originX = 0;
                 int colcount = 1;
                 float initialSheetWidth = _sheetWidth;
                 float initialSheetHeight = _sheetHeight;
@@ -226,15 +226,15 @@ namespace Syncfusion.XlsIORenderer
                 if (SheetPageSetup.Order == ExcelOrder.DownThenOver)
                 {
                     int addedPages = 0;
-                    for (int ic = 0; ic < width; ic++)
+                    for (int ic = 0; ic < pagesWide; ic++)
                     {
                         // The row cursor restarts at the first strip for each column strip.
                         int j = 0;
                         int rStart = rowBreaks[j];
                         j++;
                         int rEnd = rowBreaks[j];
-                        float vfactor1 = 0;
-                        for (int ir = 0; ir < height; ir++)
+                        float originY = 0;
+                        for (int ir = 0; ir < pagesTall; ir++)
                         {
                             bool fitAllcolumn = _excelToPdfSettings.LayoutOptions == LayoutOptions.FitAllColumnsOnOnePage;
                             // j is the position in rowBreaks of the current strip's end row, and
@@ -289,7 +289,7 @@ namespace Syncfusion.XlsIORenderer
                                     // with page i.
                                     _pdfTemplateCollection.Add(_pdfPageTemplate);
                                     InitializePdfPage();
-                                    UpdateScaledPage(_pdfPageTemplate, _currentPage, this._workSheet.PageSetup as PageSetupBaseImpl, width1, height1);
+                                    UpdateScaledPage(_pdfPageTemplate, _currentPage, this._workSheet.PageSetup as PageSetupBaseImpl, rangeWidth, rangeHeight);
                                     GetCenterValues(rStart, left, rEnd, right, centerHorizontalList, centerVerticalList);
                                     // Uses the newest center entry, which belongs to the page just
                                     // started. The lists must not be empty here.
@@ -303,24 +303,24 @@ namespace Syncfusion.XlsIORenderer
                                         // Zero-based index of the page just created in this
                                         // section.
                                         int pageNo = _pdfSection.Pages.Count - 1;
-                                        // hfactor and vfactor are replaced by the page's centering
+                                        // contentWidth and contentHeight are replaced by the page's centering
                                         // values. These carry over to later pages when the lists
                                         // are shorter.
                                         if (SheetPageSetup.CenterHorizontally && pageNo < (centerHorizontalList.Count))
-                                            hfactor = centerHorizontalList[pageNo];
+                                            contentWidth = centerHorizontalList[pageNo];
                                         if (SheetPageSetup.CenterVertically && pageNo< (centerVerticalList.Count))
-                                            vfactor = centerVerticalList[pageNo];
-                                        float  left1 = 0f, top = 0f;
-                                        FindPageSettings(_pdfPageTemplate, _currentPage, wkSheet, ref left1, ref top, hfactor, vfactor);
+                                            contentHeight = centerVerticalList[pageNo];
+                                        float  pageLeft = 0f, top = 0f;
+                                        FindPageSettings(_pdfPageTemplate, _currentPage, wkSheet, ref pageLeft, ref top, contentWidth, contentHeight);
                                         if (pageNo == 0)
                                         {
                                             _sectionCount += 1;
                                         }
                                         // For right-to-left sheets with no computed offset, the
                                         // scaled page is pushed against the right edge. Example:
-                                        // client width 540 and scaled width 400 give left1 = 140.
-                                        if (left1 == 0 && _excelToPdfSettings.EnableRTL)
-                                            left1 = _currentPage.GetClientSize().Width - _scaledPageWidth;
+                                        // client width 540 and scaled width 400 give pageLeft = 140.
+                                        if (pageLeft == 0 && _excelToPdfSettings.EnableRTL)
+                                            pageLeft = _currentPage.GetClientSize().Width - _scaledPageWidth;
                                         PdfTransformationMatrix matrix = new PdfTransformationMatrix();
                                         if (!setup.AlignHFWithPageMargins && !(_headerFooter.Count == 0))
                                         {
@@ -343,21 +343,21 @@ namespace Syncfusion.XlsIORenderer
                                         // That is why the offsets and clip rectangle below are in
                                         // template units.
                                         this._currentPage.Graphics.StreamWriter.ModifyCTM(matrix);
-                                        vfactor1 = top * newYScale;
-                                        hfactor1 = left1 * newXScale;
-                                        _startPageXPosition = hfactor1;
+                                        originY = top * newYScale;
+                                        originX = pageLeft * newXScale;
+                                        _startPageXPosition = originX;
                                         if (((xScale == 1) || (yScale == 1))
                                             && (_scaledPageWidth < _currentPage.GetClientSize().Width || _scaledPageHeight < _currentPage.GetClientSize().Height))
                                         {
-                                            _pdfGraphics.SetClip(new RectangleF(hfactor1, vfactor1, _scaledPageWidth, _scaledPageHeight));
+                                            _pdfGraphics.SetClip(new RectangleF(originX, originY, _scaledPageWidth, _scaledPageHeight));
                                         }
                                         else
                                         {
-                                            if (hfactor1 > hfactor)
+                                            if (originX > contentWidth)
                                             {
                                                 if (_scaledPageWidth <= _currentPage.GetClientSize().Width)
                                                 {
-                                                    _pdfGraphics.SetClip(new RectangleF(hfactor1, vfactor1, _scaledPageWidth, _scaledPageHeight)); 
+                                                    _pdfGraphics.SetClip(new RectangleF(originX, originY, _scaledPageWidth, _scaledPageHeight)); 
                                                 }
                                             }
                                         }
@@ -365,7 +365,7 @@ namespace Syncfusion.XlsIORenderer
                                     }
                                     // The last argument is true when the page exists only because
                                     // blank pages were requested.
-                                    _pdfDocument = DrawRow(wkSheet, left, right, rStart, rEnd, hfactor1, vfactor1, _sheetWidth, !isAllowtoAdd);
+                                    _pdfDocument = DrawRow(wkSheet, left, right, rStart, rEnd, originX, originY, _sheetWidth, !isAllowtoAdd);
                                     // Only the first emitted page adds a bookmark. The setting is
                                     // switched off afterwards and _bookmark records that it was
                                     // added, so later pages and sheets add no more.
@@ -383,7 +383,7 @@ namespace Syncfusion.XlsIORenderer
                             // end row.
                             rStart = rEnd + 1;
                             rEnd = rowBreaks[j];
-                            vfactor1 += _sheetHeight;
+                            originY += _sheetHeight;
                             colcount++;
                             // _startX and _headerHeight are per-page offsets and start from zero
                             // on every page.
@@ -397,7 +397,7 @@ namespace Syncfusion.XlsIORenderer
                         }
                         // Moves to the next column strip. Its left edge follows the previous right
                         // edge.
-                        hfactor1 += (float)_sheetWidth;
+                        originX += (float)_sheetWidth;
                         startCol++;
                         left = right + 1;
                         right = colBreaks[startCol];
@@ -414,15 +414,15 @@ namespace Syncfusion.XlsIORenderer
                     j++;
                     int rEnd = rowBreaks[j];
                     int ic = 0;
-                    for (int ir = 0; ir < height; ir++)
+                    for (int ir = 0; ir < pagesTall; ir++)
                     {
                         // The column cursor restarts at the first strip for each row strip.
                         startCol = 0;
                         left = colBreaks[startCol];
                         startCol++;
                         right = colBreaks[startCol];
-                        float vfactor1 = 0;
-                        for (int rownum = 0; rownum < width; rownum++)
+                        float originY = 0;
+                        for (int columnStrip = 0; columnStrip < pagesWide; columnStrip++)
                         {
                             bool fitAllcolumn = _excelToPdfSettings.LayoutOptions == LayoutOptions.FitAllColumnsOnOnePage;
                             _isPrintTitleRowPage = Array.IndexOf(_pageSetupOption.RowIndexes.ToArray(), j) >= 0;
@@ -461,7 +461,7 @@ namespace Syncfusion.XlsIORenderer
                                         this._pdfPageTemplate = new PdfTemplate(this._sheetWidth, this._sheetHeight);
                                     this._pdfTemplateCollection.Add(_pdfPageTemplate);
                                     this.InitializePdfPage();
-                                    UpdateScaledPage(this._pdfPageTemplate, this._currentPage, setup, width1, height1);
+                                    UpdateScaledPage(this._pdfPageTemplate, this._currentPage, setup, rangeWidth, rangeHeight);
                                     this.GetCenterValues(rStart, left, rEnd, right, centerHorizontalList, centerVerticalList);
                                     _centerHorizontalValue = CalculateCenterHorizontally(centerHorizontalList[centerHorizontalList.Count - 1], this._workSheet.PageSetup as PageSetupBaseImpl);
                                     _centerVerticalValue = CalculateCenterVertically(centerVerticalList[centerVerticalList.Count - 1], this._workSheet.PageSetup as PageSetupBaseImpl);
@@ -469,17 +469,17 @@ namespace Syncfusion.XlsIORenderer
                                     {
                                         int pageNo = _pdfSection.Pages.Count - 1;
                                         if (SheetPageSetup.CenterHorizontally && pageNo < (centerHorizontalList.Count))
-                                            hfactor = centerHorizontalList[pageNo];
+                                            contentWidth = centerHorizontalList[pageNo];
                                         if (SheetPageSetup.CenterVertically && pageNo < (centerVerticalList.Count))
-                                            vfactor = centerVerticalList[pageNo];
-                                        float left1 = 0f, top = 0f;
-                                        FindPageSettings(_pdfPageTemplate, _currentPage, wkSheet, ref left1, ref top, hfactor, vfactor);
+                                            contentHeight = centerVerticalList[pageNo];
+                                        float pageLeft = 0f, top = 0f;
+                                        FindPageSettings(_pdfPageTemplate, _currentPage, wkSheet, ref pageLeft, ref top, contentWidth, contentHeight);
                                         if (pageNo == 0)
                                         {
                                             _sectionCount += 1;
                                         }
-                                        if (left1 == 0 && _excelToPdfSettings.EnableRTL)
-                                            left1 = _currentPage.GetClientSize().Width - _scaledPageWidth;
+                                        if (pageLeft == 0 && _excelToPdfSettings.EnableRTL)
+                                            pageLeft = _currentPage.GetClientSize().Width - _scaledPageWidth;
                                         PdfTransformationMatrix matrix = new PdfTransformationMatrix();
                                         if (!setup.AlignHFWithPageMargins && !(_headerFooter.Count == 0))
                                         {
@@ -495,27 +495,27 @@ namespace Syncfusion.XlsIORenderer
                                         _pdfGraphics = this._currentPage.Graphics;
                                         this._currentPage.Graphics.StreamWriter.ModifyCTM(matrix);
 
-                                        vfactor1 = top * newYScale;
-                                        hfactor1 = left1 * newXScale;
-                                        _startPageXPosition = hfactor1;
+                                        originY = top * newYScale;
+                                        originX = pageLeft * newXScale;
+                                        _startPageXPosition = originX;
                                         if (((xScale == 1) || (yScale == 1))
                                             && (_scaledPageWidth < _currentPage.GetClientSize().Width || _scaledPageHeight < _currentPage.GetClientSize().Height))
                                         {
-                                            _pdfGraphics.SetClip(new RectangleF(_startPageXPosition, vfactor1, _scaledPageWidth, _scaledPageHeight));
+                                            _pdfGraphics.SetClip(new RectangleF(_startPageXPosition, originY, _scaledPageWidth, _scaledPageHeight));
                                         }
                                         else
                                         {
-                                            if (hfactor1 > hfactor)
+                                            if (originX > contentWidth)
                                             {
                                                 if (_scaledPageWidth <= _currentPage.GetClientSize().Width)
                                                 {
-                                                    _pdfGraphics.SetClip(new RectangleF(hfactor1, vfactor1, _scaledPageWidth, _scaledPageHeight));
+                                                    _pdfGraphics.SetClip(new RectangleF(originX, originY, _scaledPageWidth, _scaledPageHeight));
                                                 }
                                             }
                                         }                                        
                                         _pageCount++;
                                     }
-                                    _pdfDocument = this.DrawRow(wkSheet, left, right, rStart, rEnd, hfactor1, vfactor1, _sheetWidth, !isAllowtoAdd);
+                                    _pdfDocument = this.DrawRow(wkSheet, left, right, rStart, rEnd, originX, originY, _sheetWidth, !isAllowtoAdd);
                                     if (this._excelToPdfSettings.ExportBookmarks)
                                     {
                                         this.AddBookMark();
@@ -525,7 +525,7 @@ namespace Syncfusion.XlsIORenderer
                                     ic++;
                                 }
                             }
-                            hfactor1 += _sheetWidth;
+                            originX += _sheetWidth;
                             startCol++;
                             left = right + 1;
                             right = colBreaks[startCol];
@@ -535,7 +535,7 @@ namespace Syncfusion.XlsIORenderer
                         j++;
                         rStart = rEnd + 1;
                         rEnd = rowBreaks[j];
-                        vfactor1 += _sheetHeight;
+                        originY += _sheetHeight;
                         colcount++;
                         this._sheetHeight = initialSheetHeight;
                         this._sheetWidth = initialSheetWidth;
@@ -558,13 +558,13 @@ namespace Syncfusion.XlsIORenderer
                 float top = 0;
                 for (int i = 0; i < _pdfSection.Pages.Count; i++)
                 {
-                    // hfactor is saved and restored after each page, so one page's centering value
+                    // contentWidth is saved and restored after each page, so one page's centering value
                     // does not become the offset of the next.
-                    float leftTemp = hfactor;
+                    float savedContentWidth = contentWidth;
                     if (SheetPageSetup.CenterHorizontally && i < (centerHorizontalList.Count))
-                        hfactor = centerHorizontalList[i];
+                        contentWidth = centerHorizontalList[i];
                     if (SheetPageSetup.CenterVertically && i < (centerVerticalList.Count))
-                        vfactor = centerVerticalList[i];
+                        contentHeight = centerVerticalList[i];
                     float left = 0;
                     // Assigns both the local and the field, so helpers reading _pdfPageTemplate
                     // see this page's template.
@@ -604,7 +604,7 @@ namespace Syncfusion.XlsIORenderer
                     {
                         // FindPageSettings writes the page's left and top offsets through ref. top
                         // is reset to 0 after each page because of this.
-                        FindPageSettings(pdfTemplate, page, wkSheet, ref left, ref top, hfactor, vfactor);
+                        FindPageSettings(pdfTemplate, page, wkSheet, ref left, ref top, contentWidth, contentHeight);
                         if (left == 0 && _excelToPdfSettings.EnableRTL)
                             left= page.GetClientSize().Width - _scaledPageWidth;
                         // The section's left margin is set to 0 while the template is drawn, and
@@ -613,10 +613,10 @@ namespace Syncfusion.XlsIORenderer
                         if (!setup.AlignHFWithPageMargins && !(_headerFooter.Count == 0))
                         {
                             PdfMargins margin = page.Section.PageSettings.Margins;
-                            float left1 = margin.Left;
-                            float right = margin.Right;
+                            float savedLeftMargin = margin.Left;
+                            float savedRightMargin = margin.Right;
                             margin.Left = 0;
-                            page.Graphics.DrawPdfTemplate(pdfTemplate, new PointF(left + left1, top),
+                            page.Graphics.DrawPdfTemplate(pdfTemplate, new PointF(left + savedLeftMargin, top),
                                 new SizeF(_scaledPageWidth, _scaledPageHeight));
                             if (_footerTemplate != null)
                             {
@@ -626,8 +626,8 @@ namespace Syncfusion.XlsIORenderer
                                 _footerTemplate = null;
                                 _footerBounds = RectangleF.Empty;
                             }
-                            margin.Right = right;
-                            margin.Left = left1;
+                            margin.Right = savedRightMargin;
+                            margin.Left = savedLeftMargin;
                         }
                         else
                         {
@@ -643,7 +643,7 @@ namespace Syncfusion.XlsIORenderer
                         _pageCount++;
                     }
                     top = 0;
-                    hfactor = leftTemp;
+                    contentWidth = savedContentWidth;
                     // Tagged pages counted their section while they were drawn.
                     if (i == 0 && !ExcelToPdfSettings.AutoTag)
                     {
