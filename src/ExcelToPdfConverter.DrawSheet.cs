@@ -397,7 +397,7 @@ namespace Syncfusion.XlsIORenderer
                         }
                         // Moves to the next column strip. Its left edge follows the previous right
                         // edge.
-                        originX += (float)_sheetWidth;
+                        originX += _sheetWidth;
                         startCol++;
                         left = right + 1;
                         right = colBreaks[startCol];
@@ -568,8 +568,8 @@ namespace Syncfusion.XlsIORenderer
                     float left = 0;
                     // Assigns both the local and the field, so helpers reading _pdfPageTemplate
                     // see this page's template.
-                    PdfTemplate pdfTemplate = this._pdfPageTemplate = _pdfTemplateCollection[i] as PdfTemplate;
-                    PdfPage page = _pdfSection.Pages[i] as PdfPage;
+                    PdfTemplate pdfTemplate = this._pdfPageTemplate = _pdfTemplateCollection[i];
+                    PdfPage page = _pdfSection.Pages[i];
                     if (ExcelToPdfSettings.AutoTag)
                     {
                         // Restores the state saved for page i, which drops the scale and clip
