@@ -126,8 +126,8 @@ namespace Syncfusion.XlsIORenderer
                 // row. Each later index k holds the last column or row of page strip k, so a strip
                 // runs from the previous end + 1 to entry k. Example: rowBreaks {1, 40, 80} with
                 // numbRowBreaks 2 gives the strips 1–40 and 41–80.
-                colBreaks = new int[16384];
-                int[] rowBreaks = new int[1048576];
+                colBreaks = new int[WorkbookImpl.DEF_MAX_COLUMNS];
+                int[] rowBreaks = new int[WorkbookImpl.DEF_MAX_ROWS];
                 int numbColumnBreaks = 1;
                 int numbRowBreaks = 1;
                 // Reset for each print range so sizes from the previous range do not reach the
