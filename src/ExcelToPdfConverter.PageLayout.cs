@@ -97,30 +97,30 @@ internal partial class ExcelToPdfConverter : IDisposable
     /// </summary>
     private void GetCenterValues(int firstRow, int firstColumn, int lastRow, int lastColumn, List<float> widthVal, List<float> heightVal)
     {
-        float titleColumnWidth = Pdf_UnitConverter!.ConvertFromPixels(ColumnWidthGetter!.GetTotal(firstColumn, lastColumn), PdfGraphicsUnit.Point), titleRowHeight = Pdf_UnitConverter!.ConvertFromPixels(RowHeightGetter!.GetTotal(firstRow, lastRow), PdfGraphicsUnit.Point);
+        float contentWidth = Pdf_UnitConverter!.ConvertFromPixels(ColumnWidthGetter!.GetTotal(firstColumn, lastColumn), PdfGraphicsUnit.Point), contentHeight = Pdf_UnitConverter!.ConvertFromPixels(RowHeightGetter!.GetTotal(firstRow, lastRow), PdfGraphicsUnit.Point);
         if (IsPrintTitleColumnPage)
         {
-            titleColumnWidth += _pageSetupOption!.TitleColumnWidth;
+            contentWidth += _pageSetupOption!.TitleColumnWidth;
         }
 
         if (IsPrintTitleRowPage)
         {
-            titleRowHeight += _pageSetupOption!.TitleRowHeight;
+            contentHeight += _pageSetupOption!.TitleRowHeight;
         }
 
-        widthVal.Add(titleColumnWidth);
-        heightVal.Add(titleRowHeight);
+        widthVal.Add(contentWidth);
+        heightVal.Add(contentHeight);
     }
 
     /// <summary>
     /// Registers or draws the headers and footers for this page, then computes the scaled page size
-    /// and the centering offsets. headerHeight is reused as the vertical start offset, so it is
-    /// overwritten by CalculateCenterVertically at the end.
+    /// and the centering offsets. startY first receives the header height, and is then
+    /// overwritten by the vertical start offset from CalculateCenterVertically at the end.
     /// </summary>
-    private void FindPageSettings(PdfTemplate pdfTemplate, PdfPage page, IWorksheet wkSheet, ref float startX, ref float headerHeight, float widthValue, float heightValue)
+    private void FindPageSettings(PdfTemplate pdfTemplate, PdfPage page, IWorksheet wkSheet, ref float startX, ref float startY, float widthValue, float heightValue)
     {
         float footerHeight = 0;
-        headerHeight = 0;
+        startY = 0;
         PageSetupBaseImpl? pageSetup = _workSheet!.PageSetup as PageSetupBaseImpl;
 
         if (!_excelToPdfSettings.RenderBySheet)
@@ -155,7 +155,7 @@ internal partial class ExcelToPdfConverter : IDisposable
                     _topMargin,
                     _bottomMargin,
                     page,
-                    out headerHeight,
+                    out startY,
                     out footerHeight,
                     _excelToPdfSettings.LayoutOptions,
                     _excelToPdfSettings.HeaderFooterOption.ShowHeader,
@@ -171,7 +171,7 @@ internal partial class ExcelToPdfConverter : IDisposable
         // _scaledPageWidth and _scaledPageHeight.
         UpdateScaledPage(pdfTemplate, page, pageSetup!, widthValue, heightValue);
         startX = CalculateCenterHorizontally(widthValue, pageSetup!);
-        headerHeight = CalculateCenterVertically(heightValue, pageSetup!);
+        startY = CalculateCenterVertically(heightValue, pageSetup!);
     }
 
     /// <summary>
@@ -205,8 +205,8 @@ internal partial class ExcelToPdfConverter : IDisposable
             if (_isHeaderPageCount && _headerFooter[i].HeaderFooterName == "Header")
             {
                 // This branch always reads index 0, not i.
-                HeaderFooter cloneFooter = _headerFooter[0].Clone();
-                hfImpl.HeaderFooterCollection.Add(cloneFooter);
+                HeaderFooter cloneHeader = _headerFooter[0].Clone();
+                hfImpl.HeaderFooterCollection.Add(cloneHeader);
                 hfImpl.HeaderFooterCollection[hfImpl.HeaderFooterCollection.Count - 1].HeaderFooterSections = new List<HeaderFooterSection>();
                 for (int j = 0; j < _headerFooter[0].HeaderFooterSections.Count; j++)
                 {
@@ -553,7 +553,7 @@ internal partial class ExcelToPdfConverter : IDisposable
             int lastRow = rows[index];
             for (int j = 0; j < SplitTexts.Count; j++)
             {
-                bool check = false;
+                bool isInRowBand = false;
                 SplitText splitText = SplitTexts[j];
                 // Text is cut to 1024 characters, and its rectangle width is measured again so the
                 // width matches the shorter text.
@@ -566,11 +566,11 @@ internal partial class ExcelToPdfConverter : IDisposable
 
                 if (firstRow <= splitText.Row && lastRow >= splitText.Row)
                 {
-                    check = true;
-                    RectangleF row = splitText.OriginRect;
+                    isInRowBand = true;
+                    RectangleF textBounds = splitText.OriginRect;
                     if (splitText.RichText is not null)
                     {
-                        float width1 = 0;
+                        float richTextWidth = 0;
                         for (int i = 0; i < splitText.RichText.Count; i++)
                         {
                             string str = splitText.RichText[i];
@@ -595,70 +595,70 @@ internal partial class ExcelToPdfConverter : IDisposable
                                 sysFont.Dispose();
                                 return;
                             }
-                            width1 += pdfFont.MeasureString(splitText.RichText[i]).Width;
+                            richTextWidth += pdfFont.MeasureString(splitText.RichText[i]).Width;
                             sysFont.Dispose();
                             pdfFont.Dispose();
                         }
 
-                        if (row.Width < width1)
+                        if (textBounds.Width < richTextWidth)
                         {
-                            row.Width = width1;
+                            textBounds.Width = richTextWidth;
                         }
                         if (ExcelToPdfSettings.AutoTag)
                         {
-                            DrawRTFText(row, row, _pdfGraphics!, new List<IFont>(splitText.RichTextFont), new List<string>(splitText.RichText), false, true, false, false, false);
+                            DrawRTFText(textBounds, textBounds, _pdfGraphics!, new List<IFont>(splitText.RichTextFont), new List<string>(splitText.RichText), false, true, false, false, false);
                         }
                         else
                         {
-                            DrawRTFText(row, row, _pdfPageTemplate.Graphics, new List<IFont>(splitText.RichTextFont), new List<string>(splitText.RichText), false, true, false, false, false);
+                            DrawRTFText(textBounds, textBounds, _pdfPageTemplate.Graphics, new List<IFont>(splitText.RichTextFont), new List<string>(splitText.RichText), false, true, false, false, false);
                         }
                     }
                     else if (!_workBookImpl!.IsNullOrWhiteSpace(splitText.Text))
                     {
                         float textWidth = splitText.TextFont.MeasureString(splitText.Text).Width;
-                        if (row.Width < textWidth)
+                        if (textBounds.Width < textWidth)
                         {
-                            row.Width = textWidth;
+                            textBounds.Width = textWidth;
                         }
 
                         if (ExcelToPdfSettings.AutoTag)
                         {
-                            _pdfGraphics!.DrawString(splitText.Text, splitText.TextFont, splitText.Brush, row,
+                            _pdfGraphics!.DrawString(splitText.Text, splitText.TextFont, splitText.Brush, textBounds,
                                                      splitText.Format);
                         }
                         else
                         {
-                            _pdfPageTemplate.Graphics.DrawString(splitText.Text, splitText.TextFont, splitText.Brush, row, splitText.Format);
+                            _pdfPageTemplate.Graphics.DrawString(splitText.Text, splitText.TextFont, splitText.Brush, textBounds, splitText.Format);
                         }
                     }
 
                     // Text that ends within this page is finished and removed, with j stepped back
                     // for the shift. Text that runs past the page is moved left by one page width
                     // so the next page draws its continuation.
-                    if (row.Right <= _pdfPageTemplate.Width)
+                    if (textBounds.Right <= _pdfPageTemplate.Width)
                     {
                         SplitTexts.Remove(splitText);
                         j--;
-                        if (row.Right > width)
+                        if (textBounds.Right > width)
                         {
-                            width = row.Right;
+                            width = textBounds.Right;
                         }
                     }
                     else
                     {
-                        splitText.OriginRect = new RectangleF(row.X - _pdfPageTemplate.Width, row.Y, row.Width, row.Height);
+                        splitText.OriginRect = new RectangleF(textBounds.X - _pdfPageTemplate.Width, textBounds.Y, textBounds.Width, textBounds.Height);
                         width = _pdfPageTemplate.Width;
                     }
 
-                    if (row.Bottom > height)
+                    if (textBounds.Bottom > height)
                     {
-                        height = row.Bottom;
+                        height = textBounds.Bottom;
                     }
                 }
 
                 // No text fell in the current row band, so a new page is started, the loop moves
                 // to the next band, and the same split text is tried again.
-                if (!check)
+                if (!isInRowBand)
                 {
                     _pdfPageTemplate = new PdfTemplate(_sheetWidth, _sheetHeight);
                     _pdfTemplateCollection!.Add(_pdfPageTemplate);
@@ -722,16 +722,16 @@ internal partial class ExcelToPdfConverter : IDisposable
         else
         {
             // Creates the font extension and retrieves the font stream.
-            FontExtension fe = new FontExtension(font!.FontFamilyName, font.Size, font.Style, GraphicsUnit.Pixel);
-            Stream? fs = fe.FontStream;
-            if (fs != null)
+            FontExtension fontExtension = new FontExtension(font!.FontFamilyName, font.Size, font.Style, GraphicsUnit.Pixel);
+            Stream? fontStream = fontExtension.FontStream;
+            if (fontStream != null)
             {
                 // The stream is rewound so PdfTrueTypeFont reads it from the start.
-                fs.Position = 0;
+                fontStream.Position = 0;
             }
 
             // If the font stream is not available, tries to retrieve it from the app instance.
-            if (fs == null)
+            if (fontStream == null)
             {
                 FontStyle style = (_workBook as WorkbookImpl)!.GetFontStyle(font!);
 
@@ -744,10 +744,10 @@ internal partial class ExcelToPdfConverter : IDisposable
                     pdfFont = new PdfTrueTypeFont(alternateFontStream, font.Size, isEmbedFont, null, fontStyle);
                 }
             }
-            else if (fe != null && fs != null && font != null)
+            else if (fontExtension != null && fontStream != null && font != null)
             {
                 // Found the font.
-                pdfFont = new PdfTrueTypeFont(fs, font.Size, isEmbedFont, null, GetFontStyle(font.Style));
+                pdfFont = new PdfTrueTypeFont(fontStream, font.Size, isEmbedFont, null, GetFontStyle(font.Style));
             }
         }
 
