@@ -273,7 +273,7 @@ internal partial class ExcelToPdfConverter : IDisposable
                 {
                     // Under custom scaling without fit-to-page, the content height is scaled by
                     // the zoom percentage. For example, 400 points at a Zoom of 50 becomes 200.
-                    heightValue = (float)(heightValue * pageSetup.Zoom / 100);
+                    heightValue = heightValue * pageSetup.Zoom / 100;
                 }
             }
 
@@ -340,7 +340,7 @@ internal partial class ExcelToPdfConverter : IDisposable
                 {
                     if (!pageSetup.IsFitToPage)
                     {
-                        widthValue = (float)(widthValue * pageSetup.Zoom / 100);
+                        widthValue = widthValue * pageSetup.Zoom / 100;
                     }
                 }
 
