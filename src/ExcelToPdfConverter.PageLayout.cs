@@ -794,12 +794,11 @@ internal partial class ExcelToPdfConverter : IDisposable
     private void DrawSplitText(SplitText splitText)
     {
         // Draw a single split text
-        SplitText splitString = splitText;
-        RectangleF textbound = splitString.OriginRect;
+        RectangleF textbound = splitText.OriginRect;
         PdfStringFormat format = splitText.Format;
         format.ComplexScript = _excelToPdfSettings.AutoDetectComplexScript;
         PdfFont font = splitText.TextFont;
-        PdfBrush brush = splitString.Brush;
+        PdfBrush brush = splitText.Brush;
         float textWidth = font.MeasureString(splitText.Text, format).Width;
         string text = splitText.Text;
         if (format.TextDirection == PdfTextDirection.RightToLeft)
