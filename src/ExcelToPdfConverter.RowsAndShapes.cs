@@ -348,11 +348,11 @@ namespace Syncfusion.XlsIORenderer
                         _printTitleTemplate = new Syncfusion.Pdf.Graphics.PdfTemplate(rectangle.Right, rectangle.Bottom);
                         // The nested DrawRow writes to _pdfGraphics, so that field is pointed at
                         // the template while it draws and restored afterwards.
-                        Syncfusion.Pdf.Graphics.PdfGraphics currentOne = _pdfGraphics;
+                        Syncfusion.Pdf.Graphics.PdfGraphics savedGraphics = _pdfGraphics;
                         _pdfGraphics = _printTitleTemplate.Graphics;
                         DrawRow(wkSheet, startColIndex, endColIndex, startRowIndex, endRowIndex, xValue, yValue, originalWidth, startX, startY, designedColumnWidth, designedRowHeight);
                         _printTitleTemplateCollection.Add(new Syncfusion.Drawing.Rectangle(startRowIndex, startColIndex, endRowIndex, endColIndex), _printTitleTemplate);
-                        _pdfGraphics = currentOne;
+                        _pdfGraphics = savedGraphics;
                         // Tagged output also draws the titles straight onto the page so they carry
                         // structure tags. useexistingtag then stops the same content from being
                         // drawn a second time from the template.
@@ -524,8 +524,8 @@ namespace Syncfusion.XlsIORenderer
             {
                  Syncfusion.Pdf.PdfStructureElement table = new Syncfusion.Pdf.PdfStructureElement(Syncfusion.Pdf.PdfTagType.Table);
                 table.Parent = _parentElement["Sec"];
-                    Syncfusion.Pdf.PdfStructureElement val = null;
-                    if(_parentElement.TryGetValue("Table", out val))
+                    Syncfusion.Pdf.PdfStructureElement oldTable = null;
+                    if(_parentElement.TryGetValue("Table", out oldTable))
                     {
                         _parentElement.Remove("Table");
                     }
