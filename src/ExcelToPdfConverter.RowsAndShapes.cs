@@ -255,8 +255,8 @@ namespace Syncfusion.XlsIORenderer
 
             // The origin is pushed in by half the top-left cell's left and top border widths, so
             // thick borders are not cut off at the edge. It is zero for an inverted range.
-            float startX = (startRow <= endRow) ? (float)GetBorderXandY(wkSheet[startRow, startColumn], true) / 2 : 0;
-            float startY = (startColumn <= endColumn) ? (float)GetBorderXandY(wkSheet[startRow, startColumn], false) / 2 : 0;
+            float startX = (startRow <= endRow) ? GetBorderXandY(wkSheet[startRow, startColumn], true) / 2 : 0;
+            float startY = (startColumn <= endColumn) ? GetBorderXandY(wkSheet[startRow, startColumn], false) / 2 : 0;
 
 
             //starting point of the origin 
@@ -450,7 +450,7 @@ namespace Syncfusion.XlsIORenderer
                     float firstTitleAreaFirstY = startY;
 
                     startX = startX + Pdf_UnitConverter.ConvertFromPixels(ColumnWidthGetter.GetTotal(startColIndex, endColIndex), Syncfusion.Pdf.Graphics.PdfGraphicsUnit.Point);
-                    startX = startX + (float)GetBorderXandY(wkSheet[startRowIndex, startColIndex], true) / 2;
+                    startX = startX + GetBorderXandY(wkSheet[startRowIndex, startColIndex], true) / 2;
                     int currentStartCol = startColIndex;
                     int currentEndCol = endColIndex;
                     int currentStartRow = startRowIndex;
@@ -463,7 +463,7 @@ namespace Syncfusion.XlsIORenderer
                     startX = firstTitleAreaFirstX;
 
                     startY = startY + Pdf_UnitConverter.ConvertFromPixels(RowHeightGetter.GetTotal(startRowIndex, endRowIndex), Syncfusion.Pdf.Graphics.PdfGraphicsUnit.Point);
-                    startY = startY + (float)GetBorderXandY(wkSheet[startRowIndex, startColIndex], false) / 2;
+                    startY = startY + GetBorderXandY(wkSheet[startRowIndex, startColIndex], false) / 2;
                     startRowIndex = startRow;
                     endRowIndex = endRow;
 
@@ -494,8 +494,8 @@ namespace Syncfusion.XlsIORenderer
                 }
                 // The offsets go back to half-border values for the next pass, which drops the
                 // title shifts and the tagged-origin addition.
-                startY = (startColumn <= endColumn) ? (float)GetBorderXandY(wkSheet[startRow, startColumn], false) / 2 : 0;
-                startX = (startRow <= endRow) ? (float)GetBorderXandY(wkSheet[startRow, startColumn], true) / 2 : 0;
+                startY = (startColumn <= endColumn) ? GetBorderXandY(wkSheet[startRow, startColumn], false) / 2 : 0;
+                startX = (startRow <= endRow) ? GetBorderXandY(wkSheet[startRow, startColumn], true) / 2 : 0;
 
                 //Updating Xvalues and Y values
                 xValue = x;
