@@ -687,10 +687,7 @@ namespace Syncfusion.XlsIORenderer
                 currentBorder = Range.Borders[Syncfusion.XlsIO.ExcelBordersIndex.EdgeTop];
 
 
-            float borderWidth = GetBorderWidth(currentBorder);
-
-
-            return borderWidth;
+            return GetBorderWidth(currentBorder);
         }
 
         #endregion
