@@ -34,7 +34,7 @@ namespace Syncfusion.XlsIORenderer
             _helper = new HelperMethods(_pageSetupOption);
             InitializaSheetSettings();
 
-            _hasContent = false;
+            _isNothingDrawn = false;
             _pdfPageTemplate = null;
             _pdfTemplateCollection = new List<PdfTemplate>();
             if (_headerFooter == null)

@@ -118,7 +118,7 @@ namespace Syncfusion.XlsIORenderer
 		private bool _allowHeaderFooterOnce;
 		private bool _bookmark;
 		private bool _drawprinttitle;
-		private bool _hasContent = true;
+		private bool _isNothingDrawn = true;
 		private bool _hasPrintTitleColumn;
 		private bool _isConverted;
 		private bool _isDataBar;

@@ -513,7 +513,7 @@ namespace Syncfusion.XlsIORenderer
 				{
 					if (tempWorksheet.Visibility == WorksheetVisibility.Visible)
 					{
-						_hasContent = false;
+						_isNothingDrawn = false;
 						_pdfPageTemplate = null;
 						_pdfTemplateCollection = new List<PdfTemplate>();
 						_headerFooter = new List<HeaderFooter>();
@@ -540,8 +540,8 @@ namespace Syncfusion.XlsIORenderer
 				{
 					// The empty-document exception is raised only when nothing was drawn, the
 					// sheet is not hidden and no sheet or chart sheet has been drawn yet (drawing one
-					// clears _hasContent).
-					if (tempWorksheet.Visibility != WorksheetVisibility.Hidden && this._hasContent)
+					// clears _isNothingDrawn).
+					if (tempWorksheet.Visibility != WorksheetVisibility.Hidden && this._isNothingDrawn)
 						throw new ExcelToPDFConverterException("The Empty Excel Document cannot be converted to an PDF document. You can disable this exception by using Boolean ThrowWhenExcelFileIsEmpty property to True or False.");
 				}
 				OnSheetAfterDrawn(_workSheet.Index);
