@@ -437,7 +437,7 @@ namespace Syncfusion.XlsIORenderer
 								PdfPen pen = CreatePen(shape.Line);
 								if ((_workSheet as WorksheetImpl).PageSetup.BlackAndWhite)
 									pen.Color = Color.Black;
-								pen.Width = 00.75F;
+								pen.Width = 0.75F;
 								// Without a visible line, the image is shifted and shrunk by a
 								// 0.75 pt pen width.
 								bounds = new RectangleF(bounds.X - pen.Width / 2, bounds.Y - pen.Width / 2, bounds.Width - (pen.Width), bounds.Height - (pen.Width));

@@ -606,11 +606,11 @@ namespace Syncfusion.XlsIORenderer
             {
                 case TextDirection.RotateAllText90:
                     _pdfGraphics.TranslateTransform(bounds.X + bounds.Y + bounds.Height, bounds.Y - bounds.X);
-                    _pdfGraphics.RotateTransform(9 * 10);
+                    _pdfGraphics.RotateTransform(90);
                     break;
                 case TextDirection.RotateAllText270:
                     _pdfGraphics.TranslateTransform(bounds.X - bounds.Y, bounds.X + bounds.Y + bounds.Width);
-                    _pdfGraphics.RotateTransform(360 - (9 * 10));
+                    _pdfGraphics.RotateTransform(270);
                     break;
             }
         }
