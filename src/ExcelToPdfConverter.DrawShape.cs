@@ -78,8 +78,8 @@ namespace Syncfusion.XlsIORenderer
                     figure.Parent = _parentElement["Sec"];
                     // Only one "Figure" entry is kept, so each tagged shape replaces the previous
                     // one. The "Sec" element must already exist.
-                    PdfStructureElement shouldRemove = null;
-                    if (_parentElement.TryGetValue("Figure", out shouldRemove))
+                    PdfStructureElement previousFigure = null;
+                    if (_parentElement.TryGetValue("Figure", out previousFigure))
                     {
                         _parentElement.Remove("Figure");
                     }
@@ -265,13 +265,13 @@ namespace Syncfusion.XlsIORenderer
                                 }
                                 else if (shape is CheckBoxShapeImpl)
                                 {
-                                    float left1 = rect.X + 2.7f;
+                                    float fieldLeft = rect.X + 2.7f;
                                     // The 6.5 pt check box is centred vertically, 2.7 pt in from
                                     // the left edge. For rect.Y 100 and height 20 it spans 106.7
                                     // to 113.2.
-                                    float top1 = rect.Y + rect.Height / 2 - 3.3f;
+                                    float fieldTop = rect.Y + rect.Height / 2 - 3.3f;
                                     PdfCheckBoxField field = new PdfCheckBoxField(_currentPage, shape.Name);
-                                    field.Bounds = new RectangleF(left1, top1, 6.5f, 6.5f);
+                                    field.Bounds = new RectangleF(fieldLeft, fieldTop, 6.5f, 6.5f);
                                     if (checkBox.CheckState == ExcelCheckState.Checked)
                                     {
                                         field.Checked = true;
@@ -280,15 +280,15 @@ namespace Syncfusion.XlsIORenderer
                                 }
                                 else if (shape is OptionButtonShapeImpl)
                                 {
-                                    float left1 = rect.X + 1;
+                                    float fieldLeft = rect.X + 1;
                                     // The 8.2 pt radio item is centred vertically, 1 pt in from
                                     // the left edge. The list field holds only this one item, so
                                     // index 0 is the checked state.
-                                    float top1 = rect.Y + rect.Height / 2 - 4.2f;
+                                    float fieldTop = rect.Y + rect.Height / 2 - 4.2f;
                                     PdfRadioButtonListField field = new PdfRadioButtonListField(_currentPage, shape.Name);
                                     _pdfDocument.Form.Fields.Add(field);
                                     PdfRadioButtonListItem item = new PdfRadioButtonListItem();
-                                    item.Bounds = new RectangleF(left1, top1, 8.2f, 8.2f);
+                                    item.Bounds = new RectangleF(fieldLeft, fieldTop, 8.2f, 8.2f);
                                     field.Items.Add(item);
                                     if (optionButton.CheckState == ExcelCheckState.Checked)
                                     {
@@ -379,8 +379,8 @@ namespace Syncfusion.XlsIORenderer
                                 else if (shape is OptionButtonShapeImpl)
                                 {
                                     rect.X = tempShapeLeft;
-                                    PdfPen tempPen1, tempPen2;
-                                    GetOptionButtonPath(rect, optionButton, path, brush, out tempPen1, out tempPen2, graphics, firstRow, firstColumn, lastRow, lastColumn, startX, startY);
+                                    PdfPen circlePen, dotPen;
+                                    GetOptionButtonPath(rect, optionButton, path, brush, out circlePen, out dotPen, graphics, firstRow, firstColumn, lastRow, lastColumn, startX, startY);
                                 }
                                 if (shape is TextBoxShapeImpl && textBoxShape.TextLink != null)
                                 {
@@ -479,11 +479,11 @@ namespace Syncfusion.XlsIORenderer
         {
             if (shape is AutoShapeImpl)
             {
-                AutoShapeType autoShape = (shape as AutoShapeImpl).ShapeExt.AutoShapeType;
+                AutoShapeType autoShapeType = (shape as AutoShapeImpl).ShapeExt.AutoShapeType;
                 // This depends on the declaration order of AutoShapeType: every value between the
                 // two bounds of the range counts as a line shape, and line shapes get no text
                 // drawn.
-                if (autoShape >= AutoShapeType.StraightConnector && autoShape <= AutoShapeType.CurvedConnector)
+                if (autoShapeType >= AutoShapeType.StraightConnector && autoShapeType <= AutoShapeType.CurvedConnector)
                     return true;
             }
             return false;
@@ -494,29 +494,29 @@ namespace Syncfusion.XlsIORenderer
             commentPath = new PdfPath();
             commentPen = new PdfPen(pdfBrush, 1.9f);
             RectangleF cellRect = _commentCellPosition[RangeImpl.GetCellIndex(comment.Column, comment.Row)];
-            // This value is degrees per radian (about 57.3), despite its name, so multiplying the
-            // Atan2 result by it gives the angle in degrees.
-            double radian = (180.0 / Math.PI);
+            // Degrees per radian (about 57.3), so multiplying the Atan2 result by it gives the
+            // angle in degrees.
+            double degreesPerRadian = (180.0 / Math.PI);
             float cellX = cellRect.X + cellRect.Width;
             float cellY = cellRect.Y;
             // The leader line ends on the box's right edge when the cell's right edge reaches the
             // box's left edge, otherwise on its left edge.
-            float cellRectX;
+            float boxCornerX;
             if (cellRect.X + cellRect.Width >= rect.X)
-                cellRectX = rect.X + rect.Width;
+                boxCornerX = rect.X + rect.Width;
             else
-                cellRectX = rect.X;
+                boxCornerX = rect.X;
             // It ends on the box's bottom edge only when the cell lies below the box, otherwise on
             // its top edge.
-            float cellRectY;
+            float boxCornerY;
             if ((cellRect.Y) > (rect.Y + rect.Height))
-                cellRectY = rect.Y + rect.Height;
+                boxCornerY = rect.Y + rect.Height;
             else
-                cellRectY = rect.Y;
+                boxCornerY = rect.Y;
             // Angle in degrees, in the range -180 to 180, from the cell's top-right corner to the
             // chosen box corner. It picks which arrowhead nudge is used below and how the
             // arrowhead is rotated.
-            float angle = (float)(Math.Atan2(cellRectY - cellY, cellRectX - cellX) * radian);
+            float angle = (float)(Math.Atan2(boxCornerY - cellY, boxCornerX - cellX) * degreesPerRadian);
             PointF pt1, pt2, pt3;
             const int n = 3;
             // The arrowhead tip starts 2 pt right of the cell corner. The triangle is 2.5 pt long
@@ -547,10 +547,10 @@ namespace Syncfusion.XlsIORenderer
                 points = new float[,] { { x, y }, { x + 2.5f, y + 1.3f }, { x + 2.5f, y - 1.3f } };
             }
 
-            var rotate = Rotate(points, n, cellX, cellY, angle);
-            pt1 = new PointF(rotate[0, 0], rotate[0, 1]);
-            pt2 = new PointF(rotate[1, 0], rotate[1, 1]);
-            pt3 = new PointF(rotate[2, 0], rotate[2, 1]);
+            var rotatedPoints = Rotate(points, n, cellX, cellY, angle);
+            pt1 = new PointF(rotatedPoints[0, 0], rotatedPoints[0, 1]);
+            pt2 = new PointF(rotatedPoints[1, 0], rotatedPoints[1, 1]);
+            pt3 = new PointF(rotatedPoints[2, 0], rotatedPoints[2, 1]);
             Syncfusion.Drawing.PointF[] commentPoints = { pt1, pt2, pt3 };
             commentPath.AddPolygon(commentPoints);
 
@@ -566,8 +566,8 @@ namespace Syncfusion.XlsIORenderer
             // The leader line runs from the box corner to the midpoint of the arrowhead's base. It
             // is left out when the angle is negative and that midpoint lies inside the comment
             // box.
-            cellX = (rotate[2, 0] + rotate[1, 0]) / 2;
-            cellY = (rotate[2, 1] + rotate[1, 1]) / 2;
+            cellX = (rotatedPoints[2, 0] + rotatedPoints[1, 0]) / 2;
+            cellY = (rotatedPoints[2, 1] + rotatedPoints[1, 1]) / 2;
             if (!(angle < 0 && rect.X < cellX && rect.X + rect.Width > cellX && rect.Y < cellY && rect.Y + rect.Height > cellY))
                 pdfPath.AddLine(x, y, cellX, cellY);
         }
