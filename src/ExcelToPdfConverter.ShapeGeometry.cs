@@ -352,13 +352,13 @@ namespace Syncfusion.XlsIORenderer
                         break;
                     case Path2D.Path2DElements.CubicBezTo:
                         pathLength = pathElements[i + 1] * 2;
-                        PointF[] pointF = new PointF[4];
-                        pointF[0] = lastPoint;
-                        pointF[1] = new PointF(GetGeomentryPathXValue(pathWidth, pathElements[i + 2], bounds), GetGeomentryPathYValue(pathHeight, pathElements[i + 3], bounds));
-                        pointF[2] = new PointF(GetGeomentryPathXValue(pathWidth, pathElements[i + 4], bounds), GetGeomentryPathYValue(pathHeight, pathElements[i + 5], bounds));
-                        pointF[3] = new PointF(GetGeomentryPathXValue(pathWidth, pathElements[i + 6], bounds), GetGeomentryPathYValue(pathHeight, pathElements[i + 7], bounds));
-                        path.AddBeziers(pointF);
-                        lastPoint = pointF[3];
+                        PointF[] cubicPoints = new PointF[4];
+                        cubicPoints[0] = lastPoint;
+                        cubicPoints[1] = new PointF(GetGeomentryPathXValue(pathWidth, pathElements[i + 2], bounds), GetGeomentryPathYValue(pathHeight, pathElements[i + 3], bounds));
+                        cubicPoints[2] = new PointF(GetGeomentryPathXValue(pathWidth, pathElements[i + 4], bounds), GetGeomentryPathYValue(pathHeight, pathElements[i + 5], bounds));
+                        cubicPoints[3] = new PointF(GetGeomentryPathXValue(pathWidth, pathElements[i + 6], bounds), GetGeomentryPathYValue(pathHeight, pathElements[i + 7], bounds));
+                        path.AddBeziers(cubicPoints);
+                        lastPoint = cubicPoints[3];
                         break;
                     case Path2D.Path2DElements.ArcTo:
                         pathLength = pathElements[i + 1] * 2;
@@ -400,8 +400,8 @@ namespace Syncfusion.XlsIORenderer
                 // Maps x from the path's own coordinate space onto the bounds. With pathWidth
                 // 21600, x 10800, bounds width 200 and X 50, x is 50 percent across and lands at
                 // 150.
-                double height = x * 100 / pathWidth;
-                return (float)(bounds.Width * height / 100) + bounds.X;
+                double percent = x * 100 / pathWidth;
+                return (float)(bounds.Width * percent / 100) + bounds.X;
             }
             else
                 return (float)(bounds.X + EmuToPoint((int)x));
@@ -414,8 +414,8 @@ namespace Syncfusion.XlsIORenderer
             // x.
             if (pathHeight != 0)
             {
-                double width = y * 100 / pathHeight;
-                return (float)(bounds.Height * width / 100) + bounds.Y;
+                double percent = y * 100 / pathHeight;
+                return (float)(bounds.Height * percent / 100) + bounds.Y;
             }
             else
                 return (float)(bounds.Y + EmuToPoint((int)y));
