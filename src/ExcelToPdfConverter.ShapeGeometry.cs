@@ -478,8 +478,7 @@ namespace Syncfusion.XlsIORenderer
                     // the page setup asks for black and white.
                     if (IsShapeNeedToBeFill(shape) && !_workSheet.PageSetup.BlackAndWhite)
                     {
-                        IFill fill = shape.Fill;
-                        this.FillBackground(graphics, shape, pdfPath, fill, firstRow, firstColumn, lastRow, lastColumn, startX, startY);
+                        this.FillBackground(graphics, shape, pdfPath, shape.Fill, firstRow, firstColumn, lastRow, lastColumn, startX, startY);
                     }
                 }
                 // Besides a visible line, an outline is drawn for type -1 and for shapes created
