@@ -55,12 +55,12 @@ namespace Syncfusion.XlsIORenderer
                     // Sets the bitmap resolution to the DPI the size was just scaled to, so the
                     // reference device matches the frame.
                     bitmap.SetResolution(graphics.DpiX, graphics.DpiY);
-                    IntPtr ptr1 = graphics.GetHdc();
+                    IntPtr hdc = graphics.GetHdc();
                     Rectangle rectangle = new Rectangle(0, 0, (int)bounds.Width, (int)bounds.Height);
                     // The metafile records into the caller's stream, using the bitmap's device
                     // context as reference. It outlives the bitmap and graphics disposed below,
                     // and the caller owns the returned image.
-                    meta = new Metafile(stream, ptr1, rectangle, MetafileFrameUnit.Pixel, EmfType.EmfPlusOnly);
+                    meta = new Metafile(stream, hdc, rectangle, MetafileFrameUnit.Pixel, EmfType.EmfPlusOnly);
                     // The HDC must be released before the graphics is disposed. No drawing may be
                     // done on the graphics while it is held.
                     graphics.ReleaseHdc();
@@ -78,7 +78,7 @@ namespace Syncfusion.XlsIORenderer
             // Invisible fills draw nothing, whatever their type.
             if (!format.Visible)
                 return;
-            bool flag = false;
+            bool isAutoShapeWithTextureOrPictureFill = false;
             switch (format.FillType)
             {
                 case ExcelFillType.SolidColor:
@@ -100,14 +100,14 @@ namespace Syncfusion.XlsIORenderer
                     // rather than its rectangle bounds.
                     if (shape is AutoShapeImpl && path != null)
                     {
-                        flag = true;
+                        isAutoShapeWithTextureOrPictureFill = true;
                     }
                     Image image = GetDrawingImage(format.Picture);
                     // The original RawFormat is carried onto the converted image so DrawImage sees
                     // the source encoding. When no image is produced, null is passed on unchanged.
                     if (image != null)
                         image.RawFormat = format.Picture.RawFormat;
-                    this.DrawImage(shape, image, pdfGraphics, firstRow, firstColumn, lastRow, lastColumn, startX, startY, flag, path, null);
+                    this.DrawImage(shape, image, pdfGraphics, firstRow, firstColumn, lastRow, lastColumn, startX, startY, isAutoShapeWithTextureOrPictureFill, path, null);
                     break;
                 case ExcelFillType.Texture:
                     Image picture = null;
@@ -116,7 +116,7 @@ namespace Syncfusion.XlsIORenderer
                     //Need to draw the shape with the path since the shape is in path format not in rectangle bounds.
                     if (shape is AutoShapeImpl && path != null)
                     {
-                        flag = true;
+                        isAutoShapeWithTextureOrPictureFill = true;
                     }
                     // Built-in textures come from the shared texture table. A user-defined texture
                     // uses format.Picture, and stays null when there is none.
@@ -124,7 +124,7 @@ namespace Syncfusion.XlsIORenderer
                         picture = GetDrawingImage(ChartSerializatorCommon.GetTexturePicture(format.Texture));
                     else if (format.Picture != null)
                         picture = GetDrawingImage(format.Picture);
-                    this.DrawImage(shape, picture, pdfGraphics, firstRow, firstColumn, lastRow, lastColumn, startX, startY, flag, path, null);
+                    this.DrawImage(shape, picture, pdfGraphics, firstRow, firstColumn, lastRow, lastColumn, startX, startY, isAutoShapeWithTextureOrPictureFill, path, null);
                     break;
                 case ExcelFillType.Gradient:
                     // GetGradientBrush returns null when there are no stops or the type is neither
@@ -150,7 +150,7 @@ namespace Syncfusion.XlsIORenderer
             if (pathBounds.Height == 0)
                 pathBounds.Height = 0.1f;
             List<PdfColor> pdfColors = new List<PdfColor>();
-            List<float> floats = new List<float>();
+            List<float> stopPositions = new List<float>();
             GradientStops gradientStops = null;
             // Stops are read from the shape's own fill, not from the format argument. A fill that
             // is not a ShapeFillImpl yields no stops and a null brush.
@@ -166,7 +166,7 @@ namespace Syncfusion.XlsIORenderer
                 pdfColors.Add((PdfColor)NormalizeColor(gradientStops[i].ColorObject.GetRGB(_workBook)));
                 // Stop positions are in thousandths of a percent, so 50000 becomes 0.5 on the 0..1
                 // scale the colour blend uses.
-                floats.Add(gradientStops[i].Position / 100000f);
+                stopPositions.Add(gradientStops[i].Position / 100000f);
             }
 
             if (ExcelToPdfSettings.AutoTag)
@@ -183,7 +183,7 @@ namespace Syncfusion.XlsIORenderer
             PdfColorBlend gradientColorBlend = new PdfColorBlend();
 
             gradientColorBlend.Colors = pdfColors.ToArray();
-            gradientColorBlend.Positions = floats.ToArray();
+            gradientColorBlend.Positions = stopPositions.ToArray();
             // Bubble sort by position, swapping colours in step so each colour stays with its
             // stop. Equal positions keep their input order because only strictly greater values
             // are swapped.
@@ -255,25 +255,24 @@ namespace Syncfusion.XlsIORenderer
 
         private PdfRadialGradientBrush GetPdfRadialGradientBrush(GradientStops gradientStops, RectangleF pathBounds, PdfColorBlend gradientColorBlend, IFill format)
         {
-            // The value named angle is the diagonal of the bounds and serves as the outer radius,
-            // e.g. 30 x 40 gives 50. The centred case halves it to 25, which reaches the corners
-            // from the middle.
-            float angle = (float)Math.Sqrt((float)(pathBounds.Width * pathBounds.Width + (float)pathBounds.Height * (float)pathBounds.Height));
+            // The outer radius is the diagonal of the bounds, e.g. 30 x 40 gives 50. The centred
+            // case halves it to 25, which reaches the corners from the middle.
+            float radius = (float)Math.Sqrt((float)(pathBounds.Width * pathBounds.Width + (float)pathBounds.Height * (float)pathBounds.Height));
             PdfRadialGradientBrush gBrush = null;
 
             // The first matching test wins, so the focus corner depends on branch order. With all
             // four FillToRect sides zero, the bottom-right branch is taken. If no pair of sides is
             // zero, the gradient is centred.
             if (gradientStops.FillToRect.Right == 0 && gradientStops.FillToRect.Bottom == 0)
-                gBrush = new PdfRadialGradientBrush(new PointF(pathBounds.X + (float)pathBounds.Width, pathBounds.Y + (float)pathBounds.Height), 0F, new PointF(pathBounds.X + (float)pathBounds.Width, pathBounds.Y + (float)pathBounds.Height), angle, (PdfColor)NormalizeColor(format.BackColor), (PdfColor)NormalizeColor(format.ForeColor));
+                gBrush = new PdfRadialGradientBrush(new PointF(pathBounds.X + (float)pathBounds.Width, pathBounds.Y + (float)pathBounds.Height), 0F, new PointF(pathBounds.X + (float)pathBounds.Width, pathBounds.Y + (float)pathBounds.Height), radius, (PdfColor)NormalizeColor(format.BackColor), (PdfColor)NormalizeColor(format.ForeColor));
             else if (gradientStops.FillToRect.Left == 0 && gradientStops.FillToRect.Bottom == 0)
-                gBrush = new PdfRadialGradientBrush(new PointF(pathBounds.X, pathBounds.Y + (float)pathBounds.Height), 0F, new PointF(pathBounds.X, pathBounds.Y + (float)pathBounds.Height), angle, (PdfColor)NormalizeColor(format.BackColor), (PdfColor)NormalizeColor(format.ForeColor));
+                gBrush = new PdfRadialGradientBrush(new PointF(pathBounds.X, pathBounds.Y + (float)pathBounds.Height), 0F, new PointF(pathBounds.X, pathBounds.Y + (float)pathBounds.Height), radius, (PdfColor)NormalizeColor(format.BackColor), (PdfColor)NormalizeColor(format.ForeColor));
             else if (gradientStops.FillToRect.Top == 0 && gradientStops.FillToRect.Right == 0)
-                gBrush = new PdfRadialGradientBrush(new PointF(pathBounds.X + (float)pathBounds.Width, pathBounds.Y), 0F, new PointF(pathBounds.X + (float)pathBounds.Width, pathBounds.Y), angle, (PdfColor)NormalizeColor(format.BackColor), (PdfColor)NormalizeColor(format.ForeColor));
+                gBrush = new PdfRadialGradientBrush(new PointF(pathBounds.X + (float)pathBounds.Width, pathBounds.Y), 0F, new PointF(pathBounds.X + (float)pathBounds.Width, pathBounds.Y), radius, (PdfColor)NormalizeColor(format.BackColor), (PdfColor)NormalizeColor(format.ForeColor));
             else if (gradientStops.FillToRect.Top == 0 && gradientStops.FillToRect.Left == 0)
-                gBrush = new PdfRadialGradientBrush(new PointF(pathBounds.X, pathBounds.Y), 0F, new PointF(pathBounds.X, pathBounds.Y), angle, (PdfColor)NormalizeColor(format.BackColor), (PdfColor)NormalizeColor(format.ForeColor));
+                gBrush = new PdfRadialGradientBrush(new PointF(pathBounds.X, pathBounds.Y), 0F, new PointF(pathBounds.X, pathBounds.Y), radius, (PdfColor)NormalizeColor(format.BackColor), (PdfColor)NormalizeColor(format.ForeColor));
             else
-                gBrush = new PdfRadialGradientBrush(new PointF(pathBounds.X + (float)pathBounds.Width / 2, pathBounds.Y + (float)pathBounds.Height / 2), 0F, new PointF(pathBounds.X + (float)pathBounds.Width / 2, pathBounds.Y + (float)pathBounds.Height / 2), angle / 2, (PdfColor)NormalizeColor(format.BackColor), (PdfColor)NormalizeColor(format.ForeColor));
+                gBrush = new PdfRadialGradientBrush(new PointF(pathBounds.X + (float)pathBounds.Width / 2, pathBounds.Y + (float)pathBounds.Height / 2), 0F, new PointF(pathBounds.X + (float)pathBounds.Width / 2, pathBounds.Y + (float)pathBounds.Height / 2), radius / 2, (PdfColor)NormalizeColor(format.BackColor), (PdfColor)NormalizeColor(format.ForeColor));
 
             gBrush.InterpolationColors = gradientColorBlend;
             return gBrush;
