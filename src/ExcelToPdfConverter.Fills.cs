@@ -257,22 +257,22 @@ namespace Syncfusion.XlsIORenderer
         {
             // The outer radius is the diagonal of the bounds, e.g. 30 x 40 gives 50. The centred
             // case halves it to 25, which reaches the corners from the middle.
-            float radius = (float)Math.Sqrt((float)(pathBounds.Width * pathBounds.Width + (float)pathBounds.Height * (float)pathBounds.Height));
+            float radius = (float)Math.Sqrt(pathBounds.Width * pathBounds.Width + pathBounds.Height * pathBounds.Height);
             PdfRadialGradientBrush gBrush = null;
 
             // The first matching test wins, so the focus corner depends on branch order. With all
             // four FillToRect sides zero, the bottom-right branch is taken. If no pair of sides is
             // zero, the gradient is centred.
             if (gradientStops.FillToRect.Right == 0 && gradientStops.FillToRect.Bottom == 0)
-                gBrush = new PdfRadialGradientBrush(new PointF(pathBounds.X + (float)pathBounds.Width, pathBounds.Y + (float)pathBounds.Height), 0F, new PointF(pathBounds.X + (float)pathBounds.Width, pathBounds.Y + (float)pathBounds.Height), radius, (PdfColor)NormalizeColor(format.BackColor), (PdfColor)NormalizeColor(format.ForeColor));
+                gBrush = new PdfRadialGradientBrush(new PointF(pathBounds.X + pathBounds.Width, pathBounds.Y + pathBounds.Height), 0F, new PointF(pathBounds.X + pathBounds.Width, pathBounds.Y + pathBounds.Height), radius, (PdfColor)NormalizeColor(format.BackColor), (PdfColor)NormalizeColor(format.ForeColor));
             else if (gradientStops.FillToRect.Left == 0 && gradientStops.FillToRect.Bottom == 0)
-                gBrush = new PdfRadialGradientBrush(new PointF(pathBounds.X, pathBounds.Y + (float)pathBounds.Height), 0F, new PointF(pathBounds.X, pathBounds.Y + (float)pathBounds.Height), radius, (PdfColor)NormalizeColor(format.BackColor), (PdfColor)NormalizeColor(format.ForeColor));
+                gBrush = new PdfRadialGradientBrush(new PointF(pathBounds.X, pathBounds.Y + pathBounds.Height), 0F, new PointF(pathBounds.X, pathBounds.Y + pathBounds.Height), radius, (PdfColor)NormalizeColor(format.BackColor), (PdfColor)NormalizeColor(format.ForeColor));
             else if (gradientStops.FillToRect.Top == 0 && gradientStops.FillToRect.Right == 0)
-                gBrush = new PdfRadialGradientBrush(new PointF(pathBounds.X + (float)pathBounds.Width, pathBounds.Y), 0F, new PointF(pathBounds.X + (float)pathBounds.Width, pathBounds.Y), radius, (PdfColor)NormalizeColor(format.BackColor), (PdfColor)NormalizeColor(format.ForeColor));
+                gBrush = new PdfRadialGradientBrush(new PointF(pathBounds.X + pathBounds.Width, pathBounds.Y), 0F, new PointF(pathBounds.X + pathBounds.Width, pathBounds.Y), radius, (PdfColor)NormalizeColor(format.BackColor), (PdfColor)NormalizeColor(format.ForeColor));
             else if (gradientStops.FillToRect.Top == 0 && gradientStops.FillToRect.Left == 0)
                 gBrush = new PdfRadialGradientBrush(new PointF(pathBounds.X, pathBounds.Y), 0F, new PointF(pathBounds.X, pathBounds.Y), radius, (PdfColor)NormalizeColor(format.BackColor), (PdfColor)NormalizeColor(format.ForeColor));
             else
-                gBrush = new PdfRadialGradientBrush(new PointF(pathBounds.X + (float)pathBounds.Width / 2, pathBounds.Y + (float)pathBounds.Height / 2), 0F, new PointF(pathBounds.X + (float)pathBounds.Width / 2, pathBounds.Y + (float)pathBounds.Height / 2), radius / 2, (PdfColor)NormalizeColor(format.BackColor), (PdfColor)NormalizeColor(format.ForeColor));
+                gBrush = new PdfRadialGradientBrush(new PointF(pathBounds.X + pathBounds.Width / 2, pathBounds.Y + pathBounds.Height / 2), 0F, new PointF(pathBounds.X + pathBounds.Width / 2, pathBounds.Y + pathBounds.Height / 2), radius / 2, (PdfColor)NormalizeColor(format.BackColor), (PdfColor)NormalizeColor(format.ForeColor));
 
             gBrush.InterpolationColors = gradientColorBlend;
             return gBrush;
