@@ -365,8 +365,8 @@ namespace Syncfusion.XlsIORenderer
                         RectangleF rectangle = new RectangleF();
                         // The stored values are radii in EMU. Doubling the converted size gives
                         // the width and height of the ellipse box passed to AddArc.
-                        rectangle.Width = (float)EmuToPoint((int)pathElements[i + 2]) * 2;
-                        rectangle.Height = (float)EmuToPoint((int)pathElements[i + 3]) * 2;
+                        rectangle.Width = EmuToPoint((int)pathElements[i + 2]) * 2;
+                        rectangle.Height = EmuToPoint((int)pathElements[i + 3]) * 2;
                         // Angles are stored in 60000ths of a degree, so a stored 5400000 becomes
                         // 90 degrees.
                         float startAngle = (float)pathElements[i + 4] / 60000f;
@@ -404,7 +404,7 @@ namespace Syncfusion.XlsIORenderer
                 return (float)(bounds.Width * percent / 100) + bounds.X;
             }
             else
-                return (float)(bounds.X + EmuToPoint((int)x));
+                return bounds.X + EmuToPoint((int)x);
         }
 
         private float GetGeomentryPathYValue(double pathHeight, double y, RectangleF bounds)
@@ -418,7 +418,7 @@ namespace Syncfusion.XlsIORenderer
                 return (float)(bounds.Height * percent / 100) + bounds.Y;
             }
             else
-                return (float)(bounds.Y + EmuToPoint((int)y));
+                return bounds.Y + EmuToPoint((int)y);
         }
 
         /// <summary>
