@@ -26,7 +26,7 @@ namespace Syncfusion.XlsIORenderer
         /// <param name="comboBox"></param>
         /// <param name="pdfPath"></param>
         /// <param name="graphics"></param>
-        /// <param name="rect1"></param>
+        /// <param name="buttonRect"></param>
         /// <param name="pdfBrush"></param>
         /// <param name="comboBoxPen"></param>
         /// <param name="firstRow"></param>
@@ -36,11 +36,11 @@ namespace Syncfusion.XlsIORenderer
         /// <param name="startX"></param>
         /// <param name="startY"></param>
 #pragma warning disable
-        private void GetComboBoxPath(RectangleF rect, ComboBoxShapeImpl comboBox, PdfPath pdfPath, PdfBrush pdfBrush, out PdfPen comboBoxPen, PdfGraphics graphics, out RectangleF rect1, int firstRow, int firstColumn,
+        private void GetComboBoxPath(RectangleF rect, ComboBoxShapeImpl comboBox, PdfPath pdfPath, PdfBrush pdfBrush, out PdfPen comboBoxPen, PdfGraphics graphics, out RectangleF buttonRect, int firstRow, int firstColumn,
                                      int lastRow, int lastColumn, float startX, float startY)
         {
-            PdfPath pdfPath1 = new PdfPath();
-            PdfPath pdfPath2 = new PdfPath();
+            PdfPath buttonPath = new PdfPath();
+            PdfPath arrowPath = new PdfPath();
             pdfBrush = new PdfSolidBrush(Color.FromArgb(0xAC, 0xAC, 0xAC));
             comboBoxPen = new PdfPen(pdfBrush, 0.4f);
             comboBox.Fill.Visible = true;
@@ -48,40 +48,40 @@ namespace Syncfusion.XlsIORenderer
             // come before its DrawShapeFillAndLine call. The shape keeps the black fill after this
             // method returns.
             comboBox.Fill.ForeColor = Color.FromArgb(0XE0, 0XE0, 0XE0);
-            PointF refPoint, refPoint1, refPoint2;
-            float width1;
-            float x2, height1 = rect.Y;
+            PointF arrowTip, arrowBaseLeft, arrowBaseRight;
+            float buttonWidth;
+            float buttonX, buttonY = rect.Y;
             // A box wider than it is tall gets a square button, with side equal to the height, at
             // its right edge. Otherwise the button fills the whole box. Example: (0, 0, 80, 16)
             // gives a button at (64, 0, 16, 16).
             if (rect.Height < rect.Width)
             {
-                x2 = rect.X + rect.Width - rect.Height;
-                width1 = rect.Height;
-                rect1 = new RectangleF(x2, height1, rect.Height, rect.Height);
+                buttonX = rect.X + rect.Width - rect.Height;
+                buttonWidth = rect.Height;
+                buttonRect = new RectangleF(buttonX, buttonY, rect.Height, rect.Height);
             }
             else
             {
-                x2 = rect.X;
-                width1 = rect.Width;
-                rect1 = new RectangleF(x2, height1, rect.Width, rect.Height);
+                buttonX = rect.X;
+                buttonWidth = rect.Width;
+                buttonRect = new RectangleF(buttonX, buttonY, rect.Width, rect.Height);
             }
-            pdfPath1.AddRectangle(rect1);
-            DrawShapeFillAndLine(pdfPath1, comboBox, comboBoxPen, graphics, rect1, firstRow, firstColumn, lastRow, lastColumn, startX, startY);
+            buttonPath.AddRectangle(buttonRect);
+            DrawShapeFillAndLine(buttonPath, comboBox, comboBoxPen, graphics, buttonRect, firstRow, firstColumn, lastRow, lastColumn, startX, startY);
             // This builds a downward arrow inside the button, with its base at a quarter and three
             // quarters of the width and its tip at the centre below that. Example: a 16 x 16
             // button gives a base at Y + 6.05 from X + 4 to X + 12, and a tip at (X + 8, Y +
             // 9.95).
-            refPoint = new PointF(rect1.X + width1 / 2, rect1.Y + rect1.Height - (rect1.Height - width1 / 4 + 0.1f) / 2);
-            refPoint1 = new PointF(rect1.X + width1 / 4, rect1.Y + (rect1.Height - width1 / 4 + 0.1f) / 2);
-            refPoint2 = new PointF(rect1.X + 3 * width1 / 4, rect1.Y + (rect1.Height - width1 / 4 + 0.1f) / 2);
-            PointF[] pointArray1 = new PointF[3] { refPoint, refPoint1, refPoint2 };
-            pdfPath2.AddPolygon(pointArray1);
+            arrowTip = new PointF(buttonRect.X + buttonWidth / 2, buttonRect.Y + buttonRect.Height - (buttonRect.Height - buttonWidth / 4 + 0.1f) / 2);
+            arrowBaseLeft = new PointF(buttonRect.X + buttonWidth / 4, buttonRect.Y + (buttonRect.Height - buttonWidth / 4 + 0.1f) / 2);
+            arrowBaseRight = new PointF(buttonRect.X + 3 * buttonWidth / 4, buttonRect.Y + (buttonRect.Height - buttonWidth / 4 + 0.1f) / 2);
+            PointF[] arrowPoints = new PointF[3] { arrowTip, arrowBaseLeft, arrowBaseRight };
+            arrowPath.AddPolygon(arrowPoints);
             // The arrow outline uses a 0.2 pen, half the width of the button border.
             pdfBrush = new PdfSolidBrush(Color.Empty);
             comboBoxPen = new PdfPen(pdfBrush, 0.2f);
             comboBox.Fill.ForeColor = ColorExtension.Black;
-            DrawShapeFillAndLine(pdfPath2, comboBox, comboBoxPen, graphics, rect1, firstRow, firstColumn, lastRow, lastColumn, startX, startY);
+            DrawShapeFillAndLine(arrowPath, comboBox, comboBoxPen, graphics, buttonRect, firstRow, firstColumn, lastRow, lastColumn, startX, startY);
         }
 
         /// <summary>
@@ -102,7 +102,7 @@ namespace Syncfusion.XlsIORenderer
         private void GetCheckBoxPath(RectangleF rect, CheckBoxShapeImpl checkBox, PdfPath pdfPath, PdfBrush pdfBrush, out PdfPen checkBoxPen, PdfGraphics graphics, int firstRow, int firstColumn,
                                       int lastRow, int lastColumn, float startX, float startY)
         {
-            PdfPath pdfPath1 = new PdfPath();
+            PdfPath boxPath = new PdfPath();
             checkBoxPen = new PdfPen(pdfBrush, 0.4f);
             checkBox.Fill.Visible = true;
             checkBox.Fill.ForeColor = ColorExtension.White;
@@ -111,17 +111,17 @@ namespace Syncfusion.XlsIORenderer
             // The 6 x 6 box sits 2.7 points in and is centred vertically. Example: Y = 10 and
             // height 20 give a box from 17 to 23.
             float y1 = rect.Y + rect.Height / 2 - 3f;
-            RectangleF rectf = new RectangleF(x1, y1, 6f, 6f);
-            pdfPath1.AddRectangle(rectf);
-            DrawShapeFillAndLine(pdfPath1, checkBox, checkBoxPen, graphics, rectf, firstRow, firstColumn, lastRow, lastColumn, startX, startY);
+            RectangleF boxRect = new RectangleF(x1, y1, 6f, 6f);
+            boxPath.AddRectangle(boxRect);
+            DrawShapeFillAndLine(boxPath, checkBox, checkBoxPen, graphics, boxRect, firstRow, firstColumn, lastRow, lastColumn, startX, startY);
             if (checkBox.CheckState == ExcelCheckState.Checked)
             {
                 x1 += 0.4f;
                 y1 += 0.3f;
                 // The tick goes into the same path as the box, so the box is drawn again together
                 // with the tick. Its first point is offset by ScriptFactor.
-                pdfPath1.AddLine(x1 + ScriptFactor, y1 + 3f, x1 + 2.2f, y1 + 4f);
-                pdfPath1.AddLine(x1 + 2.2f, y1 + 4f, x1 + 4f, y1 + 1.4f);
+                boxPath.AddLine(x1 + ScriptFactor, y1 + 3f, x1 + 2.2f, y1 + 4f);
+                boxPath.AddLine(x1 + 2.2f, y1 + 4f, x1 + 4f, y1 + 1.4f);
             }
             if (checkBox.CheckState == ExcelCheckState.Mixed)
             {
@@ -129,7 +129,7 @@ namespace Syncfusion.XlsIORenderer
             }
             // This second draw happens in every state. For Mixed it refills the box dark grey; for
             // Unchecked it repeats the first draw.
-            DrawShapeFillAndLine(pdfPath1, checkBox, checkBoxPen, graphics, rectf, firstRow, firstColumn, lastRow, lastColumn, startX, startY);
+            DrawShapeFillAndLine(boxPath, checkBox, checkBoxPen, graphics, boxRect, firstRow, firstColumn, lastRow, lastColumn, startX, startY);
         }
 
         /// <summary>
@@ -140,39 +140,39 @@ namespace Syncfusion.XlsIORenderer
         /// <param name="pdfPath"></param>
         /// <param name="graphics"></param>
         /// <param name="pdfBrush"></param>
-        /// <param name="OptionButtonPen"></param>
-        /// <param name="OptionButtonPen1"></param>
+        /// <param name="circlePen"></param>
+        /// <param name="dotPen"></param>
         /// <param name="firstRow"></param>
         /// <param name="firstColumn"></param>
         /// <param name="lastRow"></param>
         /// <param name="lastColumn"></param>
         /// <param name="startX"></param>
         /// <param name="startY"></param>
-        private void GetOptionButtonPath(RectangleF rect, OptionButtonShapeImpl optionButton, PdfPath pdfPath, PdfBrush pdfBrush, out PdfPen OptionButtonPen,
-                                         out PdfPen OptionButtonPen1, PdfGraphics graphics, int firstRow, int firstColumn, int lastRow, int lastColumn, float startX, float startY)
+        private void GetOptionButtonPath(RectangleF rect, OptionButtonShapeImpl optionButton, PdfPath pdfPath, PdfBrush pdfBrush, out PdfPen circlePen,
+                                         out PdfPen dotPen, PdfGraphics graphics, int firstRow, int firstColumn, int lastRow, int lastColumn, float startX, float startY)
         {
-            PdfPath pdfPath1 = new PdfPath();
-            PdfPath pdfPath2 = new PdfPath();
-            OptionButtonPen = new PdfPen(pdfBrush, 0.4f);
-            OptionButtonPen1 = new PdfPen(pdfBrush, 0.4f);
+            PdfPath circlePath = new PdfPath();
+            PdfPath dotPath = new PdfPath();
+            circlePen = new PdfPen(pdfBrush, 0.4f);
+            dotPen = new PdfPen(pdfBrush, 0.4f);
             optionButton.Fill.Visible = true;
             optionButton.Fill.ForeColor = ColorExtension.White;
             optionButton.Line.Visible = true;
             float x1 = rect.X + 3f;
             float y1 = rect.Y + rect.Height / 2 - 2.9f;
-            RectangleF rectF = new RectangleF(x1, y1, 5.8f, 5.8f);
+            RectangleF circleRect = new RectangleF(x1, y1, 5.8f, 5.8f);
             // The 3.6 dot sits centred in the 5.8 circle: 1.1 + 1.8 = 2.9, half of 5.8.
-            RectangleF rectF1 = new RectangleF(x1 + 1.1f, y1 + 1.1f, 3.6f, 3.6f);
-            pdfPath1.AddEllipse(rectF);
-            DrawShapeFillAndLine(pdfPath1, optionButton, OptionButtonPen, graphics, rectF, firstRow, firstColumn, lastRow, lastColumn, startX, startY);
+            RectangleF dotRect = new RectangleF(x1 + 1.1f, y1 + 1.1f, 3.6f, 3.6f);
+            circlePath.AddEllipse(circleRect);
+            DrawShapeFillAndLine(circlePath, optionButton, circlePen, graphics, circleRect, firstRow, firstColumn, lastRow, lastColumn, startX, startY);
             if (optionButton.CheckState == ExcelCheckState.Checked)
             {
-                pdfPath2.AddEllipse(rectF1);
+                dotPath.AddEllipse(dotRect);
                 optionButton.Fill.ForeColor = ColorExtension.Black;
             }
-            // When the button is unchecked, pdfPath2 has no figures. After a checked button the
+            // When the button is unchecked, dotPath has no figures. After a checked button the
             // shape keeps a black fill.
-            DrawShapeFillAndLine(pdfPath2, optionButton, OptionButtonPen1, graphics, rectF1, firstRow, firstColumn, lastRow, lastColumn, startX, startY);
+            DrawShapeFillAndLine(dotPath, optionButton, dotPen, graphics, dotRect, firstRow, firstColumn, lastRow, lastColumn, startX, startY);
         }
 
         /// <summary>
