@@ -363,12 +363,12 @@ namespace Syncfusion.XlsIORenderer
                                 if (shape is ComboBoxShapeImpl)
                                 {
                                     PdfPen tempPen;
-                                    RectangleF outputRect;
+                                    RectangleF buttonRect;
                                     // The drop-down button width is removed from the text area so
                                     // the text does not run under the button.
-                                    GetComboBoxPath(rect, comboBox, path, brush, out tempPen, graphics, out outputRect, firstRow, firstColumn, lastRow, lastColumn, startX, startY);
+                                    GetComboBoxPath(rect, comboBox, path, brush, out tempPen, graphics, out buttonRect, firstRow, firstColumn, lastRow, lastColumn, startX, startY);
                                     //FDF-302179-Text clipped when converting Excel to PDF for Combobox.
-                                    rect.Width = rect.Width - outputRect.Width;
+                                    rect.Width = rect.Width - buttonRect.Width;
                                 }
                                 else if (shape is CheckBoxShapeImpl)
                                 {
