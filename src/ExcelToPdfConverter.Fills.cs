@@ -209,8 +209,7 @@ namespace Syncfusion.XlsIORenderer
             // its corner or centre taken from FillToRect.
             if (gradientStops.GradientType != GradientType.Circle && gradientStops.GradientType != GradientType.Shape)
             {
-                var gradientStyle = format.GradientStyle;
-                switch (gradientStyle)
+                switch (format.GradientStyle)
                 {
                     case ExcelGradientStyle.Horizontal:
                     case ExcelGradientStyle.Diagonal_Down:
@@ -288,8 +287,7 @@ namespace Syncfusion.XlsIORenderer
 
         private PdfHatchBrush GetPdfHatchBrush(IFill format)
         {
-            ExcelGradientPattern pattern = format.Pattern;
-            PdfHatchStyle hatchStyle = GetHatchStyle(pattern);
+            PdfHatchStyle hatchStyle = GetHatchStyle(format.Pattern);
             // Both colours go through NormalizeColor like the other fill types.
             PdfColor foreGroundColor = (PdfColor)NormalizeColor(new PdfColor(format.ForeColor));
             PdfColor backGroundColor = (PdfColor)NormalizeColor(new PdfColor(format.BackColor));
