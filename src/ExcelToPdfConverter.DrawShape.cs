@@ -366,7 +366,7 @@ namespace Syncfusion.XlsIORenderer
                                     RectangleF buttonRect;
                                     // The drop-down button width is removed from the text area so
                                     // the text does not run under the button.
-                                    GetComboBoxPath(rect, comboBox, path, brush, out tempPen, graphics, out buttonRect, firstRow, firstColumn, lastRow, lastColumn, startX, startY);
+                                    DrawComboBox(rect, comboBox, path, brush, out tempPen, graphics, out buttonRect, firstRow, firstColumn, lastRow, lastColumn, startX, startY);
                                     //FDF-302179-Text clipped when converting Excel to PDF for Combobox.
                                     rect.Width = rect.Width - buttonRect.Width;
                                 }
@@ -374,13 +374,13 @@ namespace Syncfusion.XlsIORenderer
                                 {
                                     rect.X = tempShapeLeft;
                                     PdfPen tempPen;
-                                    GetCheckBoxPath(rect, checkBox, path, brush, out tempPen, graphics, firstRow, firstColumn, lastRow, lastColumn, startX, startY);
+                                    DrawCheckBox(rect, checkBox, path, brush, out tempPen, graphics, firstRow, firstColumn, lastRow, lastColumn, startX, startY);
                                 }
                                 else if (shape is OptionButtonShapeImpl)
                                 {
                                     rect.X = tempShapeLeft;
                                     PdfPen circlePen, dotPen;
-                                    GetOptionButtonPath(rect, optionButton, path, brush, out circlePen, out dotPen, graphics, firstRow, firstColumn, lastRow, lastColumn, startX, startY);
+                                    DrawOptionButton(rect, optionButton, path, brush, out circlePen, out dotPen, graphics, firstRow, firstColumn, lastRow, lastColumn, startX, startY);
                                 }
                                 if (shape is TextBoxShapeImpl && textBoxShape.TextLink != null)
                                 {

@@ -20,7 +20,7 @@ namespace Syncfusion.XlsIORenderer
     partial class ExcelToPdfConverter : IDisposable
     {
         /// <summary>
-        /// Method to Get the ComboBox Permitter Path
+        /// Draws the combo box's drop-down button and its arrow.
         /// </summary>
         /// <param name="rect"></param>
         /// <param name="comboBox"></param>
@@ -36,7 +36,7 @@ namespace Syncfusion.XlsIORenderer
         /// <param name="startX"></param>
         /// <param name="startY"></param>
 #pragma warning disable
-        private void GetComboBoxPath(RectangleF rect, ComboBoxShapeImpl comboBox, PdfPath pdfPath, PdfBrush pdfBrush, out PdfPen comboBoxPen, PdfGraphics graphics, out RectangleF buttonRect, int firstRow, int firstColumn,
+        private void DrawComboBox(RectangleF rect, ComboBoxShapeImpl comboBox, PdfPath pdfPath, PdfBrush pdfBrush, out PdfPen comboBoxPen, PdfGraphics graphics, out RectangleF buttonRect, int firstRow, int firstColumn,
                                      int lastRow, int lastColumn, float startX, float startY)
         {
             PdfPath buttonPath = new PdfPath();
@@ -85,7 +85,7 @@ namespace Syncfusion.XlsIORenderer
         }
 
         /// <summary>
-        /// Method to Get the CheckBox Permitter Path
+        /// Draws the check box glyph, with its tick when checked.
         /// </summary>
         /// <param name="rect"></param>
         /// <param name="checkBox"></param>
@@ -99,7 +99,7 @@ namespace Syncfusion.XlsIORenderer
         /// <param name="lastColumn"></param>
         /// <param name="startX"></param>
         /// <param name="startY"></param>
-        private void GetCheckBoxPath(RectangleF rect, CheckBoxShapeImpl checkBox, PdfPath pdfPath, PdfBrush pdfBrush, out PdfPen checkBoxPen, PdfGraphics graphics, int firstRow, int firstColumn,
+        private void DrawCheckBox(RectangleF rect, CheckBoxShapeImpl checkBox, PdfPath pdfPath, PdfBrush pdfBrush, out PdfPen checkBoxPen, PdfGraphics graphics, int firstRow, int firstColumn,
                                       int lastRow, int lastColumn, float startX, float startY)
         {
             PdfPath boxPath = new PdfPath();
@@ -133,7 +133,7 @@ namespace Syncfusion.XlsIORenderer
         }
 
         /// <summary>
-        /// Method to Get the OptionButton Permitter Path
+        /// Draws the option button circle, with its dot when checked.
         /// </summary>
         /// <param name="rect"></param>
         /// <param name="optionButton"></param>
@@ -148,7 +148,7 @@ namespace Syncfusion.XlsIORenderer
         /// <param name="lastColumn"></param>
         /// <param name="startX"></param>
         /// <param name="startY"></param>
-        private void GetOptionButtonPath(RectangleF rect, OptionButtonShapeImpl optionButton, PdfPath pdfPath, PdfBrush pdfBrush, out PdfPen circlePen,
+        private void DrawOptionButton(RectangleF rect, OptionButtonShapeImpl optionButton, PdfPath pdfPath, PdfBrush pdfBrush, out PdfPen circlePen,
                                          out PdfPen dotPen, PdfGraphics graphics, int firstRow, int firstColumn, int lastRow, int lastColumn, float startX, float startY)
         {
             PdfPath circlePath = new PdfPath();
