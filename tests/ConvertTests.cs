@@ -21,7 +21,7 @@ public class ConvertTests
 		}
 	}
 
-	// J4: a workbook changed in memory has its formulas worked out again at each conversion.
+	// A workbook changed in memory has its formulas worked out again at each conversion.
 	[Fact]
 	public void FormulasShowTheirCurrentValueAtEachConversion()
 	{
