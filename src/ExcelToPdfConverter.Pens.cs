@@ -119,7 +119,7 @@ namespace Syncfusion.XlsIORenderer
                     break;
                 case ExcelShapeLineStyle.Line_Thin_Thick:
                     // A thin stripe runs from 0 to about 0.167 and a thick one from 0.3 to 1.
-                    pen.CompoundArray = new float[] { 0, 0.16666f, (float)(.3 / 1), 1 };
+                    pen.CompoundArray = new float[] { 0, 0.16666f, 0.3f, 1 };
                     break;
                 case ExcelShapeLineStyle.Line_Thick_Thin:
                     // A thick stripe runs from 0 to 0.6 and a thin one from about 0.733 to 1.
@@ -170,7 +170,7 @@ namespace Syncfusion.XlsIORenderer
                     pen.CompoundArray = new float[] { 0, (float)1 / 3, (float)2 / 3, 1 };
                     break;
                 case ExcelShapeLineStyle.Line_Thin_Thick:
-                    pen.CompoundArray = new float[] { 0, 0.16666f, (float)(.3 / 1), 1 };
+                    pen.CompoundArray = new float[] { 0, 0.16666f, 0.3f, 1 };
                     break;
                 case ExcelShapeLineStyle.Line_Thick_Thin:
                     pen.CompoundArray = new float[] { 0, 0.6f, 0.73333f, 1 };
