@@ -719,7 +719,7 @@ namespace Syncfusion.XlsIORenderer
             {
                 gra.CompositingMode = CompositingMode.SourceOver;
                 gra.CompositingQuality = CompositingQuality.HighQuality;
-                gra.SmoothingMode = SmoothingMode.AntiAlias; ;
+                gra.SmoothingMode = SmoothingMode.AntiAlias;
                 gra.InterpolationMode = InterpolationMode.HighQualityBicubic;
                 gra.PixelOffsetMode = PixelOffsetMode.HighQuality;
             }

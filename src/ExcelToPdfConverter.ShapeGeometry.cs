@@ -346,7 +346,7 @@ namespace Syncfusion.XlsIORenderer
                         PointF[] points = new PointF[3];
                         points[0] = lastPoint;
                         points[1] = new PointF(GetGeomentryPathXValue(pathWidth, pathElements[i + 2], bounds), GetGeomentryPathYValue(pathHeight, pathElements[i + 3], bounds));
-                        points[2] = new PointF(GetGeomentryPathXValue(pathWidth, pathElements[i + 4], bounds), GetGeomentryPathYValue(pathHeight, pathElements[i + 5], bounds)); ;
+                        points[2] = new PointF(GetGeomentryPathXValue(pathWidth, pathElements[i + 4], bounds), GetGeomentryPathYValue(pathHeight, pathElements[i + 5], bounds));
                         path.AddBeziers(points);
                         lastPoint = points[2];
                         break;
