@@ -10,7 +10,7 @@ using Syncfusion.XlsIO;
 using Syncfusion.XlsIORenderer;
 using Xunit;
 
-// Cell jobs: values and number formats, fonts, fills, borders, alignment, merges, overflow, rich text,
+// Cells: values and number formats, fonts, fills, borders, alignment, merges, overflow, rich text,
 // right-to-left sheets and gridlines, checked on the saved PDF.
 public class CellTests
 {

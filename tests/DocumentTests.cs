@@ -13,7 +13,7 @@ using Syncfusion.XlsIO.Implementation.Shapes;
 using Syncfusion.XlsIORenderer;
 using Xunit;
 
-// Document-level jobs: links, bookmarks, document information, template document, events, warnings, PDF/A.
+// Document level: links, bookmarks, document information, template document, events, warnings, PDF/A.
 public class DocumentTests
 {
 	// The rectangle (left, top, width, height, in PDF points) of the link annotation whose action holds the text.

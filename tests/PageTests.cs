@@ -6,7 +6,7 @@ using Syncfusion.XlsIO.Implementation;
 using Syncfusion.XlsIORenderer;
 using Xunit;
 
-// Page layout jobs: paper size, margins, layout options, print areas, breaks, titles, order, centring, split text, blank pages.
+// Page layout: paper size, margins, layout options, print areas, breaks, titles, order, centring, split text, blank pages.
 public class PageTests
 {
 	// Width and height in points of page n of the saved file.

@@ -9,7 +9,7 @@ using Syncfusion.XlsIO.Implementation;
 using Syncfusion.XlsIORenderer;
 using Xunit;
 
-// Mended slips whose jobs' tests would not show them.
+// Faults mended in place that the other tests would not show.
 public class SlipTests
 {
 	[Fact]
