@@ -305,12 +305,12 @@ namespace Syncfusion.ChartToImageConverter
 				return;
 			}
 			bool bar = main.Type == ChartSeriesType.Bar;
-			ChartAxis values = model.PrimaryYAxis;
+			ChartAxis valueAxis = model.PrimaryYAxis;
 			List<(double, string)> ticks = new List<(double, string)>();
 			float valueWidth = 0;
-			for (double v = values.Range.Start; v <= values.Range.End + values.Interval / 1000; v += values.Interval)
+			for (double v = valueAxis.Range.Start; v <= valueAxis.Range.End + valueAxis.Interval / 1000; v += valueAxis.Interval)
 			{
-				string text = main.Renderer.FormatValue(Math.Round(v, 10), values.NumberFormat);
+				string text = main.Renderer.FormatValue(Math.Round(v, 10), valueAxis.NumberFormat);
 				ticks.Add((v, text));
 				valueWidth = Math.Max(valueWidth, g.MeasureString(text, font).Width);
 			}
@@ -356,7 +356,7 @@ namespace Syncfusion.ChartToImageConverter
 						g.DrawString(text, font, textBrush, plot.Left - 5 - size.Width, p.Y - size.Height / 2);
 					}
 				}
-				double zero = Math.Min(Math.Max(0, values.Range.Start), values.Range.End);
+				double zero = Math.Min(Math.Max(0, valueAxis.Range.Start), valueAxis.Range.End);
 				using Pen axis = new Pen(Color.FromArgb(255, 191, 191, 191), 1);
 				g.DrawLine(axis, main.GetPoint(model.PrimaryXAxis.Range.Start, zero), main.GetPoint(model.PrimaryXAxis.Range.End, zero));
 			}
@@ -365,7 +365,7 @@ namespace Syncfusion.ChartToImageConverter
 			int every = bar ? Math.Max(1, (int)Math.Ceiling((lineHeight + 2) / slot)) : Math.Max(1, (int)Math.Ceiling((categoryWidth + 6) / slot));
 			for (int i = 0; i < count; i += every)
 			{
-				PointF p = main.GetPoint(i, values.Range.Start);
+				PointF p = main.GetPoint(i, valueAxis.Range.Start);
 				SizeF size = g.MeasureString(categories[i], font);
 				if (bar)
 					g.DrawString(categories[i], font, textBrush, plot.Left - 5 - size.Width, p.Y - size.Height / 2);
