@@ -74,15 +74,15 @@ namespace Syncfusion.Chart
 		// One array of styled points per price series, keyed 0..n-1; the volume series is left out.
 		private static Dictionary<int, ChartStyledPoint[]> StockPoints(List<ChartSeries> series, int skip)
 		{
-			Dictionary<int, ChartStyledPoint[]> dict = new Dictionary<int, ChartStyledPoint[]>();
+			Dictionary<int, ChartStyledPoint[]> pointsBySeries = new Dictionary<int, ChartStyledPoint[]>();
 			for (int i = skip; i < series.Count; i++)
 			{
 				ChartStyledPoint[] points = new ChartStyledPoint[series[i].Points.Count];
 				for (int j = 0; j < points.Length; j++)
 					points[j] = series[i].StyledPoint(j);
-				dict[i - skip] = points;
+				pointsBySeries[i - skip] = points;
 			}
-			return dict;
+			return pointsBySeries;
 		}
 
 		internal Dictionary<int, ChartStyledPoint[]> CalculateSpaceStockHiLoChart(List<ChartSeries> series, ChartModel chart)
@@ -158,11 +158,11 @@ namespace Syncfusion.Chart
 			SizeF size = g.MeasureString(callout.Text, font);
 			RectangleF box = new RectangleF(position.X + 12, position.Y - 18 - size.Height, size.Width + 8, size.Height + 4);
 			using Pen pen = new Pen(callout.BorderColor, 1);
-			using SolidBrush fill = new SolidBrush(callout.Color), text = new SolidBrush(callout.TextColor);
+			using SolidBrush fill = new SolidBrush(callout.Color), textBrush = new SolidBrush(callout.TextColor);
 			g.DrawLine(pen, position, new PointF(box.Left, box.Bottom));
 			g.FillRectangle(fill, box);
 			g.DrawRectangle(pen, box);
-			g.DrawString(callout.Text, font, text, box.X + 4, box.Y + 2);
+			g.DrawString(callout.Text, font, textBrush, box.X + 4, box.Y + 2);
 		}
 
 		/// <summary>
