@@ -313,17 +313,17 @@ namespace Syncfusion.XlsIORenderer
 		/// </summary>
 		private Line WrapLine(List<Line> lines, Line line, RunStyle style)
 		{
-			int k = line.Pieces.Count;
-			while (k > 0 && !line.Pieces[k - 1].IsSpace && !line.Pieces[k - 1].IsImage)
-				k--;
+			int wordStart = line.Pieces.Count;
+			while (wordStart > 0 && !line.Pieces[wordStart - 1].IsSpace && !line.Pieces[wordStart - 1].IsImage)
+				wordStart--;
 			List<Piece> carry = new List<Piece>();
 			bool textBefore = false;
-			for (int i = 0; i < k; i++)
+			for (int i = 0; i < wordStart; i++)
 				textBefore |= !line.Pieces[i].IsSpace;
-			if (textBefore && k < line.Pieces.Count)
+			if (textBefore && wordStart < line.Pieces.Count)
 			{
-				carry = line.Pieces.GetRange(k, line.Pieces.Count - k);
-				line.Pieces.RemoveRange(k, line.Pieces.Count - k);
+				carry = line.Pieces.GetRange(wordStart, line.Pieces.Count - wordStart);
+				line.Pieces.RemoveRange(wordStart, line.Pieces.Count - wordStart);
 				line.Width = 0;
 				line.Height = 0;
 				line.MaxFont = null;
