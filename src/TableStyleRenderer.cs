@@ -49,51 +49,51 @@ namespace Syncfusion.XlsIORenderer
 			int accent = (number - 1) % 7;
 			if (family == "Dark" && group == 1)
 				accent = (number - 8) * 2 - 1;
-			Color a = accent <= 0 ? Black : Theme(book, 3 + accent);
+			Color accentColor = accent <= 0 ? Black : Theme(book, 3 + accent);
 			double light = accent <= 0 ? 0.85 : 0.8;
 			TableStyleSpec spec = new TableStyleSpec();
 			spec.BodyFont = Black;
 			spec.HeaderFont = Black;
-			spec.TotalTop = a;
+			spec.TotalTop = accentColor;
 			switch (family + group)
 			{
 				case "Light0":
-					spec.BodyFont = spec.HeaderFont = accent <= 0 ? Black : WorkbookImpl.ApplyTint(a, -0.25);
-					spec.HeaderBottom = a;
-					spec.Outline = a;
+					spec.BodyFont = spec.HeaderFont = accent <= 0 ? Black : WorkbookImpl.ApplyTint(accentColor, -0.25);
+					spec.HeaderBottom = accentColor;
+					spec.Outline = accentColor;
 					spec.OutlineTopBottomOnly = true;
-					spec.RowBand = WorkbookImpl.ApplyTint(a, light);
+					spec.RowBand = WorkbookImpl.ApplyTint(accentColor, light);
 					break;
 				case "Light1":
-					spec.HeaderFill = a;
+					spec.HeaderFill = accentColor;
 					spec.HeaderFont = White;
-					spec.Outline = a;
-					spec.BandBorder = a;
+					spec.Outline = accentColor;
+					spec.BandBorder = accentColor;
 					break;
 				case "Light2":
-					spec.Outline = spec.InnerHorizontal = spec.InnerVertical = spec.HeaderBottom = a;
-					spec.RowBand = WorkbookImpl.ApplyTint(a, light);
+					spec.Outline = spec.InnerHorizontal = spec.InnerVertical = spec.HeaderBottom = accentColor;
+					spec.RowBand = WorkbookImpl.ApplyTint(accentColor, light);
 					break;
 				case "Medium0":
-					spec.HeaderFill = a;
+					spec.HeaderFill = accentColor;
 					spec.HeaderFont = White;
-					spec.Outline = spec.InnerHorizontal = WorkbookImpl.ApplyTint(a, 0.4);
-					spec.RowBand = WorkbookImpl.ApplyTint(a, light);
+					spec.Outline = spec.InnerHorizontal = WorkbookImpl.ApplyTint(accentColor, 0.4);
+					spec.RowBand = WorkbookImpl.ApplyTint(accentColor, light);
 					break;
 				case "Medium1":
-					spec.HeaderFill = a;
+					spec.HeaderFill = accentColor;
 					spec.HeaderFont = White;
 					spec.HeaderBottom = White;
 					spec.HeaderBottomStyle = ExcelLineStyle.Medium;
-					spec.BodyFill = WorkbookImpl.ApplyTint(a, light);
-					spec.RowBand = WorkbookImpl.ApplyTint(a, accent <= 0 ? 0.65 : 0.6);
+					spec.BodyFill = WorkbookImpl.ApplyTint(accentColor, light);
+					spec.RowBand = WorkbookImpl.ApplyTint(accentColor, accent <= 0 ? 0.65 : 0.6);
 					spec.InnerHorizontal = spec.InnerVertical = White;
-					spec.TotalFill = a;
+					spec.TotalFill = accentColor;
 					spec.TotalFont = White;
 					spec.TotalTop = White;
 					break;
 				case "Medium2":
-					spec.HeaderFill = a;
+					spec.HeaderFill = accentColor;
 					spec.HeaderFont = White;
 					spec.HeaderBottom = Black;
 					spec.HeaderBottomStyle = ExcelLineStyle.Medium;
@@ -102,17 +102,17 @@ namespace Syncfusion.XlsIORenderer
 					spec.TotalTop = Black;
 					break;
 				case "Medium3":
-					spec.Outline = spec.InnerHorizontal = spec.InnerVertical = WorkbookImpl.ApplyTint(a, 0.4);
-					spec.HeaderFill = spec.BodyFill = WorkbookImpl.ApplyTint(a, light);
-					spec.RowBand = WorkbookImpl.ApplyTint(a, accent <= 0 ? 0.65 : 0.6);
+					spec.Outline = spec.InnerHorizontal = spec.InnerVertical = WorkbookImpl.ApplyTint(accentColor, 0.4);
+					spec.HeaderFill = spec.BodyFill = WorkbookImpl.ApplyTint(accentColor, light);
+					spec.RowBand = WorkbookImpl.ApplyTint(accentColor, accent <= 0 ? 0.65 : 0.6);
 					break;
 				case "Dark0":
 					spec.HeaderFill = Black;
 					spec.HeaderFont = White;
 					spec.HeaderBottom = White;
 					spec.HeaderBottomStyle = ExcelLineStyle.Medium;
-					spec.BodyFill = accent <= 0 ? WorkbookImpl.ApplyTint(Black, 0.45) : WorkbookImpl.ApplyTint(a, -0.5);
-					spec.RowBand = accent <= 0 ? WorkbookImpl.ApplyTint(Black, 0.25) : WorkbookImpl.ApplyTint(a, -0.25);
+					spec.BodyFill = accent <= 0 ? WorkbookImpl.ApplyTint(Black, 0.45) : WorkbookImpl.ApplyTint(accentColor, -0.5);
+					spec.RowBand = accent <= 0 ? WorkbookImpl.ApplyTint(Black, 0.25) : WorkbookImpl.ApplyTint(accentColor, -0.25);
 					spec.BodyFont = White;
 					spec.TotalFill = spec.BodyFill;
 					spec.TotalFont = White;
@@ -121,8 +121,8 @@ namespace Syncfusion.XlsIORenderer
 				default:
 					spec.HeaderFill = Black;
 					spec.HeaderFont = White;
-					spec.BodyFill = WorkbookImpl.ApplyTint(a, light);
-					spec.RowBand = WorkbookImpl.ApplyTint(a, accent <= 0 ? 0.65 : 0.6);
+					spec.BodyFill = WorkbookImpl.ApplyTint(accentColor, light);
+					spec.RowBand = WorkbookImpl.ApplyTint(accentColor, accent <= 0 ? 0.65 : 0.6);
 					spec.TotalTop = Black;
 					break;
 			}
