@@ -272,7 +272,7 @@ namespace Syncfusion.XlsIORenderer
                                         //Fits the template to the Sheet coordinate width
                                         if (!(setup.IsFitToPage))
                                         {
-                                            double[] factor = _helper.CalculateFontValue(_excelToPdfSettings);
+                                            double[] factor = _helper.GetSheetScale(_excelToPdfSettings);
                                             this._pdfPageTemplate = new PdfTemplate(_sheetWidth / (float)factor[0], _sheetHeight / (float)factor[1]);
                                             this._sheetWidth = this._pdfPageTemplate.Width;
                                             this._sheetHeight = this._pdfPageTemplate.Height;
@@ -447,7 +447,7 @@ namespace Syncfusion.XlsIORenderer
                                         //Fits the template to the Sheet coordinate width
                                         if (!(setup.IsFitToPage))
                                         {
-                                            double[] factor = this._helper.CalculateFontValue(this._excelToPdfSettings);
+                                            double[] factor = this._helper.GetSheetScale(this._excelToPdfSettings);
                                             this._pdfPageTemplate = new PdfTemplate(this._sheetWidth / (float)factor[0], this._sheetHeight / (float)factor[1]);
                                             this._sheetWidth = this._pdfPageTemplate.Width;
                                             this._sheetHeight = this._pdfPageTemplate.Height;

@@ -436,7 +436,7 @@ internal partial class ExcelToPdfConverter : IDisposable
         float right = 0;
         float top = 0;
         float bottom = 0;
-        double[] deafaultScale = _helper!.CalculateFontValue(_excelToPdfSettings);
+        double[] deafaultScale = _helper!.GetSheetScale(_excelToPdfSettings);
         if (_excelToPdfSettings.LayoutOptions == LayoutOptions.CustomScaling)
         {
             if (!isFitToPage)

@@ -26,7 +26,7 @@ namespace Syncfusion.XlsIORenderer
 		{
 			PageSetupOption option = _pageSetupOption;
 			int titleLast = option.HasPrintTitleRows ? option.PrintTitleLastRow : int.MaxValue;
-			return Break(firstRow, lastRow, sheetHeight / (float)CalculateFontValue(settings)[1], option.TitleRowHeight, titleLast, rowHeightGetter, option.RowIndexes, out count);
+			return Break(firstRow, lastRow, sheetHeight / (float)GetSheetScale(settings)[1], option.TitleRowHeight, titleLast, rowHeightGetter, option.RowIndexes, out count);
 		}
 
 		/// <summary>
@@ -36,7 +36,7 @@ namespace Syncfusion.XlsIORenderer
 		{
 			PageSetupOption option = _pageSetupOption;
 			int titleLast = option.HasPrintTitleColumns ? option.PrintTitleLastColumn : int.MaxValue;
-			return Break(firstColumn, lastColumn, sheetWidth / (float)CalculateFontValue(settings)[0], option.TitleColumnWidth, titleLast, columnWidthGetter, option.ColumnIndexes, out count);
+			return Break(firstColumn, lastColumn, sheetWidth / (float)GetSheetScale(settings)[0], option.TitleColumnWidth, titleLast, columnWidthGetter, option.ColumnIndexes, out count);
 		}
 
 		// A strip repeats the titles when it starts after them (a strip that holds the titles shows
@@ -71,7 +71,7 @@ namespace Syncfusion.XlsIORenderer
 		/// Scale of the sheet on the page as {x, y}: the page setup's zoom under custom scaling
 		/// without fit-to-pages, otherwise 1.
 		/// </summary>
-		internal double[] CalculateFontValue(XlsIORendererSettings settings)
+		internal double[] GetSheetScale(XlsIORendererSettings settings)
 		{
 			double factor = 1;
 			PageSetupBaseImpl pageSetup = _pageSetupOption.Sheet != null ? _pageSetupOption.Sheet.PageSetup as PageSetupBaseImpl : null;
