@@ -228,7 +228,7 @@ namespace Syncfusion.XlsIORenderer
 				row = row * 10 + (cell[i] - '0');
 				i++;
 			}
-			if (i != cell.Length || cell.Length == 0 || column > 16384 || row > 1048576)
+			if (i != cell.Length || cell.Length == 0 || column > WorkbookImpl.DEF_MAX_COLUMNS || row > WorkbookImpl.DEF_MAX_ROWS)
 				return null;
 			return new[] { row, column };
 		}
