@@ -330,8 +330,8 @@ namespace Syncfusion.XlsIORenderer
             if (_isDataBar && xf is not null && xf.HasDataBar && IsMerged(cell))
             {
 
-                WorksheetImpl sheet = (cell as IParentApplication).Parent as WorksheetImpl;
-                MigrantRangeImpl migrantRange = new MigrantRangeImpl(sheet is not null ? sheet.Application : null, sheet as IWorksheet);
+                WorksheetImpl sheet = cell.Parent as WorksheetImpl;
+                MigrantRangeImpl migrantRange = new MigrantRangeImpl(sheet is not null ? sheet.Application : null, sheet);
                 // The absolute value is passed in. DrawDataBar reads the sign again from
                 // xf.DataBarPercent.
                 float dataBarPercent = Math.Abs(xf.DataBarPercent);

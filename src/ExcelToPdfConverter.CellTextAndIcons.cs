@@ -215,9 +215,9 @@ namespace Syncfusion.XlsIORenderer
             {
                 // Scales the icon to the font's line height, truncating to whole units; e.g. font
                 // height 15 and a 30x30 image give ratio 0.5 and a 15x15 icon.
-                double ratio = (double)font.Height / (double)image.Height;
-                iconWidth = (int)((float)image.Width * ratio);
-                iconHeight = (int)((float)image.Height * ratio);
+                double ratio = (double)font.Height / image.Height;
+                iconWidth = (int)(image.Width * ratio);
+                iconHeight = (int)(image.Height * ratio);
             }
 
             //When we read the column width and row height from the excel (XlsIO), its return 0.5 more than data reading from excel application. So we have reduced 0.5 from x, y, width, and height.

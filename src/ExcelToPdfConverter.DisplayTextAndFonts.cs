@@ -364,7 +364,7 @@ namespace Syncfusion.XlsIORenderer
         {
 
 
-            Font cellFont = new Font(fontName, (float)size);
+            Font cellFont = new Font(fontName, size);
             FontStyle bold = new FontStyle();
             if (font.Bold)
                 bold = FontStyle.Bold;

@@ -694,7 +694,7 @@ namespace Syncfusion.XlsIORenderer
                             float borderWidth = borders[ExcelBordersIndex.EdgeLeft].LineStyle == ExcelLineStyle.Double ? 2 : 1;
                             float leftBorderWidth = GetBorderWidth(borders[ExcelBordersIndex.EdgeLeft]) * 0.5f;
                             float rightBorderWidth = GetBorderWidth(borders[ExcelBordersIndex.EdgeRight]) * 0.5f;
-                            bool add = (int)borders[ExcelBordersIndex.EdgeLeft].LineStyle !=0 || (uint)(int)borders[ExcelBordersIndex.EdgeRight].LineStyle != 0;
+                            bool add = borders[ExcelBordersIndex.EdgeLeft].LineStyle != 0 || (uint)(int)borders[ExcelBordersIndex.EdgeRight].LineStyle != 0;
                             float margin = 0;
                             float zoomVal = cell.Worksheet.PageSetup.Zoom;
                             if (_workBookImpl.IsLoaded == true)
@@ -722,7 +722,7 @@ namespace Syncfusion.XlsIORenderer
                             float borderWidth = borders[ExcelBordersIndex.EdgeRight].LineStyle == ExcelLineStyle.Double ? 2 : 1;
                             float leftBorderWidth = GetBorderWidth(borders[ExcelBordersIndex.EdgeLeft]) * 0.5f;
                             float rightBorderWidth = GetBorderWidth(borders[ExcelBordersIndex.EdgeRight]) * 0.5f;
-                            bool add = (int)borders[ExcelBordersIndex.EdgeLeft].LineStyle != 0 || (uint)(int)borders[ExcelBordersIndex.EdgeRight].LineStyle != 0;
+                            bool add = borders[ExcelBordersIndex.EdgeLeft].LineStyle != 0 || (uint)(int)borders[ExcelBordersIndex.EdgeRight].LineStyle != 0;
                             if (_workBookImpl.IsLoaded == true)
                             {
                                 if (rightBorder == 0.5f || rightBorder == 1)

@@ -387,13 +387,13 @@ namespace Syncfusion.XlsIORenderer
 							{
 								bounds.X = EmuToPoint((int)imageShape.OffsetX);
 								bounds.Y = EmuToPoint((int)imageShape.OffsetY);
-								bounds.Width = (float)GetImageWidthInPoint(image, (int)imageShape.ExtentsX);
-								bounds.Height = (float)GetImageHeightInPoint(image, (int)imageShape.ExtentsY);
+								bounds.Width = GetImageWidthInPoint(image, (int)imageShape.ExtentsX);
+								bounds.Height = GetImageHeightInPoint(image, (int)imageShape.ExtentsY);
 							}
 							else if (EmuToPoint((int)imageShape.OffsetX) <= _currentPage.Size.Width && EmuToPoint((int)imageShape.OffsetY) <= _currentPage.Size.Height )
 							{
-								bounds.Width = (float)GetImageWidthInPoint(image, (int)imageShape.ExtentsX);
-								bounds.Height = (float)GetImageHeightInPoint(image, (int)imageShape.ExtentsY);
+								bounds.Width = GetImageWidthInPoint(image, (int)imageShape.ExtentsX);
+								bounds.Height = GetImageHeightInPoint(image, (int)imageShape.ExtentsY);
 							}
 						}
 					}
@@ -417,7 +417,7 @@ namespace Syncfusion.XlsIORenderer
 							if(image.RawFormat == ImageFormat.Tiff)
                             {
 								graphics.OptimizeIdenticalImages = true;
-								bitmapImage = graphics.GetImage(new MemoryStream(image.ImageData)) as PdfImage;
+								bitmapImage = graphics.GetImage(new MemoryStream(image.ImageData));
 							}
 							else
                             {
@@ -445,7 +445,7 @@ namespace Syncfusion.XlsIORenderer
 							if (image.RawFormat == ImageFormat.Tiff)
 							{
 								graphics.OptimizeIdenticalImages = true;
-								graphics.DrawImage(graphics.GetImage(new MemoryStream(image.ImageData)) as PdfImage, bounds);
+								graphics.DrawImage(graphics.GetImage(new MemoryStream(image.ImageData)), bounds);
 							}
                             else
 								graphics.DrawImage(graphics.GetImage(memorystream, _pdfDocument), bounds);

@@ -416,7 +416,7 @@ namespace Syncfusion.XlsIORenderer
             // System.Convert.ToInt32 rounds half to even: a standard size of 10.5 gives 10, and 11.5
             // gives 12.
             int fontSize = _isNull ? System.Convert.ToInt32(standardFontSize) : System.Convert.ToInt32(_hfFontColorSettings.Font.Size);
-			Syncfusion.Drawing.Font _font = _isNull ? new Syncfusion.Drawing.Font(standardFontName, ((float)fontSize)) : new Syncfusion.Drawing.Font(_hfFontColorSettings.Font.Name, ((float)fontSize), _hfFontColorSettings.Font.Style);
+			Syncfusion.Drawing.Font _font = _isNull ? new Syncfusion.Drawing.Font(standardFontName, fontSize) : new Syncfusion.Drawing.Font(_hfFontColorSettings.Font.Name, fontSize, _hfFontColorSettings.Font.Style);
 			string _fontName = _isNull ? standardFontName : _hfFontColorSettings.Font.Name;
 			Syncfusion.Drawing.Color _fontColor = _isNull ? Color.FromArgb(255, 0, 0, 0) : _hfFontColorSettings.FontColor;
 			for (int hfCount = 0; hfCount < count; hfCount++)

@@ -818,7 +818,7 @@ namespace Syncfusion.XlsIORenderer
             int scaledHeight;
             float actualWidth = Pdf_UnitConverter.ConvertFromPixels(originalImage.Width, PdfGraphicsUnit.Point);
             float actualHeight = Pdf_UnitConverter.ConvertFromPixels(originalImage.Height, PdfGraphicsUnit.Point);
-            float aspectRatio = (float)originalImage.Width / (float)originalImage.Height;
+            float aspectRatio = originalImage.Width / (float)originalImage.Height;
             if (maxHeight > 0 && maxWidth > 0)
             {
                 if ((originalImage.Width < maxWidth) && (originalImage.Height < maxHeight))
@@ -874,7 +874,7 @@ namespace Syncfusion.XlsIORenderer
         {
             float actualWidth = Pdf_UnitConverter.ConvertFromPixels(originalImage.Width, PdfGraphicsUnit.Point);
             float actualHeight = Pdf_UnitConverter.ConvertFromPixels(originalImage.Height, PdfGraphicsUnit.Point);
-            float aspectRatio = (float)originalImage.Width / (float)originalImage.Height;
+            float aspectRatio = originalImage.Width / (float)originalImage.Height;
             if (maxHeight > 0 && maxWidth > 0)
             {
                 if ((originalImage.Width < maxWidth) && (originalImage.Height < maxHeight))

@@ -78,16 +78,16 @@ namespace Syncfusion.XlsIORenderer
                             // but take the size from the image itself.
                             pictureRect.X = EmuToPoint((int)bitmapShapeImpl.OffsetX);
                             pictureRect.Y = EmuToPoint((int)bitmapShapeImpl.OffsetY);
-                            pictureRect.Width = (float)GetImageWidthInPoint(image, (int)bitmapShapeImpl.ExtentsX);
-                            pictureRect.Height = (float)GetImageHeightInPoint(image, (int)bitmapShapeImpl.ExtentsY);
+                            pictureRect.Width = GetImageWidthInPoint(image, (int)bitmapShapeImpl.ExtentsX);
+                            pictureRect.Height = GetImageHeightInPoint(image, (int)bitmapShapeImpl.ExtentsY);
                         }
                         else if (EmuToPoint((int)bitmapShapeImpl.OffsetX) <= _currentPage.Size.Width
                           && EmuToPoint((int)bitmapShapeImpl.OffsetY) <= _currentPage.Size.Height)
                         {
                             // Otherwise only the size comes from the image, and the position
                             // passed in is kept.
-                            pictureRect.Width = (float)GetImageWidthInPoint(image, (int)bitmapShapeImpl.ExtentsX);
-                            pictureRect.Height = (float)GetImageHeightInPoint(image, (int)bitmapShapeImpl.ExtentsY);
+                            pictureRect.Width = GetImageWidthInPoint(image, (int)bitmapShapeImpl.ExtentsX);
+                            pictureRect.Height = GetImageHeightInPoint(image, (int)bitmapShapeImpl.ExtentsY);
                         }
                     }
                 }
@@ -489,7 +489,7 @@ namespace Syncfusion.XlsIORenderer
             {
                 if (group.FlipHorizontal)
                     return true;
-                group = group.Group as GroupShapeImpl;
+                group = group.Group;
             }
             return false;
         }
@@ -505,7 +505,7 @@ namespace Syncfusion.XlsIORenderer
             {
                 if (group.FlipVertical)
                     return true;
-                group = group.Group as GroupShapeImpl;
+                group = group.Group;
             }
             return false;
         }
@@ -522,7 +522,7 @@ namespace Syncfusion.XlsIORenderer
             {
                 if (group.FlipHorizontal)
                     count++;
-                group = group.Group as GroupShapeImpl;
+                group = group.Group;
             }
             return count;
         }
@@ -539,7 +539,7 @@ namespace Syncfusion.XlsIORenderer
             {
                 if (group.FlipVertical)
                     count++;
-                group = group.Group as GroupShapeImpl;
+                group = group.Group;
             }
             return count;
         }
@@ -706,7 +706,7 @@ namespace Syncfusion.XlsIORenderer
 
             // The image is drawn at minus the left and top offsets so the cropped part falls
             // outside the new bitmap.
-            RectangleF destRect = new RectangleF((float)(-leftOffset), (float)(-topOffset), (float)originalImageWidth, (float)originalImageHeight);
+            RectangleF destRect = new RectangleF((float)(-leftOffset), (float)(-topOffset), originalImageWidth, originalImageHeight);
             Bitmap bmp = new Bitmap((int)(originalImageWidth - leftOffset - rightOffset), (int)(originalImageHeight - topOffset - bottomOffset));
             bmp.SetResolution(cropableImage.HorizontalResolution, cropableImage.VerticalResolution);
 

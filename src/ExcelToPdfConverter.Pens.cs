@@ -289,9 +289,9 @@ namespace Syncfusion.XlsIORenderer
             // The workbook is captured once, from the first sheet or chart that reaches here.
             // Later calls keep it.
             if (_workBookImpl == null && sheetImpl != null)
-                _workBookImpl = (WorkbookImpl)sheetImpl.Workbook;
+                _workBookImpl = sheetImpl.Workbook;
             else if (_workBookImpl == null)
-                _workBookImpl = (WorkbookImpl)chart.Workbook;
+                _workBookImpl = chart.Workbook;
             
             // The predefined header and footer table is filled only while it is empty, so only the
             // first call fills it.

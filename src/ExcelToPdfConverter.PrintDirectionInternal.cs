@@ -159,10 +159,10 @@ namespace Syncfusion.XlsIORenderer
 
             // Default gridlines are black; otherwise the sheet's gridline colour index is looked
             // up in the workbook palette.
-            if (((WorksheetBaseImpl)sheet).DefaultGridlineColor)
+            if (sheet.DefaultGridlineColor)
                 pen = new PdfPen(PdfBrushes.Black);
             else
-                pen = new PdfPen(((WorksheetBaseImpl)sheet).Workbook.GetPaletteColor(((WorksheetBaseImpl)sheet).GridLineColor));
+                pen = new PdfPen(sheet.Workbook.GetPaletteColor(sheet.GridLineColor));
 
             // The page template is rebuilt wider only when extra columns were added, the new width
             // exceeds the sheet width, and a fit-to-one-page layout is used.
@@ -617,7 +617,7 @@ namespace Syncfusion.XlsIORenderer
                 hasConditionalFormat = true;
             }
             // One range object is moved from cell to cell instead of creating one per cell.
-            MigrantRangeImpl cell = new MigrantRangeImpl(((CommonObject)sheet).Application, sheet);
+            MigrantRangeImpl cell = new MigrantRangeImpl(sheet.Application, sheet);
             float x = 0;
             float y = 0;
             x += startX;

@@ -123,7 +123,7 @@ namespace Syncfusion.XlsIORenderer
                     // On worksheet pages the footer is only stored in _footerTemplate and
                     // _footerBounds unless isFooterRender is set. In that case it is drawn now and
                     // the fields are cleared so the next page cannot draw it again.
-                    if (((Syncfusion.XlsIO.IParentApplication)pageSetupBase).Parent is Syncfusion.XlsIO.IWorksheet)
+                    if (pageSetupBase.Parent is Syncfusion.XlsIO.IWorksheet)
                     {
                         _footerTemplate = footerTemplate;
                         // A deferred footer is placed at the left edge.

@@ -485,7 +485,7 @@ namespace Syncfusion.XlsIORenderer
                 // in code. Created shapes without a preserved line flag always get one, and those
                 // with the flag get one only when Line.Visible holds.
                 if (shape.Line.Visible || shape is AutoShapeImpl && ((int)(shape as AutoShapeImpl).ShapeExt.AutoShapeType == -1 
-                    || (autoShape.ShapeExt.IsCreated && autoShape.ShapeExt.Logger.GetPreservedItem(PreservedFlag.Line) && (autoShape as ShapeImpl).Line.Visible) 
+                    || (autoShape.ShapeExt.IsCreated && autoShape.ShapeExt.Logger.GetPreservedItem(PreservedFlag.Line) && autoShape.Line.Visible) 
                     || (autoShape.ShapeExt.IsCreated && !autoShape.ShapeExt.Logger.GetPreservedItem(PreservedFlag.Line))))
                 {
                     // A null pen, or a pen whose colour has zero alpha, skips the outline.

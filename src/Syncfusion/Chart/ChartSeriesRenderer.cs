@@ -371,12 +371,12 @@ namespace Syncfusion.Chart
                                                     dataStyle.TextShape.Color = Color.FromArgb(255, fillColor.R, fillColor.G, fillColor.B);
                                                     dataStyle.DrawTextShape = true;
                                                 }
-                                                ChartBorderImpl border = dataLabels.FrameFormat.Border as ChartBorderImpl;
+                                                ChartBorderImpl border = dataLabels.FrameFormat.Border;
                                                 if (border != null && !border.IsAutoLineColor)
                                                 {
                                                     var borderColor = border.LineColor;
                                                     dataStyle.DrawTextShape = true;
-                                                    dataStyle.TextShape.BorderColor = Color.FromArgb((int)this.AlphaFromTransparencyValue(border.Transparency), borderColor.R, borderColor.G, borderColor.B);
+                                                    dataStyle.TextShape.BorderColor = Color.FromArgb(this.AlphaFromTransparencyValue(border.Transparency), borderColor.R, borderColor.G, borderColor.B);
                                                     if (border.LineWeightString != null)
                                                         dataStyle.TextShape.BorderWidth = (float)(Convert.ToDouble(border.LineWeightString) / 12700.0);
                                                     else
